@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class DiscountTicket : MonoBehaviour {
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}
