@@ -37,6 +37,7 @@ namespace UnityEngine
                 inFrame = true;
                 try
                 {
+                    FlushDestroyQueue(); // what was destroyed between frames goes before the frame starts
                     Time.Advance();
                     RunStarts();
                     ForEachBehaviour("Update");
