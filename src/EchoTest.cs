@@ -2,8 +2,9 @@ using UnityEngine;
 using System.Collections;
 
 public class EchoTest : MonoBehaviour {
+	public string url = "ws://pool.ntp.org";
 	IEnumerator Start () {
-		WebSocket w = new WebSocket(new System.Uri("ws://pool.ntp.org"));
+		WebSocket w = new WebSocket(new System.Uri(url));
 		yield return StartCoroutine(w.Connect());
 		w.SendString("Hi there");
 		int i=0;
