@@ -1,0 +1,13 @@
+// Stand-in for Chronos (Timeline): a time scale of its own for one object.
+using UnityEngine;
+
+namespace Chronos
+{
+    public class Timeline : MonoBehaviour
+    {
+        public float timeScale = 1f;
+
+        /// <summary>The frame's time as this object sees it.</summary>
+        public float deltaTime { get { return Time.deltaTime * timeScale; } }
+    }
+}

@@ -1,0 +1,195 @@
+// Stand-in for DOTween (DG.Tweening): Tween, Tweener and Sequence, the timeline that every tween runs on.
+using System;
+using System.Collections.Generic;
+using DG.Tweening.Core.Easing;
+
+namespace DG.Tweening
+{
+    public abstract class Tween
+    {
+        public object id;
+        public object target;
+        public float timeScale = 1f;
+
+        internal Ease easeType = DOTween.defaultEaseType;
+        internal float delay, duration;
+        internal int loops = 1;
+        internal LoopType loopType;
+        internal UpdateType updateType;
+        internal bool isIndependentUpdate, autoKill = true;
+        internal TweenCallback onComplete, onUpdate, onKill, onRewind;
+
+        internal bool active = true, isPlaying = true, isBackwards, isComplete, startupDone;
+        internal double elapsedDelay;
+        // completedLoops is the index of the current loop; position is the time within it (0..duration).
+        internal int completedLoops;
+        internal double position;
+        internal Sequence sequenceParent;
+        internal double sequencedStart;
+
+        internal double fullDuration { get { return loops < 0 ? double.PositiveInfinity : duration * (double)loops; } }
+        internal double fullPosition { get { return completedLoops * (double)duration + position; } }
+        /// <summary>Length on a parent sequence's timeline.</summary>
+        internal double span { get { return delay + duration * (double)Math.Max(1, loops); } }
+
+        /// <summary>Reads the start values, the first time the tween moves.</summary>
+        internal abstract void Startup();
+        /// <summary>Sets the target for the current loop and position; prevLoop/prevPosition are where it was.</summary>
+        internal abstract void ApplyAt(int prevLoop, double prevPosition);
+
+        /// <summary>One frame of a playing tween: the delay first, then the timeline.</summary>
+        internal void Advance(double dt)
+        {
+            if (target is UnityEngine.Object o && o == null) { Despawn(); return; }
+            if (!isComplete || isBackwards)
+            {
+                if (!isBackwards && elapsedDelay < delay)
+                {
+                    elapsedDelay += dt;
+                    if (elapsedDelay < delay) return;
+                    dt = elapsedDelay - delay;
+                    elapsedDelay = delay;
+                }
+                GotoFull(isBackwards ? fullPosition - dt : fullPosition + dt);
+            }
+            if (active && isComplete && !isBackwards)
+            {
+                if (autoKill) Despawn(); else isPlaying = false;
+            }
+        }
+
+        /// <summary>Moves to a time on the whole timeline (all loops) and fires the callbacks that this passes.</summary>
+        internal void GotoFull(double to)
+        {
+            if (!startupDone) { startupDone = true; Startup(); }
+            double prevFull = fullPosition;
+            int prevLoop = completedLoops;
+            double prevPosition = position;
+            bool wasComplete = isComplete;
+            if (to < 0) to = 0;
+            if (loops >= 0 && to >= fullDuration)
+            {
+                completedLoops = loops - 1;
+                position = duration;
+                isComplete = true;
+            }
+            else
+            {
+                completedLoops = duration > 0 ? (int)Math.Floor(to / duration) : 0;
+                position = duration > 0 ? to - completedLoops * (double)duration : 0;
+                isComplete = false;
+            }
+            ApplyAt(prevLoop, prevPosition);
+            if (!active) return;
+            onUpdate?.Invoke();
+            if (isComplete && !wasComplete) onComplete?.Invoke();
+            if (to <= 0 && prevFull > 0 && active)
+            {
+                if (sequenceParent == null && isBackwards) isPlaying = false;
+                onRewind?.Invoke();
+            }
+        }
+
+        /// <summary>Eased 0..1 progress of the current loop (a Yoyo loop of odd index runs backwards).</summary>
+        internal float EasedProgress()
+        {
+            if (duration <= 0) return 1;
+            double p = loopType == LoopType.Yoyo && completedLoops % 2 == 1 ? duration - position : position;
+            return EaseManager.Evaluate(easeType, (float)p, duration);
+        }
+
+        /// <summary>A nested tween follows its sequence: local is the time since its place on the sequence.</summary>
+        internal void SetFromParent(double local)
+        {
+            double p = local - delay;
+            if (p < 0) { if (!startupDone) return; p = 0; }
+            elapsedDelay = delay;
+            if (startupDone && p == fullPosition) return;
+            GotoFull(p);
+        }
+
+        internal void DoComplete()
+        {
+            if (!active || isComplete || loops < 0 || sequenceParent != null) return;
+            isBackwards = false;
+            elapsedDelay = delay;
+            GotoFull(fullDuration);
+            if (!active) return;
+            if (autoKill) Despawn(); else isPlaying = false;
+        }
+
+        internal void DoKill(bool complete)
+        {
+            if (!active || sequenceParent != null) return;
+            if (complete) DoComplete();
+            if (active) Despawn();
+        }
+
+        internal virtual void Despawn()
+        {
+            if (!active) return;
+            active = false;
+            isPlaying = false;
+            DOTween.Remove(this);
+            onKill?.Invoke();
+        }
+    }
+
+    public abstract class Tweener : Tween { }
+
+    public sealed class Sequence : Tween
+    {
+        internal readonly List<Tween> children = new List<Tween>();
+
+        public Sequence() { easeType = Ease.Linear; }
+
+        internal void Append(Tween t)
+        {
+            DOTween.Remove(t);
+            t.sequenceParent = this;
+            if (t.loops < 0) t.loops = 1;
+            t.sequencedStart = duration;
+            duration += (float)t.span;
+            children.Add(t);
+        }
+
+        internal override void Startup() { }
+
+        double Local(int loop, double pos) { return loopType == LoopType.Yoyo && loop % 2 == 1 ? duration - pos : pos; }
+
+        internal override void ApplyAt(int prevLoop, double prevPosition)
+        {
+            double from = Local(prevLoop, prevPosition), to = Local(completedLoops, position);
+            if (prevLoop == completedLoops) { Move(from, to); return; }
+            bool forward = completedLoops > prevLoop;
+            Move(from, Local(prevLoop, forward ? duration : 0));
+            if (loopType == LoopType.Restart) Move(forward ? duration : 0, forward ? 0 : duration);
+            Move(Local(completedLoops, forward ? 0 : duration), to);
+        }
+
+        /// <summary>Carries the nested tweens from one time of this sequence to another, in the order they pass.</summary>
+        void Move(double from, double to)
+        {
+            if (to >= from)
+            {
+                foreach (var t in children)
+                    if (t.active && t.sequencedStart <= to) t.SetFromParent(Math.Min(to - t.sequencedStart, t.span));
+            }
+            else
+            {
+                for (int i = children.Count - 1; i >= 0; i--)
+                {
+                    var t = children[i];
+                    if (t.active && t.sequencedStart < from) t.SetFromParent(Math.Max(to - t.sequencedStart, 0));
+                }
+            }
+        }
+
+        internal override void Despawn()
+        {
+            if (!active) return;
+            base.Despawn();
+            foreach (var t in children) { t.sequenceParent = null; t.Despawn(); }
+        }
+    }
+}

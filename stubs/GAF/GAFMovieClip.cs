@@ -1,0 +1,41 @@
+// Stand-in for GAF (GAF.Core): an animation clip converted from Flash. With no art nothing animates; it keeps
+// whether it plays and at which sequence, and its timeline events fire only when the host dispatches them.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GAF.Core
+{
+    public class GAFMovieClip : MonoBehaviour
+    {
+        readonly Dictionary<string, List<Action<GAFMovieClip>>> listeners = new Dictionary<string, List<Action<GAFMovieClip>>>();
+        bool playing = true;
+        string sequence = "";
+
+        public bool isPlaying() { return playing; }
+        public string currentSequence { get { return sequence; } }
+
+        public void play() { playing = true; }
+        public void stop() { playing = false; }
+        public void gotoAndPlay(string sequenceName) { sequence = sequenceName; playing = true; }
+        public void gotoAndStop(string sequenceName) { sequence = sequenceName; playing = false; }
+
+        public void addEventListener(string eventName, Action<GAFMovieClip> listener)
+        {
+            if (!listeners.TryGetValue(eventName, out var list)) listeners[eventName] = list = new List<Action<GAFMovieClip>>();
+            list.Add(listener);
+        }
+
+        public void removeEventListener(string eventName, Action<GAFMovieClip> listener)
+        {
+            if (listeners.TryGetValue(eventName, out var list)) list.Remove(listener);
+        }
+
+        /// <summary>Host side: the clip's timeline reaches the named event.</summary>
+        public void dispatchEvent(string eventName)
+        {
+            if (listeners.TryGetValue(eventName, out var list))
+                foreach (var l in list.ToArray()) l(this);
+        }
+    }
+}
