@@ -127,7 +127,7 @@ namespace DG.Tweening
             {
                 var go = new GameObject("[DOTween]");
                 go.hideFlags = HideFlags.HideAndDontSave;
-                Object.DontDestroyOnLoad(go);
+                UnityEngine.Object.DontDestroyOnLoad(go);
                 runner = go.AddComponent<DOTweenComponent>();
             }
             return t;
