@@ -1,0 +1,43 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The default level. No file states its data: doors come further apart at every step (the
+/// distance bar of DistanceLine spans door to door), one level item sits before the third door,
+/// each step spawns a little more health and fewer bonuses, and every step has a cash bag in its
+/// door, the third one also a chest piece (CakePartManager reads doorAssets per step).
+/// </summary>
+public class Level1 : BasicLevel
+{
+    /// <summary>
+    /// Force needed to break the door of each step, and the cash it pays.
+    /// </summary>
+    public static float[] doorForce = { 30, 45, 60, 80, 100, 125, 150, 180, 210, 250 };
+    public static float[] doorMoney = { 100, 250, 500, 1000, 2000, 4000, 8000, 16000, 32000, 64000 };
+
+    protected override void setTimeline()
+    {
+        events = new List<LevelEvent>();
+        float[] doors = { 15000, 40000, 80000, 130000, 200000, 280000, 370000, 470000, 580000, 700000 };
+        for (int i = 0; i < doors.Length; i++)
+        {
+            events.Add(new LevelEvent("door", doors[i]));
+        }
+        events.Insert(2, new LevelEvent("ThirdDoorPassed", 60000, 1));
+        SpawnInfos = new SpawnInfoVO[10];
+        for (int i = 0; i < 10; i++)
+        {
+            SpawnInfos[i] = new SpawnInfoVO(riftStage: i, BonusWalker: 10 + 5 * i, healthWalker: 100 + 50 * i, percentFlyer: 0.15f + 0.02f * i, percentCop: 0.02f * i, percentCake: 0.03f * i, overallWeight: new[] { 60f, 30f, 10f });
+        }
+        specialSpawns = new SpecialSpawner[0];
+        doorAssets = new DoorAsset[10][];
+        for (int i = 0; i < 10; i++)
+        {
+            // Asset 1 is "Doors/DoorCash", 2 "Doors/DoorChestPiece" (CakePartManager.assetLookup).
+            doorAssets[i] = i == 2
+                ? new DoorAsset[] { new DoorAsset(1, new Vector2(0.2f, 0.2f), new Vector2(0.5f, 0.8f)), new DoorAsset(2, new Vector2(0.5f, 0.2f), new Vector2(0.8f, 0.8f)) }
+                : new DoorAsset[] { new DoorAsset(1, new Vector2(0.2f, 0.2f), new Vector2(0.8f, 0.8f)) };
+        }
+        totalTime = 0;
+    }
+}
