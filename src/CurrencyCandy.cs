@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using DG.Tweening;
 /// <summary>
 /// Candy pops out, slows, then homes on target. On arrival, or after a wait of 120, it runs act and
 /// pools.
