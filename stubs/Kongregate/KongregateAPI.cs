@@ -1,5 +1,5 @@
-// Stand-in for the Kongregate SDK (KongregateAPI): stats are recorded, not sent; the notification count is
-// whatever the host sets.
+// Stand-in for the Kongregate SDK (KongregateAPI): stats and analytics events are recorded, not sent; the
+// notification count is whatever the host sets.
 using System.Collections.Generic;
 
 public class KongregateAPI
@@ -8,6 +8,7 @@ public class KongregateAPI
 
     public readonly KongregateStats Stats = new KongregateStats();
     public readonly KongregateServices Services = new KongregateServices();
+    public readonly KongregateAnalytics Analytics = new KongregateAnalytics();
 
     public static KongregateAPI GetAPI()
     {
@@ -30,4 +31,12 @@ public class KongregateServices
     public int notificationCount;
 
     public int GetNotificationCount() { return notificationCount; }
+}
+
+public class KongregateAnalytics
+{
+    /// <summary>Host side: every event, in order.</summary>
+    public readonly List<KeyValuePair<string, Dictionary<string, object>>> events = new List<KeyValuePair<string, Dictionary<string, object>>>();
+
+    public void AddEvent(string name, Dictionary<string, object> fields) { events.Add(new KeyValuePair<string, Dictionary<string, object>>(name, fields)); }
 }

@@ -130,10 +130,13 @@ namespace UnityEngine
                 foreach (var c in components.ToArray())
                 {
                     if (!(c is MonoBehaviour mb) || c.destroyed) continue;
-                    var m = Engine.FindMethod(c.GetType(), methodName, value == null ? 0 : 1);
+                    // As in Unity, a receiver may ignore the value by taking no parameter.
+                    var m = value == null ? null : Engine.FindMethod(c.GetType(), methodName, 1);
+                    var args = m == null ? null : new[] { value };
+                    if (m == null) m = Engine.FindMethod(c.GetType(), methodName, 0);
                     if (m == null) continue;
                     received = true;
-                    Engine.Call(mb, m, value == null ? null : new[] { value });
+                    Engine.Call(mb, m, args);
                 }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");

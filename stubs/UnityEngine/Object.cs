@@ -64,13 +64,14 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : null;
         }
         public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
-        /// <summary>Active loaded objects of the type (components on active objects, enabled or not).</summary>
-        public static Object[] FindObjectsOfType(Type type)
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T), includeInactive), o => (T)o); }
+        /// <summary>Active loaded objects of the type (components on active objects, enabled or not); inactive ones too if asked.</summary>
+        public static Object[] FindObjectsOfType(Type type, bool includeInactive = false)
         {
             var found = new List<Object>();
             foreach (var go in Engine.SceneObjects())
             {
-                if (!go.activeInHierarchy) continue;
+                if (!includeInactive && !go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) found.Add(go);
                 foreach (var c in go.components) if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
             }

@@ -1,0 +1,150 @@
+using I2.Loc;
+using UnityEngine;
+using Xunit;
+
+public class UITests
+{
+	/// <summary>A scene page with an object under it, as the scene holds them.</summary>
+	static (UIPage, GameObject) PageWith(string pageName, string childName, params System.Type[] components)
+	{
+		var page = new GameObject(pageName);
+		page.SetActive(false);
+		var p = page.AddComponent<UIPage>();
+		var child = new GameObject(childName);
+		child.transform.SetParent(page.transform, false);
+		foreach (var t in components) child.AddComponent(t);
+		return (p, child);
+	}
+
+	[Fact]
+	public void KongButtonBadgeShowsTheNotificationCountUpToNineAndHidesAtZero()
+	{
+		Engine.Reset();
+		new GameObject("kongregate").AddComponent<KongregateGameObject>();
+		var (page, button) = PageWith("main", "bt_kong", typeof(KongButtonWithNotifications));
+		var badge = new GameObject("notifications").AddComponent<tk2dSprite>();
+		badge.transform.SetParent(button.transform, false);
+
+		KongregateGameObject.kongregate.Services.notificationCount = 12;
+		page.Show();
+		Assert.True(badge.GetComponent<Renderer>().enabled);
+		Assert.Equal("notification_9", badge.GetCurrentSpriteDef().name);
+
+		KongregateGameObject.kongregate.Services.notificationCount = 3;
+		page.Hide();
+		page.Show();
+		Assert.Equal("notification_3", badge.GetCurrentSpriteDef().name);
+
+		KongregateGameObject.kongregate.Services.notificationCount = 0;
+		page.Hide();
+		page.Show();
+		Assert.False(badge.GetComponent<Renderer>().enabled);
+	}
+
+	[Fact]
+	public void TextFallsBackToTheBuiltInFontForRussianFollowsTheTextAndSwapsBackForEnglish()
+	{
+		Engine.Reset();
+		var (page, label) = PageWith("sc_shop", "title", typeof(tk2dTextMesh), typeof(MeshFilter), typeof(LocalizedTextMesh));
+		var tk = label.GetComponent<tk2dTextMesh>();
+		tk.text = "Shop";
+		tk.wordWrapWidth = 400;
+
+		LocalizationManager.CurrentLanguage = "Russian";
+		page.Show();
+		Engine.Step();
+		var tm = label.GetComponent<TextMesh>();
+		Assert.Same(Resources.GetBuiltinResource<Font>("Arial.ttf"), tm.font);
+		Assert.Equal("Shop", tm.text);
+		Assert.Null(label.GetComponent<MeshFilter>());
+		Assert.Equal(400f, label.GetComponent<TextWidthLimiter>().myWidth);
+
+		tk.text = "Магазин";
+		Engine.Step();
+		Assert.Equal("Магазин", tm.text);
+
+		LocalizationManager.CurrentLanguage = "English";
+		page.Hide();
+		page.Show();
+		Engine.Step();
+		Assert.Null(label.GetComponent<TextMesh>());
+		Assert.Null(label.GetComponent<TextWidthLimiter>());
+		Assert.Same(label.GetComponent<MeshFilter>(), tk.meshFilter);
+		Assert.Equal("Магазин", tk.text);
+	}
+
+	[Fact]
+	public void ATapGoesThroughOnlyWhileTheUIHasControlTheButtonIsAvailableAndNoOtherButtonHasTheFocus()
+	{
+		Engine.Reset();
+		var button = new GameObject("bt_GoToShopInDebrief").AddComponent<UIButton>();
+		int taps = 0;
+		button.SetInvoke(b => taps++);
+
+		UIControl.canControl = false;
+		Assert.False(button.Select());
+		UIControl.canControl = true;
+		button.available = false;
+		Assert.False(button.Select());
+		button.available = true;
+		UIButton.DisableAllBut("buyButton");
+		Assert.False(button.Select());
+		Assert.Equal(0, taps);
+
+		UIButton.DisableAllBut("bt_GoToShopInDebrief");
+		Assert.True(button.Select());
+		UIButton.RecoverFromDisableAll();
+		Assert.True(button.Select());
+		Assert.Equal(2, taps);
+	}
+
+	[Fact]
+	public void AGroupHiddenForeverKeepsItsPagesHiddenUntilShownOrForced()
+	{
+		Engine.Reset();
+		var hud = new GameObject("hud");
+		var (distance, _) = PageWith("hud_lengthThisRun", "bar");
+		var (cash, _) = PageWith("hud_debriefCash", "field");
+		distance.transform.SetParent(hud.transform, false);
+		cash.transform.SetParent(hud.transform, false);
+
+		UI.ShowGroup("hud");
+		Assert.True(cash.isShown && distance.isShown);
+		UI.HideGroup("hud", forever: true);
+		UI.GetPage("hud_debriefCash").Show(true);
+		Assert.False(cash.isShown);
+		UI.GetPage("hud_lengthThisRun").Show(true, true);
+		Assert.True(distance.isShown);
+
+		UI.ShowGroup("hud");
+		Assert.True(cash.isShown);
+		UI.HideGroup("hud");
+		UI.GetPage("hud_debriefCash").Show();
+		Assert.True(cash.isShown);
+		Assert.False(distance.isShown);
+	}
+
+	[Fact]
+	public void APageNotInTheSceneIsLoadedOnceFromResourcesHidden()
+	{
+		Engine.Reset();
+		TestAssets.Load();
+		UI.PreloadPage("pop_rateMe");
+		var page = UI.GetPage("pop_rateMe");
+		Assert.False(page.isShown);
+		page.Show(false, false);
+		Assert.Same(page, UI.GetPage("pop_rateMe", true));
+		Assert.True(page.isShown);
+		Assert.Single(Object.FindObjectsOfType<UIPage>());
+	}
+
+	[Fact]
+	public void NumbersAndTimesReadAsTheScreensShowThem()
+	{
+		Engine.Reset();
+		Assert.Equal("1 234 567", UI.spacify(1234567));
+		Assert.Equal("-12 000", UI.spacify(-12000L));
+		Assert.Equal("3.5", UI.TimifyTenths(35));
+		Assert.Equal("01:02:05", UI.TimifyHours(3725));
+	}
+}
