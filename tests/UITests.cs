@@ -59,6 +59,12 @@ public class UITests
 		Assert.Null(label.GetComponent<MeshFilter>());
 		Assert.Equal(400f, label.GetComponent<TextWidthLimiter>().myWidth);
 
+		// A line longer than the tk2d wrap width breaks at a space.
+		string longText = "Купите больше улучшений, чтобы пробить двери торта";
+		tk.text = longText;
+		Engine.Step();
+		Assert.Contains("\n", tm.text);
+		Assert.Equal(longText, tm.text.Replace('\n', ' '));
 		tk.text = "Магазин";
 		Engine.Step();
 		Assert.Equal("Магазин", tm.text);
