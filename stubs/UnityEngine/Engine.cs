@@ -318,6 +318,19 @@ namespace UnityEngine
             return methods[key] = found;
         }
 
+        /// <summary>The receiver of a message, as Unity finds it: the most derived method of the name that takes
+        /// no parameter, or one when a value is sent.</summary>
+        internal static MethodInfo FindMessage(Type type, string name, bool withValue)
+        {
+            for (var t = type; t != null; t = t.BaseType)
+                foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    int n = m.GetParameters().Length;
+                    if (m.Name == name && !m.IsGenericMethodDefinition && (n == 0 || (withValue && n == 1))) return m;
+                }
+            return null;
+        }
+
         static void Send(MonoBehaviour mb, string message)
         {
             var m = FindMethod(mb.GetType(), message, 0);

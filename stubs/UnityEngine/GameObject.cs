@@ -130,11 +130,11 @@ namespace UnityEngine
                 foreach (var c in components.ToArray())
                 {
                     if (!(c is MonoBehaviour mb) || c.destroyed) continue;
-                    // As in Unity, a receiver may ignore the value by taking no parameter.
-                    var m = value == null ? null : Engine.FindMethod(c.GetType(), methodName, 1);
-                    var args = m == null ? null : new[] { value };
-                    if (m == null) m = Engine.FindMethod(c.GetType(), methodName, 0);
+                    // As in Unity, a receiver may ignore the value by taking no parameter; the most
+                    // derived method of the name receives it.
+                    var m = Engine.FindMessage(c.GetType(), methodName, value != null);
                     if (m == null) continue;
+                    var args = m.GetParameters().Length == 0 ? null : new[] { value };
                     received = true;
                     Engine.Call(mb, m, args);
                 }

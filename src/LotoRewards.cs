@@ -1,0 +1,12 @@
+/// <summary>
+/// Prize ids of the pinata table (Loto.bonusPercentAppear): a whole-number prize names one of
+/// these; its name is the card's consumable name.
+/// </summary>
+public enum LotoRewards {
+	none = 0,
+	popTart = 1,
+	doubleMoney = 2,
+	chiliBomb = 3,
+	fuelFajita = 4,
+	paparazziPepper = 5
+}
