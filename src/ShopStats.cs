@@ -1,0 +1,31 @@
+/// <summary>
+/// Shop price tables. Per chest level: the chest's three cash prizes (the third is the rare one)
+/// and the art of their cards. overclockCosts gives the price of the next overclock.
+/// </summary>
+public class ShopStats {
+
+	public static int[][] chestCash = {
+		new int[] { 500, 1000, 2500 },
+		new int[] { 1500, 3000, 7500 },
+		new int[] { 4000, 8000, 20000 },
+		new int[] { 10000, 20000, 50000 },
+		new int[] { 25000, 50000, 125000 },
+		new int[] { 60000, 120000, 300000 },
+		new int[] { 150000, 300000, 750000 },
+		new int[] { 400000, 800000, 2000000 },
+		new int[] { 1000000, 2000000, 5000000 },
+	};
+
+	static string[] cashCards = { "ui_card_cash_small", "ui_card_cash_medium", "ui_card_cash_large" };
+	public static string[][] chestGraph = {
+		cashCards, cashCards, cashCards, cashCards, cashCards, cashCards, cashCards, cashCards, cashCards,
+	};
+
+	/// <summary>
+	/// Each overclock bought makes the next one dearer.
+	/// </summary>
+	public static long overclockCosts(int overclockPrice) {
+		long n = overclockPrice + 1;
+		return 1000000L * n * n;
+	}
+}
