@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Saved timers, in seconds: the ad and candy-wrapped gummy delays with their biases, the timed
-/// double money, and the flash sale.
+/// double money, the flash sale and the free pinata.
 /// </summary>
 public class Times : MonoBehaviour {
 	public float adTime;
@@ -14,4 +14,19 @@ public class Times : MonoBehaviour {
 	public float nextSale;
 	public float saleFinish;
 	public float lastSaleFinishUpdate;
+	/// <summary>
+	/// Seconds left until the next free pinata (FPI counts it down).
+	/// </summary>
+	public float pinataTime;
+
+	public bool pinataReady {
+		get { return pinataTime <= 0; }
+	}
+
+	/// <summary>
+	/// The current time stamp, in real seconds.
+	/// </summary>
+	public float now {
+		get { return Time.realtimeSinceStartup; }
+	}
 }
