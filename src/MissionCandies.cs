@@ -13,6 +13,7 @@ public class MissionCandies : MissionDisplayPart2
 
 	public override void update(Mission2 mission2, bool updateProgress)
 	{
+		if (this.txt == null) Awake();
 		// Progress ticks only refresh this when it is marked as a progress display.
 		if (updateProgress && !this.isProgressDisplay)
 		{

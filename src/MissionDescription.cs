@@ -15,6 +15,7 @@ public class MissionDescription : MissionDisplayPart2
 
 	public override void update(Mission2 mission2, bool updateProgress)
 	{
+		if (this.txt == null) Awake();
 		if (updateProgress && !this.isProgressDisplay)
 		{
 			return;

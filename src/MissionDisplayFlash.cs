@@ -22,6 +22,7 @@ public class MissionDisplayFlash : MissionDisplayPart2
 
 	public override void update(Mission2 mission2, bool updateProgress)
 	{
+		if (this.spr == null) Awake();
 		// Only progress ticks can flash; a full refresh hides it.
 		if (!updateProgress)
 		{

@@ -14,6 +14,7 @@ public class MissionIconWithProgress : MissionDisplayPart2
 
 	public override void update(Mission2 mission2, bool updateProgress)
 	{
+		if (this.icon == null) Awake();
 		// Clipping shows the icon's height in proportion to progress, e.g. 0.4 shows the bottom 40
 		// percent over the "_bg" sprite.
 		this.icon.clipTopRight = new Vector2(1f, mission2.progressPercent);

@@ -19,6 +19,7 @@ public class MissionPopLeft : MissionDisplayPart2
 
 	public override void update(Mission2 mission2, bool updateProgress)
 	{
+		if (this.text == null) Awake();
 		if (!updateProgress)
 		{
 			this.gameObject.SetActive(false);

@@ -14,4 +14,7 @@ public class Times : MonoBehaviour {
 	public float nextSale;
 	public float saleFinish;
 	public float lastSaleFinishUpdate;
+
+	// The clock the timers are set against: seconds since the program started (not saved).
+	public float now { get { return Time.realtimeSinceStartup; } }
 }
