@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -66,5 +67,66 @@ public class SceneryTests {
 		Assert.True(gaps.Count > 8);
 		Assert.All(gaps, g => Assert.InRange(g, 300, 700));
 		Assert.True(gaps.Exists(g => g != gaps[0]));
+	}
+
+	[Fact]
+	public void RemoveIfTooFarDestroysSceneryPastMinus2000AndAStageTellsTheRun() {
+		Engine.Reset();
+		int stagesGone = 0;
+		GameMaster.caller.Listen("stageDestroyed", () => stagesGone++);
+		var tree = new GameObject("tree");
+		tree.AddComponent<RemoveIfTooFar>();
+		var stage = PruneTests.Place<RemoveIfTooFar>("stage", r => r.isStage = true);
+		tree.transform.position = stage.transform.position = new Vector3(-1990, 0, 0);
+		Engine.Step();
+		Assert.True(tree != null && stage != null);
+
+		tree.transform.position = new Vector3(-2010, 0, 0);
+		stage.transform.position = new Vector3(-2010, 0, 0);
+		Engine.Step();
+		Assert.True(tree == null);
+		Assert.True(stage == null);
+		Assert.Equal(1, stagesGone);
+	}
+
+	[Fact]
+	public void ShadowCasterFadesItsShadowWithHeightOnlyAtQuality3AndAbove() {
+		Engine.Reset();
+		var shadowPrefab = Engine.AddPrefab("shadow", typeof(tk2dSprite));
+		var field = typeof(ShadowCaster).GetField("ShadowOriginal", BindingFlags.NonPublic | BindingFlags.Instance);
+		GameMaster.settings.quality = 3;
+		var owner = PruneTests.Place<ShadowCaster>("gummy", s => field.SetValue(s, shadowPrefab)).transform;
+		var shadow = FindShadow();
+
+		owner.position = new Vector3(300, -625, 0);
+		Engine.Step();
+		Assert.Equal(new Vector3(300, -625, 50), shadow.transform.position);
+		Assert.Equal(1f, shadow.color.a, 3);
+		owner.position = new Vector3(320, -225, 0);
+		Engine.Step();
+		Assert.Equal(0.5f, shadow.color.a, 3);
+		Assert.True(shadow.GetComponent<Renderer>().enabled);
+		owner.position = new Vector3(320, -700, 0);
+		Engine.Step();
+		Assert.False(shadow.GetComponent<Renderer>().enabled);
+		// Pooling the owner parks its shadow off screen.
+		owner.gameObject.AddComponent<Puppet>().Pool();
+		Assert.Equal(new Vector3(-10000, -10000, -10000), shadow.transform.position);
+
+		Engine.Reset();
+		shadowPrefab = Engine.AddPrefab("shadow", typeof(tk2dSprite));
+		GameMaster.settings.quality = 2;
+		owner = PruneTests.Place<ShadowCaster>("gummy", s => field.SetValue(s, shadowPrefab)).transform;
+		shadow = FindShadow();
+		owner.position = new Vector3(300, -225, 0);
+		Engine.Step();
+		Assert.False(owner.GetComponent<ShadowCaster>().enabled);
+		Assert.Equal(Color.white, shadow.color);
+	}
+
+	static tk2dSprite FindShadow() {
+		foreach (var s in Object.FindObjectsOfType<tk2dSprite>())
+			if (s.name.StartsWith("shadow")) return s;
+		return null;
 	}
 }
