@@ -23,10 +23,6 @@ public class Times : MonoBehaviour {
 		get { return pinataTime <= 0; }
 	}
 
-	/// <summary>
-	/// The current time stamp, in real seconds.
-	/// </summary>
-	public float now {
-		get { return Time.realtimeSinceStartup; }
-	}
+	// The clock the timers are set against: seconds since the program started (not saved).
+	public float now { get { return Time.realtimeSinceStartup; } }
 }
