@@ -55,6 +55,7 @@ public class NewGamePlusShop : UIPage
     StartShop();
     inst = this;
     newGameButton.available = true;
+    newGameButton.SetInvoke(OnPressNewGameButton);
     if (SaveObject.Get<Progress>().candyGiveaway > 0)
       FPI.inst.GiveCandy();
     SaveObject.Get<Progress>().timeTravelSeen = true;
@@ -408,6 +409,7 @@ public class NewGamePlusShop : UIPage
     if (numAvailableCandies <= 0)
     {
       UI.GetPage("pop_confirmNewGamePlus").Show();
+      UI.GetButton("bt_confirmNewGamePlus", true).SetInvoke(itm => ConfirmAndNewGamePlus());
       // The integer division rounds down before CeilToInt sees it, e.g. 7 pieces keep 3 and 4 are
       // shown as lost.
       int amountToStay = Mathf.CeilToInt((int)SaveObject.Get<Progress>().recipePieces / 2);

@@ -73,7 +73,7 @@ public class ShopItem : MonoBehaviour {
         Master.caller.ListenEcho<ShopItem>("getAvailableDiscounts", canBeDiscountedCallback);
 
         Master.caller.ListenEcho<Vector2>("checkBoughtAdvancement", OnCheckBought);
-        Master.caller.Listen("ResetOnNewRift", ResetOverclocks);
+        Master.caller.Listen("NewRift", ResetOverclocks);
 
         Master.caller.ListenEcho("MustResetOverclock", MustIReset);
 

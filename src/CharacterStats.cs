@@ -1,0 +1,72 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's balance values and formulas. Where no file states a value, the plainest one the
+/// callers imply is taken, and said so.
+/// </summary>
+public static class CharacterStats {
+
+	// ---- opponents ----
+
+	/// <summary>
+	/// Maximum health of the current opponent: it grows with that opponent's level bought in the
+	/// shop (Progress.opponent1..5). Not stated anywhere: 1000 per level, at least one level.
+	/// </summary>
+	public static float opponentHealth {
+		get {
+			Progress prog = SaveObject.Get<Progress> ();
+			int level;
+			switch ((int)prog.curOpponent) {
+			case 0: level = (int)prog.opponent1; break;
+			case 1: level = (int)prog.opponent2; break;
+			case 2: level = (int)prog.opponent3; break;
+			case 3: level = (int)prog.opponent4; break;
+			default: level = (int)prog.opponent5; break;
+			}
+			return 1000f * Mathf.Max (1, level);
+		}
+	}
+
+	// ---- shop ----
+
+	/// <summary>
+	/// Levels an upgrade may go past its normal maximum at a New Game+ overclock level. Not
+	/// stated anywhere: one level per candy token put in it.
+	/// </summary>
+	public static int maxOverclock (int overclockLevel) {
+		return Mathf.Max (0, overclockLevel);
+	}
+
+	/// <summary>
+	/// Minutes of double money a pinata's double-money card gives. Not stated anywhere: 30.
+	/// </summary>
+	public static float cashDoublerTime = 30f;
+
+	// ---- New Game+ (one candy token per level) ----
+
+	/// <summary>
+	/// Cash multiplier at a New Game+ money level. Not stated anywhere: x1, plus 1 per level.
+	/// </summary>
+	public static float cashMultiplier (int level) {
+		return 1 + Mathf.Max (0, level);
+	}
+
+	/// <summary>
+	/// Gold a new game starts with at a New Game+ starting-money level. Not stated anywhere: 1000
+	/// per level.
+	/// </summary>
+	public static long startingMoney (int level) {
+		return 1000L * Mathf.Max (0, level);
+	}
+
+	/// <summary>
+	/// Candy dust multiplier at a New Game+ token level. Not stated anywhere: x1, plus 1 per level.
+	/// </summary>
+	public static int maxTokenMult (int level) {
+		return 1 + Mathf.Max (0, level);
+	}
+
+	public static int currentTokenMultiplier {
+		get { return maxTokenMult (SaveObject.Get<Progress> ().tokenMultiplierLevel); }
+	}
+}

@@ -1,0 +1,298 @@
+using System.Collections.Generic;
+using UnityEngine;
+using DG.Tweening;
+
+/// <summary>
+/// The front end around the runs: the shop, the pinata, New Game+ and the mission screens.
+/// One lives in the scene (inst); its statics are the front end's shared state.
+/// </summary>
+public class FPI : MonoBehaviour {
+	public static FPI inst;
+
+	void Awake () {
+		inst = this;
+		if (pointer == null) {
+			pointer = (GameObject)Instantiate (Resources.Load ("ui/pointer"));
+			pointer.name = "pointer";
+			pointer.SetActive (false);
+		}
+		Master.caller.Listen ("ShowMissionStrips", OnShowMissionStrips);
+	}
+
+	void OnDestroy () {
+		Master.caller.CancelListen ("ShowMissionStrips", OnShowMissionStrips);
+	}
+
+	void Update () {
+		if (saveMe) {
+			saveMe = false;
+			SaveObject.progressCloud = RealProgress ();
+			SaveObject.Save ();
+		}
+		UpdatePinataClock ();
+	}
+
+	// ---- save ----
+
+	/// <summary>
+	/// Set to have the save written at the end of the frame's update.
+	/// </summary>
+	public static bool saveMe;
+
+	/// <summary>
+	/// How far the player has come, to tell which of two copies of a save is ahead: the lifetime
+	/// earnings, which only grow.
+	/// </summary>
+	public static long RealProgress () {
+		return (long)SaveObject.Get<KongStats> ().earn;
+	}
+
+	// ---- shop ----
+
+	public static bool shopShown;
+	/// <summary>
+	/// The tutorial pointer, moved onto the button the tutorial waits for.
+	/// </summary>
+	public static GameObject pointer;
+	public bool firstOpponentTuto;
+
+	static ShopItemExtension _shopItemExtension;
+	/// <summary>
+	/// The shop's detail panel, found once the shop is shown.
+	/// </summary>
+	public static ShopItemExtension shopItemExtension {
+		get {
+			if (_shopItemExtension == null) _shopItemExtension = FindObjectOfType<ShopItemExtension> ();
+			return _shopItemExtension;
+		}
+	}
+
+	// Consumable buttons answer the echo named by their stat (ConsumableButton).
+	static readonly string[] consumables = { "chiliBomb", "fuelFajita", "paparazziPepper" };
+
+	public static void UpdateConsumableDisplay () {
+		foreach (string stat in consumables) {
+			foreach (ShopItem item in Master.caller.Echo<ShopItem> (stat)) {
+				item.UpdateMe (true);
+			}
+		}
+	}
+
+	/// <summary>
+	/// Shows the pop-tart count (the consumables' token) wherever the menus show it.
+	/// </summary>
+	public void UpdatePopTarts () {
+		Transform field = UI.Get ("numPopTarts");
+		if (field != null) field.GetComponent<tk2dTextMesh> ().text = UI.spacify ((int)SaveObject.Get<Progress> ().popTarts);
+	}
+
+	/// <summary>
+	/// A chest key earned by a purchase pops at worldPos and flies to the HUD key icon
+	/// (KeyForChest).
+	/// </summary>
+	public void SpawnKey (Vector3 worldPos) {
+		Puppet.instantiate ("ui/keyForChest", worldPos + new Vector3 (0, 0, -100));
+	}
+
+	/// <summary>
+	/// The key has reached the key icon: the icon's count catches up and pulses.
+	/// </summary>
+	public void OnSpawnKeyFinished () {
+		GameObject keySymb = UI.Get ("keySymb").gameObject;
+		if (!keySymb.activeInHierarchy) keySymb = UI.Get ("keySymb2").gameObject;
+		tk2dTextMesh count = keySymb.GetComponentInChildren<tk2dTextMesh> ();
+		if (count != null) count.text = ((int)SaveObject.Get<Progress> ().numKeys).ToString ();
+		keySymb.transform.localScale = new Vector3 (1.3f, 1.3f, 1f);
+		keySymb.transform.DOScale (1f, .2f).SetEase (Ease.OutQuad);
+	}
+
+	// ---- pinata ----
+
+	public Loto loto = new Loto ();
+	public bool blockNextDebrief;
+
+	/// <summary>
+	/// The live prize table of the pinata, seeded from Loto.bonusPercentAppear.
+	/// </summary>
+	public static List<Vector2> bonusPercentAppear;
+
+	/// <summary>
+	/// Seconds between two free pinatas. Not stated anywhere: 4 hours (the countdown is shown in
+	/// hours).
+	/// </summary>
+	public const float pinataInterval = 4 * 3600;
+
+	int pinataTick;
+
+	/// <summary>
+	/// Counts down to the next free pinata in real time, and tells the pinata buttons the time left
+	/// every 60 frames ("UpdatePinataTime").
+	/// </summary>
+	void UpdatePinataClock () {
+		Times times = SaveObject.Get<Times> ();
+		if (times.pinataTime > 0) times.pinataTime = Mathf.Max (0, times.pinataTime - Time.unscaledDeltaTime);
+		if (pinataTick++ % 60 == 0) Master.caller.Call ("UpdatePinataTime", (float)times.pinataTime);
+	}
+
+	/// <summary>
+	/// Opens a pinata for a credit (KongStats.nP, or nSP for a super one). A pinata given as a
+	/// reward brings its own credit, which the draw uses up.
+	/// </summary>
+	public void BeginPinataBought (bool isSuper = false) {
+		KongStats ks = SaveObject.Get<KongStats> ();
+		if (isSuper) {
+			if ((int)ks.nSP + (int)ks.nP <= 0) ks.nSP++;
+		} else if ((int)ks.nP <= 0) ks.nP++;
+		Loto.pinataShown = true;
+		// The first call shows the card page, the second sets the draw up on it.
+		loto.BeginPinata (isSuper);
+		loto.BeginPinata (isSuper);
+	}
+
+	/// <summary>
+	/// The free pinata for players who bought the end of ads: three pinatas at once, and the
+	/// countdown starts again.
+	/// </summary>
+	public void ThreePinatasNoAd () {
+		SaveObject.Get<KongStats> ().nP += 3;
+		SaveObject.Get<Times> ().pinataTime = pinataInterval;
+		saveMe = true;
+		BeginPinataBought (false);
+	}
+
+	/// <summary>
+	/// Push notifications are a platform service that is not rebuilt.
+	/// </summary>
+	public void SendPushNotification () {
+	}
+
+	// ---- New Game+ and candy ----
+
+	public static float moneyMultWithNewGame {
+		get { return CharacterStats.cashMultiplier (SaveObject.Get<Progress> ().cashMultFromNewGameLevel); }
+	}
+
+	/// <summary>
+	/// Candy tokens put in the four New Game+ upgrades, one per level.
+	/// </summary>
+	public static int amountOfAssignedCandies {
+		get {
+			Progress prog = SaveObject.Get<Progress> ();
+			return Mathf.Max (0, (int)prog.overclockLevel) + Mathf.Max (0, (int)prog.cashMultFromNewGameLevel)
+				+ Mathf.Max (0, (int)prog.startingCashLevel) + Mathf.Max (0, (int)prog.tokenMultiplierLevel);
+		}
+	}
+
+	public static int GetAmountOfFreeCandies () {
+		return Mathf.Max (0, (int)SaveObject.Get<Progress> ().candiesTotal - amountOfAssignedCandies);
+	}
+
+	/// <summary>
+	/// Shows the candy tokens and dust on every candy bar.
+	/// </summary>
+	public void updateDust (long candyDust) {
+		foreach (CandyBar bar in FindObjectsOfType<CandyBar> ()) {
+			bar.UpdateGauge ((int)SaveObject.Get<Progress> ().candiesTotal, amountOfAssignedCandies, candyDust, true);
+		}
+	}
+
+	public void addDustThisGame (int amount) {
+		SaveObject.Get<Progress> ().candyDustThisGame += amount;
+		SaveObject.Get<Progress> ().candyDust += amount;
+		updateDust ((long)SaveObject.Get<Progress> ().candyDust);
+	}
+
+	public void updateDustVisualInMissions () {
+		updateDust ((long)SaveObject.Get<Progress> ().candyDust);
+	}
+
+	public void UpdateAllDustsectionInMission () {
+		Master.caller.Call ("refreshMissions");
+	}
+
+	/// <summary>
+	/// Hands out the candy tokens waiting to be given.
+	/// </summary>
+	public void GiveCandy () {
+		Progress prog = SaveObject.Get<Progress> ();
+		prog.candiesTotal += prog.candyGiveaway;
+		prog.candyGiveaway = 0;
+		saveMe = true;
+		updateDust ((long)prog.candyDust);
+	}
+
+	/// <summary>
+	/// Puts the tutorial pointer back on the item the shop tutorial waits for.
+	/// </summary>
+	public void CheckForPopupsAndFingers () {
+		if (firstOpponentTuto) UI.PointTo ("opponent2", pointer);
+	}
+
+	public bool HasNotGotBuffedOut () {
+		return !SaveObject.Get<Progress> ().buffedOut;
+	}
+
+	// What time travel keeps: the New Game+ state, the mods, the luchadors, the records and the
+	// time-travel unlock. The rest of Progress starts again from a new player's values.
+	static readonly string[] keptByTimeTravel = {
+		"ngp", "candiesTotal", "candyDust", "candyGiveaway", "overclockLevel", "cashMultFromNewGameLevel",
+		"startingCashLevel", "tokenMultiplierLevel", "recipePieces", "activeMods", "characters",
+		"bestDistance", "bestDistanceRift", "bestDistanceCumulated", "timeTravelUnlocked", "timeTravelSeen"
+	};
+
+	/// <summary>
+	/// Confirmed time travel: a new game starts with the New Game+ upgrades the shop wrote, the
+	/// starting money they give, and half the recipe pieces (as the confirm popup shows).
+	/// </summary>
+	public void NewGamePlusActivate3 (NewGamePlusShop shop) {
+		Progress prog = SaveObject.Get<Progress> ();
+		GameObject g = new GameObject ("newProgress");
+		Progress fresh = g.AddComponent<Progress> ();
+		foreach (System.Reflection.FieldInfo f in typeof(Progress).GetFields (System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.DeclaredOnly)) {
+			if (System.Array.IndexOf (keptByTimeTravel, f.Name) < 0) f.SetValue (prog, f.GetValue (fresh));
+		}
+		Destroy (g);
+		prog.ngp++;
+		prog.recipePieces = Mathf.CeilToInt ((int)prog.recipePieces / 2);
+		prog.golds = CharacterStats.startingMoney (prog.startingCashLevel);
+		prog.candyDustThisGame = 0;
+		UI.GetPage ("pop_confirmNewGamePlus").Hide (false, false);
+		shop.Hide (false, false);
+		saveMe = true;
+		Master.caller.Call ("SaveUpdated");
+		Master.caller.Call ("shopUpdated");
+	}
+
+	// ---- missions ----
+
+	public bool willUpdateMissions;
+
+	public void UpdateMissionQueueShown () {
+		willUpdateMissions = false;
+		Master.caller.Call ("showMissionIcons");
+	}
+
+	/// <summary>
+	/// Hides the page the item belongs to.
+	/// </summary>
+	public void HideMe (UIItem item) {
+		item.GetComponentInParent<UIPage> ().Hide (false, false);
+	}
+
+	/// <summary>
+	/// The debrief missions page is being shown: once it is up, it collects the accomplished
+	/// missions, and its continue buttons go on with it.
+	/// </summary>
+	void OnShowMissionStrips () {
+		PuppetMaster.WaitToDo (() => {
+			foreach (MissionPageForDebrief page in FindObjectsOfType<MissionPageForDebrief> ()) {
+				MissionPageForDebrief p = page;
+				foreach (string name in new[] { "missionContinue", "missionContinue1" }) {
+					Transform button = UI.Get (name, true);
+					if (button != null) button.GetComponent<UIButton> ().SetInvoke (itm => p.Continue ());
+				}
+				p.VerifyIfMissionsCompleted ();
+			}
+		}, 1);
+	}
+}
