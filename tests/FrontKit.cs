@@ -20,8 +20,9 @@ static class FrontKit {
 		return Node(parent, path).AddComponent<T>();
 	}
 
-	/// <summary>A text part at path under item, awake before the item is (its parent stays asleep
-	/// until the test wakes it).</summary>
+	/// <summary>A text part at path under item, awake before the item (asleep until the test wakes
+	/// it). Unity leaves the order of Awake between objects open; ShopItem's Awake refreshes its
+	/// parts, so in the game's scenes the parts had woken first.</summary>
 	public static T Part<T>(Transform item, string path) where T : Component {
 		string[] names = path.Split('/');
 		GameObject top = new GameObject(names[0]);
