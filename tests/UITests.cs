@@ -17,6 +17,35 @@ public class UITests
 	}
 
 	[Fact]
+	public void AButtonShowsLockedAndRefusesTapsUntilItsProgressFlagIsSet()
+	{
+		Engine.Reset();
+		var (page, go) = PageWith("sc_shop", "bt_consumables", typeof(UIButton), typeof(tk2dSprite));
+		var button = go.GetComponent<UIButton>();
+		var sprite = go.GetComponent<tk2dSprite>();
+		sprite.SetSprite("ui_bt_consumables");
+		var overlay = new GameObject("lockedOverlay").AddComponent<MeshRenderer>();
+		overlay.transform.SetParent(go.transform, false);
+		var grisaille = go.AddComponent<GrisailleIfNotYetUnlocked>();
+		grisaille.availableVariable = "consumablesAvailable";
+		grisaille.toAffect1 = button;
+		grisaille.toAffect2 = sprite;
+		grisaille.toAffect3 = overlay;
+
+		page.Show();
+		Assert.Equal("ui_bt_consumables_locked", sprite.GetCurrentSpriteDef().name);
+		Assert.True(overlay.enabled);
+		Assert.False(button.Select());
+
+		SaveObject.Get<Progress>().consumablesAvailable = true;
+		page.Hide();
+		page.Show();
+		Assert.Equal("ui_bt_consumables", sprite.GetCurrentSpriteDef().name);
+		Assert.False(overlay.enabled);
+		Assert.True(button.Select());
+	}
+
+	[Fact]
 	public void KongButtonBadgeShowsTheNotificationCountUpToNineAndHidesAtZero()
 	{
 		Engine.Reset();
