@@ -69,4 +69,48 @@ public static class CharacterStats {
 	public static int currentTokenMultiplier {
 		get { return maxTokenMult (SaveObject.Get<Progress> ().tokenMultiplierLevel); }
 	}
+
+	// ---- run ----
+
+	/// <summary>
+	/// Highest level of each upgrade (GameHelper weighs the levels bought against them). Not
+	/// stated anywhere: 10 each, as the shop's cost tables.
+	/// </summary>
+	public static int bouncinessLength = 10;
+	public static int maxStompLength = 10;
+	public static int oilLength = 10;
+	public static int extractorLength = 10;
+	public static int launchPowerLength = 10;
+	public static int copControlLength = 10;
+	public static int pantsonfireLength = 10;
+	public static int cakecarverLength = 10;
+	public static int pickpocketLength = 10;
+	public static int speedometerLength = 10;
+	public static int bodybuildingLength = 10;
+	public static int strengthLength = 10;
+
+	/// <summary>
+	/// The ring opponents' prefabs ("enemies/00_opponents/" + name), by Progress.curOpponent.
+	/// </summary>
+	public static string[] opponents = { "AnnouncerGummy", "Bernerd", "ChocoBunny", "IceCreamWizard", "Mechawbreaker" };
+
+	/// <summary>
+	/// Cash a knocked-out opponent gives. Not stated anywhere: 500.
+	/// </summary>
+	public static float opponentMoney = 500f;
+
+	/// <summary>
+	/// The cake carver level as bought (GameHelper compares it with the door step).
+	/// </summary>
+	public static float cakecarver {
+		get { return (int)SaveObject.Get<Progress> ().cakecarver; }
+	}
+
+	/// <summary>
+	/// How fast cop and cake gummies become common in the rift, from the cop control level. Not
+	/// stated anywhere: 1, less a tenth per level.
+	/// </summary>
+	public static float copControlSpawnRate {
+		get { return Mathf.Max (0.1f, 1f - 0.1f * (int)SaveObject.Get<Progress> ().copControl); }
+	}
 }

@@ -277,6 +277,8 @@ public class FPI : MonoBehaviour {
 	/// </summary>
 	public void HideMe (UIItem item) {
 		item.GetComponentInParent<UIPage> ().Hide (false, false);
+		// In the debrief, the next screen follows.
+		if (GameHelper.instance != null) Debrief.inst.DecideNextDebriefScreen ();
 	}
 
 	/// <summary>
@@ -294,5 +296,105 @@ public class FPI : MonoBehaviour {
 				p.VerifyIfMissionsCompleted ();
 			}
 		}, 1);
+	}
+
+	// ---- runs ----
+
+	/// <summary>
+	/// The last run's distance, in the run's raw units (x0.01 gives the shown meters).
+	/// </summary>
+	public float totalDistance;
+	public bool missionsShown;
+	/// <summary>
+	/// Play Games ids by the game's own leaderboard names (placeholders like FPM's achievement ids).
+	/// </summary>
+	public Dictionary<string, string> androidLeaderboardDictionairy = new Dictionary<string, string> { { "leaderboard_01", "PLAY_GAMES_LEADERBOARD_ID_01" } };
+	public System.Action afterAdCallback0;
+	public System.Action afterAdUnavailable;
+	public System.Action afterAdCallbackFailed0;
+
+	/// <summary>
+	/// An unlock pop-up of the debrief is up (UIBBPopup shows it; its close goes on with the
+	/// debrief).
+	/// </summary>
+	public void ShowUnlockPopup () {
+		AudioController.Play ("BB3_SFX_Unlock_Popup");
+	}
+
+	/// <summary>
+	/// The debrief's shop button: the debrief is put away and the shop shown.
+	/// </summary>
+	public void GotoShopFromGameplayInDebrief () {
+		UI.GetPage ("sc_debrief", true).Hide ();
+		UI.GetPage ("sc_debrief2", true).Hide ();
+		UI.GetPage ("hud_lengthThisRun", true).Hide ();
+		UIButton.RecoverFromDisableAll ();
+		pointer.SetActive (false);
+		shopShown = true;
+		UI.GetPage ("sc_shop").Show ();
+		Master.caller.Call ("shopUpdated");
+	}
+
+	public static void ResetSelectionInShop () {
+		_shopItemExtension = null;
+	}
+
+	/// <summary>
+	/// Reports the lifetime earnings to Kongregate's stats.
+	/// </summary>
+	public static void CheckEarn () {
+		KongregateAPI.GetAPI ().Stats.Submit ("earn", (long)SaveObject.Get<KongStats> ().earn);
+	}
+
+	/// <summary>
+	/// A white flash over the screen for 10 frames.
+	/// </summary>
+	public void Flash () {
+		UI.GetPage ("WhiteFlash", true).Show ();
+		PuppetMaster.WaitToDo (() => UI.GetPage ("WhiteFlash", true).Hide (), 10);
+	}
+
+	public void ShowTutoPopupStomp () {
+		UI.GetPage ("pop_tutoStomp").Show ();
+	}
+
+	public void ShowLastBossLifebar () {
+		UI.GetPage ("bossHealth", true).Show ();
+	}
+
+	/// <summary>
+	/// Ads are never available: the unavailable callback runs.
+	/// </summary>
+	public void ShowAd () {
+		if (afterAdUnavailable != null) afterAdUnavailable ();
+	}
+
+	public void ShowPinata2 () {
+		BeginPinataBought ();
+	}
+
+	/// <summary>
+	/// No pinata after all: whoever waited for the pinata's end goes on.
+	/// </summary>
+	public void NoPinata () {
+		System.Action callback = loto.finishPinataCallback;
+		loto.finishPinataCallback = null;
+		if (callback != null) callback ();
+	}
+
+	public void AdFailed () {
+		NoPinata ();
+	}
+
+	public void UpdateMissionScreens () {
+		Master.caller.Call ("refreshMissions");
+	}
+
+	/// <summary>
+	/// The missions are built from the loaded save: the lineup is filled and the screens show it.
+	/// </summary>
+	public void OnSaveRefresh () {
+		MissionPicker2.FillMissionLineup ();
+		UpdateMissionScreens ();
 	}
 }

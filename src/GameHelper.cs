@@ -734,6 +734,10 @@ public class GameHelper
 
     internal static void EndSession()
     {
+        GameMaster.caller.CancelListen("launch", (System.Action<float>)instance.OnLaunch);
+        GameMaster.caller.CancelListen("BeginBeginGame", instance.OnBeginBeginGame);
+        GameMaster.caller.CancelListen("midDoor", instance.ChangeEnvironment);
+        GameMaster.caller.CancelListen("doorCovered", instance.ChangeEnvironment01);
         instance = null;
         UI.GetPage("WhiteFade", true).Hide(true);
         UI.GetPage("WhiteFlash", true).Hide(true);

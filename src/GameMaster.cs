@@ -21,4 +21,26 @@ public class GameMaster {
 			return _allPlaysPuppet;
 		}
 	}
+
+	/// <summary>
+	/// What the next gameplay session is played with (level, character, opponent).
+	/// </summary>
+	public static SessionStats sessionStats = new SessionStats();
+
+	/// <summary>
+	/// Starts a gameplay session as the gameplay scene loads (Cameraman.Awake): a new run's stats,
+	/// then the run itself.
+	/// </summary>
+	public static void SessionInitialize() {
+		playerStats = new PlayerStats();
+		GameHelper.NewSession();
+	}
+
+	/// <summary>
+	/// Plays again: the session ends and the gameplay scene is loaded anew.
+	/// </summary>
+	public static void Restart() {
+		GameHelper.EndSession();
+		GameStart.inst.LoadGameplay();
+	}
 }

@@ -72,9 +72,18 @@ namespace UnityEngine
                     if (f.IsInitOnly || f.IsNotSerialized || f.DeclaringType == typeof(MonoBehaviour)) continue;
                     if (!engine && !f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) continue;
                     if (f.DeclaringType == typeof(Behaviour) || engine || Serializable(f.FieldType))
-                        f.SetValue(to, Copy(f.GetValue(from), map, depth));
+                        f.SetValue(to, Copy(f.GetValue(from) ?? EmptyCollection(f.FieldType, engine), map, depth));
                 }
             }
+        }
+
+        /// <summary>Unity's serializer never leaves a serialized list or array null: it comes out empty.</summary>
+        static object EmptyCollection(Type t, bool engine)
+        {
+            if (engine) return null;
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+            return null;
         }
 
         static bool Serializable(Type t)

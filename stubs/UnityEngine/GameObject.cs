@@ -25,6 +25,7 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return (Transform)components[0]; } }
+        public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public bool activeSelf { get { return activeSelfValue; } }
         /// <summary>Active itself and every parent; prefabs (assets) are never active in the hierarchy.</summary>

@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The host's side: the asset table with the art sizes the code measures, and a player who taps
+/// the play field and the buttons the screens offer.
+/// </summary>
+public static class Host
+{
+    /// <summary>
+    /// The table's prefabs, then the sizes of their art: the camera shows 1920x1080, a door's cake
+    /// is 1784x1180 (CakePartManager's example), the ring displays have their slots.
+    /// </summary>
+    public static void LoadAssets()
+    {
+        var dir = new System.IO.DirectoryInfo(AppContext.BaseDirectory);
+        while (!System.IO.File.Exists(System.IO.Path.Combine(dir.FullName, "example", "assets.txt")))
+        {
+            dir = dir.Parent;
+        }
+        Engine.LoadAssetTable(System.IO.Path.Combine(dir.FullName, "example", "assets.txt"));
+        var scene = (GameObject)Resources.Load("Scenes/Gameplay");
+        scene.transform.Find("CamContainer/gameCamera").GetComponent<Camera>().orthographicSize = 540;
+        scene.transform.Find("LevelMover/Ring").localPosition = new Vector3(0, -300, 0);
+        scene.transform.Find("MainChar").localPosition = new Vector3(0, -300, 0);
+        var ui = (GameObject)Resources.Load("Scenes/UI");
+        foreach (var display in ui.GetComponentsInChildren<DisplayItems>(true))
+        {
+            display.sprites = display.GetComponentsInChildren<tk2dSprite>(true);
+        }
+        ui.transform.Find("battleGroup/allies").GetComponent<DisplayItems>().isAllies = true;
+        var hi = ((GameObject)Resources.Load("Backgrounds/HiDistanceField")).GetComponent<HiDistance>();
+        hi.newRecordgo = hi.transform.Find("newRecord").gameObject;
+        hi.distance = hi.transform.Find("distance").GetComponent<tk2dTextMesh>();
+        hi.distance2 = hi.transform.Find("distance2").GetComponent<tk2dTextMesh>();
+        for (int i = 1; i <= 6; i++)
+        {
+            var door = (GameObject)Resources.Load("Doors/Door" + i);
+            door.transform.Find("back").localPosition = new Vector3(1800, 0, 0);
+            door.transform.Find("cake").localPosition = new Vector3(0, -590, 0);
+            door.transform.Find("cake").GetComponent<MeshRenderer>().localBounds = new Bounds(new Vector3(892, 590, 0), new Vector3(1784, 1180, 0));
+        }
+    }
+
+    /// <summary>
+    /// Plays like a person: in the ring it taps to launch, in flight it stomps when falling from
+    /// high, and it goes through the debrief's pop-ups and buttons to the shop and plays again.
+    /// </summary>
+    public class Player
+    {
+        public int shopsSeen;
+        readonly Action<string> say;
+        readonly HashSet<string> shown = new HashSet<string>();
+        int frames;
+        int lastReport;
+        bool inDoor;
+        bool stuck;
+
+        public Player(Action<string> say)
+        {
+            this.say = say;
+        }
+
+        bool Shown(string page)
+        {
+            var p = UI.Get(page, true);
+            return p != null && p.gameObject.activeInHierarchy;
+        }
+
+        bool Appeared(string page)
+        {
+            bool now = Shown(page);
+            bool was = shown.Contains(page);
+            if (now) shown.Add(page); else shown.Remove(page);
+            return now && !was;
+        }
+
+        public void Look()
+        {
+            frames++;
+            var hero = MainChar.instance;
+            if (GameHelper.instance != null && hero != null && !hero.launched && frames > 40)
+            {
+                say("Run " + GameStart.inst.runs + ": in the ring against " + BasicRingOpponent.inst.name.Replace("(Clone)", "") +
+                    " (health " + (int)SaveObject.Get<Progress>().curOpponentHealth + ")");
+                hero.OnTap();
+                lastReport = frames;
+            }
+            if (GameHelper.instance != null && hero != null && hero.launched && !hero.finished2)
+            {
+                if (hero.vY < -20 && hero.y > hero.floorY + 400 && !hero.stomping) hero.OnTap();
+                if (hero.inDoorMode != inDoor)
+                {
+                    inDoor = hero.inDoorMode;
+                    say(inDoor ? "  broke into door " + (GameHelper.instance.currentStep + 1) + " at speed " + (int)GameHelper.instance.generalSpeed
+                        : "  out of the door at speed " + (int)GameHelper.instance.generalSpeed + ", cake eaten " + (int)(CakePartManager.currentManager.percentEaten * 100) + "%");
+                }
+                if (hero.stuck && !stuck)
+                {
+                    say("  stuck in a door");
+                }
+                stuck = hero.stuck;
+                if (frames - lastReport >= 120)
+                {
+                    lastReport = frames;
+                    say("  distance " + (int)(GameHelper.instance.distance * 0.01f) + " m, speed " + (int)GameHelper.instance.generalSpeed +
+                        ", cash " + GameMaster.playerStats.killMoney + (hero.inDoorMode ? ", in a door" : ""));
+                }
+            }
+            if (Appeared("pop_forDebrief"))
+            {
+                say("Unlock pop-up: " + UI.Get<UIBBPopup>("pop_forDebrief").shownTitle);
+                UI.GetButton("bt_close", true).Select();
+            }
+            foreach (var name in new[] { "missionContinue", "missionContinue1" })
+            {
+                if (Appeared(name))
+                {
+                    say("Missions page: continue");
+                    UI.GetButton(name, true).Select();
+                }
+            }
+            if (Appeared("sc_debrief"))
+            {
+                say("Debrief: run over at " + (int)(FPI.inst.totalDistance * 0.01f) + " m (best " + (int)(SaveObject.Get<Progress>().bestDistance * 0.01f) +
+                    " m), " + LevelEventMonitor.numDoors + " doors");
+            }
+            if (Appeared("allButtons"))
+            {
+                say("  cash this run " + UI.Get<tk2dTextMesh>("fieldCashThisRun").text + " x" + UI.Get<tk2dTextMesh>("fieldTotalMultiplier").text +
+                    " = " + UI.Get<tk2dTextMesh>("fieldTotalCashThisRun").text + ", gold " + UI.Get<tk2dTextMesh>("fieldTotalCash").text);
+                UI.GetButton("bt_GoToShopInDebrief").Select();
+            }
+            if (Appeared("sc_shop"))
+            {
+                shopsSeen++;
+                var missions = new List<string>();
+                for (int i = 0; i < 3; i++)
+                {
+                    var slot = MissionPicker2.GetSlot(i);
+                    if (slot != null && slot.mission != null) missions.Add(slot.mission.id);
+                }
+                say("Shop: gold " + (long)SaveObject.Get<Progress>().golds + ", missions " + string.Join(", ", missions));
+                frames = 0;
+                UI.GetButton("bt_play").Select();
+            }
+        }
+    }
+}

@@ -1,0 +1,55 @@
+using UnityEngine;
+
+/// <summary>
+/// The goal of the cactus stomp ("enemies/StompsGoal"): it runs ahead of the hero, counts his
+/// ground stomps on the current MainCharStateInfiniteStomp, and escapes once it falls behind.
+/// </summary>
+public class EnemyStompGoal : BasicSimpleEntity
+{
+    public static bool goingAway;
+
+    public override void OnInstantiate()
+    {
+        base.OnInstantiate();
+        goingAway = false;
+        GameMaster.caller.Listen("stompInput", OnStomp);
+        GameMaster.caller.Listen("SucceedStomp", OnSuccess);
+    }
+
+    void OnStomp()
+    {
+        var state = MainChar.instance.currentState as MainCharStateInfiniteStomp;
+        if (state == null)
+        {
+            return;
+        }
+        state.OnStomp();
+        if (MainCharStateInfiniteStomp.curNumStomp >= MainCharStateInfiniteStomp.numStompToWin)
+        {
+            state.Success();
+        }
+    }
+
+    void OnSuccess()
+    {
+        goingAway = true;
+        Leave();
+    }
+
+    void Update()
+    {
+        if (!goingAway && transform.position.x < MainChar.instance.transform.position.x - 1500)
+        {
+            goingAway = true;
+            GameMaster.caller.Call("GummyStompGoalEscaped");
+            Leave();
+        }
+    }
+
+    void Leave()
+    {
+        GameMaster.caller.CancelListen("stompInput", OnStomp);
+        GameMaster.caller.CancelListen("SucceedStomp", OnSuccess);
+        pup.Pool();
+    }
+}

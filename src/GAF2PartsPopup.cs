@@ -1,0 +1,19 @@
+using UnityEngine;
+
+/// <summary>
+/// A pop-up animated in two GAF parts (the flash sale's "sc_newSale"): myCard is the card part,
+/// the child "card" (the page itself when it has none).
+/// </summary>
+public class GAF2PartsPopup : UIItem
+{
+    public GameObject myCard;
+
+    void Awake()
+    {
+        if (myCard == null)
+        {
+            var card = transform.Find("card");
+            myCard = card != null ? card.gameObject : gameObject;
+        }
+    }
+}

@@ -1,0 +1,56 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's start. It loads the save, builds the missions, puts up the front end ("Scenes/UI")
+/// and loads the gameplay scene ("Scenes/Gameplay"), whose Cameraman starts the session
+/// (GameMaster.SessionInitialize -> GameHelper.NewSession). The debrief's shop button opens the
+/// shop, and the shop's play button plays again (GameMaster.Restart loads the gameplay scene
+/// anew, as the engine reloads a scene).
+/// </summary>
+public class GameStart : MonoBehaviour
+{
+    public static GameStart inst;
+
+    public GameObject ui;
+    public GameObject gameplay;
+    public int runs;
+
+    void Awake()
+    {
+        inst = this;
+        DontDestroyOnLoad(gameObject);
+        SaveObject.Get<Progress>();
+        ui = (GameObject)Instantiate(Resources.Load("Scenes/UI"));
+        ui.name = "UI";
+        DontDestroyOnLoad(ui);
+        // The scene is saved with its pages hidden.
+        foreach (var page in ui.GetComponentsInChildren<UIPage>(true))
+        {
+            page.gameObject.SetActive(false);
+        }
+        FPM.StartMissions();
+        UI.PreloadPage("sc_debrief");
+        UI.PreloadPage("sc_shop");
+        UI.GetButton("bt_GoToShopInDebrief").SetInvoke(delegate { FPI.inst.GotoShopFromGameplayInDebrief(); });
+        UI.GetButton("bt_play").SetInvoke(delegate
+        {
+            UI.GetPage("sc_shop").Hide();
+            GameMaster.Restart();
+        });
+        LoadGameplay();
+    }
+
+    /// <summary>
+    /// Replaces the gameplay scene by a fresh one; its objects run their Awake as it loads.
+    /// </summary>
+    public void LoadGameplay()
+    {
+        if (gameplay != null)
+        {
+            DestroyImmediate(gameplay);
+        }
+        runs++;
+        gameplay = (GameObject)Instantiate(Resources.Load("Scenes/Gameplay"));
+        gameplay.name = "Gameplay";
+    }
+}

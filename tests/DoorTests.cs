@@ -1,0 +1,52 @@
+using UnityEngine;
+using Xunit;
+
+public class DoorTests {
+	// The first door of Level1 is at 15000: it is spawned as far ahead as it is still to run.
+	static Door DoorAhead(float ahead) {
+		RunKit.Start();
+		RunKit.Launch();
+		GameHelper.instance.distance = 15000 - ahead;
+		Engine.Step(2);
+		return Object.FindObjectOfType<Door>();
+	}
+
+	[Fact]
+	public void AStrongHeroBreaksInCarvesTheCakeTakesItsPickupsAndIsPaidForTheDoor() {
+		Engine.Reset();
+		Door door = DoorAhead(1500);
+		MainChar hero = MainChar.instance;
+		Assert.Equal(Level1.doorForce[0], door.forceToHave);
+		Transform cash = door.GetComponentInChildren<CashInDoor>().transform;
+		hero.y = cash.position.y;
+		hero.vY = 0;
+		hero.stopVerticalFor(1000);
+		GameHelper.instance.generalSpeed = 60;
+
+		Assert.True(RunKit.StepUntil(() => hero.inDoorMode, 100));
+		Assert.True(RunKit.StepUntil(() => !hero.inDoorMode, 300));
+		Assert.Equal("Environment2(Clone)", GameHelper.instance.environment.name);
+		Assert.True(cash == null);
+		Assert.True(CakePartManager.currentManager.percentEaten > 0);
+		Assert.Equal(1, LevelEventMonitor.numDoors);
+		Assert.Equal(1, SaveObject.Get<Progress>().numDoors);
+		Assert.Equal(1, GameHelper.instance.currentStep);
+		Assert.True(hero.stompPoints >= 1);
+		// The door's money and the cash bag's coins fly to the hero.
+		Engine.Step(60);
+		Assert.True(GameMaster.playerStats.killMoney >= Level1.doorMoney[0] + 250);
+	}
+
+	[Fact]
+	public void AWeakHeroSlamsIntoTheDoorAndIsStuck() {
+		Engine.Reset();
+		DoorAhead(500);
+		MainChar hero = MainChar.instance;
+		GameHelper.instance.generalSpeed = 20;
+		Assert.True(RunKit.StepUntil(() => hero.stuck, 300));
+		Assert.False(hero.inDoorMode);
+		Assert.Equal(0, GameHelper.instance.generalSpeed);
+		Assert.Equal(0, LevelEventMonitor.numDoors);
+		Assert.True(RunKit.StepUntil(() => hero.finished2, 100));
+	}
+}

@@ -1,0 +1,36 @@
+using System;
+using UnityEngine;
+
+/// <summary>Starts the game as the example does (its asset table and start) and plays it.</summary>
+static class RunKit {
+	public static Host.Player player;
+
+	/// <summary>The game's start on the example's assets, up to the hero waiting in the ring.</summary>
+	public static void Start() {
+		Host.LoadAssets();
+		new GameObject("GameStart").AddComponent<GameStart>();
+		player = new Host.Player(s => { });
+		Engine.Step(2);
+	}
+
+	public static void Launch() {
+		Engine.Step(40);
+		MainChar.instance.OnTap();
+		Engine.Step();
+	}
+
+	/// <summary>Frames until the condition holds (false if it never did within max).</summary>
+	public static bool StepUntil(Func<bool> done, int max = 3000) {
+		for (int i = 0; i < max; i++) {
+			if (done()) return true;
+			Engine.Step();
+		}
+		return done();
+	}
+
+	/// <summary>The player goes on until the shop (pop-ups closed, missions page and debrief).</summary>
+	public static bool PlayUntilShop() {
+		int shops = player.shopsSeen;
+		return StepUntil(() => { player.Look(); return player.shopsSeen > shops; }, 20000);
+	}
+}
