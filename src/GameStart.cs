@@ -1,18 +1,18 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
-/// The game's start. It loads the save, builds the missions, puts up the front end ("Scenes/UI")
-/// and loads the gameplay scene ("Scenes/Gameplay"), whose Cameraman starts the session
+/// The game's start. It loads the save, builds the missions, puts up the front end ("Scenes/UI",
+/// kept across scenes) and loads the gameplay scene, whose Cameraman starts the session
 /// (GameMaster.SessionInitialize -> GameHelper.NewSession). The debrief's shop button opens the
 /// shop, and the shop's play button plays again (GameMaster.Restart loads the gameplay scene
-/// anew, as the engine reloads a scene).
+/// anew).
 /// </summary>
 public class GameStart : MonoBehaviour
 {
     public static GameStart inst;
 
     public GameObject ui;
-    public GameObject gameplay;
     public int runs;
 
     void Awake()
@@ -31,6 +31,9 @@ public class GameStart : MonoBehaviour
         FPM.StartMissions();
         UI.PreloadPage("sc_debrief");
         UI.PreloadPage("sc_shop");
+        DontDestroyOnLoad(UI.Get("sc_debrief"));
+        DontDestroyOnLoad(UI.Get("sc_shop"));
+        DontDestroyOnLoad(FPI.pointer);
         UI.GetButton("bt_GoToShopInDebrief").SetInvoke(delegate { FPI.inst.GotoShopFromGameplayInDebrief(); });
         UI.GetButton("bt_play").SetInvoke(delegate
         {
@@ -40,17 +43,9 @@ public class GameStart : MonoBehaviour
         LoadGameplay();
     }
 
-    /// <summary>
-    /// Replaces the gameplay scene by a fresh one; its objects run their Awake as it loads.
-    /// </summary>
     public void LoadGameplay()
     {
-        if (gameplay != null)
-        {
-            DestroyImmediate(gameplay);
-        }
         runs++;
-        gameplay = (GameObject)Instantiate(Resources.Load("Scenes/Gameplay"));
-        gameplay.name = "Gameplay";
+        SceneManager.LoadScene("Gameplay");
     }
 }

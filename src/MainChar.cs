@@ -95,7 +95,7 @@ public class MainChar : BasicSimpleEntity
         }
         var prog = SaveObject.Get<Progress>();
         pickpocket = 1f + 0.1f * (int)prog.pickpocket;
-        stompPoints = (int)prog.maxStomp;
+        stompPoints = maxStompPoints;
         if (Cameraman.inst != null)
         {
             Cameraman.inst.toFollow = transform;
@@ -236,7 +236,7 @@ public class MainChar : BasicSimpleEntity
     }
 
     /// <summary>
-    /// Normal ground bounce: the fall is returned at 55% (plus bounciness) and the ground takes 15%
+    /// Normal ground bounce: the fall is returned at 55% (plus bounciness) and the ground takes 10%
     /// of the speed; under 8 the hero slides, losing 0.5 speed a frame. Inside a door the cake
     /// does the slowing, not the ground.
     /// </summary>
@@ -252,7 +252,7 @@ public class MainChar : BasicSimpleEntity
             return;
         }
         vY = rebound;
-        generalSpeed *= 1f - 0.15f * friction;
+        generalSpeed *= 1f - 0.1f * friction;
         MissionMaster2.Call("bounce");
         MissionMaster2.Call("touchGround");
     }
@@ -308,18 +308,15 @@ public class MainChar : BasicSimpleEntity
         var prog = SaveObject.Get<Progress>();
         float dist = GameHelper.instance.distance;
         FPI.inst.totalDistance = dist;
-        if (GameHelper.instance.riftLevel > 0)
+        bool rift = GameHelper.instance.riftLevel > 0;
+        Debrief.inst.willShowBestDist = dist > (rift ? prog.bestDistanceRift : prog.bestDistance);
+        if (Debrief.inst.willShowBestDist && rift)
         {
-            if (dist > prog.bestDistanceRift)
-            {
-                prog.bestDistanceRift = dist;
-                Debrief.inst.willShowBestDist = true;
-            }
+            prog.bestDistanceRift = dist;
         }
-        else if (dist > prog.bestDistance)
+        else if (Debrief.inst.willShowBestDist)
         {
             prog.bestDistance = dist;
-            Debrief.inst.willShowBestDist = true;
         }
         prog.firstLaunch = false;
         MissionMaster2.Call("endRun");
@@ -349,10 +346,11 @@ public class MainChar : BasicSimpleEntity
 
     public void Stomp()
     {
-        if (stompCooldown > 0 || stomping || y <= floorY + groundHeightMod + 1f)
+        if (stompCooldown > 0 || stomping || stompPoints < 1 || y <= floorY + groundHeightMod + 1f)
         {
             return;
         }
+        stompPoints--;
         stomping = true;
         fallStomping = true;
         wasStomping = false;
@@ -414,9 +412,17 @@ public class MainChar : BasicSimpleEntity
         generalSpeed += boost + help;
     }
 
+    /// <summary>
+    /// Stomps the hero holds: one, plus one per max stomp level.
+    /// </summary>
+    public float maxStompPoints
+    {
+        get { return 1 + (int)SaveObject.Get<Progress>().maxStomp; }
+    }
+
     public void receiveStompBoost(float points, Transform from = null)
     {
-        stompPoints = Mathf.Min(stompPoints + points, Mathf.Max(1, (int)SaveObject.Get<Progress>().maxStomp));
+        stompPoints = Mathf.Min(stompPoints + points, maxStompPoints);
     }
 
     /// <summary>
@@ -638,9 +644,10 @@ public class MainChar : BasicSimpleEntity
     /// </summary>
     public void tryChili()
     {
-        if (GameMaster.caller.Echo("isThereAChiliHere"))
+        var chili = FindObjectOfType<ChiliBomb>();
+        if (GameMaster.caller.Echo("isThereAChiliHere") && chili != null)
         {
-            GameMaster.caller.Call("useBomb");
+            chili.pup.Call("useBomb");
         }
         else
         {

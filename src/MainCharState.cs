@@ -50,12 +50,21 @@ public class MainCharState
         }
     }
 
+    /// <summary>
+    /// A stomp hits the ground: in normal play it blasts the gummies around (StompExplosion) and
+    /// throws the hero back up.
+    /// </summary>
     public virtual void LandStomp()
     {
         myChar.stomping = false;
         myChar.fallStomping = false;
         myChar.wasStomping = true;
         MissionMaster2.Call("stompFinished");
+        if (myChar.inNormalState)
+        {
+            myChar.StompExplosion();
+            myChar.vY = myChar.calcFinalRebound(30, 1);
+        }
     }
 
     public virtual void BounceOnGround()

@@ -157,6 +157,16 @@ public class Puppet : MonoBehaviour {
 		list.Add (action);
 	}
 
+	/// <summary>
+	/// Raises a local event: its listeners run.
+	/// </summary>
+	public void Call (string name) {
+		List<Action> list;
+		if (listeners.TryGetValue (name, out list))
+			foreach (Action a in list.ToArray ())
+				a ();
+	}
+
 	public void Pause () {
 		paused = true;
 	}
@@ -195,10 +205,21 @@ public class Puppet : MonoBehaviour {
 	}
 
 	#region POOLS
+	/// <summary>
+	/// The prefab's pool, without the copies a scene load destroyed.
+	/// </summary>
 	static Stack<Puppet> GetPool (string path) {
 		Stack<Puppet> pool;
 		if (!pools.TryGetValue (path, out pool))
 			pools [path] = pool = new Stack<Puppet> ();
+		foreach (Puppet p in pool) {
+			if (p == null) {
+				List<Puppet> live = new List<Puppet> (pool).FindAll (q => q != null);
+				live.Reverse ();
+				pools [path] = pool = new Stack<Puppet> (live);
+				break;
+			}
+		}
 		return pool;
 	}
 
