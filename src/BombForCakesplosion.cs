@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The bomb shown on a full stomp puck ("MainCharEffects/StompInDoorBomb"): it appears after a
-/// wait and, when used, blows the cake around it (an explosion that carves without slowing the
-/// hero).
+/// A cake bomb: shown on a full stomp puck ("MainCharEffects/StompInDoorBomb", appearing after a
+/// wait) or lying in a door ("Doors/DoorBomb", set off when the carving or a blast reaches it). It
+/// blows the cake around it: an explosion that carves without slowing the hero.
 /// </summary>
 public class BombForCakesplosion : Base
 {
@@ -19,8 +19,18 @@ public class BombForCakesplosion : Base
         if (CakePartManager.currentManager != null)
         {
             CakePartManager.currentManager.touchChar = false;
-            CakePartManager.currentManager.VerifyDistanceSections(MainChar.instance.transform.position, 400);
+            CakePartManager.currentManager.VerifyDistanceSections(transform.position, 400);
         }
         pup.Pool();
+    }
+
+    void Touched()
+    {
+        GoExplode();
+    }
+
+    void TouchedByChar()
+    {
+        GoExplode();
     }
 }

@@ -475,8 +475,9 @@ public class CakePartManager:MonoBehaviour
         while (i-- > 0)
         {
             // Clamps i because messages sent below can recurse into this method and shrink the
-            // list.
+            // list, possibly to nothing.
             i = Mathf.Min(allDoorAssets.Count - 1, i);
+            if (i < 0) break;
             if (((Vector2)allDoorAssets[i].localPosition-from).sqrMagnitude < radSqr)
             {
                 Transform originalParent = allDoorAssets[i];

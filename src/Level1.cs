@@ -5,7 +5,7 @@ using UnityEngine;
 /// The default level. No file states its data: doors come further apart at every step (the
 /// distance bar of DistanceLine spans door to door), one level item sits before the third door,
 /// each step spawns a little more health and fewer bonuses, and every step has a cash bag in its
-/// door, the third one also a chest piece (CakePartManager reads doorAssets per step).
+/// door, the first also a bomb and a chest piece (CakePartManager reads doorAssets per step).
 /// </summary>
 public class Level1 : BasicLevel
 {
@@ -30,12 +30,13 @@ public class Level1 : BasicLevel
             SpawnInfos[i] = new SpawnInfoVO(riftStage: i, BonusWalker: 10 + 5 * i, healthWalker: 100 + 50 * i, percentFlyer: 0.15f + 0.02f * i, percentCop: 0.02f * i, percentCake: 0.03f * i, overallWeight: new[] { 60f, 30f, 10f });
         }
         specialSpawns = new SpecialSpawner[0];
+        // Asset 0 is "Doors/DoorBomb", 1 "Doors/DoorCash", 2 "Doors/DoorChestPiece"
+        // (CakePartManager.assetLookup): each door holds a cash bag, the first shows all three.
         doorAssets = new DoorAsset[10][];
         for (int i = 0; i < 10; i++)
         {
-            // Asset 1 is "Doors/DoorCash", 2 "Doors/DoorChestPiece" (CakePartManager.assetLookup).
-            doorAssets[i] = i == 2
-                ? new DoorAsset[] { new DoorAsset(1, new Vector2(0.2f, 0.2f), new Vector2(0.5f, 0.8f)), new DoorAsset(2, new Vector2(0.5f, 0.2f), new Vector2(0.8f, 0.8f)) }
+            doorAssets[i] = i == 0
+                ? new DoorAsset[] { new DoorAsset(1, new Vector2(0.2f, 0.2f), new Vector2(0.4f, 0.8f)), new DoorAsset(0, new Vector2(0.4f, 0.2f), new Vector2(0.6f, 0.8f)), new DoorAsset(2, new Vector2(0.6f, 0.2f), new Vector2(0.8f, 0.8f)) }
                 : new DoorAsset[] { new DoorAsset(1, new Vector2(0.2f, 0.2f), new Vector2(0.8f, 0.8f)) };
         }
         totalTime = 0;

@@ -12,7 +12,7 @@ public class DoorTests {
 	}
 
 	[Fact]
-	public void AStrongHeroBreaksInCarvesTheCakeTakesItsPickupsAndIsPaidForTheDoor() {
+	public void AStrongHeroBreaksInCarvesTheCakeAndIsPaidForTheDoorAndItsPickupsAreTaken() {
 		Engine.Reset();
 		Door door = DoorAhead(1500);
 		MainChar hero = MainChar.instance;
@@ -22,6 +22,16 @@ public class DoorTests {
 		hero.vY = 0;
 		hero.stopVerticalFor(1000);
 		GameHelper.instance.generalSpeed = 60;
+
+		// A blast reaching the bomb and the chest piece sets them off.
+		Transform bomb = door.GetComponentInChildren<BombForCakesplosion>().transform;
+		Transform chest = door.GetComponentInChildren<ChestInDoor>().transform;
+		CakePartManager.currentManager.VerifyDistanceSections(bomb.position, 160);
+		CakePartManager.currentManager.VerifyDistanceSections(chest.position, 160);
+		Assert.False(bomb.gameObject.activeSelf);
+		Engine.Step();
+		Assert.True(chest == null);
+		Assert.Contains(SpecialEvent.WonChestPieceFromDoors, GameMaster.playerStats.specialEvents);
 
 		Assert.True(RunKit.StepUntil(() => hero.inDoorMode, 100));
 		Assert.True(RunKit.StepUntil(() => !hero.inDoorMode, 300));

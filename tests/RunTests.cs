@@ -13,6 +13,15 @@ public class RunTests {
 		Assert.True(hero.y > ringY + 100);
 		Assert.True(GameHelper.instance.generalSpeed > 40);
 
+		// He comes down and bounces off the ground, which takes some of his speed.
+		float before = 0;
+		Assert.True(RunKit.StepUntil(() => {
+			bool bounced = hero.y <= hero.floorY + 1 && hero.vY > 0;
+			if (!bounced) before = GameHelper.instance.generalSpeed;
+			return bounced;
+		}));
+		Assert.True(GameHelper.instance.generalSpeed < before);
+
 		// Gummies come ahead of the hero.
 		Assert.True(RunKit.StepUntil(() => BasicEnemy.allEnemies.Exists(e => e.x > hero.x + 1000)));
 		// A gummy under the falling hero bounces him up and speeds him on.
