@@ -50,5 +50,6 @@ public class DebriefTests {
 		Assert.NotSame(session, GameHelper.instance);
 		Assert.False(MainChar.instance.launched);
 		Assert.NotNull(BasicRingOpponent.inst);
+		Assert.DoesNotContain(Engine.logs, l => l.StartsWith("Error"));
 	}
 }

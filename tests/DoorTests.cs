@@ -45,6 +45,7 @@ public class DoorTests {
 		// The door's money and the cash bag's coins fly to the hero.
 		Engine.Step(60);
 		Assert.True(GameMaster.playerStats.killMoney >= Level1.doorMoney[0] + 250);
+		Assert.DoesNotContain(Engine.logs, l => l.StartsWith("Error"));
 	}
 
 	[Fact]
@@ -58,5 +59,6 @@ public class DoorTests {
 		Assert.Equal(0, GameHelper.instance.generalSpeed);
 		Assert.Equal(0, LevelEventMonitor.numDoors);
 		Assert.True(RunKit.StepUntil(() => hero.finished2, 100));
+		Assert.DoesNotContain(Engine.logs, l => l.StartsWith("Error"));
 	}
 }

@@ -47,5 +47,6 @@ public class RunTests {
 		Assert.True(RunKit.StepUntil(() => hero.finished2));
 		Assert.Equal(0, GameHelper.instance.generalSpeed);
 		Assert.True(RunKit.StepUntil(() => UI.GetPage("sc_missionsInDebrief1").isShown, 100));
+		Assert.DoesNotContain(Engine.logs, l => l.StartsWith("Error"));
 	}
 }

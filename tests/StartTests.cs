@@ -24,5 +24,6 @@ public class StartTests {
 		Assert.Equal(best, prog.bestDistance);
 		Assert.False(prog.firstLaunch);
 		Assert.Equal(CharacterStats.opponents[prog.curOpponent] + "(Clone)", BasicRingOpponent.inst.name);
+		Assert.DoesNotContain(Engine.logs, l => l.StartsWith("Error"));
 	}
 }
