@@ -30,6 +30,15 @@ public static class Host
             display.sprites = display.GetComponentsInChildren<tk2dSprite>(true);
         }
         ui.transform.Find("battleGroup/allies").GetComponent<DisplayItems>().isAllies = true;
+        var meter = ui.transform.Find("hud/hud_stompMeter").GetComponent<PucksCollection>();
+        meter.puckPrefab = (GameObject)Resources.Load("ui/stompPuck");
+        meter.highest = meter.transform.Find("highest");
+        meter.lowest = meter.transform.Find("lowest");
+        meter.highest.localPosition = new Vector3(0, 150, 0);
+        meter.total = meter.valPerPuck = 1;
+        meter.puckPrefab.transform.Find("fillBehind").GetComponent<MeshRenderer>().localBounds = new Bounds(Vector3.zero, new Vector3(40, 100, 0));
+        ((GameObject)Resources.Load("enemies/HotPepper")).GetComponent<BasicEnemy>().specialEffect = SpecialEnemyType.hotPepper;
+        ((GameObject)Resources.Load("enemies/HoneyPot")).GetComponent<BasicEnemy>().specialEffect = SpecialEnemyType.honeyPot;
         var hi = ((GameObject)Resources.Load("Backgrounds/HiDistanceField")).GetComponent<HiDistance>();
         hi.newRecordgo = hi.transform.Find("newRecord").gameObject;
         hi.distance = hi.transform.Find("distance").GetComponent<tk2dTextMesh>();

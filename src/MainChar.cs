@@ -49,6 +49,7 @@ public class MainChar : BasicSimpleEntity
     public AudioObject music;
     public string currentAnim;
 
+    PucksCollection stompMeter;
     int verticalFrozen;
     int stompCooldown;
     int stoppedFrames;
@@ -95,6 +96,13 @@ public class MainChar : BasicSimpleEntity
         var prog = SaveObject.Get<Progress>();
         pickpocket = 1f + 0.1f * (int)prog.pickpocket;
         stompPoints = maxStompPoints;
+        stompMeter = FindObjectOfType<PucksCollection>();
+        if (stompMeter != null)
+        {
+            stompMeter.total = maxStompPoints;
+            stompMeter.populate();
+            stompMeter.setValSpecial(stompPoints);
+        }
         if (Cameraman.inst != null)
         {
             Cameraman.inst.toFollow = transform;
@@ -164,6 +172,7 @@ public class MainChar : BasicSimpleEntity
         var prog = SaveObject.Get<Progress>();
         launched = true;
         GameMaster.ingame = true;
+        music = AudioController.PlayMusic("BB3 - Gameplay");
         generalSpeed = 40f + 30f * percent + 5f * (int)prog.launchPower;
         vY = 30f + 15f * percent;
         MissionMaster2.Call("launch");
@@ -345,11 +354,15 @@ public class MainChar : BasicSimpleEntity
 
     public void Stomp()
     {
-        if (stompCooldown > 0 || stomping || stompPoints < 1 || y <= floorY + groundHeightMod + 1f)
+        if (stompCooldown > 0 || stomping || (stompPoints < 1 && !infiniteStomp) || y <= floorY + groundHeightMod + 1f)
         {
             return;
         }
-        stompPoints--;
+        if (!infiniteStomp)
+        {
+            stompPoints--;
+            ShowStompPoints();
+        }
         stomping = true;
         fallStomping = true;
         wasStomping = false;
@@ -422,6 +435,18 @@ public class MainChar : BasicSimpleEntity
     public void receiveStompBoost(float points, Transform from = null)
     {
         stompPoints = Mathf.Min(stompPoints + points, maxStompPoints);
+        ShowStompPoints();
+    }
+
+    /// <summary>
+    /// The rocket-slam meter in the HUD shows the stomps held.
+    /// </summary>
+    void ShowStompPoints()
+    {
+        if (stompMeter != null)
+        {
+            stompMeter.val = stompPoints;
+        }
     }
 
     /// <summary>
@@ -474,6 +499,12 @@ public class MainChar : BasicSimpleEntity
             case SpecialEnemyType.police:
                 OnHurt();
                 break;
+            case SpecialEnemyType.hotPepper:
+                SetState(new MainCharStateInfiniteStomp());
+                break;
+            case SpecialEnemyType.honeyPot:
+                SetState(new MainCharStateNyan());
+                break;
         }
     }
 
@@ -500,6 +531,9 @@ public class MainChar : BasicSimpleEntity
     {
         inDoorMode = true;
         GameHelper.instance.scrollSlow = true;
+        GameMaster.caller.Call("appearBombs");
+        currentState.OnDoor();
+        QuitSpecial();
         if (CakePartManager.currentManager != null)
         {
             CakePartManager.currentManager.touchChar = true;
@@ -510,6 +544,7 @@ public class MainChar : BasicSimpleEntity
     {
         inDoorMode = false;
         GameHelper.instance.scrollSlow = false;
+        GameMaster.caller.Call("ThroughDoor");
     }
 
     public void CheckIfFinishedOnDoor()
@@ -665,6 +700,7 @@ public class MainChar : BasicSimpleEntity
     public void SpawnMyAllies()
     {
         AudioController.Play("BB3_SFX_Allies_Cheer");
+        Puppet.instantiate("MainCharEffects/ChiliBomb", transform.position + new Vector3(-300, 300, 0));
     }
 
     public void isNowSupposedToBeInRift()

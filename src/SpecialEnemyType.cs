@@ -9,5 +9,7 @@ public enum SpecialEnemyType
     cash,
     airCash,
     explosive,
-    airExplosive
+    airExplosive,
+    hotPepper,
+    honeyPot
 }
