@@ -37,6 +37,9 @@ public static class Host
         meter.highest.localPosition = new Vector3(0, 150, 0);
         meter.total = meter.valPerPuck = 1;
         meter.puckPrefab.transform.Find("fillBehind").GetComponent<MeshRenderer>().localBounds = new Bounds(Vector3.zero, new Vector3(40, 100, 0));
+        var hook = ((GameObject)Resources.Load("pineapple")).transform.Find("hookVisual");
+        hook.Find("rope").GetComponent<MeshRenderer>().localBounds = new Bounds(Vector3.zero, new Vector3(50, 10, 0));
+        hook.gameObject.SetActive(false);
         ((GameObject)Resources.Load("enemies/HotPepper")).GetComponent<BasicEnemy>().specialEffect = SpecialEnemyType.hotPepper;
         ((GameObject)Resources.Load("enemies/HoneyPot")).GetComponent<BasicEnemy>().specialEffect = SpecialEnemyType.honeyPot;
         var hi = ((GameObject)Resources.Load("Backgrounds/HiDistanceField")).GetComponent<HiDistance>();
@@ -117,7 +120,7 @@ public static class Host
                         ", cash " + GameMaster.playerStats.killMoney + (hero.inDoorMode ? ", in a door" : ""));
                 }
             }
-            if (Appeared("pop_forDebrief"))
+            if (Shown("pop_forDebrief"))
             {
                 say("Unlock pop-up: " + UI.Get<UIBBPopup>("pop_forDebrief").shownTitle);
                 UI.GetButton("bt_close", true).Select();

@@ -370,6 +370,19 @@ public class MainChar : BasicSimpleEntity
         MissionMaster2.Call("startStomp");
     }
 
+    /// <summary>
+    /// The hook catches the first gummy ahead within 1000.
+    /// </summary>
+    public bool Hook()
+    {
+        var e = BasicEnemy.allEnemies.Find(g => !g.isDead && g.x > x && g.x < x + 1000);
+        if (e != null)
+        {
+            SetState(new MainCharStateHook(e));
+        }
+        return e != null;
+    }
+
     public void StompCooldown(int frames)
     {
         stompCooldown = frames;

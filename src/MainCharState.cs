@@ -24,11 +24,11 @@ public class MainCharState
     }
 
     /// <summary>
-    /// A tap in the air starts a stomp.
+    /// A tap in the air starts a stomp; the pineapple throws its hook when a gummy is in reach.
     /// </summary>
     public virtual void OnClick()
     {
-        if (!canControl)
+        if (!canControl || (myChar.isPineapple && myChar.Hook()))
         {
             return;
         }

@@ -41,11 +41,15 @@ public class PowerUpTests {
 		// In a door each full puck shows a bomb; past the door they go.
 		hero.beginThroughDoor(false);
 		Engine.Step(3);
-		var bombs = Object.FindObjectsOfType<BombForCakesplosion>().Where(b => b.transform.parent != null && b.transform.parent.GetComponent<StompPuck>() != null).ToArray();
-		Assert.Equal(2, bombs.Length);
+		var bombs = meter.pucks.Select(p => p.GetComponentInChildren<BombForCakesplosion>()).ToArray();
 		Assert.All(bombs, b => Assert.True(b.gameObject.activeInHierarchy));
+		// A stomp there spends the top puck, whose bomb goes off; past the door the other goes.
+		Assert.True(RunKit.StepUntil(() => !hero.stomping && hero.y > hero.floorY + 100));
+		hero.OnTap();
+		Assert.False(bombs[1].gameObject.activeSelf);
+		Assert.NotNull(Object.FindObjectOfType<Explosion>());
 		hero.exitDoor(0, 0);
-		Assert.All(bombs, b => Assert.False(b.gameObject.activeSelf));
+		Assert.False(bombs[0].gameObject.activeSelf);
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -54,7 +58,7 @@ public class PowerUpTests {
 		Engine.Reset();
 		MainChar hero = LaunchedHero();
 		LandOn(hero, "enemies/HotPepper");
-		var state = Assert.IsType<MainCharStateInfiniteStomp>(hero.currentState);
+		Assert.IsType<MainCharStateInfiniteStomp>(hero.currentState);
 		Assert.True(hero.infiniteStomp);
 		Engine.Step();
 		Assert.NotNull(Object.FindObjectOfType<EnemyStompGoal>());
@@ -118,6 +122,80 @@ public class PowerUpTests {
 		hero.beginThroughDoor(false);
 		Assert.True(hero.inNormalState);
 		Assert.True(GameHelper.instance.generalSpeed >= speed + GummyStats.nyanHorizontal / 3);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void AtTheEndOfTheGameTheChiliComesWithTheAlliesFliesToTheHeroAndEndsTheChili() {
+		Engine.Reset();
+		MainChar hero = LaunchedHero();
+		// The last run of the game: its debrief finishes the game.
+		GameHelper.instance.isEnding = true;
+		GameMaster.playerStats.specialEvents.Add(SpecialEvent.FinishedGame2);
+		Assert.True(RunKit.StepUntil(() => Object.FindObjectOfType<ChiliBomb>() != null));
+		var chili = Object.FindObjectOfType<ChiliBomb>();
+		Assert.True((chili.transform.position - hero.transform.position).magnitude > 300);
+
+		// 100 frames later it flies to the hero; there the end goes on to the comic strip.
+		Assert.True(RunKit.StepUntil(() => !chili.gameObject.activeSelf, 600));
+		Assert.True(((Vector2)(chili.transform.position - hero.transform.position)).magnitude <= 90);
+		Assert.Equal(GameState.launching, PuppetMaster.gameState);
+		Assert.True(RunKit.StepUntil(() => UI.GetPage("comicStrip_end1").isShown, 300));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void PineappleAndPolloCaughtInARunGiveTheirStarsAndTheirLuchadorsAtTheDebrief() {
+		Engine.Reset();
+		RunKit.Start();
+		var events = GameHelper.instance.currentLevel.events;
+		events.Insert(0, new LevelEvent("Pollo", 5000, 21));
+		events.Insert(0, new LevelEvent("Pineapple", 4000, 20));
+		RunKit.Launch();
+		var stars = new System.Collections.Generic.List<string>();
+		Assert.True(RunKit.StepUntil(() => {
+			foreach (var star in Object.FindObjectsOfType<Star>())
+				if (!stars.Contains(star.starId + star.delay)) stars.Add(star.starId + star.delay);
+			return stars.Count == 3;
+		}, 1000));
+		Assert.Equal(new[] { "Pineapple0", "Pollo0", "CakeCarver40" }, stars.ToArray());
+		Assert.Equal(new[] { 20, 21 }, SaveObject.Get<Progress>().listOfCaughtSpecials.ToArray());
+		Assert.Contains(SpecialEvent.GetPineapple, GameMaster.playerStats.specialEvents);
+
+		// The run ends; the debrief shows each new luchador.
+		GameHelper.instance.generalSpeed = 0;
+		Assert.True(RunKit.PlayUntilShop());
+		Assert.Contains("pineapple", SaveObject.Get<Progress>().characters);
+		Assert.Contains("pollo", SaveObject.Get<Progress>().characters);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ThePineapplesHookRopeReachesTheGummyItHoldsFollowsItAndGoesWhenTheHookEnds() {
+		Engine.Reset();
+		SaveObject.Get<Progress>().characters.Add("pineapple");
+		SaveObject.Get<ConfigureStats>().currentChar = 1;
+		MainChar hero = LaunchedHero();
+		Assert.True(hero.isPineapple);
+		var rope = hero.GetComponentInChildren<HookVisual>(true);
+		Assert.False(rope.gameObject.activeSelf);
+
+		var gummy = Puppet.instantiate("enemies/01_base/basic1", new Vector3(hero.x + 900, hero.floorY, 0)).GetComponent<BasicEnemy>();
+		gummy.transform.parent = GameHelper.instance.levelContainer;
+		hero.OnTap();
+		Assert.IsType<MainCharStateHook>(hero.currentState);
+		Assert.True(gummy.hooked);
+		Engine.Step(9);
+		// The hook has reached the gummy and the rope spans the gap (its art is 50 wide).
+		Transform hook = rope.transform.Find("hook");
+		Assert.Equal((Vector2)gummy.transform.position, (Vector2)hook.position);
+		float gap = ((Vector2)(gummy.transform.position - rope.transform.position)).magnitude;
+		Assert.Equal(gap / 50, rope.transform.Find("rope").localScale.x, 2);
+
+		// The hero is pulled onto it and lands on it: the hook ends.
+		Assert.True(RunKit.StepUntil(() => gummy.isDead, 200));
+		Assert.True(hero.inNormalState);
+		Assert.False(rope.gameObject.activeSelf);
 		Assert.Empty(Engine.exceptions);
 	}
 }
