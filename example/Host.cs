@@ -139,7 +139,7 @@ public static class Host
                 for (int i = 0; i < 3; i++)
                 {
                     var slot = MissionPicker2.GetSlot(i);
-                    if (slot != null && slot.mission != null) missions.Add(slot.mission.id);
+                    if (slot != null && slot.mission != null) missions.Add(slot.mission.id + " " + (int)slot.mission.progress + "/" + slot.mission.goal);
                 }
                 say("Shop: gold " + (long)SaveObject.Get<Progress>().golds + ", missions " + string.Join(", ", missions));
                 frames = 0;

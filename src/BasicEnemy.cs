@@ -16,6 +16,7 @@ public class BasicEnemy : BasicSimpleEntity
     public bool isDead;
     public bool isPolice;
     public bool isFlying;
+    bool passed;
     public float cashToGive = 10f;
     public float stompToGive = 0.1f;
     public float bounceBoostToGive = 28f;
@@ -29,6 +30,7 @@ public class BasicEnemy : BasicSimpleEntity
         base.OnInstantiate();
         isDead = false;
         hooked = false;
+        passed = false;
         if (!allEnemies.Contains(this))
         {
             allEnemies.Add(this);
@@ -55,6 +57,11 @@ public class BasicEnemy : BasicSimpleEntity
         {
             transform.Translate(-walkSpeed * time.timeScale, 0, 0);
         }
+        if (isPolice && !passed && MainChar.instance != null && x < MainChar.instance.x)
+        {
+            passed = true;
+            MissionMaster2.Call("policePassed");
+        }
         if (transform.position.x < -2000)
         {
             Remove();
@@ -68,7 +75,7 @@ public class BasicEnemy : BasicSimpleEntity
             return;
         }
         isDead = true;
-        MissionMaster2.Call(isPolice ? "policeKilled" : "gummyKilled");
+        MissionMaster2.Call(isPolice ? "policeKilled" : isFlying ? "flyingGummyKilled" : "groundGummyKilled");
         if (isCotton)
         {
             MissionMaster2.Call("gummyKilledBySweetImpact");

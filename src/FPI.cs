@@ -17,10 +17,19 @@ public class FPI : MonoBehaviour {
 			pointer.SetActive (false);
 		}
 		Master.caller.Listen ("ShowMissionStrips", OnShowMissionStrips);
+		Master.caller.Listen ("callPaypals", OnCallPaypals);
 	}
 
 	void OnDestroy () {
 		Master.caller.CancelListen ("ShowMissionStrips", OnShowMissionStrips);
+		Master.caller.CancelListen ("callPaypals", OnCallPaypals);
+	}
+
+	/// <summary>
+	/// The pals bring the timed double card once the pickpocket card (30 ticks) is up.
+	/// </summary>
+	void OnCallPaypals () {
+		PuppetMaster.WaitToDo (Debrief.inst.ShowDebriefShowDoubleTimed2, 45, "paypals");
 	}
 
 	void Update () {

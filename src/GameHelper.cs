@@ -882,6 +882,8 @@ public class GameHelper
         // 0.5, so the cash flyer's upper value is 2450 + 437 = 2887.
         var f2 = Mathf.Min(12, riftLevel) / 12f;
         var num = 0.9f;
+        FPI.inst.totalDistance = distance;
+        MissionMaster2.Call("setRiftDistance");
         distance = 0f;
         GameMaster.caller.Call("ClearEverything");
         currentStep = 10;

@@ -20,6 +20,7 @@ public class GameStart : MonoBehaviour
         inst = this;
         DontDestroyOnLoad(gameObject);
         SaveObject.Get<Progress>();
+        GameHelper.SetupAdSpawnTime();
         ui = (GameObject)Instantiate(Resources.Load("Scenes/UI"));
         ui.name = "UI";
         DontDestroyOnLoad(ui);

@@ -65,6 +65,7 @@ public class LevelEventMonitor
     {
         var gh = GameHelper.instance;
         gh.currentStep = step < 0 ? gh.currentStep + 1 : step;
+        SaveObject.Get<Progress>().lastStep = Mathf.Max(SaveObject.Get<Progress>().lastStep, gh.currentStep);
         if (gh.spawnerBasic != null)
         {
             gh.BeginSpawn(gh.currentStep, gh.spawnDistance);

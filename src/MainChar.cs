@@ -52,6 +52,7 @@ public class MainChar : BasicSimpleEntity
     int verticalFrozen;
     int stompCooldown;
     int stoppedFrames;
+    int flying;
     float cash;
 
     public bool isPollo { get { return name.ToLower().Contains("pollo"); } }
@@ -180,6 +181,7 @@ public class MainChar : BasicSimpleEntity
     {
         float ts = time.timeScale;
         if (stompCooldown > 0) stompCooldown--;
+        if (flying > 0 && --flying == 0) MissionMaster2.Call("notFlyingPollo");
         if (stuck)
         {
             vY = 0;
@@ -277,7 +279,6 @@ public class MainChar : BasicSimpleEntity
         {
             currentState.LandStomp();
         }
-        MissionMaster2.Call(enem.y > floorY + 100 ? "flyingGummyKilled" : "groundGummyKilled");
     }
 
     void CheckIfStopped()
@@ -350,11 +351,27 @@ public class MainChar : BasicSimpleEntity
             return;
         }
         stompPoints--;
+        if (isPollo)
+        {
+            Fly();
+            return;
+        }
         stomping = true;
         fallStomping = true;
         wasStomping = false;
         vY = Mathf.Min(vY, -45f);
         MissionMaster2.Call("startStomp");
+    }
+
+    /// <summary>
+    /// Pollo's tap flies instead of stomping: a flap up, and a flight of 90 frames whose kills count
+    /// for his mission when it ends ("notFlyingPollo").
+    /// </summary>
+    void Fly()
+    {
+        flying = 90;
+        vY = Mathf.Max(vY, 25f);
+        MissionMaster2.Call("flyingPollo");
     }
 
     public void StompCooldown(int frames)

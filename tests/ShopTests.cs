@@ -7,7 +7,7 @@ using static FrontKit;
 public class ShopTests {
 
 	/// <summary>A shop item of the grid as its prefab holds it; it wakes when its tab does.</summary>
-	static ShopItem Item(Transform tab, string stat, int[] costs, bool consumable = false, string available = null) {
+	internal static ShopItem Item(Transform tab, string stat, int[] costs, bool consumable = false, string available = null) {
 		GameObject g = new GameObject(stat);
 		g.SetActive(false);
 		g.AddComponent<tk2dSprite>();
@@ -35,7 +35,7 @@ public class ShopTests {
 	}
 
 	/// <summary>The shop page: the detail panel with its buy button, the gold field and a tab.</summary>
-	static Transform Shop() {
+	internal static Transform Shop() {
 		Transform shop = Root("sc_shop").transform;
 		Transform panel = Node(shop, "shopItemExtension").transform;
 		Part<ShopItemPartTitle>(panel, "title");
@@ -52,7 +52,7 @@ public class ShopTests {
 		return shop;
 	}
 
-	static void Tap(Component c) {
+	internal static void Tap(Component c) {
 		c.GetComponent<UIButton>().Select();
 	}
 

@@ -1,0 +1,140 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.SocialPlatforms;
+using Xunit;
+
+// FPM's catalogue as the start builds it, fed by the game's own events.
+public class MissionPlayTests {
+	static string[] Lineup() {
+		string[] ids = new string[3];
+		for (int i = 0; i < 3; i++) ids[i] = MissionPicker2.GetSlot(i).mission?.id;
+		return ids;
+	}
+
+	/// <summary>A gummy under the falling hero, who lands on it the next frame.</summary>
+	static BasicEnemy GummyUnder(MainChar hero) {
+		Assert.True(RunKit.StepUntil(() => hero.vY < -5 && hero.y > hero.floorY + 200));
+		BasicEnemy gummy = Puppet.instantiate("enemies/01_base/basic1", hero.transform.position - new Vector3(0, 20, 0)).GetComponent<BasicEnemy>();
+		Engine.Step();
+		Assert.True(gummy.isDead);
+		return gummy;
+	}
+
+	[Fact]
+	public void TheRunsDistanceKillsAndDoorsReachTheMissionsProgressOpensAndDoorStepFiveOpensTheTutorials() {
+		Engine.Reset();
+		Progress prog = SaveObject.Get<Progress>();
+		prog.chestLevel = 2;
+		RunKit.Start();
+		Assert.NotNull(MissionMaster2.Get("achiev_19_title"));
+		Assert.NotNull(MissionMaster2.Get("specialGummies4"));
+		Assert.Equal(new[] { "basicGummies0", "crashDoorSpecial0", "distanceUnhurt0" }, Lineup());
+
+		// A rocket slam onto a gummy counts for the rocket-slam mission.
+		RunKit.Launch();
+		MainChar hero = MainChar.instance;
+		Assert.True(RunKit.StepUntil(() => hero.vY < 0 && hero.y > hero.floorY + 300));
+		hero.OnTap();
+		Assert.True(hero.stomping);
+		GummyUnder(hero);
+		Assert.Equal(1f, MissionMaster2.Get("basicGummies0").progress);
+
+		// Through the first door to the run's end: the distance in metres, the cake eaten, the step.
+		Assert.True(RunKit.StepUntil(() => { RunKit.player.Look(); return hero.finished2; }, 20000));
+		Assert.Equal(GameHelper.instance.distance * 0.01f, MissionMaster2.Get("distanceUnhurt0").progress, 0);
+		Assert.InRange(MissionMaster2.Get("achiev_14_title").progress, 0.1f, 0.9f);
+		Assert.Equal(1, prog.lastStep);
+
+		// Door step 5 reached: the tutorials come first as slots free.
+		prog.lastStep = 5;
+		Mission2 slam = MissionMaster2.Get("basicGummies0");
+		slam.Achieved();
+		MissionPicker2.CollectMission(slam);
+		MissionPicker2.FillMissionLineup();
+		Assert.Equal("initialMission1", Lineup()[0]);
+		Assert.Equal(1f, MissionMaster2.Get("achiev_15_title").progress);
+		Assert.DoesNotContain(Engine.logs, l => l.StartsWith("Error"));
+	}
+
+	[Fact]
+	public void PolloCountsTheGroundGummiesHeKillsInAFlightAndLosesThemWhenHeTouchesTheGround() {
+		Engine.Reset();
+		Progress prog = SaveObject.Get<Progress>();
+		prog.chestLevel = 3;
+		prog.characters.Add("pollo");
+		SaveObject.Get<ConfigureStats>().currentChar = 1;
+		SaveObject.Get<MissionSave>().lineup.Add("elPollo1");
+		RunKit.Start();
+		MainChar hero = MainChar.instance;
+		Assert.True(hero.isPollo);
+		Mission2 pollo = MissionMaster2.Get("elPollo1");
+		Assert.False(pollo.active);
+
+		// His tap flies: the flight's kill counts when it ends, not before.
+		RunKit.Launch();
+		Assert.True(RunKit.StepUntil(() => hero.vY < 0 && hero.y > hero.floorY + 300));
+		hero.OnTap();
+		Assert.False(hero.stomping);
+		Assert.True(hero.vY > 0);
+		Assert.True(pollo.active);
+		GummyUnder(hero);
+		Assert.Equal(0f, pollo.progress);
+		Assert.True(RunKit.StepUntil(() => !pollo.active, 90));
+		Assert.Equal(1f, pollo.progress);
+
+		// A flight that touches the ground loses its kills.
+		hero.receiveStompBoost(1);
+		Assert.True(RunKit.StepUntil(() => hero.vY < 0 && hero.y > hero.floorY + 300));
+		hero.OnTap();
+		GummyUnder(hero);
+		hero.vY = -60;
+		Engine.Step(90);
+		Assert.Equal(1f, pollo.progress);
+	}
+
+	[Fact]
+	public void FPMsOwnRulesRunEndsAfterTheThirdTheRiftsGoalLowSpeedImpactsAndPricklyPairSuccess() {
+		Engine.Reset();
+		SaveObject.Get<Progress>().chestLevel = 3;
+		SaveObject.Get<MissionSave>().lineup.AddRange(new[] { "playWithNose1", "distanceUnhurt4", "sweetImpact4" });
+		RunKit.Start();
+		RunKit.Launch();
+
+		// Play with nose counts run ends from the fourth on.
+		Mission2 nose = MissionMaster2.Get("playWithNose1");
+		for (int i = 0; i < 3; i++) MissionMaster2.Call("endRun");
+		Assert.Equal(0f, nose.progress);
+		MissionMaster2.Call("endRun");
+		Assert.Equal(Mission2State.accomplished, nose.state);
+
+		// Entering a rift sets the distance goal to the metres run past 120 m.
+		GameHelper.instance.distance = 15000;
+		GameHelper.instance.GotoRift(1);
+		Assert.Equal(30f, MissionMaster2.Get("distanceUnhurt4").goal);
+
+		// A cotton candy impact counts only under speed 50.5.
+		Mission2 sweet = MissionMaster2.Get("sweetImpact4");
+		GameHelper.instance.generalSpeed = 60;
+		MissionMaster2.Call("inCotonCandy");
+		Assert.Equal(0f, sweet.progress);
+		GameHelper.instance.generalSpeed = 40;
+		MissionMaster2.Call("inCotonCandy");
+		Assert.Equal(Mission2State.accomplished, sweet.state);
+	}
+
+	[Fact]
+	public void BuyingTheLastLevelOfTheShopBuffsOut() {
+		Engine.Reset();
+		Progress prog = FrontKit.Front();
+		FPM.StartMissions();
+		prog.golds = 100;
+		Transform shop = ShopTests.Shop();
+		ShopItem item = ShopTests.Item(shop.Find("mainShop"), "bounciness", new[] { 100 });
+		Engine.Step(2);
+		ShopTests.Tap(item);
+		ShopTests.Tap(shop.Find("shopItemExtension/buyButton"));
+		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("achiev_12_title").state);
+		Assert.True(prog.buffedOut && prog.previouslyBuffedOut);
+		Assert.Equal(0, prog.overclockLevel);
+	}
+}
