@@ -110,7 +110,7 @@ public class Progress : MonoBehaviour {
 	public int newOpponent;
 	public List<int> opponentQueue = new List<int>();
 	public List<int> kodOpponents = new List<int>();
-	public float lastBossHealth;
+	public float lastBossHealth = LastBoss.bossHealth;
 
 	// distances, doors and rifts
 	public float bestDistance;

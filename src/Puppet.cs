@@ -19,6 +19,7 @@ public class Puppet : MonoBehaviour {
 	internal List<Delay> tasks = new List<Delay>();
 	Dictionary<string, Tween[]> tweens = new Dictionary<string, Tween[]>();
 	Dictionary<string, List<Action>> listeners = new Dictionary<string, List<Action>>();
+	Dictionary<string, Action> heard = new Dictionary<string, Action>();
 	bool paused;
 	bool registered;
 	bool inPool;
@@ -42,6 +43,7 @@ public class Puppet : MonoBehaviour {
 
 	void OnDestroy () {
 		CancelEverything ();
+		StopHearing ();
 		all.Remove (this);
 	}
 
@@ -150,11 +152,23 @@ public class Puppet : MonoBehaviour {
 	}
 	#endregion
 
+	/// <summary>
+	/// Listens to a local event; the run's hub (GameMaster.caller) raises it too, e.g. "ClearEverything".
+	/// </summary>
 	public void Listen (string name, Action action) {
 		List<Action> list;
-		if (!listeners.TryGetValue (name, out list))
+		if (!listeners.TryGetValue (name, out list)) {
 			listeners [name] = list = new List<Action> ();
+			heard [name] = () => Call (name);
+			GameMaster.caller.Listen (name, heard [name]);
+		}
 		list.Add (action);
+	}
+
+	void StopHearing () {
+		foreach (KeyValuePair<string, Action> h in heard)
+			GameMaster.caller.CancelListen (h.Key, h.Value);
+		heard.Clear ();
 	}
 
 	/// <summary>
@@ -195,6 +209,7 @@ public class Puppet : MonoBehaviour {
 			return;
 		CancelEverything ();
 		listeners.Clear ();
+		StopHearing ();
 		paused = false;
 		gameObject.SendMessage ("OnPool", null, SendMessageOptions.DontRequireReceiver);
 		gameObject.SetActive (false);
