@@ -31,7 +31,7 @@ public class CottonExplosionBoulders : BasicSimpleEntity {
 			pup.Pool();
 		}
 		myTrans.Rotate (new Vector3 (0, 0, vR*time.timeScale));
-		transform.Translate (-GameHelper.instance.generalSpeed * GameHelper.timeTimeScale, 0, 0);
+		transform.Translate (-GameHelper.instance.generalSpeed * GameHelper.timeTimeScale, 0, 0, Space.World);
 		this.col.CheckCollisions ();
 	}
 	protected virtual void HitCollider (Vector2 up, Vector3 col) {
@@ -79,7 +79,7 @@ public class CottonExplosionBoulders : BasicSimpleEntity {
 		}
 		// Speeds are per 1/60 s frame; the smoothDeltaTime scaling keeps them steady at other
 		// frame rates.
-		myTrans.Translate(vX*Time.smoothDeltaTime/.016666f, vY*Time.smoothDeltaTime/.016666f, 0);
+		myTrans.Translate(vX*Time.smoothDeltaTime/.016666f, vY*Time.smoothDeltaTime/.016666f, 0, Space.World);
 	}
 	void update2F () {
 		vY -= 1.5f*time.timeScale;
