@@ -53,6 +53,7 @@ public class MainChar : BasicSimpleEntity
     int verticalFrozen;
     int stompCooldown;
     int stoppedFrames;
+    int flying;
     float cash;
 
     public bool isPollo { get { return name.ToLower().Contains("pollo"); } }
@@ -189,6 +190,7 @@ public class MainChar : BasicSimpleEntity
     {
         float ts = time.timeScale;
         if (stompCooldown > 0) stompCooldown--;
+        if (flying > 0 && --flying == 0) MissionMaster2.Call("notFlyingPollo");
         if (stuck)
         {
             vY = 0;
@@ -286,7 +288,6 @@ public class MainChar : BasicSimpleEntity
         {
             currentState.LandStomp();
         }
-        MissionMaster2.Call(enem.y > floorY + 100 ? "flyingGummyKilled" : "groundGummyKilled");
     }
 
     void CheckIfStopped()
@@ -363,6 +364,11 @@ public class MainChar : BasicSimpleEntity
             stompPoints--;
             ShowStompPoints();
         }
+        if (isPollo)
+        {
+            Fly();
+            return;
+        }
         stomping = true;
         fallStomping = true;
         wasStomping = false;
@@ -381,6 +387,17 @@ public class MainChar : BasicSimpleEntity
             SetState(new MainCharStateHook(e));
         }
         return e != null;
+    }
+
+    /// <summary>
+    /// Pollo's tap flies instead of stomping: a flap up, and a flight of 90 frames whose kills count
+    /// for his mission when it ends ("notFlyingPollo").
+    /// </summary>
+    void Fly()
+    {
+        flying = 90;
+        vY = Mathf.Max(vY, 25f);
+        MissionMaster2.Call("flyingPollo");
     }
 
     public void StompCooldown(int frames)
