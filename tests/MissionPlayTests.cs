@@ -63,15 +63,18 @@ public class MissionPlayTests {
 		prog.chestLevel = 3;
 		prog.characters.Add("pollo");
 		SaveObject.Get<ConfigureStats>().currentChar = 1;
-		SaveObject.Get<MissionSave>().lineup.Add("elPollo1");
+		SaveObject.Get<MissionSave>().lineup.AddRange(new[] { "elPollo1", "airMaster1" });
 		RunKit.Start();
 		MainChar hero = MainChar.instance;
 		Assert.True(hero.isPollo);
 		Mission2 pollo = MissionMaster2.Get("elPollo1");
 		Assert.False(pollo.active);
+		Mission2 air = MissionMaster2.Get("airMaster1");
+		Assert.False(air.active);
 
-		// His tap flies: the flight's kill counts when it ends, not before.
+		// The launch starts the air clock; his tap flies: the flight's kill counts when it ends.
 		RunKit.Launch();
+		Assert.True(air.active && air.progress > 0);
 		Assert.True(RunKit.StepUntil(() => hero.vY < 0 && hero.y > hero.floorY + 300));
 		hero.OnTap();
 		Assert.False(hero.stomping);
