@@ -350,6 +350,12 @@ public class MainChar : BasicSimpleEntity
         if (currentState != normalState)
         {
             SetState(normalState);
+            // Normal play is on the real ground, at the hero's own size.
+            groundHeightMod = 0;
+            if (col != null)
+            {
+                col.radius = originalRadius;
+            }
         }
     }
 

@@ -84,6 +84,19 @@ public class PowerUpTests {
 	}
 
 	[Fact]
+	public void ACactusStompThatRunsOutBeforeItsGoalGivesAHopAndLeavesTheHeroOnTheRealGround() {
+		Engine.Reset();
+		MainChar hero = LaunchedHero();
+		LandOn(hero, "enemies/HotPepper");
+		GameHelper.instance.generalSpeed = 10;
+		Assert.True(RunKit.StepUntil(() => hero.inNormalState, 371));
+		Assert.True(hero.vY > 0);
+		Assert.Equal(0, hero.groundHeightMod);
+		Assert.Equal(hero.originalRadius, hero.col.radius);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void TheHoneyPotStartsTheNyanFlightThatRisesHoversFallsAndEndsOnTheGroundOrAtADoor() {
 		Engine.Reset();
 		MainChar hero = LaunchedHero();
