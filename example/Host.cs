@@ -9,8 +9,9 @@ using UnityEngine;
 public static class Host
 {
     /// <summary>
-    /// The table's prefabs, then the sizes of their art: the camera shows 1920x1080, a door's cake
-    /// is 1784x1180 (CakePartManager's example), the ring displays have their slots.
+    /// The table's prefabs, then the sizes of their art: the cameras show 1920x1080 (the hero at
+    /// 600,400 of it), the hills are 1200 wide, a door's cake is 1784x1180 (CakePartManager's
+    /// example), the ring displays have their slots.
     /// </summary>
     public static void LoadAssets()
     {
@@ -21,7 +22,22 @@ public static class Host
         }
         Engine.LoadAssetTable(System.IO.Path.Combine(dir.FullName, "example", "assets.txt"));
         var scene = (GameObject)Resources.Load("Scenes/Gameplay");
-        scene.transform.Find("CamContainer/gameCamera").GetComponent<Camera>().orthographicSize = 540;
+        foreach (var cam in scene.GetComponentsInChildren<Camera>(true))
+        {
+            cam.orthographicSize = 540;
+        }
+        scene.transform.Find("CamContainer/gameCamera").GetComponent<Cameraman>()._wantedPos = new Vector2(600, 400);
+        // The hills are laid end to end from the ring's backdrop.
+        var hills = ((GameObject)Resources.Load("Backgrounds/Environment1")).transform.Find("hills");
+        hills.GetComponent<BGPane>().parallaxPercent = new Vector2(0.5f, 0.3f);
+        for (int i = 0; i < hills.childCount; i++)
+        {
+            hills.GetChild(i).localPosition = new Vector3(-1100 + 1191 * i, -300, 0);
+            hills.GetChild(i).GetComponent<MeshRenderer>().localBounds = new Bounds(new Vector3(600, 0, 0), new Vector3(1200, 400, 0));
+        }
+        var backdrop = hills.Find("hill0").GetComponent<BGPaneAdjust>();
+        backdrop.anchorsLeft = true;
+        backdrop.offset = -20;
         scene.transform.Find("LevelMover/Ring").localPosition = new Vector3(0, -300, 0);
         scene.transform.Find("MainChar").localPosition = new Vector3(0, -300, 0);
         var ui = (GameObject)Resources.Load("Scenes/UI");

@@ -53,4 +53,24 @@ public class BlobDisplayTests
         Engine.Step();
         Assert.False(cakeCam.gameObject.activeSelf);
     }
+
+    [Fact]
+    public void TheSceneBlobCameraRendersIntoItsDisplayAndTheCakeCameraWaitsForTheDoorWhoseCakeItShows()
+    {
+        Engine.Reset();
+        RunKit.Start();
+        Camera blob = GameObject.Find("blobCam").GetComponent<Camera>();
+        // It sees 1920x1080 and renders at a fifth.
+        Assert.Equal((384, 216), (blob.targetTexture.width, blob.targetTexture.height));
+        Assert.Same(blob.targetTexture, blob.transform.Find("display").GetComponent<Renderer>().material.GetTexture("_MainTex"));
+        Assert.Null(GameObject.Find("cakeCam"));
+        Assert.Equal(1f, Cameraman.inst.tk2dCam.ZoomFactor);
+
+        RunKit.Launch();
+        GameHelper.instance.distance = 15000 - 1500;
+        Engine.Step(2);
+        Camera cake = Door.inst.cakeCam.GetComponent<Camera>();
+        Assert.True(cake.gameObject.activeInHierarchy);
+        Assert.Same(cake.targetTexture, CakePartManager.currentManager.graphics.doorMaterial.GetTexture("_MainTex"));
+    }
 }
