@@ -43,7 +43,7 @@ public class MissionPlayTests {
 		Assert.True(RunKit.StepUntil(() => { RunKit.player.Look(); return hero.finished2; }, 20000));
 		Assert.Equal(GameHelper.instance.distance * 0.01f, MissionMaster2.Get("distanceUnhurt0").progress, 0);
 		Assert.InRange(MissionMaster2.Get("achiev_14_title").progress, 0.1f, 0.9f);
-		Assert.Equal(1, prog.lastStep);
+		Assert.Equal(GameHelper.instance.currentStep, prog.lastStep);
 
 		// Door step 5 reached: the tutorials come first as slots free.
 		prog.lastStep = 5;

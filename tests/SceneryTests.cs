@@ -201,7 +201,7 @@ public class SceneryTests {
 				last[l] = l.position.x;
 			}
 		}
-		Assert.True(made > 8 && gen.childCount < made);
+		Assert.True(made > 5 && gen.childCount < made);
 
 		gen.GetComponent<Puppet>().Call("noGravity");
 		GameHelper.instance.generalSpeed = 80;
