@@ -126,6 +126,32 @@ public class MissionPlayTests {
 	}
 
 	[Fact]
+	public void ASpecialStartsTheSpecialMissionsAndThreeCopsPassedInACactusRideCountOnlyWhenTheRideSucceeds() {
+		Engine.Reset();
+		SaveObject.Get<Progress>().chestLevel = 3;
+		SaveObject.Get<MissionSave>().lineup.AddRange(new[] { "pricklyPair4_1", "crashDoorSpecial0" });
+		RunKit.Start();
+		RunKit.Launch();
+		MainChar hero = MainChar.instance;
+		Mission2 prickly = MissionMaster2.Get("pricklyPair4_1");
+		hero.SetState(new MainCharStateInfiniteStomp());
+		Assert.True(MissionMaster2.Get("crashDoorSpecial0").active);
+		Assert.True(RunKit.StepUntil(() => prickly.active, 600));
+		for (int i = 0; i < 3; i++) {
+			BasicEnemy cop = Puppet.instantiate("enemies/01_base/police", hero.transform.position + new Vector3(100, 3000, 0)).GetComponent<BasicEnemy>();
+			cop.transform.parent = GameHelper.instance.levelContainer;
+			cop.isPolice = true;
+			cop.isFlying = true;
+			Assert.True(RunKit.StepUntil(() => cop.x < hero.x, 100));
+		}
+		Engine.Step();
+		Assert.Equal(3f, prickly.progress);
+		Assert.Equal(Mission2State.available, prickly.state);
+		hero.currentState.Success();
+		Assert.Equal(Mission2State.accomplished, prickly.state);
+	}
+
+	[Fact]
 	public void BuyingTheLastLevelOfTheShopBuffsOut() {
 		Engine.Reset();
 		Progress prog = FrontKit.Front();
