@@ -1,6 +1,4 @@
-using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SocialPlatforms;
 using Xunit;
 
 // FPM's catalogue as the start builds it, fed by the game's own events.
