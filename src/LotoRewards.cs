@@ -3,8 +3,6 @@
 /// these; its name is the card's consumable name.
 /// </summary>
 public enum LotoRewards {
-	none = 0,
-	popTart = 1,
 	doubleMoney = 2,
 	chiliBomb = 3,
 	fuelFajita = 4,

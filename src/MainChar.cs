@@ -47,7 +47,6 @@ public class MainChar : BasicSimpleEntity
     public bool maybeTooMuchCurrency;
 
     public AudioObject music;
-    public string currentAnim;
 
     PucksCollection stompMeter;
     int verticalFrozen;
@@ -661,7 +660,6 @@ public class MainChar : BasicSimpleEntity
         {
             return;
         }
-        currentAnim = anim;
         var animator = GetComponent<tk2dSpriteAnimator>();
         if (animator != null)
         {

@@ -6,21 +6,19 @@ using System.Collections.Generic;
 public class Mod {
 	public string id;
 	public string title;
-	public string description;
 
-	public Mod (string id, string title, string description) {
+	public Mod (string id, string title) {
 		this.id = id;
 		this.title = title;
-		this.description = description;
 	}
 
 	// The mods the game reads from Progress.activeMods (GameHelper).
 	public static List<Mod> mods = new List<Mod> {
-		new Mod ("launchaSwitch", "mod launchaSwitch title", "mod launchaSwitch desc"),
-		new Mod ("rainbowGummies", "mod rainbowGummies title", "mod rainbowGummies desc"),
-		new Mod ("strawberryGummies", "mod strawberryGummies title", "mod strawberryGummies desc"),
-		new Mod ("reverseScreen", "mod reverseScreen title", "mod reverseScreen desc"),
-		new Mod ("jellygenie", "mod jellygenie title", "mod jellygenie desc")
+		new Mod ("launchaSwitch", "mod launchaSwitch title"),
+		new Mod ("rainbowGummies", "mod rainbowGummies title"),
+		new Mod ("strawberryGummies", "mod strawberryGummies title"),
+		new Mod ("reverseScreen", "mod reverseScreen title"),
+		new Mod ("jellygenie", "mod jellygenie title")
 	};
 
 	public bool active {

@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Spawns the run's gummies ahead of the hero as GameHelper.spawnDistance grows: basic gummies
-/// from the step's SpawnInfoVO (one, two or three by overallWeight; flyers, cops and cake gummies
-/// by their shares) and the level's special spawns as specialSpawnDistance grows. No file states
+/// from the step's SpawnInfoVO (one, two or three by overallWeight; flyers and cops by their
+/// shares) and the level's special spawns as specialSpawnDistance grows. No file states
 /// the gap: one group per 250 of spawnDistance (about every 10 frames at speed 60), 2200 ahead of
 /// the hero, flyers 200-1200 above the ground.
 /// </summary>
@@ -13,8 +13,8 @@ public class NormalSpawner
     /// Chance of a basic spawn; the tutorial sets it to 0 until Begin2.
     /// </summary>
     public static float percentOne = 1f;
-    public static float gap = 250f;
-    public static float ahead = 2200f;
+    const float gap = 250f;
+    const float ahead = 2200f;
 
     SpawnInfoVO info;
     float nextSpawn;

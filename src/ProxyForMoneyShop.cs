@@ -5,10 +5,7 @@ using UnityEngine;
 /// pinatas). updateFlash shows the product under the given key, with its store price.
 /// </summary>
 public class ProxyForMoneyShop : MonoBehaviour {
-	public string product;
-
 	public void updateFlash (string key) {
-		product = key;
 		BuyWithMoneyButton button = GetComponentInChildren<BuyWithMoneyButton> (true);
 		if (button != null) button.product = key;
 		Transform price = transform.FindChild ("price");

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// An occasional spawn of a level: the prefab, the gap between two tries (spawnRange), the height
 /// range (zero means on the ground), the chance of a try, the distances it is active between
-/// (endDistance -1 means no end) and its category.
+/// (endDistance -1 means no end). The category is given but not read.
 /// </summary>
 public class SpecialSpawner
 {
@@ -13,7 +13,6 @@ public class SpecialSpawner
     public float percent;
     public float startDistance;
     public float endDistance;
-    public string category;
     public float nextSpawn;
 
     public SpecialSpawner(string prefab, Vector2 spawnRange, Vector2 heightRange, float percent, float startDistance, float endDistance, string category)
@@ -24,6 +23,5 @@ public class SpecialSpawner
         this.percent = percent;
         this.startDistance = startDistance;
         this.endDistance = endDistance;
-        this.category = category;
     }
 }
