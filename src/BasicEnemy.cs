@@ -42,11 +42,6 @@ public class BasicEnemy : BasicSimpleEntity
         allEnemies.Remove(this);
     }
 
-    void OnDestroy()
-    {
-        allEnemies.Remove(this);
-    }
-
     void Update()
     {
         if (isDead)
@@ -95,7 +90,6 @@ public class BasicEnemy : BasicSimpleEntity
 
     protected void Remove()
     {
-        allEnemies.Remove(this);
         pup.Pool();
     }
 }

@@ -12,7 +12,6 @@ public class GameStart : MonoBehaviour
 {
     public static GameStart inst;
 
-    public GameObject ui;
     public int runs;
 
     void Awake()
@@ -21,7 +20,7 @@ public class GameStart : MonoBehaviour
         DontDestroyOnLoad(gameObject);
         SaveObject.Get<Progress>();
         GameHelper.SetupAdSpawnTime();
-        ui = (GameObject)Instantiate(Resources.Load("Scenes/UI"));
+        var ui = (GameObject)Instantiate(Resources.Load("Scenes/UI"));
         ui.name = "UI";
         DontDestroyOnLoad(ui);
         // The scene is saved with its pages hidden.

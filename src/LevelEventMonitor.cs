@@ -10,7 +10,7 @@ using UnityEngine;
 public class LevelEventMonitor
 {
     public static int numDoors;
-    public static float spawnAhead = 3000f;
+    const float spawnAhead = 3000f;
 
     List<LevelEvent> events;
     int next;

@@ -12,7 +12,6 @@ public class MainCharState
 
     public virtual void OnStart()
     {
-        priority = 0;
     }
 
     public virtual void OnFinish()
