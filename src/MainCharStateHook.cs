@@ -35,7 +35,6 @@ public class MainCharStateHook : MainCharState
         myChar.vY = d.y * 0.2f;
         if (d.magnitude < target.radius + myChar.originalRadius)
         {
-            target.hooked = false;
             myChar.QuitSpecial();
             myChar.BounceOnGummy(target);
         }

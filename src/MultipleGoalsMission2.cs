@@ -48,10 +48,6 @@ public class MultipleGoalsMission2 : Mission2
 
 	private List<float> Parts()
 	{
-		if (data.subProgress == null)
-		{
-			data.subProgress = new List<float>();
-		}
 		while (data.subProgress.Count < goals.Count)
 		{
 			data.subProgress.Add(0f);
