@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// A gummy. It rides the level container (so it scrolls with the world), walkers stroll left,

@@ -1,4 +1,5 @@
 using UnityEngine;
+using DG.Tweening;
 
 /// <summary>
 /// The candy token gauge of the shops: the free tokens left and the candy dust.
@@ -19,7 +20,7 @@ public class CandyBar : MonoBehaviour {
 		if (numDust != null) numDust.text = UI.spacify (dust);
 		if (!instant) {
 			numCandies.transform.localScale = new Vector3 (1.5f, 1.5f, 1f);
-			DG.Tweening.ShortcutExtensions.DOScale (numCandies.transform, 1f, .2f);
+			numCandies.transform.DOScale (1f, .2f);
 		}
 	}
 

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// A bag of cash ("MainCharEffects/CashBagDoor") that bursts into coins for the hero.
 /// </summary>

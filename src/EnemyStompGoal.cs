@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The goal of the cactus stomp ("enemies/StompsGoal"): it runs ahead of the hero, counts his
 /// ground stomps on the current MainCharStateInfiniteStomp, and escapes once it falls behind.

@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The star over a reached peg of the distance bar: it waits for the debrief's "nature" call of
 /// its event, then rises for 30 frames and goes back to its pool.

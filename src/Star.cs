@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// The unlock star over the hero ("MainCharEffects/Star"): it waits delay frames, rises for 60
 /// frames and goes back to its pool.

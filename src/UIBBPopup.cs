@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 using I2.Loc;
 
 /// <summary>
