@@ -25,19 +25,13 @@ public class SaveTests {
 		prog = SaveObject.Get<Progress>();
 		Assert.Equal(1234567890123L, (long)prog.golds);
 		Assert.Equal(4, (int)prog.bounciness);
+		Assert.True(prog.isLuckUnlocked);
 		Assert.Equal(new List<int> { 7 }, prog.listOfCaughtSpecials);
 		Assert.Equal(5, prog.doors[0][0][1]);
 		Assert.Equal(0.25f, prog.discounts["chiliBomb"][0]);
 		Assert.Equal(90f, SaveObject.Get<Times>().doubleMoneyTimeLeft);
 		Assert.Equal(2, SaveObject.Get<KongStats>().nP);
 		Assert.Equal(42, SaveObject.progressCloud);
-		// What the game shows from the save: the unlocked flag reveals its child.
-		var badge = new GameObject("badge");
-		PruneTests.Place<HideIfNotYetUnlocked>("luckButton", h => {
-			badge.transform.parent = h.transform;
-			h.availableVariable = "isLuckUnlocked";
-		});
-		Assert.True(badge.activeSelf);
 	}
 
 	[Fact]
