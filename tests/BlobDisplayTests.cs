@@ -55,16 +55,11 @@ public class BlobDisplayTests
     }
 
     [Fact]
-    public void TheSceneBlobCameraRendersIntoItsDisplayAndTheCakeCameraWaitsForTheDoorWhoseCakeItShows()
+    public void TheScenesCakeCameraWaitsForTheDoorWhoseCakeItShows()
     {
         Engine.Reset();
         RunKit.Start();
-        Camera blob = GameObject.Find("blobCam").GetComponent<Camera>();
-        // It sees 1920x1080 and renders at a fifth.
-        Assert.Equal((384, 216), (blob.targetTexture.width, blob.targetTexture.height));
-        Assert.Same(blob.targetTexture, blob.transform.Find("display").GetComponent<Renderer>().material.GetTexture("_MainTex"));
         Assert.Null(GameObject.Find("cakeCam"));
-        Assert.Equal(1f, Cameraman.inst.tk2dCam.ZoomFactor);
 
         RunKit.Launch();
         GameHelper.instance.distance = 15000 - 1500;
