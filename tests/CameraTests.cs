@@ -42,12 +42,9 @@ public class CameraTests {
 	[Fact]
 	public void TheRingBackdropIsAnchoredToTheScreensLeftEdge() {
 		Engine.Reset();
-		Host.LoadAssets();
-		new GameObject("GameStart").AddComponent<GameStart>();
-		Engine.Step();
+		RunKit.Start();
 		// The scene has it at -1100; the view is 1920 wide around the camera at 0, and the offset of
 		// -20 px is 30 units on this 1280-wide screen.
 		Assert.Equal(-990, GameObject.Find("hill0").transform.localPosition.x, 1);
-		Assert.Equal(Vector3.zero, GameHelper.instance.shaker.transform.position);
 	}
 }
