@@ -6,9 +6,7 @@ public class CashTests {
 	[Fact]
 	public void CoinsPopOutFlyToTheHeroWhoIsCreditedAndTheDebriefCountsTheOnesStillFlying() {
 		Engine.Reset();
-		RunKit.Start();
-		RunKit.Launch();
-		MainChar hero = MainChar.instance;
+		MainChar hero = RunKit.Launched();
 		Transform gummy = new GameObject("gummy").transform;
 		gummy.position = hero.transform.position + new Vector3(300, 0, 0);
 		long cash = GameMaster.playerStats.killMoney;

@@ -5,9 +5,7 @@ public class DebriefTests {
 	[Fact]
 	public void TheRunsCashIsCountedThroughTheCardsAndCreditedOnceAfterTheUnlocksThenTheShopStartsTheNextRun() {
 		Engine.Reset();
-		RunKit.Start();
-		RunKit.Launch();
-		MainChar hero = MainChar.instance;
+		MainChar hero = RunKit.Launched();
 		hero.pickpocket = 1.5f;
 		GameMaster.playerStats.specialEvents.Add(SpecialEvent.NewChest);
 		GameMaster.playerStats.specialEvents.Add(SpecialEvent.ThirdDoorPassed);

@@ -4,8 +4,7 @@ using Xunit;
 public class DoorTests {
 	// The first door of Level1 is at 15000: it is spawned as far ahead as it is still to run.
 	static Door DoorAhead(float ahead) {
-		RunKit.Start();
-		RunKit.Launch();
+		RunKit.Launched();
 		GameHelper.instance.distance = 15000 - ahead;
 		Engine.Step(2);
 		return Object.FindObjectOfType<Door>();

@@ -12,9 +12,7 @@ public class ExplosionTests {
 	[Fact]
 	public void AStompLandingBlastsTheGummiesAroundPaysTheHeroAndShakesTheCamera() {
 		Engine.Reset();
-		RunKit.Start();
-		RunKit.Launch();
-		MainChar hero = MainChar.instance;
+		MainChar hero = RunKit.Launched();
 		hero.y = hero.floorY + 150;
 		hero.vY = 0;
 		hero.stompPoints = 1;
@@ -53,8 +51,7 @@ public class ExplosionTests {
 	[Fact]
 	public void AKilledGummysSplurtRunsAheadThenFallsBehindAndGoesBackToItsPool() {
 		Engine.Reset();
-		RunKit.Start();
-		RunKit.Launch();
+		RunKit.Launched();
 		BasicEnemy gummy = Gummy(MainChar.instance.transform.position + new Vector3(200, 0, 0));
 		gummy.getExploded();
 		EnemySplurt splurt = Object.FindObjectOfType<EnemySplurt>();
@@ -69,8 +66,7 @@ public class ExplosionTests {
 	[Fact]
 	public void LeftoversAndBouldersFlyBounceOnTheFloorAndGoBackToTheirPools() {
 		Engine.Reset();
-		RunKit.Start();
-		RunKit.Launch();
+		RunKit.Launched();
 		Engine.AddPrefab("fx/leftover", typeof(BonusLeftovers), typeof(Puppet));
 		Engine.AddPrefab("fx/leftover/piece", typeof(MeshRenderer));
 		Engine.AddPrefab("fx/boulder", typeof(CottonExplosionBoulders), typeof(Puppet), typeof(FakeCollider), typeof(tk2dSprite));
@@ -110,12 +106,10 @@ public class ExplosionTests {
 	[Fact]
 	public void AParticleBurstFallsShrinksAwayAndGoesBackToItsPool() {
 		Engine.Reset();
-		RunKit.Start();
-		RunKit.Launch();
+		MainChar hero = RunKit.Launched();
 		Engine.AddPrefab("fx/parts", typeof(NormalParticleExplosion), typeof(Puppet));
 		Engine.AddPrefab("fx/parts/a", typeof(ScaleDownParticle)).GetComponent<ScaleDownParticle>().scaleDownAfterXFrames = 20;
 		Engine.AddPrefab("fx/parts/b", typeof(ScaleDownParticle)).GetComponent<ScaleDownParticle>().scaleDownAfterXFrames = 20;
-		MainChar hero = MainChar.instance;
 		GameHelper.instance.spawnParticles(hero, "fx/parts");
 		var burst = Object.FindObjectOfType<NormalParticleExplosion>();
 		Transform part = burst.transform.Find("a");

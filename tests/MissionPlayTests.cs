@@ -98,8 +98,7 @@ public class MissionPlayTests {
 		Engine.Reset();
 		SaveObject.Get<Progress>().chestLevel = 3;
 		SaveObject.Get<MissionSave>().lineup.AddRange(new[] { "playWithNose1", "distanceUnhurt4", "sweetImpact4" });
-		RunKit.Start();
-		RunKit.Launch();
+		RunKit.Launched();
 
 		// Play with nose counts run ends from the fourth on.
 		Mission2 nose = MissionMaster2.Get("playWithNose1");
@@ -128,9 +127,7 @@ public class MissionPlayTests {
 		Engine.Reset();
 		SaveObject.Get<Progress>().chestLevel = 3;
 		SaveObject.Get<MissionSave>().lineup.AddRange(new[] { "pricklyPair4_1", "crashDoorSpecial0" });
-		RunKit.Start();
-		RunKit.Launch();
-		MainChar hero = MainChar.instance;
+		MainChar hero = RunKit.Launched();
 		Mission2 prickly = MissionMaster2.Get("pricklyPair4_1");
 		hero.SetState(new MainCharStateInfiniteStomp());
 		Assert.True(MissionMaster2.Get("crashDoorSpecial0").active);

@@ -60,8 +60,7 @@ public class OpponentTests {
 			prog.opponent2 = 1;
 			prog.curOpponent = 1;
 			prog.curOpponentHealth = 50;
-			RunKit.Start();
-			RunKit.Launch();
+			RunKit.Launched();
 			Engine.Step(20);
 			Assert.True(BasicRingOpponent.inst.isKO);
 			Assert.Equal(!passed, StarShown("FirstRealOpponentDefeated"));

@@ -3,12 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class PowerUpTests {
-	static MainChar LaunchedHero() {
-		RunKit.Start();
-		RunKit.Launch();
-		return MainChar.instance;
-	}
-
 	// A special gummy right under the falling hero, as the rift's special spawns bring it.
 	static void LandOn(MainChar hero, string prefab) {
 		Assert.True(RunKit.StepUntil(() => hero.vY < -5));
@@ -20,7 +14,7 @@ public class PowerUpTests {
 	public void TheRocketSlamMeterShowsTheStompsHeldAndItsFullPucksShowBombsInADoor() {
 		Engine.Reset();
 		SaveObject.Get<Progress>().maxStomp = 1;
-		MainChar hero = LaunchedHero();
+		MainChar hero = RunKit.Launched();
 		var meter = Object.FindObjectOfType<PucksCollection>();
 		Assert.Equal(2, meter.pucks.Length);
 		var fills = meter.pucks.Select(p => p.GetComponentInChildren<tk2dClippedSprite>()).ToArray();
@@ -56,7 +50,7 @@ public class PowerUpTests {
 	[Fact]
 	public void TheHotPepperStartsTheCactusStompWhoseStompsReachTheGoalAndTheBalloonPropelsTheHero() {
 		Engine.Reset();
-		MainChar hero = LaunchedHero();
+		MainChar hero = RunKit.Launched();
 		LandOn(hero, "enemies/HotPepper");
 		Assert.IsType<MainCharStateInfiniteStomp>(hero.currentState);
 		Assert.True(hero.infiniteStomp);
@@ -86,7 +80,7 @@ public class PowerUpTests {
 	[Fact]
 	public void ACactusStompThatRunsOutBeforeItsGoalGivesAHopAndLeavesTheHeroOnTheRealGround() {
 		Engine.Reset();
-		MainChar hero = LaunchedHero();
+		MainChar hero = RunKit.Launched();
 		LandOn(hero, "enemies/HotPepper");
 		GameHelper.instance.generalSpeed = 10;
 		Assert.True(RunKit.StepUntil(() => hero.inNormalState, 371));
@@ -99,7 +93,7 @@ public class PowerUpTests {
 	[Fact]
 	public void TheHoneyPotStartsTheNyanFlightThatRisesHoversFallsAndEndsOnTheGroundOrAtADoor() {
 		Engine.Reset();
-		MainChar hero = LaunchedHero();
+		MainChar hero = RunKit.Launched();
 		LandOn(hero, "enemies/HoneyPot");
 		GameHelper.instance.generalSpeed = 10;
 		Assert.IsType<MainCharStateNyan>(hero.currentState);
@@ -141,7 +135,7 @@ public class PowerUpTests {
 	[Fact]
 	public void AtTheEndOfTheGameTheChiliComesWithTheAlliesFliesToTheHeroAndEndsTheChili() {
 		Engine.Reset();
-		MainChar hero = LaunchedHero();
+		MainChar hero = RunKit.Launched();
 		// The last run of the game: its debrief finishes the game.
 		GameHelper.instance.isEnding = true;
 		GameMaster.playerStats.specialEvents.Add(SpecialEvent.FinishedGame2);
@@ -188,7 +182,7 @@ public class PowerUpTests {
 		Engine.Reset();
 		SaveObject.Get<Progress>().characters.Add("pineapple");
 		SaveObject.Get<ConfigureStats>().currentChar = 1;
-		MainChar hero = LaunchedHero();
+		MainChar hero = RunKit.Launched();
 		Assert.True(hero.isPineapple);
 		var rope = hero.GetComponentInChildren<HookVisual>(true);
 		Assert.False(rope.gameObject.activeSelf);

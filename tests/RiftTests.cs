@@ -8,8 +8,7 @@ public class RiftTests {
 		Engine.Reset();
 		SaveObject.Get<Progress>().firstLaunch = false;
 		SaveObject.Get<Progress>().newRift = true;
-		RunKit.Start();
-		RunKit.Launch();
+		RunKit.Launched();
 	}
 
 	[Fact]
@@ -70,9 +69,7 @@ public class RiftTests {
 		foreach (string n in "10_38 11_39 12_40 13_41 17_45 18_46 19_47 20_48".Split(' '))
 			Engine.AddPrefab("enemies/LastBoss/clip/" + n);
 		if (health > 0) SaveObject.Get<Progress>().lastBossHealth = health;
-		RunKit.Start();
-		RunKit.Launch();
-		MainChar hero = MainChar.instance;
+		MainChar hero = RunKit.Launched();
 		return Puppet.instantiate("enemies/LastBoss", hero.transform.position + new Vector3(2500, 0, 0), GameHelper.instance.levelContainer).GetComponent<LastBoss>();
 	}
 

@@ -13,6 +13,13 @@ static class RunKit {
 		Engine.Step(2);
 	}
 
+	/// <summary>The start, then the player's launch; gives the hero.</summary>
+	public static MainChar Launched() {
+		Start();
+		Launch();
+		return MainChar.instance;
+	}
+
 	public static void Launch() {
 		Engine.Step(40);
 		MainChar.instance.OnTap();
