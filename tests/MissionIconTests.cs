@@ -1,40 +1,33 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static FrontKit;
 
 // Mission icons as the HUD holds them: hud/icons/<icon> with its display parts, and the sibling
 // "missionBeginning" that takes each icon's description.
 public class MissionIconTests
 {
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.parent = parent.transform;
-		return go;
-	}
-
 	static GameObject Icon(int slot, params System.Type[] parts)
 	{
 		GameObject icons = GameObject.Find("icons");
 		if (icons == null)
 		{
 			GameObject hud = new GameObject("hud");
-			Child(hud, "missionBeginning");
-			icons = Child(hud, "icons");
+			Node(hud.transform, "missionBeginning");
+			icons = Node(hud.transform, "icons");
 		}
-		GameObject icon = Child(icons, "icon" + slot);
+		GameObject icon = Node(icons.transform, "icon" + slot);
 		icon.SetActive(false);
-		GameObject description = Child(icon, "description");
+		GameObject description = Node(icon.transform, "description");
 		description.AddComponent<tk2dTextMesh>();
 		description.AddComponent<I2.Loc.Localize>();
 		description.AddComponent<MissionDescription>();
 		foreach (System.Type part in parts)
 		{
-			GameObject go = Child(icon, part.Name);
+			GameObject go = Node(icon.transform, part.Name);
 			if (part == typeof(MissionIconWithProgress))
 			{
 				go.AddComponent<tk2dClippedSprite>();
-				Child(go, "bg").AddComponent<tk2dSprite>();
+				Node(go.transform, "bg").AddComponent<tk2dSprite>();
 			}
 			else if (part == typeof(MissionDisplayPicture) || part == typeof(MissionDisplayFlash))
 			{
@@ -47,7 +40,7 @@ public class MissionIconTests
 			((MissionDisplayPart2)go.AddComponent(part)).isProgressDisplay = part == typeof(MissionProgress);
 		}
 		MissionIcon mi = icon.AddComponent<MissionIcon>();
-		typeof(MissionIcon).GetField("slot", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(mi, slot);
+		Set(mi, "slot", slot);
 		icon.SetActive(true);
 		return icon;
 	}

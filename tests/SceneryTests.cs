@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -93,9 +92,8 @@ public class SceneryTests {
 	public void ShadowCasterFadesItsShadowWithHeightOnlyAtQuality3AndAbove() {
 		Engine.Reset();
 		var shadowPrefab = Engine.AddPrefab("shadow", typeof(tk2dSprite));
-		var field = typeof(ShadowCaster).GetField("ShadowOriginal", BindingFlags.NonPublic | BindingFlags.Instance);
 		GameMaster.settings.quality = 3;
-		var owner = PruneTests.Place<ShadowCaster>("gummy", s => field.SetValue(s, shadowPrefab)).transform;
+		var owner = PruneTests.Place<ShadowCaster>("gummy", s => FrontKit.Set(s, "ShadowOriginal", shadowPrefab)).transform;
 		var shadow = FindShadow();
 
 		owner.position = new Vector3(300, -625, 0);
@@ -116,7 +114,7 @@ public class SceneryTests {
 		Engine.Reset();
 		shadowPrefab = Engine.AddPrefab("shadow", typeof(tk2dSprite));
 		GameMaster.settings.quality = 2;
-		owner = PruneTests.Place<ShadowCaster>("gummy", s => field.SetValue(s, shadowPrefab)).transform;
+		owner = PruneTests.Place<ShadowCaster>("gummy", s => FrontKit.Set(s, "ShadowOriginal", shadowPrefab)).transform;
 		shadow = FindShadow();
 		owner.position = new Vector3(300, -225, 0);
 		Engine.Step();
