@@ -74,7 +74,7 @@ public class EchoTestTests
         Engine.Reset();
         using (var server = new EchoServer(3))
         {
-            PruneTests.Place<EchoTest>("echo", e => e.url = server.url);
+            FrontKit.Place<EchoTest>("echo", e => e.url = server.url);
             RunUntilError();
 
             Assert.Equal(new[] { "Log: Received: Hi there", "Log: Received: Hi there0", "Log: Received: Hi there1", "Error: Error: Connection closed" },
@@ -87,7 +87,7 @@ public class EchoTestTests
     public void EchoTestLogsTheErrorWhenNothingAnswersAtTheAddress()
     {
         Engine.Reset();
-        PruneTests.Place<EchoTest>("echo", e => e.url = "ws://127.0.0.1:" + FreePort() + "/");
+        FrontKit.Place<EchoTest>("echo", e => e.url = "ws://127.0.0.1:" + FreePort() + "/");
         RunUntilError();
 
         Assert.Single(Engine.logs);

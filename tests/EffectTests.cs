@@ -27,7 +27,7 @@ public class EffectTests {
 		Engine.Reset();
 		var page = new GameObject("hint");
 		page.AddComponent<Puppet>();
-		var hand = PruneTests.Place<ClickAndDragDisplay>("hand", h => {
+		var hand = FrontKit.Place<ClickAndDragDisplay>("hand", h => {
 			h.transform.SetParent(page.transform, false);
 			h.transform.localPosition = new Vector3(0, 50, 0);
 		}).transform;

@@ -1,7 +1,7 @@
 using System.Reflection;
 using UnityEngine;
 
-/// <summary>Builds the menus' objects as their scenes and prefabs hold them.</summary>
+/// <summary>Builds the scenes' and menus' objects as their scenes and prefabs hold them.</summary>
 static class FrontKit {
 	/// <summary>The object at path under parent, made as needed.</summary>
 	public static GameObject Node(Transform parent, string path) {
@@ -31,6 +31,14 @@ static class FrontKit {
 		T part = g.AddComponent<T>();
 		top.transform.parent = item;
 		return part;
+	}
+
+	/// <summary>An object as a scene holds it: the inspector's values are set before it wakes.</summary>
+	public static GameObject Place<T>(string name, System.Action<T> inspector) where T : Component {
+		GameObject g = Root(name, false);
+		inspector(g.AddComponent<T>());
+		g.SetActive(true);
+		return g;
 	}
 
 	public static GameObject Root(string name, bool active = true) {

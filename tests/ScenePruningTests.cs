@@ -4,6 +4,22 @@ using Xunit;
 public class ScenePruningTests {
 
 	[Fact]
+	public void DeleteIfAndDeleteIf2RemoveTheirObjectAtAwakeOnlyWhenTheirFlagIsTicked() {
+		Engine.Reset();
+		var mobileOnly = FrontKit.Place<DeleteIf>("mobileOnly", d => d.mobile = true);
+		var everywhere = FrontKit.Place<DeleteIf>("everywhere", d => d.mobile = false);
+		var notOnAndroid = FrontKit.Place<DeleteIf2>("notOnAndroid", d => d.android = true);
+		var otherPlatforms = FrontKit.Place<DeleteIf2>("otherPlatforms", d => { d.ios = true; d.webgl = true; });
+
+		Engine.Step();
+
+		Assert.True(mobileOnly == null);
+		Assert.True(notOnAndroid == null);
+		Assert.Same(everywhere, GameObject.Find("everywhere"));
+		Assert.Same(otherPlatforms, GameObject.Find("otherPlatforms"));
+	}
+
+	[Fact]
 	public void HolidayBuildAndQualityRemoveOrDisableTheirObjects() {
 		Engine.Reset();
 		Master.isHolidayEvent2016 = true;
@@ -46,7 +62,7 @@ public class ScenePruningTests {
 	public void HiddenChildShowsOnlyWhileItsProgressFlagIsTrue() {
 		Engine.Reset();
 		var badge = new GameObject("badge");
-		var button = PruneTests.Place<HideIfNotYetUnlocked>("luckButton", h => {
+		var button = FrontKit.Place<HideIfNotYetUnlocked>("luckButton", h => {
 			badge.transform.parent = h.transform;
 			h.availableVariable = "isLuckUnlocked";
 		});
@@ -59,7 +75,7 @@ public class ScenePruningTests {
 	}
 
 	static GameObject Gated(int disableIf, bool listBehaviour) {
-		return PruneTests.Place<DisableIfQualityIsLowerThan>("gated", gate => {
+		return FrontKit.Place<DisableIfQualityIsLowerThan>("gated", gate => {
 			gate.disableIf = disableIf;
 			if (listBehaviour) gate.behaviours = new Behaviour[] { gate.gameObject.AddComponent<DeleteIfNotContentUpdate>() };
 		});

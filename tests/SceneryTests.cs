@@ -8,7 +8,7 @@ public class SceneryTests {
 	public void CloudGeneratorSeedsFiveThenSpawnsPooledCloudsThatAreReusedPastMinus2000() {
 		Engine.Reset();
 		TestAssets.Load();
-		var gen = PruneTests.Place<CloudGenerator>("clouds", g => {
+		var gen = FrontKit.Place<CloudGenerator>("clouds", g => {
 			g.myCloud = "1"; g.minDistForCloud = 100; g.maxDistForCloud = 200;
 			g.minCloudHeight = 100; g.maxCloudHeight = 300; g.minScale = 1; g.maxScale = 1; g.color = Color.white;
 		}).transform;
@@ -46,7 +46,7 @@ public class SceneryTests {
 	public void GroundAssetsGeneratorPlacesDecorationsAtRandomGapsWhileScrolling() {
 		Engine.Reset();
 		TestAssets.Load();
-		var gen = PruneTests.Place<GroundAssetsGenerator>("ground", g => {
+		var gen = FrontKit.Place<GroundAssetsGenerator>("ground", g => {
 			g.myAssets = "2"; g.minDistForAsset = 300; g.maxDistForAsset = 600;
 		}).transform;
 
@@ -75,7 +75,7 @@ public class SceneryTests {
 		GameMaster.caller.Listen("stageDestroyed", () => stagesGone++);
 		var tree = new GameObject("tree");
 		tree.AddComponent<RemoveIfTooFar>();
-		var stage = PruneTests.Place<RemoveIfTooFar>("stage", r => r.isStage = true);
+		var stage = FrontKit.Place<RemoveIfTooFar>("stage", r => r.isStage = true);
 		tree.transform.position = stage.transform.position = new Vector3(-1990, 0, 0);
 		Engine.Step();
 		Assert.True(tree != null && stage != null);
@@ -93,7 +93,7 @@ public class SceneryTests {
 		Engine.Reset();
 		var shadowPrefab = Engine.AddPrefab("shadow", typeof(tk2dSprite));
 		GameMaster.settings.quality = 3;
-		var owner = PruneTests.Place<ShadowCaster>("gummy", s => FrontKit.Set(s, "ShadowOriginal", shadowPrefab)).transform;
+		var owner = FrontKit.Place<ShadowCaster>("gummy", s => FrontKit.Set(s, "ShadowOriginal", shadowPrefab)).transform;
 		var shadow = FindShadow();
 
 		owner.position = new Vector3(300, -625, 0);
@@ -114,7 +114,7 @@ public class SceneryTests {
 		Engine.Reset();
 		shadowPrefab = Engine.AddPrefab("shadow", typeof(tk2dSprite));
 		GameMaster.settings.quality = 2;
-		owner = PruneTests.Place<ShadowCaster>("gummy", s => FrontKit.Set(s, "ShadowOriginal", shadowPrefab)).transform;
+		owner = FrontKit.Place<ShadowCaster>("gummy", s => FrontKit.Set(s, "ShadowOriginal", shadowPrefab)).transform;
 		shadow = FindShadow();
 		owner.position = new Vector3(300, -225, 0);
 		Engine.Step();
