@@ -12,7 +12,9 @@ using Xunit;
 
 public class EchoTestTests
 {
-    /// <summary>A websocket server on a free loopback port: echoes the first `echoes` messages, then closes.</summary>
+    /// <summary>A websocket server on a free loopback port: echoes the first `echoes` messages, then
+    /// closes once the answer to the last echo shows the client has read it (a close sent with the
+    /// last echo could reach the client between its read and its error check, and the echo be lost).</summary>
     sealed class EchoServer : IDisposable
     {
         readonly HttpListener listener = new HttpListener();
@@ -40,6 +42,7 @@ public class EchoTestTests
                     lock (heard) heard.Add(System.Text.Encoding.UTF8.GetString(buffer, 0, r.Count));
                     await ws.SendAsync(new ArraySegment<byte>(buffer, 0, r.Count), WebSocketMessageType.Text, true, CancellationToken.None);
                 }
+                await ws.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
                 await ws.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None);
             }
             catch (Exception) { }
