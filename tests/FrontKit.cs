@@ -63,7 +63,7 @@ static class FrontKit {
 	/// <summary>The example's prefabs and the front end, with the HUD key icon its keys fly to;
 	/// gives the player's progress.</summary>
 	public static Progress Front() {
-		TestAssets.Load();
+		Host.LoadAssets();
 		Root("FPI").AddComponent<FPI>();
 		Add<tk2dTextMesh>(Node(null, "hud").transform, "keySymb/count");
 		return SaveObject.Get<Progress>();

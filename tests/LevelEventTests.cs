@@ -7,7 +7,7 @@ public class LevelEventTests {
 	[Fact]
 	public void UnlockItemsFireOncePast200AndGoBackToTheirPoolPastMinus500() {
 		Engine.Reset();
-		TestAssets.Load();
+		Host.LoadAssets();
 		// prefab, the call it makes on GameMaster.caller (null: none), the special event it records
 		var items = new (string path, string call, SpecialEvent? recorded)[] {
 			("UnlockCakeCarver", "UnlockCakeCarver", SpecialEvent.UnlockCopControl),

@@ -7,7 +7,7 @@ public class SceneryTests {
 	[Fact]
 	public void CloudGeneratorSeedsFiveThenSpawnsPooledCloudsThatAreReusedPastMinus2000() {
 		Engine.Reset();
-		TestAssets.Load();
+		Host.LoadAssets();
 		var gen = FrontKit.Place<CloudGenerator>("clouds", g => {
 			g.myCloud = "1"; g.minDistForCloud = 100; g.maxDistForCloud = 200;
 			g.minCloudHeight = 100; g.maxCloudHeight = 300; g.minScale = 1; g.maxScale = 1; g.color = Color.white;
@@ -45,7 +45,7 @@ public class SceneryTests {
 	[Fact]
 	public void GroundAssetsGeneratorPlacesDecorationsAtRandomGapsWhileScrolling() {
 		Engine.Reset();
-		TestAssets.Load();
+		Host.LoadAssets();
 		var gen = FrontKit.Place<GroundAssetsGenerator>("ground", g => {
 			g.myAssets = "2"; g.minDistForAsset = 300; g.maxDistForAsset = 600;
 		}).transform;

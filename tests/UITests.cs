@@ -163,7 +163,7 @@ public class UITests
 	public void APageNotInTheSceneIsLoadedOnceFromResourcesHidden()
 	{
 		Engine.Reset();
-		TestAssets.Load();
+		Host.LoadAssets();
 		UI.PreloadPage("pop_rateMe");
 		var page = UI.GetPage("pop_rateMe");
 		Assert.False(page.isShown);
