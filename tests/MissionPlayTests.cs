@@ -9,15 +9,6 @@ public class MissionPlayTests {
 		return ids;
 	}
 
-	/// <summary>A gummy under the falling hero, who lands on it the next frame.</summary>
-	static BasicEnemy GummyUnder(MainChar hero) {
-		Assert.True(RunKit.StepUntil(() => hero.vY < -5 && hero.y > hero.floorY + 200));
-		BasicEnemy gummy = Puppet.instantiate("enemies/01_base/basic1", hero.transform.position - new Vector3(0, 20, 0)).GetComponent<BasicEnemy>();
-		Engine.Step();
-		Assert.True(gummy.isDead);
-		return gummy;
-	}
-
 	[Fact]
 	public void TheRunsDistanceKillsAndDoorsReachTheMissionsProgressOpensAndDoorStepFiveOpensTheTutorials() {
 		Engine.Reset();
@@ -34,7 +25,7 @@ public class MissionPlayTests {
 		Assert.True(RunKit.StepUntil(() => hero.vY < 0 && hero.y > hero.floorY + 300));
 		hero.OnTap();
 		Assert.True(hero.stomping);
-		GummyUnder(hero);
+		Assert.True(RunKit.LandOn().GetComponent<BasicEnemy>().isDead);
 		Assert.Equal(1f, MissionMaster2.Get("basicGummies0").progress);
 
 		// Through the first door to the run's end: the distance in metres, the cake eaten, the step.
@@ -78,7 +69,7 @@ public class MissionPlayTests {
 		Assert.False(hero.stomping);
 		Assert.True(hero.vY > 0);
 		Assert.True(pollo.active);
-		GummyUnder(hero);
+		Assert.True(RunKit.LandOn().GetComponent<BasicEnemy>().isDead);
 		Assert.Equal(0f, pollo.progress);
 		Assert.True(RunKit.StepUntil(() => !pollo.active, 90));
 		Assert.Equal(1f, pollo.progress);
@@ -87,7 +78,7 @@ public class MissionPlayTests {
 		hero.receiveStompBoost(1);
 		Assert.True(RunKit.StepUntil(() => hero.vY < 0 && hero.y > hero.floorY + 300));
 		hero.OnTap();
-		GummyUnder(hero);
+		Assert.True(RunKit.LandOn().GetComponent<BasicEnemy>().isDead);
 		hero.vY = -60;
 		Engine.Step(90);
 		Assert.Equal(1f, pollo.progress);

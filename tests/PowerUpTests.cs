@@ -3,13 +3,6 @@ using UnityEngine;
 using Xunit;
 
 public class PowerUpTests {
-	// A special gummy right under the falling hero, as the rift's special spawns bring it.
-	static void LandOn(MainChar hero, string prefab) {
-		Assert.True(RunKit.StepUntil(() => hero.vY < -5));
-		Puppet.instantiate(prefab, hero.transform.position - new Vector3(0, 20, 0));
-		Engine.Step();
-	}
-
 	[Fact]
 	public void TheRocketSlamMeterShowsTheStompsHeldAndItsFullPucksShowBombsInADoor() {
 		Engine.Reset();
@@ -51,7 +44,7 @@ public class PowerUpTests {
 	public void TheHotPepperStartsTheCactusStompWhoseStompsReachTheGoalAndTheBalloonPropelsTheHero() {
 		Engine.Reset();
 		MainChar hero = RunKit.Launched();
-		LandOn(hero, "enemies/HotPepper");
+		RunKit.LandOn("enemies/HotPepper");
 		Assert.IsType<MainCharStateInfiniteStomp>(hero.currentState);
 		Assert.True(hero.infiniteStomp);
 		Engine.Step();
@@ -81,7 +74,7 @@ public class PowerUpTests {
 	public void ACactusStompThatRunsOutBeforeItsGoalGivesAHopAndLeavesTheHeroOnTheRealGround() {
 		Engine.Reset();
 		MainChar hero = RunKit.Launched();
-		LandOn(hero, "enemies/HotPepper");
+		RunKit.LandOn("enemies/HotPepper");
 		GameHelper.instance.generalSpeed = 10;
 		Assert.True(RunKit.StepUntil(() => hero.inNormalState, 371));
 		Assert.True(hero.vY > 0);
@@ -94,7 +87,7 @@ public class PowerUpTests {
 	public void TheHoneyPotStartsTheNyanFlightThatRisesHoversFallsAndEndsOnTheGroundOrAtADoor() {
 		Engine.Reset();
 		MainChar hero = RunKit.Launched();
-		LandOn(hero, "enemies/HoneyPot");
+		RunKit.LandOn("enemies/HoneyPot");
 		GameHelper.instance.generalSpeed = 10;
 		Assert.IsType<MainCharStateNyan>(hero.currentState);
 		Assert.True(hero.immune);
@@ -124,7 +117,7 @@ public class PowerUpTests {
 		Assert.False(hero.immune);
 
 		// Another flight ends where the hero breaks into a door, which speeds him on.
-		LandOn(hero, "enemies/HoneyPot");
+		RunKit.LandOn("enemies/HoneyPot");
 		float speed = GameHelper.instance.generalSpeed;
 		hero.beginThroughDoor(false);
 		Assert.True(hero.inNormalState);

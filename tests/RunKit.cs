@@ -26,6 +26,15 @@ static class RunKit {
 		Engine.Step();
 	}
 
+	/// <summary>A gummy (or a special one) put right under the falling hero, who lands on it the next frame.</summary>
+	public static GameObject LandOn(string prefab = "enemies/01_base/basic1") {
+		MainChar hero = MainChar.instance;
+		Xunit.Assert.True(StepUntil(() => hero.vY < -5));
+		GameObject gummy = Puppet.instantiate(prefab, hero.transform.position - new Vector3(0, 20, 0));
+		Engine.Step();
+		return gummy;
+	}
+
 	/// <summary>Frames until the condition holds (false if it never did within max).</summary>
 	public static bool StepUntil(Func<bool> done, int max = 3000) {
 		for (int i = 0; i < max; i++) {
