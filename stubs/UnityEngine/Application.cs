@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Application, Screen and Input. The host sets the screen size
-// (Screen.SetResolution) and the pointer (Input.mousePosition).
+// Stand-in for UnityEngine.Application, Screen and Input. The screen is 1280x720; the host sets the
+// pointer (Input.mousePosition).
 namespace UnityEngine
 {
     public static class Application
@@ -11,9 +11,8 @@ namespace UnityEngine
 
     public static class Screen
     {
-        public static int width { get; private set; } = 1280;
-        public static int height { get; private set; } = 720;
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
+        public static int width { get { return 1280; } }
+        public static int height { get { return 720; } }
     }
 
     public static class Input

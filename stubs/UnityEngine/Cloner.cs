@@ -14,7 +14,7 @@ namespace UnityEngine
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static Object Clone(Object original, Transform parent, Vector3? position = null, Quaternion? rotation = null)
+        internal static Object Clone(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var go = original as GameObject ?? (original as Component)?.gameObject;
@@ -23,8 +23,6 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             var copy = CloneTree(go, map);
             copy.m_name = go.m_name + "(Clone)";
-            if ((object)parent != null) copy.transform.SetParent(parent, false);
-            if (position.HasValue) { copy.transform.position = position.Value; copy.transform.rotation = rotation.Value; }
             foreach (var pair in map)
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map);
             Engine.ActiveChanged(copy, false);

@@ -15,7 +15,6 @@ namespace UnityEngine
         static readonly List<GameObject> scene = new List<GameObject>();
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
-        static readonly List<Invocation> invokes = new List<Invocation>();
         internal static readonly Dictionary<string, Object> resources = new Dictionary<string, Object>();
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
         static bool inFrame, atEndOfFrame;
@@ -25,11 +24,9 @@ namespace UnityEngine
         /// <summary>Exceptions thrown by game code called from the engine (logged, as Unity does, and kept here).</summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
 
-        class Invocation { public MonoBehaviour target; public string method; public float time, rate; }
-
         // ---------------- frames ----------------
 
-        /// <summary>Runs frames: Start, Update, Invoke, coroutines, LateUpdate, end of frame, destruction.</summary>
+        /// <summary>Runs frames: Start, Update, coroutines, LateUpdate, end of frame, destruction.</summary>
         public static void Step(int frames = 1)
         {
             for (int f = 0; f < frames; f++)
@@ -41,7 +38,6 @@ namespace UnityEngine
                     Time.Advance();
                     RunStarts();
                     ForEachBehaviour("Update");
-                    RunInvokes();
                     RunCoroutines(false);
                     ForEachBehaviour("LateUpdate");
                     atEndOfFrame = true;
@@ -217,7 +213,7 @@ namespace UnityEngine
             foreach (var child in go.transform.children.ToArray()) DestroyTree(child.gameObject);
         }
 
-        // ---------------- coroutines and Invoke ----------------
+        // ---------------- coroutines ----------------
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
@@ -252,9 +248,7 @@ namespace UnityEngine
                 var y = top.Current;
                 if (y is IEnumerator nested) { co.stack.Push(nested); continue; }
                 co.resumeFrame = Time.frameCount + 1;
-                co.resumeTime = 0;
                 if (y is Coroutine other) { if (!other.done) co.waitFor = other; }
-                else if (y is WaitForSeconds w) co.resumeTime = Time.time + w.seconds;
                 else if (y is WaitForEndOfFrame)
                 {
                     co.endOfFrame = true;
@@ -277,33 +271,12 @@ namespace UnityEngine
             {
                 if (co.done || co.endOfFrame != endOfFrame || co.waitFor != null) continue;
                 if (co.owner == null) { co.done = true; continue; }
-                if (Time.frameCount < co.resumeFrame || Time.time < co.resumeTime) continue;
+                if (Time.frameCount < co.resumeFrame) continue;
                 Advance(co);
             }
             coroutines.RemoveAll(c => c.done);
         }
 
-        internal static void AddInvoke(MonoBehaviour target, string method, float time, float rate)
-        {
-            invokes.Add(new Invocation { target = target, method = method, time = Time.time + time, rate = rate });
-        }
-
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-        }
-
-        static void RunInvokes()
-        {
-            foreach (var i in invokes.ToArray())
-            {
-                if (i.target == null) { invokes.Remove(i); continue; }
-                if (Time.time < i.time || !invokes.Contains(i)) continue;
-                if (i.rate > 0) i.time += i.rate; else invokes.Remove(i);
-                var m = FindMethod(i.target.GetType(), i.method, 0);
-                if (m != null) Call(i.target, m, null);
-            }
-        }
 
         // ---------------- messages ----------------
 
@@ -438,7 +411,7 @@ namespace UnityEngine
             PlayerPrefs.Save();
             foreach (var go in scene) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             foreach (var r in resources.Values) if (r is GameObject go) DestroyTree(go);
-            scene.Clear(); destroyQueue.Clear(); coroutines.Clear(); invokes.Clear(); resources.Clear();
+            scene.Clear(); destroyQueue.Clear(); coroutines.Clear(); resources.Clear();
             logs.Clear(); exceptions.Clear();
             inFrame = atEndOfFrame = false;
             ResetStatics();

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool isAsset;
         internal bool dontDestroyOnLoad;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name)
         {
             m_name = name;
@@ -51,8 +50,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
             if (type == typeof(RectTransform) || type == typeof(Transform))
             {
                 if (type == typeof(RectTransform) && !(transform is RectTransform)) transform.BecomeRect();
@@ -71,11 +69,6 @@ namespace UnityEngine
             foreach (var c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in components) if (c.GetType().Name == type && !c.destroyed) return c;
-            return null;
-        }
         public T[] GetComponents<T>() { return Collect<T>(false, false, true); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false)
@@ -84,11 +77,6 @@ namespace UnityEngine
             return all.Length > 0 ? all[0] : default(T);
         }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Collect<T>(true, includeInactive, true); }
-        public Component GetComponentInChildren(Type type, bool includeInactive = false)
-        {
-            var all = Collect<Component>(true, includeInactive, true);
-            return Array.Find(all, type.IsInstanceOfType);
-        }
 
         public T GetComponentInParent<T>()
         {

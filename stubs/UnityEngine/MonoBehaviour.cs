@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.MonoBehaviour (coroutines, Invoke) and the yield instructions.
+// Stand-in for UnityEngine.MonoBehaviour (coroutines) and the yield instructions.
 using System.Collections;
 
 namespace UnityEngine
@@ -17,13 +17,6 @@ namespace UnityEngine
             }
             return Engine.StartCoroutine(this, routine);
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this); }
-
-        public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-        public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-        public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
     }
 
     public class YieldInstruction { }
@@ -34,14 +27,7 @@ namespace UnityEngine
         internal readonly System.Collections.Generic.Stack<IEnumerator> stack = new System.Collections.Generic.Stack<IEnumerator>();
         internal bool done, endOfFrame;
         internal int resumeFrame;
-        internal float resumeTime;
         internal Coroutine waitFor;
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal float seconds;
-        public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }

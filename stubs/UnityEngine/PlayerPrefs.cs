@@ -10,8 +10,6 @@ namespace UnityEngine
     {
         class Store
         {
-            public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-            public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
             public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
         }
 
@@ -31,16 +29,7 @@ namespace UnityEngine
             File.WriteAllText(FilePath, JsonSerializer.Serialize(store));
         }
 
-        static void Remove(string key) { store.ints.Remove(key); store.floats.Remove(key); store.strings.Remove(key); }
-
-        public static void SetInt(string key, int value) { Remove(key); store.ints[key] = value; }
-        public static void SetFloat(string key, float value) { Remove(key); store.floats[key] = value; }
-        public static void SetString(string key, string value) { Remove(key); store.strings[key] = value; }
-        public static int GetInt(string key, int defaultValue = 0) { return store.ints.TryGetValue(key, out var v) ? v : defaultValue; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return store.floats.TryGetValue(key, out var v) ? v : defaultValue; }
+        public static void SetString(string key, string value) { store.strings[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return store.strings.TryGetValue(key, out var v) ? v : defaultValue; }
-        public static bool HasKey(string key) { return store.ints.ContainsKey(key) || store.floats.ContainsKey(key) || store.strings.ContainsKey(key); }
-        public static void DeleteKey(string key) { Remove(key); }
-        public static void DeleteAll() { store = new Store(); }
     }
 }

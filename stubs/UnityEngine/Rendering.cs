@@ -55,17 +55,15 @@ namespace UnityEngine
 
     public sealed class Material : Object
     {
-        readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out var v) ? v : 0f; }
+        public void SetFloat(string name, float value) { }
         public void SetTexture(string name, Texture value) { textures[name] = value; }
         public Texture GetTexture(string name) { return textures.TryGetValue(name, out var v) ? v : null; }
     }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum FontStyle { Normal }
     public enum TextAlignment { Left, Center, Right }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { LowerLeft = 6 }
 
     [RequireComponent(typeof(MeshRenderer))]
     public sealed class TextMesh : Component
@@ -113,7 +111,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum RenderMode { WorldSpace = 2 }
 
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
@@ -146,5 +144,5 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-    public enum OpaqueSortMode { Default, FrontToBack, NoDistanceSort }
+    public enum OpaqueSortMode { FrontToBack = 1 }
 }
