@@ -1,6 +1,5 @@
 // Stand-in for 2D Toolkit's sprites (tk2dBaseSprite, tk2dSprite, tk2dClippedSprite, tk2dAnimatedSprite) and
 // their sprite collection. No art: a sprite keeps the name, colour and scale it was given.
-using System.Collections.Generic;
 using UnityEngine;
 
 [RequireComponent(typeof(MeshRenderer))]
@@ -14,7 +13,7 @@ public class tk2dBaseSprite : MonoBehaviour
     public Color color { get { return _color; } set { _color = value; } }
     public Vector3 scale { get { return _scale; } set { _scale = value; } }
 
-    /// <summary>The sprite collection; an empty one unless the host gives one with sprite names.</summary>
+    /// <summary>The sprite collection (an empty one).</summary>
     public tk2dSpriteCollectionData Collection
     {
         get { if (collection == null) collection = new tk2dSpriteCollectionData(); return collection; }
@@ -38,8 +37,7 @@ public class tk2dClippedSprite : tk2dBaseSprite
     [SerializeField] Vector2 _clipBottomLeft = new Vector2(0, 0);
     [SerializeField] Vector2 _clipTopRight = new Vector2(1, 1);
 
-    /// <summary>Corners of the shown part, as 0..1 of the sprite.</summary>
-    public Vector2 clipBottomLeft { get { return _clipBottomLeft; } set { _clipBottomLeft = value; } }
+    /// <summary>Top right corner of the shown part, as 0..1 of the sprite.</summary>
     public Vector2 clipTopRight { get { return _clipTopRight; } set { _clipTopRight = value; } }
 
     public Rect ClipRect
@@ -57,10 +55,9 @@ public class tk2dClippedSprite : tk2dBaseSprite
 public class tk2dAnimatedSprite : tk2dSprite
 {
     [SerializeField] tk2dSpriteAnimationClip clip = new tk2dSpriteAnimationClip();
-    [SerializeField] int frame;
 
     public tk2dSpriteAnimationClip CurrentClip { get { return clip; } }
-    public void SetFrame(int currFrame) { frame = currFrame; }
+    public void SetFrame(int currFrame) { }
 }
 
 public class tk2dSpriteDefinition
@@ -68,12 +65,10 @@ public class tk2dSpriteDefinition
     public string name;
 }
 
-/// <summary>Holds the names of the collection's sprites (none unless the host lists them).</summary>
+/// <summary>With no art the collection holds no sprites: no name has an id.</summary>
 public class tk2dSpriteCollectionData : Object
 {
-    public List<string> spriteNames = new List<string>();
-
-    public int GetSpriteIdByName(string name) { return spriteNames.IndexOf(name); }
+    public int GetSpriteIdByName(string name) { return -1; }
 }
 
 public static class tk2dSystem

@@ -4,8 +4,7 @@ using UnityEngine;
 
 public class tk2dCamera : MonoBehaviour
 {
-    public int nativeResolutionWidth = 1920;
-    public int nativeResolutionHeight = 1080;
+    const float nativeResolutionWidth = 1920, nativeResolutionHeight = 1080;
     [SerializeField] float zoomFactor = 1f;
     public Caller caller = new Caller();
 

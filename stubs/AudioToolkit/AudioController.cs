@@ -7,9 +7,7 @@ public class AudioController : MonoBehaviour
 {
     /// <summary>Host side: the audio ids played (Play and PlayMusic), in order.</summary>
     public static readonly List<string> played = new List<string>();
-    static readonly Dictionary<string, float> categoryVolumes = new Dictionary<string, float>();
     static AudioObject music;
-    static bool musicPaused;
 
     public static AudioObject Play(string audioID) { return Play(audioID, 1f, 0f, 0f); }
 
@@ -29,21 +27,15 @@ public class AudioController : MonoBehaviour
     public static AudioObject PlayMusic(string audioID)
     {
         if (music != null) music.Stop();
-        musicPaused = false;
         return music = Play(audioID);
     }
 
     public static void PauseMusic(float fadeOut = 0f)
     {
-        musicPaused = true;
         if (music != null) music.Pause();
     }
 
-    public static bool IsMusicPaused() { return musicPaused; }
-
-    public static void SetCategoryVolume(string name, float volume) { categoryVolumes[name] = volume; }
-
-    public static float GetCategoryVolume(string name) { return categoryVolumes.TryGetValue(name, out var v) ? v : 1f; }
+    public static void SetCategoryVolume(string name, float volume) { }
 }
 
 public class AudioObject : MonoBehaviour

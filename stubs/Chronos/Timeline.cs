@@ -6,8 +6,5 @@ namespace Chronos
     public class Timeline : MonoBehaviour
     {
         public float timeScale = 1f;
-
-        /// <summary>The frame's time as this object sees it.</summary>
-        public float deltaTime { get { return Time.deltaTime * timeScale; } }
     }
 }

@@ -12,17 +12,10 @@ namespace DG.Tweening
 
     public enum Ease { Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InQuart, OutQuart, OutExpo, OutElastic, InBack, OutBack }
 
-    public enum LoopType { Restart, Yoyo }
-
-    public enum UpdateType { Normal, Late }
-
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+    public enum RotateMode { Fast, FastBeyond360, LocalAxisAdd }
 
     public static class DOTween
     {
-        public static float timeScale = 1f;
-        public static Ease defaultEaseType = Ease.OutQuad;
-
         static readonly List<Tween> active = new List<Tween>();
         static DOTweenComponent runner;
 
@@ -84,40 +77,6 @@ namespace DG.Tweening
 
         public static Sequence Sequence() { return Add(new Sequence()); }
 
-        // ---------------- by id or target ----------------
-
-        public static int Kill(object targetOrId, bool complete = false)
-        {
-            int n = 0;
-            foreach (var t in Matching(targetOrId)) { t.Kill(complete); n++; }
-            return n;
-        }
-
-        public static int Complete(object targetOrId)
-        {
-            int n = 0;
-            foreach (var t in Matching(targetOrId)) { t.Complete(); n++; }
-            return n;
-        }
-
-        public static int KillAll(bool complete = false)
-        {
-            var all = active.ToArray();
-            foreach (var t in all) t.Kill(complete);
-            return all.Length;
-        }
-
-        public static bool IsTweening(object targetOrId)
-        {
-            foreach (var t in Matching(targetOrId)) if (t.isPlaying) return true;
-            return false;
-        }
-
-        static List<Tween> Matching(object targetOrId)
-        {
-            return active.FindAll(t => t.active && (Equals(t.id, targetOrId) || Equals(t.target, targetOrId)));
-        }
-
         // ---------------- the loop ----------------
 
         internal static T Add<T>(T t) where T : Tween
@@ -135,14 +94,13 @@ namespace DG.Tweening
 
         internal static void Remove(Tween t) { active.Remove(t); }
 
-        /// <summary>Advances every playing tween of that update type by one frame (called by the runner).</summary>
-        internal static void Update(UpdateType type)
+        /// <summary>Advances every playing tween by one frame (called by the runner).</summary>
+        internal static void Update()
         {
             foreach (var t in active.ToArray())
             {
-                if (!t.active || !t.isPlaying || t.updateType != type) continue;
-                float dt = (t.isIndependentUpdate ? Time.unscaledDeltaTime : Time.deltaTime) * timeScale * t.timeScale;
-                try { t.Advance(dt); }
+                if (!t.active || !t.isPlaying) continue;
+                try { t.Advance(Time.deltaTime); }
                 catch (Exception e)
                 {
                     Engine.exceptions.Add(e);

@@ -76,7 +76,7 @@ namespace DG.Tweening
 
         /// <summary>
         /// Fast turns each axis the short way to endValue; FastBeyond360 goes from the start angles to endValue as
-        /// written (360 is a full turn); LocalAxisAdd / WorldAxisAdd turn by endValue around the local / world axes.
+        /// written (360 is a full turn); LocalAxisAdd turns by endValue around the local axes.
         /// </summary>
         static TweenerCore<Quaternion, Vector3, QuaternionOptions> Rotate(Transform target, DOGetter<Quaternion> getter, DOSetter<Quaternion> setter,
             Vector3 endValue, float duration, RotateMode mode)
@@ -85,7 +85,6 @@ namespace DG.Tweening
             switch (mode)
             {
                 case RotateMode.LocalAxisAdd: evaluate = (s, e, t) => s * Quaternion.Euler(e * t); break;
-                case RotateMode.WorldAxisAdd: evaluate = (s, e, t) => Quaternion.Euler(e * t) * s; break;
                 case RotateMode.FastBeyond360: evaluate = (s, e, t) => { var a = s.eulerAngles; return Quaternion.Euler(a + (e - a) * t); }; break;
                 default:
                     evaluate = (s, e, t) =>

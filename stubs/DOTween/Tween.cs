@@ -7,16 +7,11 @@ namespace DG.Tweening
 {
     public abstract class Tween
     {
-        public object id;
         public object target;
-        public float timeScale = 1f;
 
-        internal Ease easeType = DOTween.defaultEaseType;
+        internal Ease easeType = Ease.OutQuad;
         internal float delay, duration;
         internal int loops = 1;
-        internal LoopType loopType;
-        internal UpdateType updateType;
-        internal bool isIndependentUpdate, autoKill = true;
         internal TweenCallback onComplete, onUpdate, onKill, onRewind;
 
         internal bool active = true, isPlaying = true, isBackwards, isComplete, startupDone;
@@ -52,10 +47,7 @@ namespace DG.Tweening
                 }
                 GotoFull(isBackwards ? fullPosition - dt : fullPosition + dt);
             }
-            if (active && isComplete && !isBackwards)
-            {
-                if (autoKill) Despawn(); else isPlaying = false;
-            }
+            if (active && isComplete && !isBackwards) Despawn();
         }
 
         /// <summary>Moves to a time on the whole timeline (all loops) and fires the callbacks that this passes.</summary>
@@ -90,12 +82,11 @@ namespace DG.Tweening
             }
         }
 
-        /// <summary>Eased 0..1 progress of the current loop (a Yoyo loop of odd index runs backwards).</summary>
+        /// <summary>Eased 0..1 progress of the current loop.</summary>
         internal float EasedProgress()
         {
             if (duration <= 0) return 1;
-            double p = loopType == LoopType.Yoyo && completedLoops % 2 == 1 ? duration - position : position;
-            return EaseManager.Evaluate(easeType, (float)p, duration);
+            return EaseManager.Evaluate(easeType, (float)position, duration);
         }
 
         /// <summary>A nested tween follows its sequence: local is the time since its place on the sequence.</summary>
@@ -115,7 +106,7 @@ namespace DG.Tweening
             elapsedDelay = delay;
             GotoFull(fullDuration);
             if (!active) return;
-            if (autoKill) Despawn(); else isPlaying = false;
+            Despawn();
         }
 
         internal void DoKill(bool complete)
@@ -143,7 +134,8 @@ namespace DG.Tweening
 
         public Sequence() { easeType = Ease.Linear; }
 
-        internal void Append(Tween t)
+        /// <summary>Puts the tween at the end of the sequence; the sequence drives it from then on.</summary>
+        public Sequence Append(Tween t)
         {
             DOTween.Remove(t);
             t.sequenceParent = this;
@@ -151,20 +143,18 @@ namespace DG.Tweening
             t.sequencedStart = duration;
             duration += (float)t.span;
             children.Add(t);
+            return this;
         }
 
         internal override void Startup() { }
 
-        double Local(int loop, double pos) { return loopType == LoopType.Yoyo && loop % 2 == 1 ? duration - pos : pos; }
-
         internal override void ApplyAt(int prevLoop, double prevPosition)
         {
-            double from = Local(prevLoop, prevPosition), to = Local(completedLoops, position);
-            if (prevLoop == completedLoops) { Move(from, to); return; }
+            if (prevLoop == completedLoops) { Move(prevPosition, position); return; }
             bool forward = completedLoops > prevLoop;
-            Move(from, Local(prevLoop, forward ? duration : 0));
-            if (loopType == LoopType.Restart) Move(forward ? duration : 0, forward ? 0 : duration);
-            Move(Local(completedLoops, forward ? 0 : duration), to);
+            Move(prevPosition, forward ? duration : 0);
+            Move(forward ? duration : 0, forward ? 0 : duration);
+            Move(forward ? 0 : duration, position);
         }
 
         /// <summary>Carries the nested tweens from one time of this sequence to another, in the order they pass.</summary>

@@ -7,26 +7,12 @@ namespace DG.Tweening
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.easeType = ease; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
         public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween { t.loopType = loopType; return t.SetLoops(loops); }
-        public static T SetId<T>(this T t, object id) where T : Tween { t.id = id; return t; }
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
-        /// <summary>An independent update runs on unscaled time (Time.timeScale does not slow it).</summary>
-        public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.isIndependentUpdate = isIndependentUpdate; return t; }
-        public static T SetUpdate<T>(this T t, UpdateType updateType, bool isIndependentUpdate = false) where T : Tween
-        {
-            t.updateType = updateType;
-            t.isIndependentUpdate = isIndependentUpdate;
-            return t;
-        }
 
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
-        /// <summary>Called when the tween comes back to its start (played backwards to it, Rewind or Restart).</summary>
+        /// <summary>Called when the tween comes back to its start (played backwards to it).</summary>
         public static T OnRewind<T>(this T t, TweenCallback action) where T : Tween { t.onRewind = action; return t; }
-
-        /// <summary>Puts the tween at the end of the sequence; the sequence drives it from then on.</summary>
-        public static Sequence Append(this Sequence s, Tween t) { s.Append(t); return s; }
     }
 
     public static class TweenExtensions
@@ -35,7 +21,6 @@ namespace DG.Tweening
         public static void Complete(this Tween t) { t.DoComplete(); }
         public static T Pause<T>(this T t) where T : Tween { if (t.active) t.isPlaying = false; return t; }
         public static T Play<T>(this T t) where T : Tween { if (t.active) t.isPlaying = true; return t; }
-        public static void PlayForward(this Tween t) { if (t.active) { t.isBackwards = false; t.isPlaying = true; } }
         public static void PlayBackwards(this Tween t) { if (t.active) { t.isBackwards = true; t.isPlaying = true; } }
 
         /// <summary>Jumps to a time of the whole timeline (delay skipped); andPlay false leaves it paused there.</summary>
@@ -46,24 +31,6 @@ namespace DG.Tweening
             t.GotoFull(to);
             t.isPlaying = andPlay;
         }
-
-        public static void Rewind(this Tween t)
-        {
-            if (!t.active || t.sequenceParent != null) return;
-            t.isBackwards = false;
-            if (t.startupDone) t.GotoFull(0);
-            t.elapsedDelay = 0;
-            t.isPlaying = false;
-        }
-
-        public static void Restart(this Tween t)
-        {
-            t.Rewind();
-            if (t.active) t.isPlaying = true;
-        }
-
-        public static bool IsActive(this Tween t) { return t != null && t.active; }
-        public static bool IsPlaying(this Tween t) { return t.active && t.isPlaying; }
         public static bool IsComplete(this Tween t) { return t.isComplete; }
     }
 }

@@ -42,8 +42,7 @@ namespace DG.Tweening.Core
     /// <summary>The hidden object whose frames drive every tween.</summary>
     public class DOTweenComponent : MonoBehaviour
     {
-        void Update() { DOTween.Update(UpdateType.Normal); }
-        void LateUpdate() { DOTween.Update(UpdateType.Late); }
+        void Update() { DOTween.Update(); }
     }
 }
 

@@ -1,5 +1,5 @@
 // Stand-in for GAF (GAF.Core): an animation clip converted from Flash. With no art nothing animates; it keeps
-// whether it plays and at which sequence, and its timeline events fire only when the host dispatches them.
+// the sequence it was sent to, and its timeline events fire only when the host dispatches them.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,26 +9,18 @@ namespace GAF.Core
     public class GAFMovieClip : MonoBehaviour
     {
         readonly Dictionary<string, List<Action<GAFMovieClip>>> listeners = new Dictionary<string, List<Action<GAFMovieClip>>>();
-        bool playing = true;
         string sequence = "";
 
-        public bool isPlaying() { return playing; }
         public string currentSequence { get { return sequence; } }
 
-        public void play() { playing = true; }
-        public void stop() { playing = false; }
-        public void gotoAndPlay(string sequenceName) { sequence = sequenceName; playing = true; }
-        public void gotoAndStop(string sequenceName) { sequence = sequenceName; playing = false; }
+        public void play() { }
+        public void stop() { }
+        public void gotoAndPlay(string sequenceName) { sequence = sequenceName; }
 
         public void addEventListener(string eventName, Action<GAFMovieClip> listener)
         {
             if (!listeners.TryGetValue(eventName, out var list)) listeners[eventName] = list = new List<Action<GAFMovieClip>>();
             list.Add(listener);
-        }
-
-        public void removeEventListener(string eventName, Action<GAFMovieClip> listener)
-        {
-            if (listeners.TryGetValue(eventName, out var list)) list.Remove(listener);
         }
 
         /// <summary>Host side: the clip's timeline reaches the named event.</summary>

@@ -49,7 +49,6 @@ namespace GooglePlayGames
         {
             class Metadata : ISavedGameMetadata
             {
-                public string Filename { get; set; }
                 public TimeSpan TotalTimePlayed { get; set; }
                 public byte[] data = new byte[0];
             }
@@ -65,7 +64,7 @@ namespace GooglePlayGames
                 Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
             {
                 if (!SignedIn) { callback(SavedGameRequestStatus.AuthenticationError, null); return; }
-                if (!games.TryGetValue(filename, out var game)) games[filename] = game = new Metadata { Filename = filename };
+                if (!games.TryGetValue(filename, out var game)) games[filename] = game = new Metadata();
                 callback(SavedGameRequestStatus.Success, game);
             }
 
@@ -90,18 +89,17 @@ namespace GooglePlayGames
 
 namespace GooglePlayGames.BasicApi
 {
-    public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+    public enum DataSource { ReadCacheOrNetwork }
 }
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-    public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
+    public enum ConflictResolutionStrategy { UseUnmerged }
 
-    public enum SavedGameRequestStatus { Success, TimeoutError, InternalError, AuthenticationError, BadInputError }
+    public enum SavedGameRequestStatus { Success, AuthenticationError }
 
     public interface ISavedGameMetadata
     {
-        string Filename { get; }
         TimeSpan TotalTimePlayed { get; }
     }
 

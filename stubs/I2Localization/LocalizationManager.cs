@@ -54,11 +54,6 @@ namespace I2.Loc
         public List<string> languages = new List<string>();
         public List<TermData> terms = new List<TermData>();
 
-        public void AddTerm(string term, params string[] translations)
-        {
-            terms.Add(new TermData { term = term, translations = translations });
-        }
-
         /// <summary>Null when the term or its translation in that language is missing.</summary>
         public string GetTranslation(string term, string language)
         {

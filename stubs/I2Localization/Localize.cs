@@ -7,9 +7,6 @@ namespace I2.Loc
     public class Localize : MonoBehaviour
     {
         public string mTerm = "";
-        public string mTermSecondary = "";
-
-        public string Term { get { return mTerm; } set { SetTerm(value); } }
 
         /// <summary>Shows the term's translation; false when it has none (the term itself is shown).</summary>
         public bool SetTerm(string primary)
@@ -18,11 +15,7 @@ namespace I2.Loc
             return OnLocalize();
         }
 
-        public bool SetTerm(string primary, string secondary)
-        {
-            if (secondary != null) mTermSecondary = secondary;
-            return SetTerm(primary);
-        }
+        public bool SetTerm(string primary, string secondary) { return SetTerm(primary); }
 
         void OnEnable() { if (!string.IsNullOrEmpty(mTerm)) OnLocalize(); }
 

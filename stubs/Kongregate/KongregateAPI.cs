@@ -1,5 +1,5 @@
-// Stand-in for the Kongregate SDK (KongregateAPI): stats and analytics events are recorded, not sent; the
-// notification count is whatever the host sets.
+// Stand-in for the Kongregate SDK (KongregateAPI): stats are recorded, not sent; analytics events go
+// nowhere; the notification count is whatever the host sets.
 using System.Collections.Generic;
 
 public class KongregateAPI
@@ -35,8 +35,5 @@ public class KongregateServices
 
 public class KongregateAnalytics
 {
-    /// <summary>Host side: every event, in order.</summary>
-    public readonly List<KeyValuePair<string, Dictionary<string, object>>> events = new List<KeyValuePair<string, Dictionary<string, object>>>();
-
-    public void AddEvent(string name, Dictionary<string, object> fields) { events.Add(new KeyValuePair<string, Dictionary<string, object>>(name, fields)); }
+    public void AddEvent(string name, Dictionary<string, object> fields) { }
 }

@@ -1,11 +1,10 @@
-// Stand-in for Vectrosity (VectorLine): a line of points under the shared canvas. Nothing is drawn; Draw
-// keeps the points it would show.
+// Stand-in for Vectrosity (VectorLine): a line of points under the shared canvas. Nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace Vectrosity
 {
-    public enum LineType { Continuous, Discrete, Points }
+    public enum LineType { Points }
 
     public class VectorLine
     {
@@ -21,28 +20,18 @@ namespace Vectrosity
             }
         }
 
-        public string name;
         public List<Vector2> points2;
-        public Texture texture;
-        public float lineWidth;
-        public LineType lineType;
         public int drawEnd;
         public readonly RectTransform rectTransform;
-        /// <summary>The points shown by the last Draw.</summary>
-        public List<Vector2> drawnPoints = new List<Vector2>();
 
         public VectorLine(string name, List<Vector2> points, Texture texture, float width, LineType lineType)
         {
-            this.name = name;
             points2 = points;
-            this.texture = texture;
-            lineWidth = width;
-            this.lineType = lineType;
             var go = new GameObject(name);
             rectTransform = go.AddComponent<RectTransform>();
             rectTransform.SetParent(canvas.transform, false);
         }
 
-        public void Draw() { drawnPoints = new List<Vector2>(points2); }
+        public void Draw() { }
     }
 }
