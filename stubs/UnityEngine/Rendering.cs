@@ -122,10 +122,10 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour { }
 
-    /// <summary>Alive for `duration` seconds after it starts playing (when its object becomes active); nothing is simulated.</summary>
+    /// <summary>Alive for a second after it starts playing (when its object becomes active); nothing is simulated.</summary>
     public sealed class ParticleSystem : Component
     {
-        public float duration = 1f;
+        const float duration = 1f;
         [System.NonSerialized] float playedAt = Time.time;
         bool emitting = true;
 

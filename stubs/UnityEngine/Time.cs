@@ -4,21 +4,20 @@ namespace UnityEngine
 {
     public static class Time
     {
-        public const float frameLength = 1f / 60f;
+        const float frameLength = 1f / 60f;
         public static float timeScale = 1f;
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
         public static float smoothDeltaTime { get { return deltaTime; } }
-        public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
+        public static float realtimeSinceStartup { get; private set; }
         public static int frameCount { get; private set; }
 
         internal static void Advance()
         {
             frameCount++;
             unscaledDeltaTime = frameLength;
-            unscaledTime += frameLength;
+            realtimeSinceStartup += frameLength;
             deltaTime = frameLength * timeScale;
             time += deltaTime;
         }
