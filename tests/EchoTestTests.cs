@@ -12,7 +12,9 @@ using Xunit;
 
 public class EchoTestTests
 {
-    /// <summary>A websocket server on a free loopback port: echoes the first `echoes` messages, then closes.</summary>
+    /// <summary>A websocket server on a free loopback port: echoes the first `echoes` messages, then
+    /// closes once the answer to the last echo shows the client has read it (a close sent with the
+    /// last echo could reach the client between its read and its error check, and the echo be lost).</summary>
     sealed class EchoServer : IDisposable
     {
         readonly HttpListener listener = new HttpListener();
@@ -40,6 +42,7 @@ public class EchoTestTests
                     lock (heard) heard.Add(System.Text.Encoding.UTF8.GetString(buffer, 0, r.Count));
                     await ws.SendAsync(new ArraySegment<byte>(buffer, 0, r.Count), WebSocketMessageType.Text, true, CancellationToken.None);
                 }
+                await ws.ReceiveAsync(new ArraySegment<byte>(buffer), CancellationToken.None);
                 await ws.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None);
             }
             catch (Exception) { }
@@ -74,7 +77,7 @@ public class EchoTestTests
         Engine.Reset();
         using (var server = new EchoServer(3))
         {
-            PruneTests.Place<EchoTest>("echo", e => e.url = server.url);
+            FrontKit.Place<EchoTest>("echo", e => e.url = server.url);
             RunUntilError();
 
             Assert.Equal(new[] { "Log: Received: Hi there", "Log: Received: Hi there0", "Log: Received: Hi there1", "Error: Error: Connection closed" },
@@ -87,7 +90,7 @@ public class EchoTestTests
     public void EchoTestLogsTheErrorWhenNothingAnswersAtTheAddress()
     {
         Engine.Reset();
-        PruneTests.Place<EchoTest>("echo", e => e.url = "ws://127.0.0.1:" + FreePort() + "/");
+        FrontKit.Place<EchoTest>("echo", e => e.url = "ws://127.0.0.1:" + FreePort() + "/");
         RunUntilError();
 
         Assert.Single(Engine.logs);

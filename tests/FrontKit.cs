@@ -1,7 +1,7 @@
 using System.Reflection;
 using UnityEngine;
 
-/// <summary>Builds the menus' objects as their scenes and prefabs hold them.</summary>
+/// <summary>Builds the scenes' and menus' objects as their scenes and prefabs hold them.</summary>
 static class FrontKit {
 	/// <summary>The object at path under parent, made as needed.</summary>
 	public static GameObject Node(Transform parent, string path) {
@@ -33,6 +33,14 @@ static class FrontKit {
 		return part;
 	}
 
+	/// <summary>An object as a scene holds it: the inspector's values are set before it wakes.</summary>
+	public static GameObject Place<T>(string name, System.Action<T> inspector) where T : Component {
+		GameObject g = Root(name, false);
+		inspector(g.AddComponent<T>());
+		g.SetActive(true);
+		return g;
+	}
+
 	public static GameObject Root(string name, bool active = true) {
 		GameObject g = new GameObject(name);
 		g.SetActive(active);
@@ -55,7 +63,7 @@ static class FrontKit {
 	/// <summary>The example's prefabs and the front end, with the HUD key icon its keys fly to;
 	/// gives the player's progress.</summary>
 	public static Progress Front() {
-		TestAssets.Load();
+		Host.LoadAssets();
 		Root("FPI").AddComponent<FPI>();
 		Add<tk2dTextMesh>(Node(null, "hud").transform, "keySymb/count");
 		return SaveObject.Get<Progress>();

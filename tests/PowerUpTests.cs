@@ -3,24 +3,11 @@ using UnityEngine;
 using Xunit;
 
 public class PowerUpTests {
-	static MainChar LaunchedHero() {
-		RunKit.Start();
-		RunKit.Launch();
-		return MainChar.instance;
-	}
-
-	// A special gummy right under the falling hero, as the rift's special spawns bring it.
-	static void LandOn(MainChar hero, string prefab) {
-		Assert.True(RunKit.StepUntil(() => hero.vY < -5));
-		Puppet.instantiate(prefab, hero.transform.position - new Vector3(0, 20, 0));
-		Engine.Step();
-	}
-
 	[Fact]
 	public void TheRocketSlamMeterShowsTheStompsHeldAndItsFullPucksShowBombsInADoor() {
 		Engine.Reset();
 		SaveObject.Get<Progress>().maxStomp = 1;
-		MainChar hero = LaunchedHero();
+		MainChar hero = RunKit.Launched();
 		var meter = Object.FindObjectOfType<PucksCollection>();
 		Assert.Equal(2, meter.pucks.Length);
 		var fills = meter.pucks.Select(p => p.GetComponentInChildren<tk2dClippedSprite>()).ToArray();
@@ -56,8 +43,8 @@ public class PowerUpTests {
 	[Fact]
 	public void TheHotPepperStartsTheCactusStompWhoseStompsReachTheGoalAndTheBalloonPropelsTheHero() {
 		Engine.Reset();
-		MainChar hero = LaunchedHero();
-		LandOn(hero, "enemies/HotPepper");
+		MainChar hero = RunKit.Launched();
+		RunKit.LandOn("enemies/HotPepper");
 		Assert.IsType<MainCharStateInfiniteStomp>(hero.currentState);
 		Assert.True(hero.infiniteStomp);
 		Engine.Step();
@@ -86,8 +73,8 @@ public class PowerUpTests {
 	[Fact]
 	public void ACactusStompThatRunsOutBeforeItsGoalGivesAHopAndLeavesTheHeroOnTheRealGround() {
 		Engine.Reset();
-		MainChar hero = LaunchedHero();
-		LandOn(hero, "enemies/HotPepper");
+		MainChar hero = RunKit.Launched();
+		RunKit.LandOn("enemies/HotPepper");
 		GameHelper.instance.generalSpeed = 10;
 		Assert.True(RunKit.StepUntil(() => hero.inNormalState, 371));
 		Assert.True(hero.vY > 0);
@@ -99,8 +86,8 @@ public class PowerUpTests {
 	[Fact]
 	public void TheHoneyPotStartsTheNyanFlightThatRisesHoversFallsAndEndsOnTheGroundOrAtADoor() {
 		Engine.Reset();
-		MainChar hero = LaunchedHero();
-		LandOn(hero, "enemies/HoneyPot");
+		MainChar hero = RunKit.Launched();
+		RunKit.LandOn("enemies/HoneyPot");
 		GameHelper.instance.generalSpeed = 10;
 		Assert.IsType<MainCharStateNyan>(hero.currentState);
 		Assert.True(hero.immune);
@@ -130,7 +117,7 @@ public class PowerUpTests {
 		Assert.False(hero.immune);
 
 		// Another flight ends where the hero breaks into a door, which speeds him on.
-		LandOn(hero, "enemies/HoneyPot");
+		RunKit.LandOn("enemies/HoneyPot");
 		float speed = GameHelper.instance.generalSpeed;
 		hero.beginThroughDoor(false);
 		Assert.True(hero.inNormalState);
@@ -141,7 +128,7 @@ public class PowerUpTests {
 	[Fact]
 	public void AtTheEndOfTheGameTheChiliComesWithTheAlliesFliesToTheHeroAndEndsTheChili() {
 		Engine.Reset();
-		MainChar hero = LaunchedHero();
+		MainChar hero = RunKit.Launched();
 		// The last run of the game: its debrief finishes the game.
 		GameHelper.instance.isEnding = true;
 		GameMaster.playerStats.specialEvents.Add(SpecialEvent.FinishedGame2);
@@ -188,7 +175,7 @@ public class PowerUpTests {
 		Engine.Reset();
 		SaveObject.Get<Progress>().characters.Add("pineapple");
 		SaveObject.Get<ConfigureStats>().currentChar = 1;
-		MainChar hero = LaunchedHero();
+		MainChar hero = RunKit.Launched();
 		Assert.True(hero.isPineapple);
 		var rope = hero.GetComponentInChildren<HookVisual>(true);
 		Assert.False(rope.gameObject.activeSelf);
