@@ -101,11 +101,7 @@ namespace DG.Tweening
             {
                 if (!t.active || !t.isPlaying) continue;
                 try { t.Advance(Time.deltaTime); }
-                catch (Exception e)
-                {
-                    Engine.exceptions.Add(e);
-                    Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
-                }
+                catch (Exception e) { Engine.Report(e); }
             }
         }
     }

@@ -74,11 +74,7 @@ namespace UnityEngine
             {
                 if (!go.activeInHierarchy) continue;
                 foreach (var c in go.components.ToArray())
-                    if (c is MonoBehaviour mb && mb.started && !mb.destroyed && mb.isActiveAndEnabled)
-                    {
-                        var m = FindMethod(mb.GetType(), message, 0);
-                        if (m != null) Call(mb, m, null);
-                    }
+                    if (c is MonoBehaviour mb && mb.started && !mb.destroyed && mb.isActiveAndEnabled) Send(mb, message);
             }
         }
 
@@ -277,7 +273,6 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
         }
 
-
         // ---------------- messages ----------------
 
         /// <summary>The most derived method of that name and parameter count, of any visibility.</summary>
@@ -318,7 +313,7 @@ namespace UnityEngine
             return null;
         }
 
-        static void Report(Exception e)
+        internal static void Report(Exception e)
         {
             exceptions.Add(e);
             Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);

@@ -49,23 +49,21 @@ namespace UnityEngine
             if ((object)go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
-        public static Object FindObjectOfType(Type type)
+        public static T FindObjectOfType<T>() where T : Object
         {
-            var all = FindObjectsOfType(type);
+            var all = FindObjectsOfType<T>();
             return all.Length > 0 ? all[0] : null;
         }
-        public static T[] FindObjectsOfType<T>() where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T)), o => (T)o); }
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object { return Array.ConvertAll(FindObjectsOfType(typeof(T), includeInactive), o => (T)o); }
+        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType<T>(false); }
         /// <summary>Active loaded objects of the type (components on active objects, enabled or not); inactive ones too if asked.</summary>
-        public static Object[] FindObjectsOfType(Type type, bool includeInactive = false)
+        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
         {
-            var found = new List<Object>();
+            var found = new List<T>();
             foreach (var go in Engine.SceneObjects())
             {
                 if (!includeInactive && !go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) found.Add(go);
-                foreach (var c in go.components) if (type.IsInstanceOfType(c) && !c.destroyed) found.Add(c);
+                if (go is T g) found.Add(g);
+                foreach (var c in go.components) if (c is T t && !c.destroyed) found.Add(t);
             }
             return found.ToArray();
         }
