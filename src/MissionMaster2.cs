@@ -87,7 +87,6 @@ public class MissionMaster2
 		}
 		missions[mission.id] = mission;
 		all.Add(mission);
-		MissionPicker2.LinkLineup();
 		if (!started)
 		{
 			started = true;
@@ -143,13 +142,12 @@ public class MissionMaster2
 		}
 	}
 
-	// A replaced save (e.g. from the cloud) brings its own mission data and lineup.
+	// A replaced save (e.g. from the cloud) brings its own mission data (and lineup).
 	private static void OnSaveUpdated()
 	{
 		foreach (Mission2 mission in all)
 		{
 			mission.data = LoadData(mission.id);
 		}
-		MissionPicker2.LinkLineup();
 	}
 }

@@ -13,9 +13,9 @@ public class MissionPicker2
 
 	private static MissionSlot2[] slots = new MissionSlot2[]
 	{
-		new MissionSlot2(),
-		new MissionSlot2(),
-		new MissionSlot2()
+		new MissionSlot2(0),
+		new MissionSlot2(1),
+		new MissionSlot2(2)
 	};
 
 	public static bool hasMission
@@ -90,16 +90,6 @@ public class MissionPicker2
 		return null;
 	}
 
-	// Puts the saved lineup's missions into the slots.
-	internal static void LinkLineup()
-	{
-		List<string> lineup = SaveObject.Get<MissionSave>().lineup;
-		for (int i = 0; i < slots.Length; i++)
-		{
-			slots[i].mission = i < lineup.Count ? MissionMaster2.Get(lineup[i]) : null;
-		}
-	}
-
 	private static void Put(int i, Mission2 mission)
 	{
 		List<string> lineup = SaveObject.Get<MissionSave>().lineup;
@@ -108,7 +98,6 @@ public class MissionPicker2
 			lineup.Add(string.Empty);
 		}
 		lineup[i] = mission == null ? string.Empty : mission.id;
-		slots[i].mission = mission;
 	}
 
 	private static Mission2 NextMission()
