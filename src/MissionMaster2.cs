@@ -13,15 +13,13 @@ public class MissionMaster2
 
 	private static Dictionary<string, Mission2> missions = new Dictionary<string, Mission2>();
 
-	private static List<Mission2> all = new List<Mission2>();
-
 	private static bool started;
 
-	internal static List<Mission2> All
+	internal static IEnumerable<Mission2> All
 	{
 		get
 		{
-			return all;
+			return missions.Values;
 		}
 	}
 
@@ -61,7 +59,7 @@ public class MissionMaster2
 
 	public static void BeginGameplaySession()
 	{
-		foreach (Mission2 mission in all.ToArray())
+		foreach (Mission2 mission in missions.Values)
 		{
 			mission.BeginSession();
 		}
@@ -69,7 +67,7 @@ public class MissionMaster2
 
 	public static void SubmitAllAchievements()
 	{
-		foreach (Mission2 mission in all.ToArray())
+		foreach (Mission2 mission in missions.Values)
 		{
 			if (mission.isAchievement && UpdateAchievementCallback != null)
 			{
@@ -80,13 +78,7 @@ public class MissionMaster2
 
 	internal static void Register(Mission2 mission)
 	{
-		Mission2 old;
-		if (missions.TryGetValue(mission.id, out old))
-		{
-			all.Remove(old);
-		}
 		missions[mission.id] = mission;
-		all.Add(mission);
 		if (!started)
 		{
 			started = true;
@@ -115,7 +107,7 @@ public class MissionMaster2
 	private static Mission2[] InPlay()
 	{
 		List<Mission2> list = new List<Mission2>();
-		foreach (Mission2 mission in all)
+		foreach (Mission2 mission in missions.Values)
 		{
 			if (mission.isAchievement || MissionPicker2.SlotOf(mission) != null)
 			{
@@ -145,7 +137,7 @@ public class MissionMaster2
 	// A replaced save (e.g. from the cloud) brings its own mission data (and lineup).
 	private static void OnSaveUpdated()
 	{
-		foreach (Mission2 mission in all)
+		foreach (Mission2 mission in missions.Values)
 		{
 			mission.data = LoadData(mission.id);
 		}
