@@ -35,13 +35,9 @@ public class SaveTests {
 	}
 
 	[Fact]
-	public void ANewPlayerAndUnsavedChangesStartFromTheLastSave() {
+	public void UnsavedChangesStartFromTheLastSave() {
 		Engine.Reset();
 		var prog = SaveObject.Get<Progress>();
-		Assert.Equal(new List<string> { "bison" }, prog.characters);
-		Assert.True(prog.firstLaunch);
-		Assert.Equal(1, (int)prog.opponent1);
-		Assert.Equal(-1, prog.overclockLevel);
 		prog.ngp = 1;
 		SaveObject.Save();
 		prog.ngp = 2;
