@@ -20,11 +20,6 @@ public class MissionTests
 		MissionPicker2.CollectMission(mission);
 	}
 
-	static Mission2 InSlot(int slot)
-	{
-		return MissionPicker2.GetSlot(slot).mission;
-	}
-
 	static void Tutorials()
 	{
 		new Mission2("achiev_01_title", "pinataOpened", 1f);
