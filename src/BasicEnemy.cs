@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// A gummy. It rides the level container (so it scrolls with the world), walkers stroll left,
@@ -38,11 +37,6 @@ public class BasicEnemy : BasicSimpleEntity
     }
 
     void OnDisable()
-    {
-        allEnemies.Remove(this);
-    }
-
-    void OnDestroy()
     {
         allEnemies.Remove(this);
     }
@@ -95,7 +89,6 @@ public class BasicEnemy : BasicSimpleEntity
 
     protected void Remove()
     {
-        allEnemies.Remove(this);
         pup.Pool();
     }
 }
