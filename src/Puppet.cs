@@ -250,11 +250,7 @@ public class Puppet : MonoBehaviour {
 	static GameObject Spawn (string path, Vector3? position, Transform parent) {
 		GameObject prefab = (GameObject)Resources.Load (path);
 		Stack<Puppet> pool = GetPool (path);
-		Puppet p = null;
-		while (p == null && pool.Count > 0)
-			p = pool.Pop ();
-		if (p == null)
-			p = Create (path, prefab);
+		Puppet p = pool.Count > 0 ? pool.Pop () : Create (path, prefab);
 		p.inPool = false;
 		Transform t = p.transform;
 		t.parent = parent;
