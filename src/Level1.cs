@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The default level. No file states its data: doors come further apart at every step (the
 /// distance bar of DistanceLine spans door to door), one level item sits before the third door,
-/// each step spawns a little more health and fewer bonuses, and every step has a cash bag in its
+/// each step's gummies pay a little more and come with more flyers and cops (walker health and
+/// cake share are not read, so they are left at 0), and every step has a cash bag in its
 /// door, the first also a bomb and a chest piece (CakePartManager reads doorAssets per step).
 /// </summary>
 public class Level1 : BasicLevel
@@ -27,7 +28,7 @@ public class Level1 : BasicLevel
         SpawnInfos = new SpawnInfoVO[10];
         for (int i = 0; i < 10; i++)
         {
-            SpawnInfos[i] = new SpawnInfoVO(riftStage: i, BonusWalker: 10 + 5 * i, healthWalker: 100 + 50 * i, percentFlyer: 0.15f + 0.02f * i, percentCop: 0.02f * i, percentCake: 0.03f * i, overallWeight: new[] { 60f, 30f, 10f });
+            SpawnInfos[i] = new SpawnInfoVO(riftStage: i, BonusWalker: 10 + 5 * i, healthWalker: 0, percentFlyer: 0.15f + 0.02f * i, percentCop: 0.02f * i, percentCake: 0, overallWeight: new[] { 60f, 30f, 10f });
         }
         specialSpawns = new SpecialSpawner[0];
         // Asset 0 is "Doors/DoorBomb", 1 "Doors/DoorCash", 2 "Doors/DoorChestPiece"
