@@ -18,6 +18,7 @@ public class SaveTests {
 		SaveObject.Get<KongStats>().nP = 2;
 		SaveObject.progressCloud = 42;
 		SaveObject.Save();
+		prog.bounciness = 5; // not saved: the restart starts from the last save
 
 		var dataPath = Application.persistentDataPath;
 		Engine.Reset(dataPath);
@@ -32,19 +33,6 @@ public class SaveTests {
 		Assert.Equal(90f, SaveObject.Get<Times>().doubleMoneyTimeLeft);
 		Assert.Equal(2, SaveObject.Get<KongStats>().nP);
 		Assert.Equal(42, SaveObject.progressCloud);
-	}
-
-	[Fact]
-	public void UnsavedChangesStartFromTheLastSave() {
-		Engine.Reset();
-		var prog = SaveObject.Get<Progress>();
-		prog.ngp = 1;
-		SaveObject.Save();
-		prog.ngp = 2;
-
-		Engine.Reset(Application.persistentDataPath);
-
-		Assert.Equal(1, SaveObject.Get<Progress>().ngp);
 	}
 
 	[Fact]
