@@ -29,17 +29,10 @@ public class LeftenMeTests
         Engine.Step();
         Assert.Equal(5f, text.bounds.min.x, 3);
         Assert.Equal(17f, label.transform.localPosition.x, 3);
-    }
 
-    [Fact]
-    public void LeftenMeLeavesTheContentAloneWhenTheWidthHardlyChanges()
-    {
-        Engine.Reset();
-        var text = Label(10);
-
-        text.localBounds = new Bounds(Vector3.zero, new Vector3(11, 3, 0));
+        // A change of a unit or so is let be.
+        text.localBounds = new Bounds(Vector3.zero, new Vector3(25, 3, 0));
         Engine.Step();
-
         Assert.Equal(4.5f, text.bounds.min.x, 3);
     }
 }
