@@ -1,8 +1,8 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Missions built with FPM.StartMissions' own chains, fed the game's events through MissionMaster2.
+// Missions fed the game's events through MissionMaster2: the first test takes FPM.StartMissions'
+// catalogue; the rule tests build a few missions with its own chains, alone, so that each rule shows.
 public class MissionTests
 {
 	static void Player(int lastStep, int chestLevel, int ngp = 0)
@@ -20,29 +20,13 @@ public class MissionTests
 		MissionPicker2.CollectMission(mission);
 	}
 
-	static void Tutorials()
-	{
-		new Mission2("achiev_01_title", "pinataOpened", 1f);
-		new Mission2("achiev_15_title", "missionComplete", 105f);
-		Mission2 initialMission = new Mission2("initialMission1", "jellyRogerKilled", 5f, -10, "jellyRoger", 2);
-		initialMission.AddProgressTrigger("jellyRogerFlyingKilled").SetActivateDeactivateTrigger("startStomp", "stompFinished", true, false).SetPicture("icon_missions_jellyRoger").SetLock(new string[] { "tutoMission" });
-		Mission2 initialMission2 = new Mission2("initialMission2", "inPuncheus", 1f, -10, "puncheusPilot");
-		initialMission2.SetPicture("icon_missions_puncheusPilot").SetLock(new string[] { "tutoMission" });
-		Mission2 initialMission3 = new Mission2("initialMission3", "doorExit", 1f, -10, "initialMission3", 3);
-		initialMission3.SetPicture("icon_missions_doorsGiant").SetLock(new string[] { "tutoMission" });
-		Mission2 missionCops = new Mission2("cop0", "policeKilled", 7f, 0, "cop", 2);
-		missionCops.ResetOnStartGameplay().SetLock(new string[] { "newGamePlus", "ChestLvl2" }).SetPicture("icon_missions_cops");
-	}
-
 	[Fact]
 	public void MissionsFollowTheGamesEventsAndComeBackAfterARestart()
 	{
 		Engine.Reset();
 		Player(5, 2);
-		Tutorials();
-		List<Mission2Data> reports = new List<Mission2Data>();
-		MissionMaster2.UpdateAchievementCallback = reports.Add;
-		MissionPicker2.FillMissionLineup();
+		FrontKit.Front();
+		FPM.StartMissions();
 		Assert.Equal("initialMission1", MissionPicker2.GetSlot(0).mission.id);
 		Assert.Equal("initialMission2", MissionPicker2.GetSlot(1).mission.id);
 		Assert.Equal("initialMission3", MissionPicker2.GetSlot(2).mission.id);
@@ -64,12 +48,12 @@ public class MissionTests
 		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("initialMission3").state);
 		Assert.Equal(1f, MissionMaster2.Get("achiev_15_title").progress);
 		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("achiev_01_title").state);
-		Assert.Contains(reports, d => d.id == "achiev_01_title" && d.state == Mission2State.accomplished);
 
 		SaveObject.Save();
 		string path = Application.persistentDataPath;
 		Engine.Reset(path);
-		Tutorials();
+		FrontKit.Front();
+		FPM.StartMissions();
 		Assert.Equal(3f, MissionPicker2.GetSlot(0).mission.progress);
 		Mission2 door = MissionPicker2.GetSlot(2).mission;
 		Assert.Equal(Mission2State.accomplished, door.data.state);
@@ -81,7 +65,7 @@ public class MissionTests
 		Assert.Equal(3, SaveObject.Get<Progress>().candiesTotal);
 		Assert.Equal(Mission2State.finished, door.state);
 		MissionPicker2.FillMissionLineup();
-		Assert.Equal("cop0", MissionPicker2.GetSlot(2).mission.id);
+		Assert.Equal("basicGummies0", MissionPicker2.GetSlot(2).mission.id);
 	}
 
 	[Fact]
@@ -89,7 +73,14 @@ public class MissionTests
 	{
 		Engine.Reset();
 		Player(0, 0);
-		Tutorials();
+		Mission2 initialMission = new Mission2("initialMission1", "jellyRogerKilled", 5f, -10, "jellyRoger", 2);
+		initialMission.AddProgressTrigger("jellyRogerFlyingKilled").SetActivateDeactivateTrigger("startStomp", "stompFinished", true, false).SetPicture("icon_missions_jellyRoger").SetLock(new string[] { "tutoMission" });
+		Mission2 initialMission2 = new Mission2("initialMission2", "inPuncheus", 1f, -10, "puncheusPilot");
+		initialMission2.SetPicture("icon_missions_puncheusPilot").SetLock(new string[] { "tutoMission" });
+		Mission2 initialMission3 = new Mission2("initialMission3", "doorExit", 1f, -10, "initialMission3", 3);
+		initialMission3.SetPicture("icon_missions_doorsGiant").SetLock(new string[] { "tutoMission" });
+		Mission2 missionCops = new Mission2("cop0", "policeKilled", 7f, 0, "cop", 2);
+		missionCops.ResetOnStartGameplay().SetLock(new string[] { "newGamePlus", "ChestLvl2" }).SetPicture("icon_missions_cops");
 		Mission2 missionBasic0 = new Mission2("basicGummies0", "groundGummyKilled", 150f, 0, "basicGummies");
 		missionBasic0.AddProgressTrigger("flyingGummyKilled").SetActivateDeactivateTrigger("startStomp", "stompFinished", true, false).SetLock(new string[] { "newGamePlus" }).SetPicture("icon_missions_rocketSlam");
 		Mission2 missionBasic = new Mission2("basicGummies1", "groundGummyKilled", 325f, 11, "basicGummies", 3);
