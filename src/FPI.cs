@@ -277,7 +277,6 @@ public class FPI : MonoBehaviour {
 	public bool willUpdateMissions;
 
 	public void UpdateMissionQueueShown () {
-		willUpdateMissions = false;
 		Master.caller.Call ("showMissionIcons");
 	}
 
