@@ -395,6 +395,8 @@ namespace UnityEngine
 
         // ---------------- reset ----------------
 
+        static string newPlayerPath;
+
         /// <summary>
         /// Quits the program and starts it again: PlayerPrefs are saved (as on quit), every object is gone,
         /// the resource table is empty, time and Random start over, and the static fields of every type of the
@@ -412,7 +414,9 @@ namespace UnityEngine
             ResetStatics();
             if (dataPath == null)
             {
-                dataPath = Path.Combine(Path.GetTempPath(), "game-player-" + Guid.NewGuid().ToString("N"));
+                // A new player's folder replaces the last one made here, so they don't pile up.
+                if (newPlayerPath != null && Directory.Exists(newPlayerPath)) Directory.Delete(newPlayerPath, true);
+                dataPath = newPlayerPath = Path.Combine(Path.GetTempPath(), "game-player-" + Guid.NewGuid().ToString("N"));
             }
             Directory.CreateDirectory(dataPath);
             Application.persistentDataPath = dataPath;
