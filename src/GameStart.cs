@@ -1,5 +1,6 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using GooglePlayGames;
 
 /// <summary>
 /// The game's start. It loads the save, builds the missions, puts up the front end ("Scenes/UI",
@@ -19,6 +20,11 @@ public class GameStart : MonoBehaviour
         inst = this;
         DontDestroyOnLoad(gameObject);
         SaveObject.Get<Progress>();
+        // Signed in, a cloud copy that is not behind the local save replaces it; otherwise the local save stays.
+        PlayGamesPlatform.Activate();
+        GooglePlayCloudSave.LoadCallback = SaveObject.LoadSaveString;
+        GooglePlayCloudSave.FailCallback = delegate { };
+        GooglePlayCloudSave.Instance.LoadFromCloud("save");
         GameHelper.SetupAdSpawnTime();
         var ui = (GameObject)Instantiate(Resources.Load("Scenes/UI"));
         ui.name = "UI";

@@ -36,6 +36,7 @@ public class SaveObject : MonoBehaviour {
 	public static void Save() {
 		PlayerPrefs.SetString(prefsKey, GetSaveString());
 		PlayerPrefs.Save();
+		if (Social.Active.localUser.authenticated) GooglePlayCloudSave.Instance.SaveToCloud(prefsKey);
 	}
 
 	public static string GetSaveString() {

@@ -1,5 +1,5 @@
 // Stand-in for Google Play Games (GooglePlayGames): the social platform, over the engine's own (whose user the
-// host signs in), with saved games kept in memory and usable only while that user is signed in.
+// host signs in), with saved games kept on the engine's server and usable only while that user is signed in.
 using System;
 using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
@@ -44,7 +44,7 @@ namespace GooglePlayGames
         public void ReportProgress(string achievementID, double progress, Action<bool> callback) { platform.ReportProgress(achievementID, progress, callback); }
         public void ReportScore(long score, string board, Action<bool> callback) { platform.ReportScore(score, board, callback); }
 
-        /// <summary>Saved games by file name; each call answers at once.</summary>
+        /// <summary>Saved games by file name, kept on the engine's server; each call answers at once.</summary>
         class MemorySavedGameClient : ISavedGameClient
         {
             class Metadata : ISavedGameMetadata
@@ -54,7 +54,6 @@ namespace GooglePlayGames
             }
 
             readonly ISocialPlatform platform;
-            readonly Dictionary<string, Metadata> games = new Dictionary<string, Metadata>();
 
             public MemorySavedGameClient(ISocialPlatform platform) { this.platform = platform; }
 
@@ -64,8 +63,8 @@ namespace GooglePlayGames
                 Action<SavedGameRequestStatus, ISavedGameMetadata> callback)
             {
                 if (!SignedIn) { callback(SavedGameRequestStatus.AuthenticationError, null); return; }
-                if (!games.TryGetValue(filename, out var game)) games[filename] = game = new Metadata();
-                callback(SavedGameRequestStatus.Success, game);
+                if (!Engine.server.TryGetValue("saved game " + filename, out var game)) Engine.server["saved game " + filename] = game = new Metadata();
+                callback(SavedGameRequestStatus.Success, (Metadata)game);
             }
 
             public void ReadBinaryData(ISavedGameMetadata metadata, Action<SavedGameRequestStatus, byte[]> completedCallback)

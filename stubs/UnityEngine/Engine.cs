@@ -23,6 +23,9 @@ namespace UnityEngine
         public static readonly List<string> logs = new List<string>();
         /// <summary>Exceptions thrown by game code called from the engine (logged, as Unity does, and kept here).</summary>
         public static readonly List<Exception> exceptions = new List<Exception>();
+        /// <summary>What the player's online services keep (a plug-in stand-in's saved games): it outlives a device,
+        /// so Reset with a save folder keeps it and only a new player's Reset empties it.</summary>
+        public static readonly Dictionary<string, object> server = new Dictionary<string, object>();
 
         // ---------------- frames ----------------
 
@@ -416,6 +419,7 @@ namespace UnityEngine
             {
                 // A new player's folder replaces the last one made here, so they don't pile up.
                 if (newPlayerPath != null && Directory.Exists(newPlayerPath)) Directory.Delete(newPlayerPath, true);
+                server.Clear();
                 dataPath = newPlayerPath = Path.Combine(Path.GetTempPath(), "game-player-" + Guid.NewGuid().ToString("N"));
             }
             Directory.CreateDirectory(dataPath);
