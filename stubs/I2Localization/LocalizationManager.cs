@@ -21,7 +21,8 @@ namespace I2.Loc
             }
         }
 
-        /// <summary>The source's first language until one is set; setting it re-localizes every Localize.</summary>
+        /// <summary>The source's first language until one is set; setting it sends OnLocalize to the object of every
+        /// Localize, which re-localizes it and tells its other components.</summary>
         public static string CurrentLanguage
         {
             get
@@ -32,7 +33,7 @@ namespace I2.Loc
             set
             {
                 currentLanguage = value;
-                foreach (var l in Object.FindObjectsOfType<Localize>()) l.OnLocalize();
+                foreach (var l in Object.FindObjectsOfType<Localize>()) l.gameObject.SendMessage("OnLocalize", null, SendMessageOptions.DontRequireReceiver);
             }
         }
 
