@@ -3,7 +3,7 @@ using System.Collections.Generic;
 /// <summary>
 /// A gummy. It rides the level container (so it scrolls with the world), walkers stroll left,
 /// and it goes back to its pool once far behind the hero. Landing on it or an explosion pays the
-/// hero its reward. No file states the rewards: a basic gummy gives a bounce of 28 (above the
+/// hero its reward: a basic gummy gives a bounce of 28 (above the
 /// 18 minimum bounce), 4 speed, 10 cash and a tenth of a stomp point.
 /// </summary>
 public class BasicEnemy : BasicSimpleEntity

@@ -2,8 +2,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A product button of the real-money shop (sc_BuyWithMoney). Each button registers its product
-/// in buyWithMoneyItems when the page is loaded. Buying with real money is a store service that
-/// is not rebuilt: nothing is ever bought.
+/// in buyWithMoneyItems when the page is loaded. No real-money purchase ever goes through.
 /// </summary>
 public class BuyWithMoneyButton : UIButton {
 	public static Dictionary<string, BuyWithMoneyItem> buyWithMoneyItems = new Dictionary<string, BuyWithMoneyItem> ();

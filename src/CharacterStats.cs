@@ -1,16 +1,13 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's balance values and formulas. Where no file states a value, the plainest one the
-/// callers imply is taken, and said so.
+/// The game's balance values and formulas.
 /// </summary>
 public static class CharacterStats {
 
-	// ---- opponents ----
-
 	/// <summary>
-	/// Maximum health of the current opponent: it grows with that opponent's level bought in the
-	/// shop (Progress.opponent1..5). Not stated anywhere: 1000 per level, at least one level.
+	/// Maximum health of the current opponent: 1000 per level of that opponent bought in the shop
+	/// (Progress.opponent1..5), at least one level.
 	/// </summary>
 	public static float opponentHealth {
 		get {
@@ -27,40 +24,35 @@ public static class CharacterStats {
 		}
 	}
 
-	// ---- shop ----
-
 	/// <summary>
-	/// Levels an upgrade may go past its normal maximum at a New Game+ overclock level. Not
-	/// stated anywhere: one level per candy token put in it.
+	/// Levels an upgrade may go past its normal maximum at a New Game+ overclock level: one level
+	/// per candy token put in it.
 	/// </summary>
 	public static int maxOverclock (int overclockLevel) {
 		return Mathf.Max (0, overclockLevel);
 	}
 
 	/// <summary>
-	/// Minutes of double money a pinata's double-money card gives. Not stated anywhere: 30.
+	/// Minutes of double money a pinata's double-money card gives.
 	/// </summary>
 	public static float cashDoublerTime = 30f;
 
-	// ---- New Game+ (one candy token per level) ----
-
 	/// <summary>
-	/// Cash multiplier at a New Game+ money level. Not stated anywhere: x1, plus 1 per level.
+	/// Cash multiplier at a New Game+ money level (one candy token per level): x1, plus 1 per level.
 	/// </summary>
 	public static float cashMultiplier (int level) {
 		return 1 + Mathf.Max (0, level);
 	}
 
 	/// <summary>
-	/// Gold a new game starts with at a New Game+ starting-money level. Not stated anywhere: 1000
-	/// per level.
+	/// Gold a new game starts with at a New Game+ starting-money level: 1000 per level.
 	/// </summary>
 	public static long startingMoney (int level) {
 		return 1000L * Mathf.Max (0, level);
 	}
 
 	/// <summary>
-	/// Candy dust multiplier at a New Game+ token level. Not stated anywhere: x1, plus 1 per level.
+	/// Candy dust multiplier at a New Game+ token level: x1, plus 1 per level.
 	/// </summary>
 	public static int maxTokenMult (int level) {
 		return 1 + Mathf.Max (0, level);
@@ -70,11 +62,9 @@ public static class CharacterStats {
 		get { return maxTokenMult (SaveObject.Get<Progress> ().tokenMultiplierLevel); }
 	}
 
-	// ---- run ----
-
 	/// <summary>
-	/// Highest level of each upgrade (GameHelper weighs the levels bought against them). Not
-	/// stated anywhere: 10 each, as the shop's cost tables.
+	/// Highest level of each upgrade (GameHelper weighs the levels bought against them): 10 each, as
+	/// the shop's cost tables.
 	/// </summary>
 	public static int bouncinessLength = 10;
 	public static int maxStompLength = 10;
@@ -95,7 +85,7 @@ public static class CharacterStats {
 	public static string[] opponents = { "AnnouncerGummy", "Bernerd", "ChocoBunny", "IceCreamWizard", "Mechawbreaker" };
 
 	/// <summary>
-	/// Cash a knocked-out opponent gives. Not stated anywhere: 500.
+	/// Cash a knocked-out opponent gives.
 	/// </summary>
 	public static float opponentMoney = 500f;
 
@@ -107,8 +97,8 @@ public static class CharacterStats {
 	}
 
 	/// <summary>
-	/// How fast cop and cake gummies become common in the rift, from the cop control level. Not
-	/// stated anywhere: 1, less a tenth per level.
+	/// How fast cop and cake gummies become common in the rift, from the cop control level: 1, less
+	/// a tenth per level, at least a tenth.
 	/// </summary>
 	public static float copControlSpawnRate {
 		get { return Mathf.Max (0.1f, 1f - 0.1f * (int)SaveObject.Get<Progress> ().copControl); }

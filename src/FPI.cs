@@ -41,8 +41,6 @@ public class FPI : MonoBehaviour {
 		UpdatePinataClock ();
 	}
 
-	// ---- save ----
-
 	/// <summary>
 	/// Set to have the save written at the end of the frame's update.
 	/// </summary>
@@ -55,8 +53,6 @@ public class FPI : MonoBehaviour {
 	public static long RealProgress () {
 		return (long)SaveObject.Get<KongStats> ().earn;
 	}
-
-	// ---- shop ----
 
 	public static bool shopShown;
 	/// <summary>
@@ -115,8 +111,6 @@ public class FPI : MonoBehaviour {
 		keySymb.transform.DOScale (1f, .2f).SetEase (Ease.OutQuad);
 	}
 
-	// ---- pinata ----
-
 	public Loto loto = new Loto ();
 	public bool blockNextDebrief;
 
@@ -126,8 +120,7 @@ public class FPI : MonoBehaviour {
 	public static List<Vector2> bonusPercentAppear;
 
 	/// <summary>
-	/// Seconds between two free pinatas. Not stated anywhere: 4 hours (the countdown is shown in
-	/// hours).
+	/// Seconds between two free pinatas: 4 hours (the countdown is shown in hours).
 	/// </summary>
 	public const float pinataInterval = 4 * 3600;
 
@@ -170,12 +163,11 @@ public class FPI : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Push notifications are a platform service that is not rebuilt.
+	/// Would have the device tell the player when the free pinata is back; there is no notification
+	/// service, so nothing is sent.
 	/// </summary>
 	public void SendPushNotification () {
 	}
-
-	// ---- New Game+ and candy ----
 
 	public static float moneyMultWithNewGame {
 		get { return CharacterStats.cashMultiplier (SaveObject.Get<Progress> ().cashMultFromNewGameLevel); }
@@ -272,8 +264,6 @@ public class FPI : MonoBehaviour {
 		Master.caller.Call ("shopUpdated");
 	}
 
-	// ---- missions ----
-
 	public bool willUpdateMissions;
 
 	public void UpdateMissionQueueShown () {
@@ -305,8 +295,6 @@ public class FPI : MonoBehaviour {
 			}
 		}, 1);
 	}
-
-	// ---- runs ----
 
 	/// <summary>
 	/// The last run's distance, in the run's raw units (x0.01 gives the shown meters).

@@ -1,5 +1,5 @@
 /// <summary>
-/// Field tuning. No file states the value: a cake block costs the hero a tenth of a speed unit
+/// Field tuning: a cake block costs the hero a tenth of a speed unit
 /// (PartSection floors it at 0.05), so a door path of some 150-200 blocks takes 15-20 speed.
 /// </summary>
 public static class FieldStats

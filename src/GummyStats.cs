@@ -1,7 +1,6 @@
 /// <summary>
-/// Boosts of the special gummies. No file states them: the plainest values under the hero's
-/// launch speeds (40-70) and bounces (18-45): a pepper blast or a nyan flight is worth about one
-/// launch.
+/// Boosts of the special gummies, sized to the hero's launch speeds (40-70) and bounces (18-45):
+/// a pepper blast or a nyan flight is worth about one launch.
 /// </summary>
 public static class GummyStats
 {

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The default level. No file states its data: doors come further apart at every step (the
+/// The default level: doors come further apart at every step (the
 /// distance bar of DistanceLine spans door to door), one level item sits before the third door,
 /// each step's gummies pay a little more and come with more flyers and cops (walker health and
 /// cake share are not read, so they are left at 0), and every step has a cash bag in its

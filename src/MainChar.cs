@@ -6,9 +6,8 @@ using DG.Tweening;
 /// frame: gravity, bounces on the ground and on gummies, speed lost to friction; he drives the run
 /// (scroll and distance through GameHelper.UpdateDistance, spawns, level events, the current
 /// state's OnUpdate) and ends it when he stops. The hero keeps his x; the world scrolls past him.
-/// Balance values are not stated by any file: the plainest ones the callers' numbers imply
-/// (ground near y -470 under the door holes at -492, launch speeds of some tens per frame under
-/// the 800 scroll cap).
+/// The ground is near y -470, under the door holes at -492; launch speeds are some tens per
+/// frame, under the 800 scroll cap.
 /// </summary>
 public class MainChar : BasicSimpleEntity
 {

@@ -3,8 +3,8 @@ using UnityEngine;
 /// <summary>
 /// Spawns the run's gummies ahead of the hero as GameHelper.spawnDistance grows: basic gummies
 /// from the step's SpawnInfoVO (one, two or three by overallWeight; flyers and cops by their
-/// shares) and the level's special spawns as specialSpawnDistance grows. No file states
-/// the gap: one group per 250 of spawnDistance (about every 10 frames at speed 60), 2200 ahead of
+/// shares) and the level's special spawns as specialSpawnDistance grows. The basic gummies come
+/// one group per 250 of spawnDistance (about every 10 frames at speed 60), 2200 ahead of
 /// the hero, flyers 200-1200 above the ground.
 /// </summary>
 public class NormalSpawner

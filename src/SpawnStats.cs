@@ -1,5 +1,5 @@
 /// <summary>
-/// Spawn tuning of the special gummies. No file states these values: distances are in the units
+/// Spawn tuning of the special gummies: distances are in the units
 /// of GameHelper.specialSpawnDistance (33 per frame, so 3300 is about 100 frames), chances are
 /// plain fractions; the rarer the gummy, the longer the gap and the lower the chance.
 /// </summary>

@@ -19,8 +19,6 @@ namespace DG.Tweening
         static readonly List<Tween> active = new List<Tween>();
         static DOTweenComponent runner;
 
-        // ---------------- tweens of any value ----------------
-
         public static TweenerCore<float, float, FloatOptions> To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
             return Add(new TweenerCore<float, float, FloatOptions>(getter, setter, endValue, duration, (a, b, t) => a + (b - a) * t));
@@ -76,8 +74,6 @@ namespace DG.Tweening
         }
 
         public static Sequence Sequence() { return Add(new Sequence()); }
-
-        // ---------------- the loop ----------------
 
         internal static T Add<T>(T t) where T : Tween
         {

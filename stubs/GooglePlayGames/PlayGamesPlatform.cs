@@ -1,7 +1,6 @@
 // Stand-in for Google Play Games (GooglePlayGames): the social platform, over the engine's own (whose user the
 // host signs in), with saved games kept on the engine's server and usable only while that user is signed in.
 using System;
-using System.Collections.Generic;
 using GooglePlayGames.BasicApi;
 using GooglePlayGames.BasicApi.SavedGame;
 using UnityEngine;

@@ -27,8 +27,6 @@ namespace UnityEngine
         /// so Reset with a save folder keeps it and only a new player's Reset empties it.</summary>
         public static readonly Dictionary<string, object> server = new Dictionary<string, object>();
 
-        // ---------------- frames ----------------
-
         /// <summary>Runs frames: Start, Update, coroutines, LateUpdate, end of frame, destruction.</summary>
         public static void Step(int frames = 1)
         {
@@ -80,8 +78,6 @@ namespace UnityEngine
                     if (c is MonoBehaviour mb && mb.started && !mb.destroyed && mb.isActiveAndEnabled) Send(mb, message);
             }
         }
-
-        // ---------------- life cycle ----------------
 
         internal static void Register(GameObject go) { scene.Add(go); }
         internal static IEnumerable<GameObject> SceneObjects()
@@ -212,8 +208,6 @@ namespace UnityEngine
             foreach (var child in go.transform.children.ToArray()) DestroyTree(child.gameObject);
         }
 
-        // ---------------- coroutines ----------------
-
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             var co = new Coroutine { owner = owner };
@@ -276,8 +270,6 @@ namespace UnityEngine
             coroutines.RemoveAll(c => c.done);
         }
 
-        // ---------------- messages ----------------
-
         /// <summary>The most derived method of that name and parameter count, of any visibility.</summary>
         internal static MethodInfo FindMethod(Type type, string name, int args)
         {
@@ -321,8 +313,6 @@ namespace UnityEngine
             exceptions.Add(e);
             Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }
-
-        // ---------------- resources ----------------
 
         /// <summary>Registers what Resources.Load(path) returns. A GameObject becomes an asset (a prefab that never runs).</summary>
         public static void AddResource(string path, Object asset)
@@ -395,8 +385,6 @@ namespace UnityEngine
                 if (t.Name == name && typeof(Component).IsAssignableFrom(t)) return t;
             return null;
         }
-
-        // ---------------- reset ----------------
 
         static string newPlayerPath;
 
