@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-// Missions fed the game's events through MissionMaster2: the first test takes FPM.StartMissions'
-// catalogue; the rule tests build a few missions with its own chains, alone, so that each rule shows.
+// Missions fed the game's events through MissionMaster2, from FPM.StartMissions' catalogue; the rule
+// tests put the missions whose rule they show in the lineup.
 public class MissionTests
 {
 	static void Player(int lastStep, int chestLevel, int ngp = 0)
@@ -18,6 +18,13 @@ public class MissionTests
 		Mission2 mission = MissionPicker2.GetSlot(slot).mission;
 		mission.Achieved();
 		MissionPicker2.CollectMission(mission);
+	}
+
+	// The start builds FPM.StartMissions' catalogue, the lineup holding the given missions first.
+	static void Start(params string[] lineup)
+	{
+		SaveObject.Get<MissionSave>().lineup.AddRange(lineup);
+		RunKit.Start();
 	}
 
 	[Fact]
@@ -72,42 +79,27 @@ public class MissionTests
 	public void LocksAndLevelsDecideWhatThePickerOffers()
 	{
 		Engine.Reset();
-		Player(0, 0);
-		Mission2 initialMission = new Mission2("initialMission1", "jellyRogerKilled", 5f, -10, "jellyRoger", 2);
-		initialMission.AddProgressTrigger("jellyRogerFlyingKilled").SetActivateDeactivateTrigger("startStomp", "stompFinished", true, false).SetPicture("icon_missions_jellyRoger").SetLock(new string[] { "tutoMission" });
-		Mission2 initialMission2 = new Mission2("initialMission2", "inPuncheus", 1f, -10, "puncheusPilot");
-		initialMission2.SetPicture("icon_missions_puncheusPilot").SetLock(new string[] { "tutoMission" });
-		Mission2 initialMission3 = new Mission2("initialMission3", "doorExit", 1f, -10, "initialMission3", 3);
-		initialMission3.SetPicture("icon_missions_doorsGiant").SetLock(new string[] { "tutoMission" });
-		Mission2 missionCops = new Mission2("cop0", "policeKilled", 7f, 0, "cop", 2);
-		missionCops.ResetOnStartGameplay().SetLock(new string[] { "newGamePlus", "ChestLvl2" }).SetPicture("icon_missions_cops");
-		Mission2 missionBasic0 = new Mission2("basicGummies0", "groundGummyKilled", 150f, 0, "basicGummies");
-		missionBasic0.AddProgressTrigger("flyingGummyKilled").SetActivateDeactivateTrigger("startStomp", "stompFinished", true, false).SetLock(new string[] { "newGamePlus" }).SetPicture("icon_missions_rocketSlam");
-		Mission2 missionBasic = new Mission2("basicGummies1", "groundGummyKilled", 325f, 11, "basicGummies", 3);
-		missionBasic.SetLock(new string[] { "ChestLvl3" }).AddProgressTrigger("flyingGummyKilled").ResetOnStartGameplay().SetPicture("icon_missions_gummyBasic");
-		Mission2 missionDistance = new Mission2("distanceUnhurt0", "distanceCovered", 2500f, 0, "distanceUnhurt", 3);
-		missionDistance.ResetOnStartGameplay().SetResetTrigger("hurt").SetLock(new string[] { "ChestLvl2" }).SetType("distance").SetLock(new string[] { "newGamePlus", "ChestLvl1" }).SetPicture("icon_missions_distance");
-
-		// distanceUnhurt0 keeps the keys of both its SetLock calls: ChestLvl2 holds it back.
 		Player(0, 1);
-		MissionPicker2.FillMissionLineup();
+		Start();
+
+		// distanceUnhurt0 keeps the keys of both its SetLock calls: ChestLvl2 holds it back, and the
+		// level-0 missions after it come in the catalogue's order.
 		Assert.Equal("basicGummies0", MissionPicker2.GetSlot(0).mission.id);
-		Assert.Null(MissionPicker2.GetSlot(1).mission);
+		Assert.Equal("crashDoorSpecial0", MissionPicker2.GetSlot(1).mission.id);
+		Assert.Equal("robber0", MissionPicker2.GetSlot(2).mission.id);
 		// A mission out of the lineup does not follow events.
 		MissionMaster2.Increment("distanceCovered", 100f);
 		Assert.Equal(0f, MissionMaster2.Get("distanceUnhurt0").progress);
 
 		// New Game+ closes the tier-0 lock; door step 5 opens the tutorials, chest level 3 tier 1.
+		SaveObject.Get<MissionSave>().lineup.Clear();
 		Player(0, 2, 1);
 		MissionPicker2.FillMissionLineup();
-		Assert.Null(MissionPicker2.GetSlot(1).mission);
+		Assert.Null(MissionPicker2.GetSlot(0).mission);
 		Player(5, 3, 1);
 		MissionPicker2.FillMissionLineup();
-		Assert.Equal("initialMission1", MissionPicker2.GetSlot(1).mission.id);
-		Assert.Equal("initialMission2", MissionPicker2.GetSlot(2).mission.id);
-		Collect(0);
-		MissionPicker2.FillMissionLineup();
-		Assert.Equal("initialMission3", MissionPicker2.GetSlot(0).mission.id);
+		Assert.Equal("initialMission1", MissionPicker2.GetSlot(0).mission.id);
+		Assert.Equal("initialMission3", MissionPicker2.GetSlot(2).mission.id);
 		Collect(0);
 		MissionPicker2.FillMissionLineup();
 		Assert.Equal("basicGummies1", MissionPicker2.GetSlot(0).mission.id);
@@ -118,11 +110,9 @@ public class MissionTests
 	{
 		Engine.Reset();
 		Player(5, 3);
-		Mission2 missionDistance3 = new Mission2("distanceUnhurt2", "distanceCovered", 12750f, 12, "distanceUnhurt", 2);
-		missionDistance3.SetLock(new string[] { "ChestLvl3" }).ResetOnStartGameplay().SetFailTrigger("hurt", true).SetType("distance").SetFailTrigger("startRift", true).SetPicture("icon_missions_distance");
-		Mission2 missionAir2 = new Mission2("airMaster2", "flyingGummyKilled", 10f, 12, "airMaster", 3);
-		missionAir2.SetLock(new string[] { "ChestLvl3" }).SetResetTrigger("groundGummyKilled").SetResetTrigger("hurt").SetResetTrigger("touchGround").SetResetTrigger("belowGround").SetPicture("icon_missions_airMaster");
-		MissionPicker2.FillMissionLineup();
+		Start("distanceUnhurt2", "airMaster2");
+		Mission2 missionDistance3 = MissionMaster2.Get("distanceUnhurt2");
+		Mission2 missionAir2 = MissionMaster2.Get("airMaster2");
 
 		MissionMaster2.BeginGameplaySession();
 		MissionMaster2.Increment("distanceCovered", 5000f);
@@ -150,11 +140,9 @@ public class MissionTests
 	{
 		Engine.Reset();
 		Player(5, 3);
-		TimedMission2 missionDoor4 = new TimedMission2("timeTrial4", "distanceCovered", "launch", 45f, 12750f, 15, "timeTrial", 4);
-		missionDoor4.SetLock(new string[] { "ChestLvl3" }).ResetOnStartGameplay().SetFailTrigger("startRift", true).SetPicture("icon_missions_timeAttack");
-		TimedMission2 missionAir = new TimedMission2("airMaster1", "time", "launch", 12f, 12f, 11, "airMaster", 4);
-		missionAir.SetLock(new string[] { "ChestLvl3" }).ResetOnStartGameplay().SetResetTrigger("groundGummyKilled").SetResetTrigger("hurt").SetResetTrigger("touchGround").SetResetTrigger("belowGround").SetDeactivateTrigger("endRun", false).SetPicture("icon_missions_airMaster");
-		MissionPicker2.FillMissionLineup();
+		Start("timeTrial4", "airMaster1");
+		TimedMission2 missionDoor4 = (TimedMission2)MissionMaster2.Get("timeTrial4");
+		Mission2 missionAir = MissionMaster2.Get("airMaster1");
 
 		MissionMaster2.BeginGameplaySession();
 		MissionMaster2.Increment("distanceCovered", 1000f);
@@ -192,14 +180,10 @@ public class MissionTests
 	{
 		Engine.Reset();
 		Player(5, 3);
-		new Mission2("achiev_07_title", "opponentsDefeated", 5f);
-		Mission2 missionSpeedLimit5 = new Mission2("speedLimit5", "curSpd", 800f, 15, "speedLimit", 2);
-		missionSpeedLimit5.SetLock(new string[] { "ChestLvl3" }).SetType("curSpd").SetKeepMax(false).ResetOnStartGameplay().SetActivateDeactivateTrigger("launch", "endRun", true, false).SetPicture("icon_missions_speedometer");
-		MultipleGoalsMission2 missionRobber3 = new MultipleGoalsMission2("robber2", "robbearGroundKilled", 2f, 12, "robber");
-		missionRobber3.SetGoal("robbearFlyingKilled", 1f).SetLock(new string[] { "ChestLvl3" }).ResetOnStartGameplay().SetPicture("icon_missions_robbear");
-		MultipleGoalsMission2 missionPricklyPair = new MultipleGoalsMission2("pricklyPair0", "pricklyPairSuccess", 1f, 0, "pricklyPair");
-		missionPricklyPair.SetGoal("PricklyCashCaught", 1f).SetResetTrigger("outPricklyPair").SetLock(new string[] { "newGamePlus", "ChestLvl3" }).SetPicture("icon_missions_pricklyPair");
-		MissionPicker2.FillMissionLineup();
+		Start("speedLimit5", "robber2", "pricklyPair0");
+		Mission2 missionSpeedLimit5 = MissionMaster2.Get("speedLimit5");
+		Mission2 missionRobber3 = MissionMaster2.Get("robber2");
+		Mission2 missionPricklyPair = MissionMaster2.Get("pricklyPair0");
 		MissionMaster2.BeginGameplaySession();
 
 		MissionMaster2.Set("opponentsDefeated", 3f);
