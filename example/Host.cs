@@ -69,6 +69,45 @@ public static class Host
             door.transform.Find("cake").localPosition = new Vector3(0, -590, 0);
             door.transform.Find("cake").GetComponent<MeshRenderer>().localBounds = new Bounds(new Vector3(892, 590, 0), new Vector3(1784, 1180, 0));
         }
+        LoadPinataModsAndSale();
+    }
+
+    /// <summary>
+    /// The pinata button's parts, the cards' faces (they come from the place above the page and
+    /// lay out in rows of 300), the mods page's row, the product on sale; the shop's "bt_mods"
+    /// opens the mods page (its OnClick in the scene).
+    /// </summary>
+    static void LoadPinataModsAndSale()
+    {
+        var pinataButton = ((GameObject)Resources.Load("UI/sc_shop")).transform.Find("bt_pinata").GetComponent<PinataGetButton>();
+        pinataButton.timeText = pinataButton.transform.Find("time").GetComponent<tk2dTextMesh>();
+        pinataButton.readyClip = pinataButton.transform.Find("ready").gameObject;
+        pinataButton.notReadyClip = pinataButton.transform.Find("notReady").gameObject;
+        pinataButton.notEnoughContent = pinataButton.transform.Find("notEnough").gameObject;
+        pinataButton.normalContent = pinataButton.transform.Find("normal").gameObject;
+        pinataButton.buttonContent = pinataButton.transform.Find("content").gameObject;
+        var cards = ((GameObject)Resources.Load("UI/sc_pinata")).transform;
+        cards.Find("bonusPlaceStart").localPosition = new Vector3(0, 600, 0);
+        for (int i = 0; i <= 10; i++)
+        {
+            cards.Find("bonusPlace" + i).localPosition = new Vector3(300 * (i < 4 ? i : i - 4), i < 4 || i > 7 ? 0 : 300, 0);
+        }
+        for (int i = 1; i <= 7; i++)
+        {
+            var card = cards.Find("bonusTicket" + i).GetComponent<PinataCard>();
+            card.discountCore = card.transform.Find("core/discount").gameObject;
+            card.cashCore = card.transform.Find("core/cash").gameObject;
+            card.candyShardsCore = card.transform.Find("core/shards").gameObject;
+            card.consumableCore = card.transform.Find("core/condumable").gameObject;
+            card.discountText = card.transform.Find("percent/text").GetComponent<tk2dTextMesh>();
+            card.cardBG = card.transform.Find("core/bg").GetComponent<tk2dSprite>();
+            card.colors = new[] { new Color(0, 0, 1), new Color(1, 0.4f, 0.7f), new Color(1, 0.5f, 0), new Color(0, 1, 0) };
+        }
+        ((GameObject)Resources.Load("UI/sc_mods")).GetComponentInChildren<ListOfMods>(true).modPrefab = (GameObject)Resources.Load("ui/modEntry");
+        var product = ((GameObject)Resources.Load("UI/sc_BuyWithMoney")).GetComponentInChildren<BuyWithMoneyButton>(true);
+        product.product = "t12_superpinatas";
+        product.flashProduct = "t12_superpinatas_flash";
+        Master.caller.Listen("shopUpdated", () => UI.GetButton("bt_mods").SetInvoke(itm => UI.GetPage("sc_mods").Show()));
     }
 
     /// <summary>
@@ -148,6 +187,11 @@ public static class Host
                     say("Missions page: continue");
                     UI.GetButton(name, true).Select();
                 }
+            }
+            if (Appeared("sc_newSale"))
+            {
+                say("Flash sale: " + SaveObject.Get<Progress>().currentSale + " at " + UI.Get<TextMesh>("flashSaleRebatePriceDynamic").text + ", closed");
+                UI.GetButton("bt_closeSale", true).Select();
             }
             if (Appeared("sc_debrief"))
             {

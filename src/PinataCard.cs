@@ -180,6 +180,25 @@ public class PinataCard : UIButton
 
 	internal void ShowConsumable(string sprName)
 	{
+		this.alreadyOPenedOnAllCards = false;
+		base.transform.rotation = default(Quaternion);
+		base.transform.localScale = new Vector3(1f, 1f, 1f);
+		this.isRare = false;
+		this.cashCore.SetActive(false);
+		this.discountCore.SetActive(false);
+		this.candyShardsCore.SetActive(false);
+		this.currentCore = this.consumableCore;
+		this.currentCore.SetActive(true);
+		this.discountText.transform.parent.gameObject.SetActive(false);
+		this.cardBG.SetSprite("ui_card_large_full_green");
+		this.currentCore.transform.FindChild("item").GetComponent<tk2dSprite>().SetSprite(sprName);
+		base.transform.rotation = Quaternion.Euler(0f, 180f, UnityEngine.Random.Range(0, 2));
+		if (Loto.isSuper)
+		{
+			base.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
+		}
+		this.Begin();
+		Master.caller.ListenEcho("pinataCard?", new Func<bool>(this.OnCheckPinataCard));
 	}
 
 	private void OnSelect()

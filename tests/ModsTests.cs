@@ -1,25 +1,28 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
-using static FrontKit;
 
 public class ModsTests {
 
 	[Fact]
-	public void TheModsListHasOneEntryPerMod115Apart() {
+	public void TheShopsModsPageListsTheModsAndASwitchedModShowsInTheNextRun() {
 		Engine.Reset();
-		GameObject entry = new GameObject("modEntry");
-		Add<tk2dTextMesh>(entry.transform, "title");
-		entry.AddComponent<ModEntry>();
-		GameObject list = Root("mods", false);
-		list.AddComponent<ListOfMods>().modPrefab = entry;
-		list.SetActive(true);
+		RunKit.Start();
+		Assert.True(RunKit.PlayUntilShop());
+		UI.GetButton("bt_mods").Select();
+		ModEntry[] rows = UI.GetPage("sc_mods").GetComponentsInChildren<ModEntry>();
+		Assert.Equal(Mod.mods.Select(m => m.id), rows.Select(r => r.mod.id));
+		Assert.Equal(-230, rows[2].transform.localPosition.y, 3);
+		ModEntry reverse = rows.Single(r => r.mod.id == "reverseScreen");
+		Assert.Equal("mod reverseScreen title", reverse.transform.Find("title").GetComponent<tk2dTextMesh>().text);
+		Assert.False(reverse.transform.Find("check").gameObject.activeSelf);
 
-		ModEntry[] rows = list.GetComponentsInChildren<ModEntry>();
-		Assert.Equal(Mod.mods.Count, rows.Length);
-		for (int i = 0; i < rows.Length; i++) {
-			Assert.Equal(-115 * i, rows[i].transform.localPosition.y, 3);
-			Assert.Same(Mod.mods[i], rows[i].mod);
-			Assert.Equal(Mod.mods[i].title, Text(rows[i].transform, "title"));
-		}
+		reverse.transform.Find("switch").GetComponent<UIButton>().Select();
+		Assert.True(reverse.transform.Find("check").gameObject.activeSelf);
+		UI.GetButton("bt_play").Select();
+		RunKit.Launch();
+		Assert.True(GameHelper.instance.reverseScreen);
+		Assert.False(GameHelper.instance.rainbowFlavored);
+		Assert.Equal(-1, UI.Get("hud_lengthThisRun", true).localScale.x);
 	}
 }
