@@ -103,7 +103,7 @@ public static class Host
             card.cardBG = card.transform.Find("core/bg").GetComponent<tk2dSprite>();
             card.colors = new[] { new Color(0, 0, 1), new Color(1, 0.4f, 0.7f), new Color(1, 0.5f, 0), new Color(0, 1, 0) };
         }
-        ((GameObject)Resources.Load("UI/sc_mods")).GetComponentInChildren<ListOfMods>(true).modPrefab = (GameObject)Resources.Load("ui/modEntry");
+        ((GameObject)Resources.Load("UI/sc_mods")).GetComponent<ListOfMods>().modPrefab = (GameObject)Resources.Load("ui/modEntry");
         var product = ((GameObject)Resources.Load("UI/sc_BuyWithMoney")).GetComponentInChildren<BuyWithMoneyButton>(true);
         product.product = "t12_superpinatas";
         product.flashProduct = "t12_superpinatas_flash";

@@ -10,6 +10,7 @@ public class ModsTests {
 		RunKit.Start();
 		Assert.True(RunKit.PlayUntilShop());
 		UI.GetButton("bt_mods").Select();
+		Assert.True(UI.GetPage("sc_mods").isShown);
 		ModEntry[] rows = UI.GetPage("sc_mods").GetComponentsInChildren<ModEntry>();
 		Assert.Equal(Mod.mods.Select(m => m.id), rows.Select(r => r.mod.id));
 		Assert.Equal(-230, rows[2].transform.localPosition.y, 3);

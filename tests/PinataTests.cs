@@ -14,8 +14,8 @@ public class PinataTests {
 	static KongStats ToTheShop() {
 		Engine.Reset();
 		RunKit.Start();
-		Assert.True(RunKit.PlayUntilShop());
 		SaveObject.Get<Progress>().chestLevel = 2;
+		Assert.True(RunKit.PlayUntilShop());
 		return SaveObject.Get<KongStats>();
 	}
 
@@ -37,13 +37,15 @@ public class PinataTests {
 	[Fact]
 	public void TheShopsPinataButtonOffersTheSuperPinatasThenWithNoAdsOpensThreeFreePinatasWhoseCardsFlipAndPay() {
 		KongStats ks = ToTheShop();
-		UI.GetButton("bt_pinata").Select();
+		PinataGetButton button = UI.Get<PinataGetButton>("bt_pinata");
+		Assert.True(button.readyClip.activeSelf);
+		Assert.True(button.Select());
 		Assert.True(UI.GetPage("sc_timedPinatas").isShown);
 		Assert.Equal("??", UI.Get<tk2dTextMesh>("price").text);
 
 		// The test's own no-ads purchase.
 		ks.na = true;
-		UI.GetButton("bt_pinata").Select();
+		button.Select();
 		long gold = (long)SaveObject.Get<Progress>().golds;
 		Assert.Equal(4, HitAndFlip().Length);
 		Assert.Equal(2, ks.nP);
@@ -54,8 +56,11 @@ public class PinataTests {
 
 		UI.GetButton("pinataContinue").Select();
 		Assert.False(UI.GetPage("pinata").isShown);
-		Engine.Step(21);
+		Engine.Step(61);
 		Assert.True(UI.GetPage("pinata").isShown);
+		// The next free pinata comes in 4 hours.
+		Assert.StartsWith("03:59:", button.timeText.text);
+		Assert.False(button.Select());
 	}
 
 	[Fact]
