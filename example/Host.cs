@@ -73,9 +73,9 @@ public static class Host
     }
 
     /// <summary>
-    /// The pinata button's parts, the cards' faces (they come from the place above the page and
-    /// lay out in rows of 300), the mods page's row, the product on sale; the shop's "bt_mods"
-    /// opens the mods page (its OnClick in the scene).
+    /// The pinata button's parts, the cards' faces and title colours (main shop, enemies,
+    /// opponents, consumables), the mods page's row, the real-money product and its flash-sale
+    /// twin; the shop's "bt_mods" opens the mods page (the button's action in the scene).
     /// </summary>
     static void LoadPinataModsAndSale()
     {
@@ -87,11 +87,6 @@ public static class Host
         pinataButton.normalContent = pinataButton.transform.Find("normal").gameObject;
         pinataButton.buttonContent = pinataButton.transform.Find("content").gameObject;
         var cards = ((GameObject)Resources.Load("UI/sc_pinata")).transform;
-        cards.Find("bonusPlaceStart").localPosition = new Vector3(0, 600, 0);
-        for (int i = 0; i <= 10; i++)
-        {
-            cards.Find("bonusPlace" + i).localPosition = new Vector3(300 * (i < 4 ? i : i - 4), i < 4 || i > 7 ? 0 : 300, 0);
-        }
         for (int i = 1; i <= 7; i++)
         {
             var card = cards.Find("bonusTicket" + i).GetComponent<PinataCard>();
@@ -107,7 +102,10 @@ public static class Host
         var product = ((GameObject)Resources.Load("UI/sc_BuyWithMoney")).GetComponentInChildren<BuyWithMoneyButton>(true);
         product.product = "t12_superpinatas";
         product.flashProduct = "t12_superpinatas_flash";
-        Master.caller.Listen("shopUpdated", () => UI.GetButton("bt_mods").SetInvoke(itm => UI.GetPage("sc_mods").Show()));
+        Master.caller.Listen("shopUpdated", () =>
+        {
+            if (UI.Get("bt_mods") != null) UI.GetButton("bt_mods").SetInvoke(itm => UI.GetPage("sc_mods").Show());
+        });
     }
 
     /// <summary>
