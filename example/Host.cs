@@ -58,6 +58,7 @@ public static class Host
         hook.gameObject.SetActive(false);
         ((GameObject)Resources.Load("enemies/HotPepper")).GetComponent<BasicEnemy>().specialEffect = SpecialEnemyType.hotPepper;
         ((GameObject)Resources.Load("enemies/HoneyPot")).GetComponent<BasicEnemy>().specialEffect = SpecialEnemyType.honeyPot;
+        ((GameObject)Resources.Load("enemies/01_base/explosiveWalker")).GetComponent<BasicEnemy>().specialEffect = SpecialEnemyType.explosive;
         var hi = ((GameObject)Resources.Load("Backgrounds/HiDistanceField")).GetComponent<HiDistance>();
         hi.newRecordgo = hi.transform.Find("newRecord").gameObject;
         hi.distance = hi.transform.Find("distance").GetComponent<tk2dTextMesh>();

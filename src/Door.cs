@@ -292,6 +292,9 @@ public class Door : Base {
 	[CatchCoroutineErrors]
 	protected virtual void collideWithChar() {
 		MissionMaster2.Call("doorReached");
+		if(MainChar.instance.inCottonCandy) {
+			MissionMaster2.Call("doorCottonCrash");
+		}
 		if(MainChar.instance.CanBreakDoor(forceToHave)) {
 			MissionMaster2.Call("doorBusted");
 			MainChar.instance.currentState.OnDoor();

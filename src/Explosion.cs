@@ -46,6 +46,16 @@ public class Explosion : BasicSimpleEntity
         onDoor = false;
     }
 
+    // The hero is in cotton candy for as long as a cotton explosion lasts.
+    void OnPool()
+    {
+        if (isCottonExplosion)
+        {
+            MainChar.instance.inCottonCandy = false;
+            MissionMaster2.Call("outCotonCandy");
+        }
+    }
+
     public override void OnInstantiate()
     {
         onDoor = false;
@@ -97,6 +107,9 @@ public class Explosion : BasicSimpleEntity
         {
             sustain = true;
             pup.SetUpdate(endExplosion, "endExplosion");
+            MissionMaster2.Call("cottonCandyImpact");
+            MainChar.instance.inCottonCandy = true;
+            MissionMaster2.Call("inCotonCandy");
             
         }
     }

@@ -270,6 +270,7 @@ public class FPI : MonoBehaviour {
 		saveMe = true;
 		Master.caller.Call ("SaveUpdated");
 		Master.caller.Call ("shopUpdated");
+		MissionMaster2.Call ("timeTravel");
 	}
 
 	// ---- missions ----

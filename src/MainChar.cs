@@ -379,6 +379,7 @@ public class MainChar : BasicSimpleEntity
         wasStomping = false;
         vY = Mathf.Min(vY, -45f);
         MissionMaster2.Call("startStomp");
+        MissionMaster2.Call("freeFallStomp");
     }
 
     /// <summary>
@@ -516,8 +517,12 @@ public class MainChar : BasicSimpleEntity
         cash -= whole;
     }
 
+    /// <summary>
+    /// A special gummy touched (landed on, blasted or hooked) hands the hero its effect.
+    /// </summary>
     public void QueueSpecialEffect(BasicEnemy enem)
     {
+        MissionMaster2.Call("touchAnySpecial");
         switch (enem.specialEffect)
         {
             case SpecialEnemyType.cash:
@@ -526,6 +531,7 @@ public class MainChar : BasicSimpleEntity
                 break;
             case SpecialEnemyType.explosive:
             case SpecialEnemyType.airExplosive:
+                MissionMaster2.Call("killBombCarrier");
                 receiveHorizontalBoost(enem.horizontalBoostToGive * 2, 0.5f, true);
                 break;
             case SpecialEnemyType.goodPolice:

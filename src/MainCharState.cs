@@ -51,19 +51,19 @@ public class MainCharState
 
     /// <summary>
     /// A stomp hits the ground: in normal play it blasts the gummies around (StompExplosion) and
-    /// throws the hero back up.
+    /// throws the hero back up; the stomp ends after the blast, so its kills count for the stomp.
     /// </summary>
     public virtual void LandStomp()
     {
         myChar.stomping = false;
         myChar.fallStomping = false;
         myChar.wasStomping = true;
-        MissionMaster2.Call("stompFinished");
         if (myChar.inNormalState)
         {
             myChar.StompExplosion();
             myChar.vY = myChar.calcFinalRebound(30, 1);
         }
+        MissionMaster2.Call("stompFinished");
     }
 
     public virtual void BounceOnGround()

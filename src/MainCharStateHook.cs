@@ -35,8 +35,12 @@ public class MainCharStateHook : MainCharState
         myChar.vY = d.y * 0.2f;
         if (d.magnitude < target.radius + myChar.originalRadius)
         {
-            myChar.QuitSpecial();
+            // The landing comes within the hook; a special's effect may already have ended it.
             myChar.BounceOnGummy(target);
+            if (myChar.currentState == this)
+            {
+                myChar.QuitSpecial();
+            }
         }
     }
 

@@ -36,6 +36,7 @@ public class Progress : MonoBehaviour {
 	public ObscuredInt balloon = 0;
 	public ObscuredInt corruptedCop = 0;
 	public ObscuredInt cashFilled = 0;
+	public ObscuredInt aerodynamics = 0;
 	public ObscuredInt chestLevel = 0;
 	public int numKeys;
 

@@ -507,6 +507,9 @@ public class ShopItem : MonoBehaviour {
             FPI.UpdateConsumableDisplay();
         }
         MissionMaster2.Check("buffedOut");
+        if (stat == "aerodynamics") MissionMaster2.Call("unlockAerodynamism");
+        // The glitch shop's items are those its unlock makes available.
+        if (availableVariable == "glitchUnlocked") MissionMaster2.Call("boughtGlitch");
 
     }
 

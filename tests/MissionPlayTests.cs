@@ -138,18 +138,129 @@ public class MissionPlayTests {
 	}
 
 	[Fact]
-	public void BuyingTheLastLevelOfTheShopBuffsOut() {
+	public void BuyingTheLastLevelOfTheShopBuffsOutAndAerodynamicsInTheGlitchShopUnlocksAerodynamism() {
 		Engine.Reset();
-		Progress prog = FrontKit.Front();
-		FPM.StartMissions();
-		prog.golds = 100;
+		RunKit.Start();
+		Progress prog = SaveObject.Get<Progress>();
+		prog.golds = 200;
+		prog.glitchUnlocked = true;
 		Transform shop = ShopTests.Shop();
 		ShopItem item = ShopTests.Item(shop.Find("mainShop"), "bounciness", new[] { 100 });
+		ShopItem aero = ShopTests.Item(shop.Find("mainShop"), "aerodynamics", new[] { 100 }, false, "glitchUnlocked");
 		Engine.Step(2);
 		ShopTests.Tap(item);
 		ShopTests.Tap(shop.Find("shopItemExtension/buyButton"));
+		Assert.Equal(0f, MissionMaster2.Get("achiev_18_title").progress);
+		ShopTests.Tap(aero);
+		ShopTests.Tap(shop.Find("shopItemExtension/buyButton"));
+		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("achiev_16_title").state);
+		Assert.Equal(1f, MissionMaster2.Get("achiev_18_title").progress);
 		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("achiev_12_title").state);
 		Assert.True(prog.buffedOut && prog.previouslyBuffedOut);
 		Assert.Equal(0, prog.overclockLevel);
+	}
+
+	[Fact]
+	public void ASlamsBlastKillsCountForTheFreeFallSlamMission() {
+		Engine.Reset();
+		SaveObject.Get<Progress>().chestLevel = 3;
+		SaveObject.Get<MissionSave>().lineup.Add("burritoBison1");
+		MainChar hero = RunKit.Launched();
+		Assert.True(RunKit.StepUntil(() => hero.vY < 0 && hero.y > hero.floorY + 300));
+		hero.OnTap();
+		// A gummy below the one he lands on: out of his reach, in the slam's blast.
+		BasicEnemy blasted = Puppet.instantiate("enemies/01_base/basic1", hero.transform.position - new Vector3(0, 110, 0)).GetComponent<BasicEnemy>();
+		Assert.True(RunKit.LandOn().GetComponent<BasicEnemy>().isDead);
+		Assert.True(blasted.isDead);
+		Assert.Equal(2f, MissionMaster2.Get("burritoBison1").progress);
+	}
+
+	[Fact]
+	public void ThePineapplesHookOnABombCarrierTouchesASpecialAndKillsTheCarrier() {
+		Engine.Reset();
+		Progress prog = SaveObject.Get<Progress>();
+		prog.chestLevel = 3;
+		prog.characters.Add("pineapple");
+		SaveObject.Get<ConfigureStats>().currentChar = 1;
+		SaveObject.Get<MissionSave>().lineup.Add("PineAppleSpank1");
+		MainChar hero = RunKit.Launched();
+		Assert.True(hero.isPineapple);
+		BasicEnemy bomb = Puppet.instantiate("enemies/01_base/explosiveWalker", hero.transform.position + new Vector3(600, 0, 0)).GetComponent<BasicEnemy>();
+		bomb.transform.parent = GameHelper.instance.levelContainer;
+		hero.OnTap();
+		Assert.True(RunKit.StepUntil(() => bomb.isDead, 300));
+		Assert.Equal(1f, MissionMaster2.Get("PineAppleSpank1").progress);
+		Assert.Equal(1f, MissionMaster2.Get("achiev_04_title").progress);
+		Assert.True(hero.inNormalState);
+	}
+
+	/// <summary>A cotton explosion at the hero; with its (blank) animation gone it lasts until it drifts behind.</summary>
+	static void CottonExplosion(MainChar hero) {
+		Explosion cotton = Puppet.instantiate("MainCharEffects/ExplosionBig", hero.transform.position).GetComponent<Explosion>();
+		Object.DestroyImmediate(cotton.anim);
+		cotton.isCottonExplosion = true;
+		cotton.isStompExplosion = false;
+		cotton.init2();
+	}
+
+	[Fact]
+	public void ACottonExplosionWrapsTheHeroInCottonCandyItsKillsAreSweetAndADoorCrashedMeanwhileCounts() {
+		Engine.Reset();
+		SaveObject.Get<Progress>().chestLevel = 3;
+		SaveObject.Get<MissionSave>().lineup.AddRange(new[] { "sweetImpact0", "sweetImpact2", "crashDoorCotonCandy" });
+		MainChar hero = RunKit.Launched();
+		BasicEnemy gummy = Puppet.instantiate("enemies/01_base/basic1", hero.transform.position + new Vector3(50, 0, 0)).GetComponent<BasicEnemy>();
+		CottonExplosion(hero);
+		Assert.True(gummy.isDead && hero.inCottonCandy);
+		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("achiev_06_title").state);
+		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("sweetImpact0").state);
+		Assert.Equal(1f, MissionMaster2.Get("sweetImpact2").progress);
+		Assert.True(RunKit.StepUntil(() => !hero.inCottonCandy, 300));
+
+		// A door crashed while in cotton candy.
+		Door door = null;
+		Assert.True(RunKit.StepUntil(() => { RunKit.player.Look(); door = Object.FindObjectOfType<Door>(); return door != null && door.transform.position.x - hero.x < GameHelper.instance.generalSpeed; }, 20000));
+		Assert.Equal(0f, MissionMaster2.Get("crashDoorCotonCandy").progress);
+		CottonExplosion(hero);
+		Engine.Step();
+		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("crashDoorCotonCandy").state);
+	}
+
+	[Fact]
+	public void TheCactusRidesCashCountsCaughtAndResetsTheRideStreakMissed() {
+		Engine.Reset();
+		SaveObject.Get<Progress>().chestLevel = 3;
+		SaveObject.Get<MissionSave>().lineup.AddRange(new[] { "pricklyPair0", "pricklyPair4" });
+		MainChar hero = RunKit.Launched();
+		RunKit.LandOn("enemies/HotPepper");
+		Assert.IsType<MainCharStateInfiniteStomp>(hero.currentState);
+		Mission2 cash = MissionMaster2.Get("pricklyPair0");
+		Mission2 streak = MissionMaster2.Get("pricklyPair4");
+		Puppet.instantiate("enemies/PricklyCash", hero.transform.position).transform.parent = GameHelper.instance.levelContainer;
+		Engine.Step(2);
+		Assert.Equal(Mission2State.available, cash.state);
+		hero.currentState.Success();
+		Assert.Equal(Mission2State.accomplished, cash.state);
+		Assert.Equal(1f, streak.progress);
+
+		// Cash left behind, out of his reach.
+		Puppet.instantiate("enemies/PricklyCash", new Vector3(-1990, hero.y + 2000, 0)).transform.parent = GameHelper.instance.levelContainer;
+		Engine.Step(2);
+		Assert.Equal(0f, streak.progress);
+	}
+
+	[Fact]
+	public void ABonusBarrelShootsTheHeroOnAndStartsTheBarrelShotMissions() {
+		Engine.Reset();
+		SaveObject.Get<Progress>().chestLevel = 3;
+		SaveObject.Get<MissionSave>().lineup.Add("jelEBoom3");
+		MainChar hero = RunKit.Launched();
+		Mission2 shot = MissionMaster2.Get("jelEBoom3");
+		Assert.False(shot.active);
+		float speed = GameHelper.instance.generalSpeed;
+		Puppet.instantiate("enemies/BarrelForBonus", hero.transform.position).transform.parent = GameHelper.instance.levelContainer;
+		Engine.Step(2);
+		Assert.True(shot.active);
+		Assert.True(GameHelper.instance.generalSpeed > speed + 30);
 	}
 }

@@ -22,7 +22,8 @@ public class NewGamePlusTests {
 	[Fact]
 	public void FreeTokensFlyIntoThePoolAreSpreadOverTheUpgradesAndConfirmed() {
 		Engine.Reset();
-		Progress prog = Front();
+		RunKit.Start();
+		Progress prog = SaveObject.Get<Progress>();
 		prog.candiesTotal = 3;
 		prog.recipePieces = 7;
 
@@ -72,6 +73,7 @@ public class NewGamePlusTests {
 		Assert.Equal(1, prog.cashMultFromNewGameLevel);
 		Assert.Equal(0, prog.overclockLevel);
 		Assert.Equal(1, prog.ngp);
+		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("achiev_17_title").state);
 		Assert.Equal(3, prog.recipePieces);
 		Assert.Equal(0, FPI.GetAmountOfFreeCandies());
 		Assert.False(UI.GetPage("sc_newGamePlus").isShown);
