@@ -185,7 +185,8 @@ public class MissionPlayTests {
 		SaveObject.Get<MissionSave>().lineup.Add("PineAppleSpank1");
 		MainChar hero = RunKit.Launched();
 		Assert.True(hero.isPineapple);
-		BasicEnemy bomb = Puppet.instantiate("enemies/01_base/explosiveWalker", hero.transform.position + new Vector3(600, 0, 0)).GetComponent<BasicEnemy>();
+		// Above him: the hook pulls him up to it, and he lands on it within the hook.
+		BasicEnemy bomb = Puppet.instantiate("enemies/01_base/explosiveWalker", hero.transform.position + new Vector3(600, 300, 0)).GetComponent<BasicEnemy>();
 		bomb.transform.parent = GameHelper.instance.levelContainer;
 		hero.OnTap();
 		Assert.True(RunKit.StepUntil(() => bomb.isDead, 300));
