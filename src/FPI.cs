@@ -262,6 +262,7 @@ public class FPI : MonoBehaviour {
 		saveMe = true;
 		Master.caller.Call ("SaveUpdated");
 		Master.caller.Call ("shopUpdated");
+		MissionMaster2.Call ("timeTravel");
 	}
 
 	public bool willUpdateMissions;
