@@ -4,30 +4,19 @@ using Xunit;
 
 public class LoadAudioControllerTests
 {
-    static int AudioControllers()
-    {
-        return Object.FindObjectsOfType<Transform>().Count(t => t.name == "AudioController(Clone)");
-    }
-
     [Fact]
-    public void LoadAudioControllerLoadsTheAudioControllerOncePerRunOfTheProgram()
+    public void TheGameplaySceneLoadsTheAudioControllerOnceAndTheOldSceneUnloadsOnTheNextRun()
     {
         Engine.Reset();
-        Engine.AddPrefab("AudioController");
-        new GameObject("loader").AddComponent<LoadAudioController>();
-        new GameObject("loader").AddComponent<LoadAudioController>();
-        Engine.Step();
-        new GameObject("loader in the next scene").AddComponent<LoadAudioController>();
-        Engine.Step();
-
-        Assert.Equal(1, AudioControllers());
+        RunKit.Start();
         Assert.Empty(Object.FindObjectsOfType<LoadAudioController>());
+        Assert.True(LoadAudioController.loaded);
 
-        Engine.Reset(Application.persistentDataPath);
-        Engine.AddPrefab("AudioController");
-        new GameObject("loader").AddComponent<LoadAudioController>();
-        Engine.Step();
-
-        Assert.Equal(1, AudioControllers());
+        Assert.True(RunKit.PlayUntilShop());
+        Engine.Step(2);
+        Assert.Single(Object.FindObjectsOfType<AudioController>());
+        Assert.Single(Object.FindObjectsOfType<Cameraman>());
+        Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "Gameplay");
+        Assert.Empty(Object.FindObjectsOfType<LoadAudioController>());
     }
 }

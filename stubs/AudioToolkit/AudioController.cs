@@ -9,6 +9,9 @@ public class AudioController : MonoBehaviour
     public static readonly List<string> played = new List<string>();
     static AudioObject music;
 
+    /// <summary>The controller stays across scenes: LoadAudioController loads it once a session.</summary>
+    void Awake() { DontDestroyOnLoad(gameObject); }
+
     public static AudioObject Play(string audioID) { return Play(audioID, 1f, 0f, 0f); }
 
     public static AudioObject Play(string audioID, float volume, float delay = 0f, float startTime = 0f)

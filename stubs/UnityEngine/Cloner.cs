@@ -40,7 +40,7 @@ namespace UnityEngine
         /// <summary>New objects in the scene, held inactive until every field is copied.</summary>
         static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.m_name) { layer = source.layer, hideFlags = source.hideFlags };
+            var go = new GameObject(source.m_name) { layer = source.layer, hideFlags = source.hideFlags, isScene = source.isScene };
             map[source] = go;
             go.activeSelfValue = false;
             if (source.transform is RectTransform) go.transform.BecomeRect();

@@ -13,6 +13,8 @@ namespace UnityEngine
         internal bool activeSelfValue = true;
         internal bool isAsset;
         internal bool dontDestroyOnLoad;
+        /// <summary>The object that holds a loaded scene's objects; its children are the scene's root objects.</summary>
+        internal bool isScene;
 
         public GameObject(string name)
         {

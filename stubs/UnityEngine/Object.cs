@@ -43,10 +43,15 @@ namespace UnityEngine
         /// <summary>Destroyed at the end of the frame (after LateUpdate), as in Unity.</summary>
         public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.QueueDestroy(obj); }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
+        /// <summary>Keeps the object's root across scene loads; a root object of a scene leaves the scene alone.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
-            if ((object)go != null) go.transform.root.gameObject.dontDestroyOnLoad = true;
+            if ((object)go == null) return;
+            var t = go.transform;
+            while ((object)t.parent != null && !t.parent.gameObject.isScene) t = t.parent;
+            if ((object)t.parent != null) t.SetParent(null, true);
+            t.gameObject.dontDestroyOnLoad = true;
         }
 
         public static T FindObjectOfType<T>() where T : Object

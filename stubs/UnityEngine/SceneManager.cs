@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement.SceneManager. A scene is the prefab the host registers as
 // "Scenes/<name>" (its asset table holds it). Loading one destroys every object not kept with
-// DontDestroyOnLoad, then puts a copy of the scene's objects in, which wake as they come.
+// DontDestroyOnLoad, then puts a copy of the scene's objects in, which wake as they come. The copy's
+// children are the scene's root objects.
 namespace UnityEngine.SceneManagement
 {
     public static class SceneManager
@@ -9,7 +10,9 @@ namespace UnityEngine.SceneManagement
         {
             foreach (var go in Engine.SceneObjects())
                 if ((object)go.transform.parent == null && !go.dontDestroyOnLoad) Object.DestroyImmediate(go);
-            var scene = (GameObject)Object.Instantiate(Resources.Load("Scenes/" + sceneName));
+            var asset = (GameObject)Resources.Load("Scenes/" + sceneName);
+            asset.isScene = true;
+            var scene = (GameObject)Object.Instantiate(asset);
             scene.name = sceneName;
         }
     }
