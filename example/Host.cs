@@ -27,15 +27,18 @@ public static class Host
             cam.orthographicSize = 540;
         }
         scene.transform.Find("CamContainer/gameCamera").GetComponent<Cameraman>()._wantedPos = new Vector2(600, 400);
-        // The hills are laid end to end from the ring's backdrop.
-        var hills = ((GameObject)Resources.Load("Backgrounds/Environment1")).transform.Find("hills");
-        hills.GetComponent<BGPane>().parallaxPercent = new Vector2(0.5f, 0.3f);
-        for (int i = 0; i < hills.childCount; i++)
+        // Each environment's hills are laid end to end (Environment1's from the ring's backdrop).
+        for (int e = 1; e <= 13; e++)
         {
-            hills.GetChild(i).localPosition = new Vector3(-1100 + 1191 * i, -300, 0);
-            hills.GetChild(i).GetComponent<MeshRenderer>().localBounds = new Bounds(new Vector3(600, 0, 0), new Vector3(1200, 400, 0));
+            var hills = ((GameObject)Resources.Load("Backgrounds/Environment" + e)).transform.Find("hills");
+            hills.GetComponent<BGPane>().parallaxPercent = new Vector2(0.5f, 0.3f);
+            for (int i = 0; i < hills.childCount; i++)
+            {
+                hills.GetChild(i).localPosition = new Vector3(-1100 + 1191 * i, -300, 0);
+                hills.GetChild(i).GetComponent<MeshRenderer>().localBounds = new Bounds(new Vector3(600, 0, 0), new Vector3(1200, 400, 0));
+            }
         }
-        var backdrop = hills.Find("hill0").GetComponent<BGPaneAdjust>();
+        var backdrop = ((GameObject)Resources.Load("Backgrounds/Environment1")).transform.Find("hills/hill0").GetComponent<BGPaneAdjust>();
         backdrop.anchorsLeft = true;
         backdrop.offset = -20;
         scene.transform.Find("LevelMover/Ring").localPosition = new Vector3(0, -300, 0);
@@ -69,6 +72,47 @@ public static class Host
             door.transform.Find("cake").localPosition = new Vector3(0, -590, 0);
             door.transform.Find("cake").GetComponent<MeshRenderer>().localBounds = new Bounds(new Vector3(892, 590, 0), new Vector3(1784, 1180, 0));
         }
+        LoadSceneryAndMissions();
+    }
+
+    /// <summary>
+    /// Each environment's clouds (above the hills) and ground pieces (on the floor) in its own art set,
+    /// the shadow of the hero and the gummies, the ring as a stage, the distance bar's ends.
+    /// </summary>
+    static void LoadSceneryAndMissions()
+    {
+        for (int e = 1; e <= 13; e++)
+        {
+            var env = ((GameObject)Resources.Load("Backgrounds/Environment" + e)).transform;
+            var clouds = env.Find("clouds").GetComponent<CloudGenerator>();
+            clouds.myCloud = "" + e;
+            clouds.minDistForCloud = 300;
+            clouds.maxDistForCloud = 700;
+            clouds.minCloudHeight = 100;
+            clouds.maxCloudHeight = 350;
+            clouds.minScale = clouds.maxScale = 1;
+            clouds.color = new Color(1, 1, 1, 0.6f);
+            var ground = env.Find("ground").GetComponent<GroundAssetsGenerator>();
+            ground.myAssets = "" + e;
+            ground.minDistForAsset = 400;
+            ground.maxDistForAsset = 900;
+            ground.transform.localPosition = new Vector3(0, -580, 0);
+        }
+        var shadow = Resources.Load("MainCharEffects/Shadow");
+        foreach (var path in new[] { "bison", "pineapple", "pollo", "beast", "enemies/01_base/basic1", "enemies/01_base/flyingBasic1", "enemies/01_base/police" })
+        {
+            SetSerialized(((GameObject)Resources.Load(path)).GetComponent<ShadowCaster>(), "ShadowOriginal", shadow);
+        }
+        ((GameObject)Resources.Load("Scenes/Gameplay")).transform.Find("LevelMover/Ring").GetComponent<RemoveIfTooFar>().isStage = true;
+        var bar = ((GameObject)Resources.Load("Scenes/UI")).transform.Find("hud/hud_lengthThisRun");
+        bar.Find("leftPeg").localPosition = new Vector3(-300, 0, 0);
+        bar.Find("rightPeg").localPosition = new Vector3(300, 0, 0);
+    }
+
+    /// <summary>Sets a field that the inspector shows though the code keeps it private.</summary>
+    static void SetSerialized(Component target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
     }
 
     /// <summary>
