@@ -39,6 +39,9 @@ public class SceneryTests {
 		Assert.True(hills[0].position.x <= cam.position.x - 960 && hills[hills.Count - 1].position.x + 1200 >= cam.position.x + 960);
 		Assert.Contains(Shown("Environment2(Clone)", "clouds"), c => c.GetComponent<tk2dSprite>().GetCurrentSpriteDef().name.StartsWith("env2_cloud1"));
 		Assert.Contains(Shown("Environment2(Clone)", "ground"), c => c.GetComponent<tk2dSprite>().GetCurrentSpriteDef().name.StartsWith("env2_bgForeground_00"));
+		// The distance bar's markers lie between its ends: the hero's ahead of the first door's.
+		Transform bar = UI.Get("hud_lengthThisRun", true).transform;
+		Assert.InRange(bar.Find("PegCharacter(Clone)").localPosition.x, bar.Find("Peg(Clone)").localPosition.x + 1, 300);
 		Assert.Empty(Engine.exceptions);
 	}
 
