@@ -77,7 +77,8 @@ public static class Host
 
     /// <summary>
     /// Each environment's clouds (above the hills) and ground pieces (on the floor) in its own art set,
-    /// the shadow of the hero and the gummies, the ring as a stage, the distance bar's ends.
+    /// the shadow of the hero and the gummies, the ring as a stage, the distance bar's ends, the
+    /// mission icons' slots.
     /// </summary>
     static void LoadSceneryAndMissions()
     {
@@ -107,6 +108,13 @@ public static class Host
         var bar = ((GameObject)Resources.Load("Scenes/UI")).transform.Find("hud/hud_lengthThisRun");
         bar.Find("leftPeg").localPosition = new Vector3(-300, 0, 0);
         bar.Find("rightPeg").localPosition = new Vector3(300, 0, 0);
+        // The run's mission icons show slots 0 to 2; their progress text follows each tick.
+        var icons = ((GameObject)Resources.Load("Scenes/UI")).transform.Find("pauseHud/missionInHudPage/hud_missions");
+        for (int i = 0; i < 3; i++)
+        {
+            SetSerialized(icons.GetChild(i).GetComponent<MissionIcon>(), "slot", i);
+            icons.GetChild(i).Find("progress").GetComponent<MissionProgress>().isProgressDisplay = true;
+        }
     }
 
     /// <summary>Sets a field that the inspector shows though the code keeps it private.</summary>

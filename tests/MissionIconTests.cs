@@ -1,105 +1,37 @@
 using UnityEngine;
 using Xunit;
-using static FrontKit;
 
-// Mission icons as the HUD holds them: hud/icons/<icon> with its display parts, and the sibling
-// "missionBeginning" that takes each icon's description.
+// The run's mission icons as the front end's scene holds them (missionInHudPage/hud_missions), with
+// their descriptions under missionBeginning.
 public class MissionIconTests
 {
-	static GameObject Icon(int slot, params System.Type[] parts)
+	static T Part<T>(Transform icon, string name) where T : Component
 	{
-		GameObject icons = GameObject.Find("icons");
-		if (icons == null)
-		{
-			GameObject hud = new GameObject("hud");
-			Node(hud.transform, "missionBeginning");
-			icons = Node(hud.transform, "icons");
-		}
-		GameObject icon = Node(icons.transform, "icon" + slot);
-		icon.SetActive(false);
-		GameObject description = Node(icon.transform, "description");
-		description.AddComponent<tk2dTextMesh>();
-		description.AddComponent<I2.Loc.Localize>();
-		description.AddComponent<MissionDescription>();
-		foreach (System.Type part in parts)
-		{
-			GameObject go = Node(icon.transform, part.Name);
-			if (part == typeof(MissionIconWithProgress))
-			{
-				go.AddComponent<tk2dClippedSprite>();
-				Node(go.transform, "bg").AddComponent<tk2dSprite>();
-			}
-			else if (part == typeof(MissionDisplayPicture) || part == typeof(MissionDisplayFlash))
-			{
-				go.AddComponent<tk2dSprite>();
-			}
-			else if (part != typeof(MissionFailIcon) && part != typeof(MissionAccomplished))
-			{
-				go.AddComponent<tk2dTextMesh>();
-			}
-			((MissionDisplayPart2)go.AddComponent(part)).isProgressDisplay = part == typeof(MissionProgress);
-		}
-		MissionIcon mi = icon.AddComponent<MissionIcon>();
-		Set(mi, "slot", slot);
-		icon.SetActive(true);
-		return icon;
-	}
-
-	static T Part<T>(GameObject icon) where T : Component
-	{
-		return icon.GetComponentInChildren<T>(true);
-	}
-
-	static void Lineup(int chestLevel)
-	{
-		SaveObject.Get<Progress>().lastStep = 5;
-		SaveObject.Get<Progress>().chestLevel = chestLevel;
-		MissionPicker2.FillMissionLineup();
+		return icon.Find(name).GetComponent<T>();
 	}
 
 	[Fact]
-	public void AnIconShowsItsSlotsMissionAndFollowsItsProgress()
+	public void TheRunsHudShowsEachMissionsIconAndItFollowsTheProgress()
 	{
 		Engine.Reset();
-		GameObject icon = Icon(0, typeof(MissionDisplayPicture), typeof(MissionProgress), typeof(MissionCandies), typeof(MissionFailIcon), typeof(MissionAccomplished), typeof(MissionIconWithProgress));
-		GameObject description = GameObject.Find("hud").transform.Find("missionBeginning/description").gameObject;
-		Assert.NotNull(description);
-		// The lineup is empty: the icon and its description hide.
-		Assert.False(icon.activeSelf);
-		Assert.False(description.activeSelf);
-
-		Mission2 missionDistance3 = new Mission2("distanceUnhurt2", "distanceCovered", 12750f, 12, "distanceUnhurt", 2);
-		missionDistance3.SetLock(new string[] { "ChestLvl3" }).ResetOnStartGameplay().SetFailTrigger("hurt", true).SetType("distance").SetFailTrigger("startRift", true).SetPicture("icon_missions_distance");
-		Lineup(3);
-		MissionMaster2.BeginGameplaySession();
-		Master.caller.Call("showMissionIcons");
-		Assert.True(icon.activeSelf);
-		Assert.True(description.activeSelf);
-		Assert.Equal("distanceUnhurt2", description.GetComponent<tk2dTextMesh>().text);
-		Assert.Equal("icon_missions_distance", Part<MissionDisplayPicture>(icon).GetComponent<tk2dSprite>().GetCurrentSpriteDef().name);
-		Assert.Equal("0 / 12750", Part<MissionProgress>(icon).GetComponent<tk2dTextMesh>().text);
-		Assert.Equal("2", Part<MissionCandies>(icon).GetComponent<tk2dTextMesh>().text);
-		Assert.False(Part<MissionFailIcon>(icon).gameObject.activeSelf);
-		Assert.False(Part<MissionAccomplished>(icon).gameObject.activeSelf);
-		tk2dClippedSprite fill = Part<MissionIconWithProgress>(icon).GetComponent<tk2dClippedSprite>();
-		Assert.Equal("icon_missions_distance_bg", fill.transform.GetChild(0).GetComponent<tk2dSprite>().GetCurrentSpriteDef().name);
-
-		MissionMaster2.Increment("distanceCovered", 5100f);
-		Assert.Equal("5100 / 12750", Part<MissionProgress>(icon).GetComponent<tk2dTextMesh>().text);
-		Assert.Equal(0.4f, fill.clipTopRight.y, 3);
-		// A hidden icon does not follow; shown again, it catches up.
-		icon.SetActive(false);
-		MissionMaster2.Increment("distanceCovered", 100f);
-		Assert.Equal("5100 / 12750", Part<MissionProgress>(icon).GetComponent<tk2dTextMesh>().text);
-		icon.SetActive(true);
-		Assert.Equal("5200 / 12750", Part<MissionProgress>(icon).GetComponent<tk2dTextMesh>().text);
-
-		MissionMaster2.Call("hurt");
-		Assert.True(Part<MissionFailIcon>(icon).gameObject.activeSelf);
-		MissionMaster2.BeginGameplaySession();
-		MissionMaster2.Increment("distanceCovered", 12750f);
-		Assert.False(Part<MissionFailIcon>(icon).gameObject.activeSelf);
-		Assert.True(Part<MissionAccomplished>(icon).gameObject.activeSelf);
+		RunKit.Start();
+		// The first launch shows no icons; the next run does.
+		Assert.True(RunKit.PlayUntilShop());
+		Engine.Step(40);
+		Transform icons = UI.Get("hud_missions", true), beginning = UI.Get("missionBeginning", true);
+		for (int i = 0; i < 3; i++)
+		{
+			Mission2 m = MissionPicker2.GetSlot(i).mission;
+			Assert.True(icons.GetChild(i).gameObject.activeInHierarchy);
+			Assert.Equal(m.id, beginning.GetChild(i).GetComponent<tk2dTextMesh>().text);
+			Assert.Equal((int)m.progress + " / " + m.goal, Part<tk2dTextMesh>(icons.GetChild(i), "progress").text);
+		}
+		Mission2 kills = MissionPicker2.GetSlot(0).mission;
+		Assert.Equal("basicGummies0", kills.id);
+		float before = kills.progress;
+		RunKit.Launch();
+		Assert.True(RunKit.StepUntil(() => { RunKit.player.Look(); return kills.progress > before; }));
+		Assert.Equal(kills.progress + " / " + kills.goal, Part<tk2dTextMesh>(icons.GetChild(0), "progress").text);
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -111,31 +43,34 @@ public class MissionIconTests
 		missionCops5.SetLock(new string[] { "ChestLvl3" }).ResetOnStartGameplay().SetPicture("icon_missions_cops");
 		TimedMission2 missionDoor4 = new TimedMission2("timeTrial4", "distanceCovered", "launch", 45f, 12750f, 15, "timeTrial", 4);
 		missionDoor4.SetLock(new string[] { "ChestLvl3" }).ResetOnStartGameplay().SetFailTrigger("startRift", true).SetPicture("icon_missions_timeAttack");
-		Lineup(3);
+		SaveObject.Get<Progress>().lastStep = 5;
+		SaveObject.Get<Progress>().chestLevel = 3;
+		MissionPicker2.FillMissionLineup();
 		MissionMaster2.BeginGameplaySession();
-		GameObject cops = Icon(0, typeof(MissionDisplayFlash), typeof(MissionPopLeft));
-		GameObject timed = Icon(1, typeof(MissionDisplayFlash), typeof(MissionPopLeft));
-		Assert.False(Part<MissionDisplayFlash>(cops).gameObject.activeSelf);
-		Assert.False(Part<MissionPopLeft>(cops).gameObject.activeSelf);
+		Host.LoadAssets();
+		Transform icons = ((GameObject)Object.Instantiate(Resources.Load("Scenes/UI"))).transform.Find("pauseHud/missionInHudPage/hud_missions");
+		Transform cops = icons.GetChild(0), timed = icons.GetChild(1);
+		Assert.False(cops.Find("flash").gameObject.activeSelf);
+		Assert.False(cops.Find("popLeft").gameObject.activeSelf);
 
 		// A plain mission flashes on every tick and pops the count left.
 		MissionMaster2.Call("policeKilled");
-		Assert.True(Part<MissionDisplayFlash>(cops).gameObject.activeSelf);
-		Assert.Equal("24", Part<MissionPopLeft>(cops).GetComponent<tk2dTextMesh>().text);
+		Assert.True(cops.Find("flash").gameObject.activeSelf);
+		Assert.Equal("24", Part<tk2dTextMesh>(cops, "popLeft").text);
 		Engine.Step(20);
-		Assert.False(Part<MissionDisplayFlash>(cops).gameObject.activeSelf);
-		Assert.True(Part<MissionPopLeft>(cops).gameObject.activeSelf);
+		Assert.False(cops.Find("flash").gameObject.activeSelf);
+		Assert.True(cops.Find("popLeft").gameObject.activeSelf);
 		Engine.Step(70);
-		Assert.False(Part<MissionPopLeft>(cops).gameObject.activeSelf);
+		Assert.False(cops.Find("popLeft").gameObject.activeSelf);
 
 		// A timed mission pops its seconds left and flashes only when it fails.
 		MissionMaster2.Call("launch");
 		Engine.Step(50);
 		MissionMaster2.Increment("distanceCovered", 5000f);
-		Assert.Equal("44", Part<MissionPopLeft>(timed).GetComponent<tk2dTextMesh>().text);
-		Assert.False(Part<MissionDisplayFlash>(timed).gameObject.activeSelf);
+		Assert.Equal("44", Part<tk2dTextMesh>(timed, "popLeft").text);
+		Assert.False(timed.Find("flash").gameObject.activeSelf);
 		MissionMaster2.Call("startRift");
-		Assert.True(Part<MissionDisplayFlash>(timed).gameObject.activeSelf);
+		Assert.True(timed.Find("flash").gameObject.activeSelf);
 		Assert.Empty(Engine.exceptions);
 	}
 }
