@@ -67,17 +67,14 @@ public class ExplosionTests {
 	public void LeftoversAndBouldersFlyBounceOnTheFloorAndGoBackToTheirPools() {
 		Engine.Reset();
 		RunKit.Launched();
-		Engine.AddPrefab("fx/leftover", typeof(BonusLeftovers), typeof(Puppet));
-		Engine.AddPrefab("fx/leftover/piece", typeof(MeshRenderer));
-		Engine.AddPrefab("fx/boulder", typeof(CottonExplosionBoulders), typeof(Puppet), typeof(FakeCollider), typeof(tk2dSprite));
 		var floor = new GameObject("floor");
 		floor.transform.position = new Vector3(0, -570, 0);
 		floor.AddComponent<RegisterMeToParticleColliders>();
 		Vector3 at = MainChar.instance.transform.position;
 		// Leftovers ride the level; boulders scroll themselves.
-		var leftover = Puppet.instantiate("fx/leftover", at, GameHelper.instance.levelContainer).GetComponent<BonusLeftovers>();
+		var leftover = Puppet.instantiate("enemies/02_particles/BarrelSinglePart", at, GameHelper.instance.levelContainer).GetComponent<BonusLeftovers>();
 		Transform piece = leftover.transform.Find("piece");
-		var boulder = Puppet.instantiate("fx/boulder", at).GetComponent<CottonExplosionBoulders>();
+		var boulder = Puppet.instantiate("enemies/02_particles/CottonCandyPart", at).GetComponent<CottonExplosionBoulders>();
 
 		// A boulder explodes the gummy it hits once its collider is on.
 		Engine.Step(3);
@@ -99,7 +96,7 @@ public class ExplosionTests {
 		Assert.InRange(lowest, -700, -570);
 		Assert.InRange(boulderLowest, -650, -500);
 		Assert.True(piece.position.x < -1200 && boulder.x < -2000);
-		Assert.Same(boulder.gameObject, Puppet.instantiate("fx/boulder"));
+		Assert.Same(boulder.gameObject, Puppet.instantiate("enemies/02_particles/CottonCandyPart"));
 		Assert.DoesNotContain(Engine.logs, l => l.StartsWith("Error"));
 	}
 
