@@ -26,7 +26,9 @@ public class SceneryTests {
 		Assert.Contains(casters, c => c.gameObject == hero.gameObject);
 		Assert.Contains(casters, c => c.GetComponent<BasicEnemy>() != null);
 		var shadows = System.Array.FindAll(Object.FindObjectsOfType<tk2dSprite>(), s => s.name.StartsWith("Shadow"));
-		Assert.Contains(shadows, s => s.transform.position == new Vector3(hero.transform.position.x, -625, hero.transform.position.z + 50));
+		var heroShadow = System.Array.Find(shadows, s => s.transform.position == new Vector3(hero.transform.position.x, -625, hero.transform.position.z + 50));
+		// It fades with the hero's height: whole on the ground, gone 800 above.
+		Assert.Equal(Mathf.Clamp01(1 - (hero.transform.position.y + 625) / 800), heroShadow.color.a, 3);
 		Assert.True(GameObject.Find("Ring") == null);
 		Assert.Equal(1, stagesGone);
 
@@ -43,6 +45,16 @@ public class SceneryTests {
 		Transform bar = UI.Get("hud_lengthThisRun", true).transform;
 		Assert.InRange(bar.Find("PegCharacter(Clone)").localPosition.x, bar.Find("Peg(Clone)").localPosition.x + 1, 300);
 		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void BelowQuality3NoShadowIsCast() {
+		Engine.Reset();
+		GameMaster.settings.quality = 2;
+		MainChar hero = RunKit.Launched();
+		Engine.Step(60);
+		Assert.False(hero.GetComponent<ShadowCaster>().enabled);
+		Assert.All(Object.FindObjectsOfType<ShadowCaster>(), c => Assert.False(c.enabled));
 	}
 
 	[Fact]
