@@ -27,7 +27,8 @@ public static class Host
             cam.orthographicSize = 540;
         }
         scene.transform.Find("CamContainer/gameCamera").GetComponent<Cameraman>()._wantedPos = new Vector2(600, 400);
-        // Each environment's hills are laid end to end (Environment1's from the ring's backdrop).
+        // Each environment's hills (1 to 13, the rift's included) are laid end to end, Environment1's
+        // from the ring's backdrop.
         for (int e = 1; e <= 13; e++)
         {
             var hills = ((GameObject)Resources.Load("Backgrounds/Environment" + e)).transform.Find("hills");

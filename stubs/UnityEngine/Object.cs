@@ -43,7 +43,7 @@ namespace UnityEngine
         /// <summary>Destroyed at the end of the frame (after LateUpdate), as in Unity.</summary>
         public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.QueueDestroy(obj); }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
-        /// <summary>Keeps the object's root across scene loads; a root object of a scene leaves the scene alone.</summary>
+        /// <summary>Keeps the object's root across scene loads; a root object of a loaded scene leaves it and is kept on its own.</summary>
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.gameObject;
