@@ -25,7 +25,7 @@ namespace UnityEngine
             copy.m_name = go.m_name + "(Clone)";
             foreach (var pair in map)
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, pair.Value, map);
-            Engine.ActiveChanged(copy, false);
+            Engine.ActiveChanged(copy, false, true);
             return map[original];
         }
 

@@ -125,23 +125,25 @@ namespace UnityEngine
             if (mb.enabledValue) Wake(mb); else Sleep(mb);
         }
 
-        /// <summary>After a change of activeSelf or parent: wakes or puts to sleep the object's subtree.</summary>
-        internal static void ActiveChanged(GameObject go, bool was)
+        /// <summary>After a change of activeSelf or parent: wakes or puts to sleep the object's subtree.
+        /// An instantiated hierarchy wakes from its leaves up, so that a parent's Awake finds its children awake.</summary>
+        internal static void ActiveChanged(GameObject go, bool was, bool leavesFirst = false)
         {
             bool now = go.activeInHierarchy;
             if (was == now) return;
-            if (now) Activate(go); else Deactivate(go);
+            if (now) Activate(go, leavesFirst); else Deactivate(go);
         }
 
-        static void Activate(GameObject go)
+        static void Activate(GameObject go, bool leavesFirst)
         {
             if (!go.activeInHierarchy) return;
+            if (leavesFirst) foreach (var child in go.transform.children.ToArray()) Activate(child.gameObject, true);
             foreach (var c in go.components.ToArray())
             {
                 if (c is MonoBehaviour mb && !mb.destroyed) Wake(mb);
                 else if (c is ParticleSystem ps) ps.Restart();
             }
-            foreach (var child in go.transform.children.ToArray()) Activate(child.gameObject);
+            if (!leavesFirst) foreach (var child in go.transform.children.ToArray()) Activate(child.gameObject, false);
         }
 
         static void Deactivate(GameObject go)
