@@ -69,6 +69,59 @@ public static class Host
             door.transform.Find("cake").localPosition = new Vector3(0, -590, 0);
             door.transform.Find("cake").GetComponent<MeshRenderer>().localBounds = new Bounds(new Vector3(892, 590, 0), new Vector3(1784, 1180, 0));
         }
+        LoadShop();
+    }
+
+    /// <summary>
+    /// The shop's inspector values: an item sells the Progress level it is named after, at its tab's
+    /// prices (ShopStats), titled by that name; an upgrade may be overclocked; some items wait for
+    /// the unlock the debrief gives (an opponent for its opponents', a consumable for the
+    /// consumables'). Discount tickets spread over 300. The time-travel button shows once time
+    /// travel is unlocked, and its press shows the New Game+ page.
+    /// </summary>
+    static void LoadShop()
+    {
+        var shop = ((GameObject)Resources.Load("UI/sc_shop")).transform;
+        var unlocks = new Dictionary<string, string> {
+            { "bodybuilding", "isBodyBuildingUnlocked" }, { "cakecarver", "isCakeCarverUnlocked" }, { "copControl", "isCopControlUnlocked" },
+            { "strength", "isStrengthUnlocked" }, { "opponent2", "opponentsAvailable" }, { "opponent3", "opponents3Available" },
+            { "opponent4", "opponents4Available" }, { "opponent5", "opponents5Available" }, { "chiliBomb", "consumablesAvailable" },
+            { "fuelFajita", "consumablesAvailable" }, { "paparazziPepper", "consumablesAvailable" } };
+        var title = typeof(ShopItem).GetField("title", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        foreach (var item in shop.GetComponentsInChildren<ShopItem>(true))
+        {
+            string tab = item.transform.parent.name;
+            item.stat = item.name;
+            item.costLookup = tab.Substring(0, tab.Length - 1) + "Costs";
+            item.consumable = tab == "consumables";
+            item.overclockable = tab == "upgrades";
+            if (tab == "opponents") item.opponentNum = item.name[8] - '1';
+            unlocks.TryGetValue(item.name, out item.availableVariable);
+            title.SetValue(item, new[] { item.name });
+        }
+        foreach (var zone in shop.GetComponentsInChildren<DiscountZone>(true))
+        {
+            zone.transform.Find("discountSpan").localPosition = new Vector3(300, 0, 0);
+        }
+        var panel = shop.Find("shopItemExtension");
+        panel.Find("price").GetComponent<ShopItemPartPrice>().fullPrice = true;
+        panel.Find("buyButton").GetComponent<ShopItemBuyButtonScript>().shader = panel.Find("buyButton/shader").GetComponent<MeshRenderer>();
+        shop.Find("timeTravel").GetComponent<HideIfNotYetUnlocked>().availableVariable = "timeTravelUnlocked";
+        shop.Find("timeTravel/bt_newGamePlus").gameObject.AddComponent<PageButton>().page = "sc_newGamePlus";
+    }
+
+    /// <summary>
+    /// A button's hook where the scene sets one in the inspector and the code names none: a press
+    /// shows the page.
+    /// </summary>
+    public class PageButton : MonoBehaviour
+    {
+        public string page;
+
+        void OnSelect()
+        {
+            UI.GetPage(page).Show();
+        }
     }
 
     /// <summary>
@@ -149,7 +202,7 @@ public static class Host
                     UI.GetButton(name, true).Select();
                 }
             }
-            if (Appeared("sc_debrief"))
+            if (Appeared("sc_debrief") | Appeared("sc_debrief2"))
             {
                 say("Debrief: run over at " + (int)(FPI.inst.totalDistance * 0.01f) + " m (best " + (int)(SaveObject.Get<Progress>().bestDistance * 0.01f) +
                     " m), " + LevelEventMonitor.numDoors + " doors");

@@ -35,6 +35,10 @@ public class GameStart : MonoBehaviour
         DontDestroyOnLoad(UI.Get("sc_shop"));
         DontDestroyOnLoad(FPI.pointer);
         UI.GetButton("bt_GoToShopInDebrief").SetInvoke(delegate { FPI.inst.GotoShopFromGameplayInDebrief(); });
+        UI.PreloadPage("sc_debrief2");
+        DontDestroyOnLoad(UI.Get("sc_debrief2"));
+        // The New Game+ debrief has its own shop button.
+        UI.Get("sc_debrief2").Find("allButtons/bt_GoToShopInDebrief").GetComponent<UIButton>().SetInvoke(delegate { FPI.inst.GotoShopFromGameplayInDebrief(); });
         UI.GetButton("bt_play").SetInvoke(delegate
         {
             UI.GetPage("sc_shop").Hide();

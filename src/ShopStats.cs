@@ -1,8 +1,14 @@
 /// <summary>
-/// Shop price tables. Per chest level: the chest's three cash prizes (the third is the rare one)
+/// Shop price tables. The items' prices by level, as ShopItem.costLookup names them: an upgrade has
+/// ten levels (CharacterStats' lengths), an opponent's level makes it tougher, a consumable is paid
+/// with a pop-tart. Per chest level: the chest's three cash prizes (the third is the rare one)
 /// and the art of their cards. overclockCosts gives the price of the next overclock.
 /// </summary>
 public class ShopStats {
+
+	public static int[] upgradeCosts = { 100, 200, 400, 800, 1500, 3000, 6000, 12000, 25000, 50000 };
+	public static int[] opponentCosts = { 500, 1000, 2000, 4000, 8000 };
+	public static int[] consumableCosts = { 1 };
 
 	public static int[][] chestCash = {
 		new int[] { 500, 1000, 2500 },

@@ -28,12 +28,14 @@ public static class UI
 	}
 
 	/// <summary>
-	/// An element is remembered once found; research looks for it in the scene again.
+	/// An element is remembered once found; research looks for it in the scene again. Where pages
+	/// hold elements of the same name (sc_debrief and sc_debrief2), the one in the shown page is
+	/// meant, so one remembered in a hidden page is looked for again.
 	/// </summary>
 	public static Transform Get(string name, bool research = false)
 	{
 		Transform found;
-		if (research || !elements.TryGetValue(name, out found) || found == null) {
+		if (research || !elements.TryGetValue(name, out found) || found == null || !InShownPart(found)) {
 			found = Find(name);
 			elements[name] = found;
 		}
@@ -127,10 +129,19 @@ public static class UI
 		return g == null ? new UIPage[0] : g.GetComponentsInChildren<UIPage>(true);
 	}
 
+	static bool InShownPart(Transform t)
+	{
+		return t.parent == null || t.parent.gameObject.activeInHierarchy;
+	}
+
 	static Transform Find(string name)
 	{
+		Transform first = null;
 		foreach (Transform t in Object.FindObjectsOfType<Transform>(true))
-			if (t.name == name) return t;
-		return null;
+			if (t.name == name) {
+				if (InShownPart(t)) return t;
+				if (first == null) first = t;
+			}
+		return first;
 	}
 }

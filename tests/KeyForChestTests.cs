@@ -1,13 +1,12 @@
 using UnityEngine;
 using Xunit;
-using static FrontKit;
 
 public class KeyForChestTests {
 
 	[Fact]
 	public void AKeyPopsFliesToTheHudKeyIconAndTellsTheFrontEnd() {
 		Engine.Reset();
-		Front();
+		RunKit.Start();
 		Transform keySymb = UI.Get("keySymb");
 		keySymb.position = new Vector3(500, 300, 0);
 		SaveObject.Get<Progress>().numKeys = 3;

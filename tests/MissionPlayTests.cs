@@ -140,14 +140,16 @@ public class MissionPlayTests {
 	[Fact]
 	public void BuyingTheLastLevelOfTheShopBuffsOut() {
 		Engine.Reset();
-		Progress prog = FrontKit.Front();
-		FPM.StartMissions();
-		prog.golds = 100;
-		Transform shop = ShopTests.Shop();
-		ShopItem item = ShopTests.Item(shop.Find("mainShop"), "bounciness", new[] { 100 });
-		Engine.Step(2);
-		ShopTests.Tap(item);
-		ShopTests.Tap(shop.Find("shopItemExtension/buyButton"));
+		Progress prog = SaveObject.Get<Progress>();
+		foreach (string stat in new[] { "bounciness", "maxStomp", "oil", "extractor", "launchPower", "copControl", "cakecarver", "pickpocket", "speedometer", "bodybuilding", "strength" }) {
+			typeof(Progress).GetField(stat).SetValue(prog, (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)10);
+		}
+		prog.opponent2 = prog.opponent3 = prog.opponent4 = prog.opponent5 = 5;
+		prog.bounciness = 9;
+		ShopTests.InShop();
+		prog.golds = 50000;
+		ShopTests.Tap("bounciness");
+		ShopTests.Tap("buyButton");
 		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("achiev_12_title").state);
 		Assert.True(prog.buffedOut && prog.previouslyBuffedOut);
 		Assert.Equal(0, prog.overclockLevel);

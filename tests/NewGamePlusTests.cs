@@ -1,79 +1,57 @@
 using UnityEngine;
 using Xunit;
-using static FrontKit;
 
 public class NewGamePlusTests {
 
-	static Transform Stripe(Transform page, string name) {
-		Transform s = Node(page, name).transform;
-		foreach (string b in new[] { "lower", "raise" }) {
-			Node(s, b).AddComponent<UIButton>();
-			Add<MeshRenderer>(s, b + "/shader");
-		}
-		Add<tk2dTextMesh>(s, "centerMe/level");
-		Add<tk2dTextMesh>(s, "effect");
-		return s;
-	}
-
-	static void Tap(string path) {
-		GameObject.Find(path).GetComponent<UIButton>().Select();
-	}
-
 	[Fact]
-	public void FreeTokensFlyIntoThePoolAreSpreadOverTheUpgradesAndConfirmed() {
+	public void TimeTravelSpreadsTheTokensOverTheUpgradesStartsANewGameAndItsDebriefLeadsBackToTheShop() {
 		Engine.Reset();
-		Progress prog = Front();
+		Progress prog = SaveObject.Get<Progress>();
+		prog.timeTravelUnlocked = true;
 		prog.candiesTotal = 3;
 		prog.recipePieces = 7;
+		ShopTests.InShop();
+		ShopTests.Tap("bt_newGamePlus");
+		Transform page = UI.Get("sc_newGamePlus");
+		System.Func<string, string> text = path => page.Find(path).GetComponent<tk2dTextMesh>().text;
+		System.Action<string> tap = path => page.Find(path).GetComponent<UIButton>().Select();
+		Assert.True(page.gameObject.activeSelf);
+		Assert.Equal("3", text("CandyBarInShop/CenterMe2/numCandies"));
 
-		Transform page = Root("sc_newGamePlus", false).transform;
-		page.gameObject.AddComponent<NewGamePlusShop>();
-		foreach (string s in new[] { "newGameTokenMult", "newGameStartMoney", "newGameMoneyMult", "newGameOverclock" }) Stripe(page, s);
-		foreach (string t in new[] { "centerMe1/candyMultiplier", "CenterMe2/candyBase", "CenterMe3/candyProduct" }) Add<tk2dTextMesh>(page, "candidustZone/" + t);
-		Add<tk2dTextMesh>(page, "centerMe/availableCandies");
-		Node(page, "centerMe/candy").transform.position = new Vector3(0, 300, 0);
-		Transform yes = Node(page, "bt_yesNewGamePlus").transform;
-		yes.gameObject.AddComponent<UIButton>();
-		Node(yes, "stage1");
-		Node(yes, "stage2");
-		Add<MeshRenderer>(yes, "shader");
-		Transform bar = Root("CandyBarInShop").transform;
-		Add<tk2dTextMesh>(bar, "CenterMe2/numCandies");
-		bar.gameObject.AddComponent<CandyBar>();
-		Node(null, "timeTravelUnwrap");
-		Node(null, "readyToTimeTravel");
-
-		UI.GetPage("sc_newGamePlus").Show();
-		Assert.Equal("3", Text(bar, "CenterMe2/numCandies"));
-		Tap("bt_yesNewGamePlus");
+		// The first press sends the free tokens into the pool.
+		tap("bt_yesNewGamePlus");
 		Engine.Step(200);
-		Assert.Equal("0", Text(bar, "CenterMe2/numCandies"));
-		NewGamePlusShop shop = page.GetComponent<NewGamePlusShop>();
-		Assert.Equal(3, shop.numAvailableCandies);
-		Assert.Equal("3", Text(page, "centerMe/availableCandies"));
-
-		Tap("sc_newGamePlus/newGameTokenMult/raise");
-		Tap("sc_newGamePlus/newGameTokenMult/raise");
-		Tap("sc_newGamePlus/newGameMoneyMult/raise");
-		Tap("sc_newGamePlus/newGameMoneyMult/raise");
-		Assert.Equal("2", Text(page, "newGameTokenMult/centerMe/level"));
-		Assert.Equal("x3", Text(page, "newGameTokenMult/effect"));
-		Assert.Equal("1", Text(page, "newGameMoneyMult/centerMe/level"));
-		Assert.Equal(0, shop.numAvailableCandies);
-		// The emptied pool brings the button back on its confirm face.
+		Assert.Equal("0", text("CandyBarInShop/CenterMe2/numCandies"));
+		Assert.Equal("3", text("centerMe/availableCandies"));
+		tap("newGameTokenMult/raise");
+		tap("newGameTokenMult/raise");
+		tap("newGameMoneyMult/raise");
+		tap("newGameMoneyMult/raise");
+		Assert.Equal("2", text("newGameTokenMult/centerMe/level"));
+		Assert.Equal("x3", text("newGameTokenMult/effect"));
+		Assert.Equal("1", text("newGameMoneyMult/centerMe/level"));
+		Assert.Equal("x2", text("newGameMoneyMult/effect"));
+		// The emptied pool turns the button to its confirm face.
 		Engine.Step(60);
-		Assert.True(yes.Find("stage2").gameObject.activeSelf);
+		Assert.True(page.Find("bt_yesNewGamePlus/stage2").gameObject.activeSelf);
 
-		Tap("sc_newGamePlus/bt_yesNewGamePlus");
-		Assert.True(UI.GetPage("pop_confirmNewGamePlus").isShown);
+		tap("bt_yesNewGamePlus");
 		Assert.Equal("4", UI.Get<tk2dTextMesh>("numToLosePieces").text);
-		Tap("bt_confirmNewGamePlus");
+		ShopTests.Tap("bt_confirmNewGamePlus");
+		Assert.Equal(1, prog.ngp);
 		Assert.Equal(2, prog.tokenMultiplierLevel);
 		Assert.Equal(1, prog.cashMultFromNewGameLevel);
-		Assert.Equal(0, prog.overclockLevel);
-		Assert.Equal(1, prog.ngp);
 		Assert.Equal(3, prog.recipePieces);
-		Assert.Equal(0, FPI.GetAmountOfFreeCandies());
-		Assert.False(UI.GetPage("sc_newGamePlus").isShown);
+		Assert.Equal(0L, (long)prog.golds);
+		Assert.False(page.gameObject.activeSelf);
+
+		// The new game's run ends on the New Game+ debrief, whose shop button opens the shop.
+		ShopTests.Tap("bt_play");
+		Assert.True(RunKit.PlayUntilShop());
+		Transform debrief = UI.Get("sc_debrief2");
+		Assert.Equal("2", debrief.Find("newGameMultiplier").GetComponent<tk2dTextMesh>().text);
+		Assert.True(prog.golds > 0);
+		Assert.Equal(UI.spacify(prog.golds), debrief.Find("fieldTotalCash").GetComponent<tk2dTextMesh>().text);
+		Assert.Empty(Engine.exceptions);
 	}
 }

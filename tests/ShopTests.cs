@@ -1,187 +1,154 @@
-using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using static FrontKit;
 
 public class ShopTests {
 
-	/// <summary>A shop item of the grid as its prefab holds it; it wakes when its tab does.</summary>
-	internal static ShopItem Item(Transform tab, string stat, int[] costs, bool consumable = false, string available = null) {
-		GameObject g = new GameObject(stat);
-		g.SetActive(false);
-		g.AddComponent<tk2dSprite>();
-		g.AddComponent<ShopItemPartButton>();
-		g.AddComponent<ShopItemPartButtonScript>();
-		Add<tk2dSprite>(g.transform, "graph").SetSprite("ui_shop_bb_" + stat);
-		Node(g.transform, "buyable");
-		Part<ShopItemPartShowLevel>(g.transform, "level");
-		Part<ShopItemPartPrice>(g.transform, "prices/full/price");
-		Part<ShopItemPartDiscount>(g.transform, "discount");
-		GameObject zone = new GameObject("tickets");
-		Node(zone.transform, "discountSpan").transform.localPosition = new Vector3(300, 0, 0);
-		zone.AddComponent<DiscountZone>();
-		zone.transform.parent = g.transform;
-		ShopItem item = consumable ? g.AddComponent<ConsumableButton>() : g.AddComponent<ShopItem>();
-		item.stat = stat;
-		item.consumable = consumable;
-		item.availableVariable = available;
-		Set(item, "costs", costs);
-		Set(item, "title", new[] { stat + " title" });
-		Set(item, "description", new[] { stat + " desc" });
-		g.transform.parent = tab;
-		g.SetActive(true);
-		return item;
+	internal static void Tap(string button) {
+		UI.GetButton(button).Select();
 	}
 
-	/// <summary>The shop page: the detail panel with its buy button, the gold field and a tab.</summary>
-	internal static Transform Shop() {
-		Transform shop = Root("sc_shop").transform;
-		Transform panel = Node(shop, "shopItemExtension").transform;
-		Part<ShopItemPartTitle>(panel, "title");
-		Part<ShopItemPartPrice>(panel, "prices/full/price");
-		Node(panel, "Levels");
-		Node(panel, "LevelsOverclock");
-		GameObject buy = Node(panel, "buyButton");
-		buy.AddComponent<ShopItemBuyButton>();
-		ShopItemBuyButtonScript script = buy.AddComponent<ShopItemBuyButtonScript>();
-		script.shader = Add<MeshRenderer>(buy.transform, "shader");
-		panel.gameObject.AddComponent<ShopItemExtension>();
-		Add<tk2dTextMesh>(shop, "gold").gameObject.AddComponent<ShopMoneyField>();
-		Node(shop, "mainShop");
-		return shop;
+	internal static Transform Shop(string path) {
+		return UI.Get("sc_shop").Find(path);
 	}
 
-	internal static void Tap(Component c) {
-		c.GetComponent<UIButton>().Select();
+	internal static string Text(string path) {
+		return Shop(path).GetComponent<tk2dTextMesh>().text;
+	}
+
+	/// <summary>The start, then a run played through the debrief to its shop button, which opens the
+	/// shop, where the player stays; gives the player's progress.</summary>
+	internal static Progress InShop() {
+		RunKit.Start();
+		RunKit.Launch();
+		Assert.True(RunKit.StepUntil(() => {
+			if (UI.Get("allButtons", true).gameObject.activeInHierarchy) return true;
+			RunKit.player.Look();
+			return false;
+		}, 20000));
+		Tap("bt_GoToShopInDebrief");
+		return SaveObject.Get<Progress>();
 	}
 
 	[Fact]
-	public void TappedItemOpensInThePanelAndBuyingRaisesItsLevelTakesTheGoldAndGivesAKey() {
+	public void AnUpgradeIsBoughtWithItsButtonsUntilTheGoldRunsOutAndAConsumableWithAPopTart() {
 		Engine.Reset();
-		Progress prog = Front();
-		prog.golds = 250;
-		Transform shop = Shop();
-		ShopItem item = Item(shop.Find("mainShop"), "bounciness", new[] { 100, 200, 300 });
-		Engine.Step(2);
-		Assert.Equal("0", Text(item.transform, "level"));
-		Assert.Equal("100", Text(item.transform, "prices/full/price"));
-		Assert.True(item.transform.Find("buyable").gameObject.activeSelf);
-		Assert.Equal("250", Text(shop, "gold"));
+		SaveObject.Get<Progress>().consumablesAvailable = true;
+		SaveObject.Get<Progress>().popTarts = 1;
+		Progress prog = InShop();
+		long gold = prog.golds;
+		Assert.InRange(gold, 300, 699);
+		Assert.Equal(UI.spacify(gold), Text("gold"));
+		Assert.Equal("1", Text("numPopTarts"));
 
-		Tap(item);
-		Transform panel = shop.Find("shopItemExtension");
-		Assert.Equal("bounciness title", Text(panel, "title"));
-		Assert.Equal("100", Text(panel, "prices/full/price"));
+		Tap("bounciness");
+		Assert.Equal("bounciness", Text("shopItemExtension/title"));
+		Assert.Equal("100", Text("shopItemExtension/price"));
+		Tap("buyButton");
+		Tap("buyButton");
+		Assert.Equal(2, (int)prog.bounciness);
+		Assert.Equal(gold - 300, (long)prog.golds);
+		Assert.Equal("2", Text("upgrades/bounciness/level"));
+		Assert.Equal("400", Text("shopItemExtension/price"));
+		Assert.Equal(UI.spacify(gold - 300), Text("gold"));
+		// Each purchase gives a chest key, which flies to the HUD's key icon.
+		Assert.Equal(2, prog.numKeys);
+		Engine.Step(60);
+		Assert.Equal("2", UI.Get("keySymb").GetComponentInChildren<tk2dTextMesh>().text);
 
-		Tap(panel.Find("buyButton"));
-		Assert.Equal(1, (int)prog.bounciness);
-		Assert.Equal(150L, (long)prog.golds);
-		Assert.Equal(1, prog.numKeys);
-		// Every display follows "shopUpdated".
-		Assert.Equal("1", Text(item.transform, "level"));
-		Assert.Equal("200", Text(item.transform, "prices/full/price"));
-		Assert.Equal("200", Text(panel, "prices/full/price"));
-		Assert.Equal("150", Text(shop, "gold"));
-		Assert.Single(Object.FindObjectsOfType<KeyForChest>());
+		// The third level's 400 is more than the gold left: nothing is bought.
+		Assert.False(Shop("upgrades/bounciness/buyable").gameObject.activeSelf);
+		Tap("buyButton");
+		Assert.Equal(2, (int)prog.bounciness);
+		Assert.Equal(gold - 300, (long)prog.golds);
 
-		// 150 gold does not pay 200: nothing is bought.
-		Tap(panel.Find("buyButton"));
-		Assert.Equal(1, (int)prog.bounciness);
-		Assert.Equal(150L, (long)prog.golds);
-		Assert.False(item.transform.Find("buyable").gameObject.activeSelf);
+		// A consumable is bought by a tap, with a pop-tart; without one the tap buys nothing.
+		Tap("chiliBomb");
+		Tap("chiliBomb");
+		Assert.Equal(1, (int)prog.chiliBomb);
+		Assert.Equal(0, (int)prog.popTarts);
+		Assert.Equal(gold - 300, (long)prog.golds);
+		Assert.Equal("1", Text("consumables/chiliBomb/level"));
+		Assert.Equal("0", Text("numPopTarts"));
 		Assert.Empty(Engine.exceptions);
 	}
 
 	[Fact]
-	public void NothingIsBoughtAtTheMaximumOrWhileLocked() {
+	public void NothingIsBoughtAtTheMaximumOrWhileLockedAndAfterAKnockOutOnlyTheNextOpponent() {
 		Engine.Reset();
-		Progress prog = Front();
-		prog.golds = 10000;
-		prog.bounciness = 2;
-		Transform shop = Shop();
-		ShopItem maxed = Item(shop.Find("mainShop"), "bounciness", new[] { 100, 200 });
-		ShopItem locked = Item(shop.Find("mainShop"), "barrel", new[] { 100, 200 }, available: "isBarrelUnlocked");
-		Engine.Step(2);
-		Assert.Equal("MAX", Text(maxed.transform, "level"));
-		Assert.Equal("max level", Text(maxed.transform, "prices/full/price"));
-		Assert.Equal("locked", Text(locked.transform, "prices/full/price"));
-
-		foreach (ShopItem item in new[] { maxed, locked }) {
+		Progress prog = SaveObject.Get<Progress>();
+		prog.speedometer = 10;
+		InShop();
+		prog.golds = 100000;
+		Master.caller.Call("shopUpdated");
+		Assert.Equal("max level", Text("upgrades/speedometer/prices/sale/price"));
+		Assert.Equal("MAX", Text("upgrades/speedometer/level"));
+		Assert.Equal("locked", Text("upgrades/strength/prices/sale/price"));
+		foreach (string item in new[] { "speedometer", "strength", "opponent2" }) {
 			Tap(item);
-			Tap(shop.Find("shopItemExtension/buyButton"));
+			Tap("buyButton");
 		}
-		Assert.Equal(2, (int)prog.bounciness);
-		Assert.Equal(0, (int)prog.barrel);
-		Assert.Equal(10000L, (long)prog.golds);
-		Assert.Equal(0, prog.numKeys);
+		Assert.Equal(10, (int)prog.speedometer);
+		Assert.Equal(0, (int)prog.strength);
+		Assert.Equal(0, (int)prog.opponent2);
+		Assert.Equal(100000L, (long)prog.golds);
+
+		// The first knock-out's tutorial: only the next opponent can be bought, and buying it ends it.
+		FPI.inst.firstOpponentTuto = true;
+		prog.opponentsAvailable = true;
+		Master.caller.Call("shopUpdated");
+		Tap("oil");
+		Tap("buyButton");
+		Assert.Equal(0, (int)prog.oil);
+		Tap("opponent2");
+		Tap("buyButton");
+		Assert.Equal(1, (int)prog.opponent2);
+		Assert.Equal(99500L, (long)prog.golds);
+		Assert.False(FPI.inst.firstOpponentTuto);
 	}
 
 	[Fact]
 	public void ADiscountShowsItsTicketLowersThePriceAndIsUsedUpByThePurchase() {
 		Engine.Reset();
-		Progress prog = Front();
+		Progress prog = InShop();
 		prog.golds = 1000;
-		Transform shop = Shop();
-		ShopItem item = Item(shop.Find("mainShop"), "oil", new[] { 400, 800 });
-		Engine.Step(2);
 		ShopItem.AddDiscount("oil", 0.25f);
 		Master.caller.Call("shopUpdated");
-		Assert.Equal("300", Text(item.transform, "prices/full/price"));
-		Assert.Equal("25%", Text(item.transform, "discount"));
-		tk2dTextMesh[] tickets = item.transform.Find("tickets").GetComponentsInChildren<tk2dTextMesh>();
+		Assert.Equal("75", Text("upgrades/oil/prices/sale/price"));
+		Assert.Equal("25%", Text("upgrades/oil/discount"));
+		tk2dTextMesh[] tickets = Shop("upgrades/oil/tickets").GetComponentsInChildren<tk2dTextMesh>();
 		Assert.Equal(new[] { "-25%" }, tickets.Select(t => t.text));
 		Assert.Equal(150, tickets[0].transform.parent.localPosition.x, 3);
 
-		Tap(item);
-		Tap(shop.Find("shopItemExtension/buyButton"));
-		Assert.Equal(700L, (long)prog.golds);
+		Tap("oil");
+		Assert.Equal("100", Text("shopItemExtension/price"));
+		Assert.Equal("75", Text("shopItemExtension/prices/sale/price"));
+		Tap("buyButton");
+		Assert.Equal(925L, (long)prog.golds);
 		Assert.False(prog.discounts.ContainsKey("oil"));
-		Assert.Equal("", Text(item.transform, "discount"));
-		Assert.Empty(item.transform.Find("tickets").GetComponentsInChildren<DiscountTicket>());
-	}
-
-	[Fact]
-	public void AConsumableIsBoughtWithAPopTartByTappingIt() {
-		Engine.Reset();
-		Progress prog = Front();
-		prog.golds = 1000;
-		prog.popTarts = 1;
-		Transform shop = Shop();
-		ShopItem chili = Item(Node(shop, "consumableShop").transform, "chiliBomb", new[] { 1 }, consumable: true);
-		Engine.Step(2);
-
-		Tap(chili);
-		Assert.Equal(1, (int)prog.chiliBomb);
-		Assert.Equal(0, (int)prog.popTarts);
-		Assert.Equal(1000L, (long)prog.golds);
-		Assert.Equal("1", Text(chili.transform, "level"));
-		// Without a pop-tart the tap buys nothing.
-		Tap(chili);
-		Assert.Equal(1, (int)prog.chiliBomb);
+		Assert.Equal("", Text("upgrades/oil/discount"));
+		Assert.Empty(Shop("upgrades/oil/tickets").GetComponentsInChildren<DiscountTicket>());
 	}
 
 	[Fact]
 	public void ANewRiftTakesOverclockedLevelsBackToTheNormalMaximum() {
 		Engine.Reset();
-		Progress prog = Front();
+		Progress prog = SaveObject.Get<Progress>();
 		prog.buffedOut = true;
 		prog.overclockLevel = 2;
 		prog.overclockPrice = 2;
+		prog.strength = 10;
+		prog.isStrengthUnlocked = true;
+		InShop();
 		prog.golds = 10000000;
-		prog.strength = 3;
-		Transform shop = Shop();
-		ShopItem item = Item(shop.Find("mainShop"), "strength", new[] { 100, 200, 300 });
-		item.overclockable = true;
-		Engine.Step(2);
-		// Past its three levels the item is overclocked, up to two more.
-		Tap(item);
-		Tap(shop.Find("shopItemExtension/buyButton"));
-		Assert.Equal(4, (int)prog.strength);
-		Assert.True(shop.Find("shopItemExtension/LevelsOverclock").gameObject.activeSelf);
+		// Past its ten levels the item is overclocked, up to two more.
+		Tap("strength");
+		Tap("buyButton");
+		Assert.Equal(11, (int)prog.strength);
+		Assert.True(Shop("shopItemExtension/LevelsOverclock").gameObject.activeSelf);
 
 		Master.caller.Call("NewRift");
-		Assert.Equal(3, (int)prog.strength);
+		Assert.Equal(10, (int)prog.strength);
 		Assert.Equal(0, prog.overclockPrice);
 	}
 }
