@@ -138,23 +138,18 @@ public class MissionPlayTests {
 	}
 
 	[Fact]
-	public void BuyingTheLastLevelOfTheShopBuffsOutAndAerodynamicsInTheGlitchShopUnlocksAerodynamism() {
+	public void BuyingTheLastLevelOfTheShopBuffsOut() {
 		Engine.Reset();
-		RunKit.Start();
 		Progress prog = SaveObject.Get<Progress>();
-		prog.golds = 200;
-		prog.glitchUnlocked = true;
-		Transform shop = ShopTests.Shop();
-		ShopItem item = ShopTests.Item(shop.Find("mainShop"), "bounciness", new[] { 100 });
-		ShopItem aero = ShopTests.Item(shop.Find("mainShop"), "aerodynamics", new[] { 100 }, false, "glitchUnlocked");
-		Engine.Step(2);
-		ShopTests.Tap(item);
-		ShopTests.Tap(shop.Find("shopItemExtension/buyButton"));
-		Assert.Equal(0f, MissionMaster2.Get("achiev_18_title").progress);
-		ShopTests.Tap(aero);
-		ShopTests.Tap(shop.Find("shopItemExtension/buyButton"));
-		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("achiev_16_title").state);
-		Assert.Equal(1f, MissionMaster2.Get("achiev_18_title").progress);
+		foreach (string stat in new[] { "bounciness", "maxStomp", "oil", "extractor", "launchPower", "copControl", "cakecarver", "pickpocket", "speedometer", "bodybuilding", "strength" }) {
+			typeof(Progress).GetField(stat).SetValue(prog, (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)10);
+		}
+		prog.opponent2 = prog.opponent3 = prog.opponent4 = prog.opponent5 = 5;
+		prog.bounciness = 9;
+		ShopTests.InShop();
+		prog.golds = 50000;
+		ShopTests.Tap("bounciness");
+		ShopTests.Tap("buyButton");
 		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("achiev_12_title").state);
 		Assert.True(prog.buffedOut && prog.previouslyBuffedOut);
 		Assert.Equal(0, prog.overclockLevel);

@@ -7,8 +7,7 @@ public class ModsTests {
 	[Fact]
 	public void TheShopsModsPageListsTheModsAndASwitchedModShowsInTheNextRun() {
 		Engine.Reset();
-		RunKit.Start();
-		Assert.True(RunKit.PlayUntilShop());
+		ShopTests.InShop();
 		UI.GetButton("bt_mods").Select();
 		Assert.True(UI.GetPage("sc_mods").isShown);
 		ModEntry[] rows = UI.GetPage("sc_mods").GetComponentsInChildren<ModEntry>();
