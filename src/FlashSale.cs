@@ -7,12 +7,15 @@ using UnityEngine;
 /// </summary>
 public static class FlashSale {
 	/// <summary>
-	/// Keeps the current sale while it is a known product not yet bought; otherwise picks another
-	/// at random, or none (null) when no product is left.
+	/// Offers a sale at the next debrief: keeps the current sale while it is a known product not yet
+	/// bought; otherwise picks another at random, or none (null) when no product is left. The
+	/// products are known once the real-money shop's page is loaded.
 	/// </summary>
 	public static void checkSale () {
 		Progress prog = SaveObject.Get<Progress> ();
 		BuyWithMoneyItem cur;
+		UI.PreloadPage ("sc_BuyWithMoney");
+		prog.wasInSale = false;
 		if (!string.IsNullOrEmpty (prog.currentSale) && BuyWithMoneyButton.buyWithMoneyItems.TryGetValue (prog.currentSale, out cur) && !cur.bought)
 			return;
 		List<string> choices = new List<string> ();
@@ -20,6 +23,5 @@ public static class FlashSale {
 			if (!item.bought && !string.IsNullOrEmpty (item.myBuyFlash)) choices.Add (item.product);
 		}
 		prog.currentSale = choices.Count == 0 ? null : choices[Random.Range (0, choices.Count)];
-		prog.wasInSale = false;
 	}
 }

@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Counts real time for the saved timers: once initialized, the timed double money runs down in
-/// real seconds (not while stopDoublemoneyDecrease is set, e.g. during a pinata).
+/// real seconds (not while stopDoublemoneyDecrease is set, e.g. during a pinata), and once the
+/// flash sale is unlocked the time to the next sale, which brings a sale when it runs out.
 /// </summary>
 public class RealTimeClock : MonoBehaviour
 {
@@ -27,6 +28,14 @@ public class RealTimeClock : MonoBehaviour
         if (!stopDoublemoneyDecrease && times.doubleMoneyTimeLeft > 0)
         {
             times.doubleMoneyTimeLeft = Mathf.Max(0f, times.doubleMoneyTimeLeft - Time.unscaledDeltaTime);
+        }
+        if (SaveObject.Get<Progress>().flashUnlocked && times.nextSale > 0)
+        {
+            times.nextSale -= Time.unscaledDeltaTime;
+            if (times.nextSale <= 0)
+            {
+                FlashSale.checkSale();
+            }
         }
     }
 }
