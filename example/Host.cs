@@ -58,6 +58,17 @@ public static class Host
         hook.gameObject.SetActive(false);
         ((GameObject)Resources.Load("enemies/HotPepper")).GetComponent<BasicEnemy>().specialEffect = SpecialEnemyType.hotPepper;
         ((GameObject)Resources.Load("enemies/HoneyPot")).GetComponent<BasicEnemy>().specialEffect = SpecialEnemyType.honeyPot;
+        // The level's cash and explosive gummies: their effect, and the flyers keep their height.
+        var gummies = new (string, SpecialEnemyType)[] { ("cashWalker", SpecialEnemyType.cash), ("cashFlying", SpecialEnemyType.airCash), ("explosiveWalker", SpecialEnemyType.explosive), ("explosiveFlying", SpecialEnemyType.airExplosive) };
+        foreach (var (path, kind) in gummies)
+        {
+            var gummy = ((GameObject)Resources.Load("enemies/01_base/" + path)).GetComponent<BasicEnemy>();
+            gummy.specialEffect = kind;
+            gummy.isFlying = path.EndsWith("Flying");
+        }
+        var superPinatas = ((GameObject)Resources.Load("UI/sc_BuyWithMoney")).transform.Find("bt_superPinatas").GetComponent<BuyWithMoneyButton>();
+        superPinatas.product = "t12_superpinatas";
+        superPinatas.flashProduct = "t12_superpinatas_flash";
         var hi = ((GameObject)Resources.Load("Backgrounds/HiDistanceField")).GetComponent<HiDistance>();
         hi.newRecordgo = hi.transform.Find("newRecord").gameObject;
         hi.distance = hi.transform.Find("distance").GetComponent<tk2dTextMesh>();
@@ -84,6 +95,7 @@ public static class Host
         int lastReport;
         bool inDoor;
         bool stuck;
+        string special;
 
         public Player(Action<string> say)
         {
@@ -129,6 +141,12 @@ public static class Host
                     say("  stuck in a door");
                 }
                 stuck = hero.stuck;
+                string state = hero.currentState is MainCharStateInfiniteStomp ? "cactus stomp" : hero.currentState is MainCharStateNyan ? "nyan flight" : null;
+                if (state != null && state != special)
+                {
+                    say("  " + state);
+                }
+                special = state;
                 if (frames - lastReport >= 120)
                 {
                     lastReport = frames;
@@ -153,6 +171,10 @@ public static class Host
             {
                 say("Debrief: run over at " + (int)(FPI.inst.totalDistance * 0.01f) + " m (best " + (int)(SaveObject.Get<Progress>().bestDistance * 0.01f) +
                     " m), " + LevelEventMonitor.numDoors + " doors");
+            }
+            if (Appeared("sc_newSale"))
+            {
+                say("Flash sale page: " + SaveObject.Get<Progress>().currentSale);
             }
             if (Appeared("allButtons"))
             {

@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The default level. No file states its data: doors come further apart at every step (the
-/// distance bar of DistanceLine spans door to door), one level item sits before the third door,
+/// distance bar of DistanceLine spans door to door), the level items sit within the first three doors,
 /// each step's gummies pay a little more and come with more flyers and cops (walker health and
 /// cake share are not read, so they are left at 0), and every step has a cash bag in its
 /// door, the first also a bomb and a chest piece (CakePartManager reads doorAssets per step).
@@ -25,12 +25,32 @@ public class Level1 : BasicLevel
             events.Add(new LevelEvent("door", doors[i]));
         }
         events.Insert(2, new LevelEvent("ThirdDoorPassed", 60000, 1));
+        // The other level items, ids 2 to 14, at 30, 60, 90 and 120 m before the first door and
+        // every 20 m from 180 to 340 m before the second (the distance counts 100 a metre).
+        string[] items = { "UnlockStrength", "UnlockCopControl", "RatingFlowBeginning", "UnlockLuck", "UnlockLuckyGummy", "GiveChest", "UnlockPinata", "Pineapple", "UnlockCakeCarver", "RewardPinata", "UnlockCorruptedCop", "UnlockLuchadorSwap", "Pollo" };
+        for (int i = 0; i < items.Length; i++)
+        {
+            events.Add(new LevelEvent(items[i], i < 4 ? 3000 * (i + 1) : 18000 + 2000 * (i - 4), i + 2));
+        }
+        events.Sort((a, b) => a.time.CompareTo(b.time));
         SpawnInfos = new SpawnInfoVO[10];
         for (int i = 0; i < 10; i++)
         {
             SpawnInfos[i] = new SpawnInfoVO(riftStage: i, BonusWalker: 10 + 5 * i, healthWalker: 0, percentFlyer: 0.15f + 0.02f * i, percentCop: 0.02f * i, percentCake: 0, overallWeight: new[] { 60f, 30f, 10f });
         }
-        specialSpawns = new SpecialSpawner[0];
+        // The special gummies: a try every min to max of special spawn distance (33 a frame out of
+        // doors, so 3300 is 100 frames), the chance of a try, the height above the ground from low to
+        // high (0 is on the ground). The cash and explosive ones come as often as in the rift; a hot pepper is
+        // tried every 3000 to 6000 and a honey pot every 4000 to 8000, one try in two spawning.
+        specialSpawns = new SpecialSpawner[]
+        {
+            new SpecialSpawner("enemies/01_base/cashFlying", new Vector2(SpawnStats.cashFlyer.minSpawn, SpawnStats.cashFlyer.maxSpawn), new Vector2(225, 1500), SpawnStats.cashFlyer.percentSpawn, 0, -1, "bonus"),
+            new SpecialSpawner("enemies/01_base/explosiveFlying", new Vector2(SpawnStats.explosiveFlyer.minSpawn, SpawnStats.explosiveFlyer.maxSpawn), new Vector2(225, 1200), SpawnStats.explosiveFlyer.percentSpawn, 0, -1, "spdBoost"),
+            new SpecialSpawner("enemies/01_base/cashWalker", new Vector2(SpawnStats.cashWalker.minSpawn, SpawnStats.cashWalker.maxSpawn), new Vector2(), SpawnStats.cashWalker.percentSpawn, 0, -1, "bonus"),
+            new SpecialSpawner("enemies/01_base/explosiveWalker", new Vector2(SpawnStats.explosiveWalker.minSpawn, SpawnStats.explosiveWalker.maxSpawn), new Vector2(), SpawnStats.explosiveWalker.percentSpawn, 0, -1, "spdBoost"),
+            new SpecialSpawner("enemies/HotPepper", new Vector2(3000, 6000), new Vector2(), 0.5f, 0, -1, "miniGame1"),
+            new SpecialSpawner("enemies/HoneyPot", new Vector2(4000, 8000), new Vector2(0, 400), 0.5f, 0, -1, "soRare"),
+        };
         // Asset 0 is "Doors/DoorBomb", 1 "Doors/DoorCash", 2 "Doors/DoorChestPiece"
         // (CakePartManager.assetLookup): each door holds a cash bag, the first shows all three.
         doorAssets = new DoorAsset[10][];

@@ -165,7 +165,8 @@ public class MainChar : BasicSimpleEntity
     /// <summary>
     /// Launch from the ring: the opponent takes the hit, the hero leaves with a speed from the
     /// launch power, and the run begins. Speed 40-70 and lift 30-45 for percent 0-1, +5 speed per
-    /// launch power level; damage 100 per launch at full power, +25% per level.
+    /// launch power level; damage 100 per launch at full power, +25% per level. The level's special
+    /// gummies begin at once, on the first launch after the tutorial's gummies (Begin2).
     /// </summary>
     public void Launch(float percent)
     {
@@ -182,6 +183,10 @@ public class MainChar : BasicSimpleEntity
         if (prog.firstLaunch)
         {
             GameHelper.instance.TutoSetup();
+        }
+        else
+        {
+            GameHelper.instance.spawnerBasic.BeginSpecialSpawns();
         }
     }
 

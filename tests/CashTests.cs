@@ -6,6 +6,8 @@ public class CashTests {
 	[Fact]
 	public void CoinsPopOutFlyToTheHeroWhoIsCreditedAndTheDebriefCountsTheOnesStillFlying() {
 		Engine.Reset();
+		// The level's items were met in earlier runs.
+		SaveObject.Get<Progress>().listOfCaughtSpecials.AddRange(System.Linq.Enumerable.Range(1, 14));
 		MainChar hero = RunKit.Launched();
 		Transform gummy = new GameObject("gummy").transform;
 		gummy.position = hero.transform.position + new Vector3(300, 0, 0);

@@ -128,6 +128,8 @@ public class PowerUpTests {
 	[Fact]
 	public void AtTheEndOfTheGameTheChiliComesWithTheAlliesFliesToTheHeroAndEndsTheChili() {
 		Engine.Reset();
+		// The level's items were met in earlier runs.
+		SaveObject.Get<Progress>().listOfCaughtSpecials.AddRange(System.Linq.Enumerable.Range(1, 14));
 		MainChar hero = RunKit.Launched();
 		// The last run of the game: its debrief finishes the game.
 		GameHelper.instance.isEnding = true;
@@ -159,7 +161,7 @@ public class PowerUpTests {
 			return stars.Count == 3;
 		}, 1000));
 		Assert.Equal(new[] { "Pineapple0", "Pollo0", "CakeCarver40" }, stars.ToArray());
-		Assert.Equal(new[] { 20, 21 }, SaveObject.Get<Progress>().listOfCaughtSpecials.ToArray());
+		Assert.Equal(new[] { 20, 21 }, SaveObject.Get<Progress>().listOfCaughtSpecials.Where(id => id >= 20));
 		Assert.Contains(SpecialEvent.GetPineapple, GameMaster.playerStats.specialEvents);
 
 		// The run ends; the debrief shows each new luchador.

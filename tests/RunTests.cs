@@ -43,10 +43,13 @@ public class RunTests {
 		Engine.Step(2);
 		Assert.True(mover.position.x > 0);
 
-		// He slows on the ground, stops, and the run ends into the debrief.
+		// He slows on the ground, stops, and the run ends into the debrief (past its unlock pop-ups).
 		Assert.True(RunKit.StepUntil(() => hero.finished2));
 		Assert.Equal(0, GameHelper.instance.generalSpeed);
-		Assert.True(RunKit.StepUntil(() => UI.GetPage("sc_missionsInDebrief1").isShown, 100));
+		Assert.True(RunKit.StepUntil(() => {
+			if (UI.GetPage("pop_forDebrief").isShown) UI.GetButton("bt_close", true).Select();
+			return UI.GetPage("sc_missionsInDebrief1").isShown;
+		}, 300));
 		Assert.DoesNotContain(Engine.logs, l => l.StartsWith("Error"));
 	}
 }

@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class LevelContentTests {
+	static List<string> Watch() {
+		var seen = new List<string>();
+		RunKit.player = new Host.Player(seen.Add);
+		return seen;
+	}
+
+	[Fact]
+	public void TheFirstRunsMeetTheLevelItemsOnceAndTheDebriefShowsTheirPopUpsOneAfterAnother() {
+		Engine.Reset();
+		RunKit.Start();
+		var seen = Watch();
+		Assert.True(RunKit.PlayUntilShop());
+		var caught = SaveObject.Get<Progress>().listOfCaughtSpecials;
+		Assert.Equal(new[] { 2, 3, 4, 5 }, caught.Take(4));
+		Assert.Equal(new[] { "unlock cop control title", "unlock strength title", "unlock luck title" },
+			seen.Where(s => s.StartsWith("Unlock pop-up: ")).Select(s => s.Substring(15)));
+		Assert.True(SaveObject.Get<Progress>().isStrengthUnlocked);
+
+		// The next run goes on past them to the next items (the first past the first door at 180 m).
+		seen.Clear();
+		Assert.True(RunKit.PlayUntilShop());
+		Assert.DoesNotContain(seen, s => s.StartsWith("Unlock pop-up: unlock strength") || s.StartsWith("Unlock pop-up: unlock luck"));
+		Assert.Equal(caught.Distinct().Count(), caught.Count);
+		Assert.Contains(6, caught);
+	}
+
+	[Fact]
+	public void TheLevelsSpecialGummiesComeRunAfterRunAndGiveTheCactusStompAndTheNyanFlight() {
+		Engine.Reset();
+		RunKit.Start();
+		var states = new HashSet<string>();
+		var specials = new HashSet<SpecialEnemyType>();
+		for (int run = 0; run < 10 && states.Count < 2; run++) {
+			int shops = RunKit.player.shopsSeen;
+			Assert.True(RunKit.StepUntil(() => {
+				RunKit.player.Look();
+				var state = MainChar.instance != null ? MainChar.instance.currentState : null;
+				if (state is MainCharStateInfiniteStomp || state is MainCharStateNyan) states.Add(state.GetType().Name);
+				foreach (var e in BasicEnemy.allEnemies) specials.Add(e.specialEffect);
+				return RunKit.player.shopsSeen > shops;
+			}, 20000));
+		}
+		Assert.Equal(new[] { "MainCharStateInfiniteStomp", "MainCharStateNyan" }, states.OrderBy(s => s));
+		Assert.Superset(new HashSet<SpecialEnemyType> { SpecialEnemyType.cash, SpecialEnemyType.airCash, SpecialEnemyType.explosive, SpecialEnemyType.airExplosive }, specials);
+	}
+
+	[Fact]
+	public void OnceTheSalesTimeIsUpTheClockPicksASaleAndTheNextDebriefOffersIt() {
+		Engine.Reset();
+		RunKit.Start();
+		var prog = SaveObject.Get<Progress>();
+		var times = SaveObject.Get<Times>();
+		// The clock waits while the sale is locked.
+		times.nextSale = 2;
+		Engine.Step(180);
+		Assert.Equal(2, times.nextSale);
+
+		// Unlocked, as the debrief's pineapple step leaves it (with 2 s to go).
+		prog.flashUnlocked = true;
+		Engine.Step(60);
+		Assert.Null(prog.currentSale);
+		Engine.Step(61);
+		Assert.Equal("t12_superpinatas", prog.currentSale);
+		Assert.False(prog.wasInSale);
+
+		AudioController.played.Clear();
+		Assert.True(RunKit.PlayUntilShop());
+		Assert.True(prog.wasInSale);
+		Assert.Contains("BB3_SFX_Flash_Sale_Alert", AudioController.played);
+	}
+}
