@@ -69,6 +69,7 @@ public class LevelContentTests {
 		Assert.Equal("t12_superpinatas", prog.currentSale);
 		Assert.False(prog.wasInSale);
 
+		// The next debrief goes to its sale step (the sale page's layout comes with the scene content).
 		AudioController.played.Clear();
 		Assert.True(RunKit.PlayUntilShop());
 		Assert.True(prog.wasInSale);
