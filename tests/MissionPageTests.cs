@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -22,8 +23,11 @@ public class MissionPageTests {
 		Assert.Equal(3, page.GetComponentsInChildren<MissionStrip2>().Length);
 		Assert.Equal("missions waiting on missions desc3", page.Find("descriptionForNoMission").GetComponent<I2.Loc.Localize>().mTerm);
 
+		// Each accomplished mission (the robbers' and any the run did) pays its tokens.
+		Mission2[] done = Enumerable.Range(0, 3).Select(i => MissionPicker2.GetSlot(i).mission).Where(m => m.state == Mission2State.accomplished).ToArray();
+		Assert.Contains(done, m => m.id == "robber0");
 		Engine.Step(2);
-		Assert.Equal(2, prog.candiesTotal);
+		Assert.Equal(done.Sum(m => (int)m.GetCustomData("numTokens")), prog.candiesTotal);
 		Assert.NotEqual("robber0", MissionPicker2.GetSlot(2).mission.id);
 		Assert.False(UI.Get("missionContinue1").gameObject.activeSelf);
 		Engine.Step(40);

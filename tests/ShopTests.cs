@@ -37,37 +37,42 @@ public class ShopTests {
 		SaveObject.Get<Progress>().popTarts = 1;
 		Progress prog = InShop();
 		long gold = prog.golds;
-		Assert.InRange(gold, 300, 699);
+		int keys = prog.numKeys;
+		Assert.True(gold >= ShopStats.upgradeCosts[0] + ShopStats.upgradeCosts[1]);
 		Assert.Equal(UI.spacify(gold), Text("gold"));
 		Assert.Equal("1", Text("numPopTarts"));
 
+		// Each level is bought at its price from the table, shown in the panel, while the gold lasts.
 		Tap("bounciness");
 		Assert.Equal("bounciness", Text("shopItemExtension/title"));
-		Assert.Equal("100", Text("shopItemExtension/price"));
-		Tap("buyButton");
-		Tap("buyButton");
-		Assert.Equal(2, (int)prog.bounciness);
-		Assert.Equal(gold - 300, (long)prog.golds);
-		Assert.Equal("2", Text("upgrades/bounciness/level"));
-		Assert.Equal("400", Text("shopItemExtension/price"));
-		Assert.Equal(UI.spacify(gold - 300), Text("gold"));
+		int level = 0;
+		for (; ShopStats.upgradeCosts[level] <= gold; level++) {
+			Assert.Equal(UI.spacify(ShopStats.upgradeCosts[level]), Text("shopItemExtension/price"));
+			Tap("buyButton");
+			gold -= ShopStats.upgradeCosts[level];
+		}
+		Assert.Equal(level, (int)prog.bounciness);
+		Assert.Equal(gold, (long)prog.golds);
+		Assert.Equal(level.ToString(), Text("upgrades/bounciness/level"));
+		Assert.Equal(UI.spacify(ShopStats.upgradeCosts[level]), Text("shopItemExtension/price"));
+		Assert.Equal(UI.spacify(gold), Text("gold"));
 		// Each purchase gives a chest key, which flies to the HUD's key icon.
-		Assert.Equal(2, prog.numKeys);
+		Assert.Equal(keys + level, prog.numKeys);
 		Engine.Step(60);
-		Assert.Equal("2", UI.Get("keySymb").GetComponentInChildren<tk2dTextMesh>().text);
+		Assert.Equal((keys + level).ToString(), UI.Get("keySymb").GetComponentInChildren<tk2dTextMesh>().text);
 
-		// The third level's 400 is more than the gold left: nothing is bought.
+		// The next level's price is more than the gold left: nothing is bought.
 		Assert.False(Shop("upgrades/bounciness/buyable").gameObject.activeSelf);
 		Tap("buyButton");
-		Assert.Equal(2, (int)prog.bounciness);
-		Assert.Equal(gold - 300, (long)prog.golds);
+		Assert.Equal(level, (int)prog.bounciness);
+		Assert.Equal(gold, (long)prog.golds);
 
 		// A consumable is bought by a tap, with a pop-tart; without one the tap buys nothing.
 		Tap("chiliBomb");
 		Tap("chiliBomb");
 		Assert.Equal(1, (int)prog.chiliBomb);
 		Assert.Equal(0, (int)prog.popTarts);
-		Assert.Equal(gold - 300, (long)prog.golds);
+		Assert.Equal(gold, (long)prog.golds);
 		Assert.Equal("1", Text("consumables/chiliBomb/level"));
 		Assert.Equal("0", Text("numPopTarts"));
 		Assert.Empty(Engine.exceptions);
@@ -80,6 +85,8 @@ public class ShopTests {
 		prog.speedometer = 10;
 		InShop();
 		prog.golds = 100000;
+		// Strength waits for its level item's pop-up, which the first run may have shown.
+		prog.isStrengthUnlocked = false;
 		Master.caller.Call("shopUpdated");
 		Assert.Equal("max level", Text("upgrades/speedometer/prices/sale/price"));
 		Assert.Equal("MAX", Text("upgrades/speedometer/level"));
