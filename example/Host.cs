@@ -232,6 +232,7 @@ public static class Host
         int lastReport;
         bool inDoor;
         bool stuck;
+        int burst;
         string special;
 
         public Player(Action<string> say)
@@ -304,6 +305,23 @@ public static class Host
                     UI.GetButton(name, true).Select();
                 }
             }
+            if (Shown("pinata"))
+            {
+                // Hits the pinata until it bursts, then picks the cards once they are out, then goes on.
+                var hit = UI.GetButton("pinataButton", true);
+                if (hit.available) hit.Select();
+                else if (++burst == 45)
+                {
+                    foreach (var card in UnityEngine.Object.FindObjectsOfType<PinataCard>()) card.Select();
+                    say("Pinata: " + string.Join(", ", FPI.inst.loto.prevPrizes));
+                }
+                var next = UI.GetButton("pinataContinue", true);
+                if (next.gameObject.activeInHierarchy && burst > 45)
+                {
+                    burst = 0;
+                    next.Select();
+                }
+            }
             if (Appeared("sc_newSale"))
             {
                 say("Flash sale: " + SaveObject.Get<Progress>().currentSale + " at " + UI.Get<TextMesh>("flashSaleRebatePriceDynamic").text + ", closed");
@@ -313,10 +331,6 @@ public static class Host
             {
                 say("Debrief: run over at " + (int)(FPI.inst.totalDistance * 0.01f) + " m (best " + (int)(SaveObject.Get<Progress>().bestDistance * 0.01f) +
                     " m), " + LevelEventMonitor.numDoors + " doors");
-            }
-            if (Appeared("sc_newSale"))
-            {
-                say("Flash sale page: " + SaveObject.Get<Progress>().currentSale);
             }
             if (Appeared("allButtons"))
             {

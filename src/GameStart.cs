@@ -35,6 +35,8 @@ public class GameStart : MonoBehaviour
             page.gameObject.SetActive(false);
         }
         FPM.StartMissions();
+        // A pinata reward (the level's "RewardPinata" item) is opened in the run's debrief.
+        GameMaster.caller.Listen("RewardPinata", delegate { GameMaster.playerStats.specialEvents.Add(SpecialEvent.UnlockPineapple); });
         UI.PreloadPage("sc_debrief");
         UI.PreloadPage("sc_shop");
         DontDestroyOnLoad(UI.Get("sc_debrief"));

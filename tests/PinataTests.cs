@@ -35,6 +35,19 @@ public class PinataTests {
 	}
 
 	[Fact]
+	public void TheLevelsPinataRewardOpensInTheRunsDebriefAndThePlayerGoesOnToTheShop() {
+		Engine.Reset();
+		RunKit.Start();
+		var caught = SaveObject.Get<Progress>().listOfCaughtSpecials;
+		// The reward is the level's item 11 (RewardPinata).
+		for (int run = 0; run < 6 && !caught.Contains(11); run++) Assert.True(RunKit.PlayUntilShop());
+		Assert.Contains(11, caught);
+		Assert.Equal(4, FPI.inst.loto.prevPrizes.Count);
+		Assert.Equal(0, (int)SaveObject.Get<KongStats>().nP);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void TheShopsPinataButtonOffersTheSuperPinatasThenWithNoAdsOpensThreeFreePinatasWhoseCardsFlipAndPay() {
 		KongStats ks = ToTheShop();
 		PinataGetButton button = UI.Get<PinataGetButton>("bt_pinata");
@@ -67,6 +80,8 @@ public class PinataTests {
 	public void APinataOfConsumableCardsFlipsAndThePlayerGoesOn() {
 		KongStats ks = ToTheShop();
 		ks.na = true;
+		Progress prog = SaveObject.Get<Progress>();
+		int had = (int)prog.chiliBomb + (int)prog.fuelFajita + (int)prog.paparazziPepper;
 		FPI.bonusPercentAppear = new List<Vector2> { new Vector2(3, 12), new Vector2(4, 12), new Vector2(5, 12) };
 		UI.GetButton("bt_pinata").Select();
 		for (int pinata = 0; pinata < 3; pinata++) {
@@ -75,8 +90,7 @@ public class PinataTests {
 			UI.GetButton("pinataContinue").Select();
 			Engine.Step(21);
 		}
-		Progress prog = SaveObject.Get<Progress>();
-		Assert.Equal(12, (int)prog.chiliBomb + (int)prog.fuelFajita + (int)prog.paparazziPepper);
+		Assert.Equal(had + 12, (int)prog.chiliBomb + (int)prog.fuelFajita + (int)prog.paparazziPepper);
 		Assert.False(UI.GetPage("sc_pinata").isShown);
 		UI.GetButton("bt_play").Select();
 		RunKit.Launch();
