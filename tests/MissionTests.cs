@@ -32,8 +32,7 @@ public class MissionTests
 	{
 		Engine.Reset();
 		Player(5, 2);
-		FrontKit.Front();
-		FPM.StartMissions();
+		RunKit.Start();
 		Assert.Equal("initialMission1", MissionPicker2.GetSlot(0).mission.id);
 		Assert.Equal("initialMission2", MissionPicker2.GetSlot(1).mission.id);
 		Assert.Equal("initialMission3", MissionPicker2.GetSlot(2).mission.id);
@@ -59,8 +58,7 @@ public class MissionTests
 		SaveObject.Save();
 		string path = Application.persistentDataPath;
 		Engine.Reset(path);
-		FrontKit.Front();
-		FPM.StartMissions();
+		RunKit.Start();
 		Assert.Equal(3f, MissionPicker2.GetSlot(0).mission.progress);
 		Mission2 door = MissionPicker2.GetSlot(2).mission;
 		Assert.Equal(Mission2State.accomplished, door.data.state);
