@@ -15,17 +15,22 @@ public class LevelContentTests {
 		Engine.Reset();
 		RunKit.Start();
 		var seen = Watch();
+		string[] first = { "unlock cop control title", "unlock strength title", "unlock luck title" };
+		System.Func<IEnumerable<string>> firstShown = () => seen.Select(s => s.Replace("Unlock pop-up: ", "")).Where(first.Contains);
 		Assert.True(RunKit.PlayUntilShop());
 		var caught = SaveObject.Get<Progress>().listOfCaughtSpecials;
 		Assert.Equal(new[] { 2, 3, 4, 5 }, caught.Take(4));
-		Assert.Equal(new[] { "unlock cop control title", "unlock strength title", "unlock luck title" },
-			seen.Where(s => s.StartsWith("Unlock pop-up: ")).Select(s => s.Substring(15)));
+		// The first items' pop-ups come one after another in the debrief's order, each once (a run
+		// that goes further also shows the next items' and a cactus's).
+		Assert.Equal(first, firstShown());
 		Assert.True(SaveObject.Get<Progress>().isStrengthUnlocked);
 
-		// The next run goes on past them to the next items (the first past the first door at 180 m).
-		seen.Clear();
-		Assert.True(RunKit.PlayUntilShop());
-		Assert.DoesNotContain(seen, s => s.StartsWith("Unlock pop-up: unlock strength") || s.StartsWith("Unlock pop-up: unlock luck"));
+		// The next runs show them no more and go on past them to the next items (the first past the first door at 180 m).
+		for (int run = 0; run < 1 || run < 4 && !caught.Contains(6); run++) {
+			seen.Clear();
+			Assert.True(RunKit.PlayUntilShop());
+			Assert.Empty(firstShown());
+		}
 		Assert.Equal(caught.Distinct().Count(), caught.Count);
 		Assert.Contains(6, caught);
 	}

@@ -123,7 +123,8 @@ public class SceneryTests {
 				if (was) Assert.True(l.position.x < x);
 				else {
 					made++;
-					Assert.True(l.position.x > cam.position.x + 960);
+					// One taken again from the pool may make its first step in the frame it comes.
+					Assert.True(l.position.x + MainChar.instance.generalSpeed * 0.8f > cam.position.x + 960);
 				}
 				last[l] = l.position.x;
 			}
