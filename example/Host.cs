@@ -84,6 +84,8 @@ public static class Host
         int lastReport;
         bool inDoor;
         bool stuck;
+        bool onBoss;
+        int rift;
 
         public Player(Action<string> say)
         {
@@ -129,6 +131,22 @@ public static class Host
                     say("  stuck in a door");
                 }
                 stuck = hero.stuck;
+                // The story's end: the portal's first opening pauses until a tap; the rift; the last boss.
+                if (PuppetMaster.gameState == GameState.Paused)
+                {
+                    say("  the bag: the portal opens, tap to go on");
+                    hero.OnTap();
+                }
+                if (GameHelper.instance.riftLevel != rift)
+                {
+                    rift = GameHelper.instance.riftLevel;
+                    if (rift > 0) say("  into the portal: rift " + rift);
+                }
+                if (hero.onLastBoss && !onBoss)
+                {
+                    say("  the last boss stops the hero, its health " + (int)SaveObject.Get<Progress>().lastBossHealth);
+                }
+                onBoss = hero.onLastBoss;
                 if (frames - lastReport >= 120)
                 {
                     lastReport = frames;
@@ -140,6 +158,16 @@ public static class Host
             {
                 say("Unlock pop-up: " + UI.Get<UIBBPopup>("pop_forDebrief").shownTitle);
                 UI.GetButton("bt_close", true).Select();
+            }
+            if (Shown("sc_recipesPiecePopUp"))
+            {
+                say("Recipe piece pop-up: a new rift");
+                UI.Get("sc_recipesPiecePopUp").Find("bt_close").GetComponent<UIButton>().Select();
+            }
+            if (Appeared("comicStrip_end1"))
+            {
+                say("The end: the allies, the chili and the comic strip");
+                UI.GetButton("bt_comicStripToShop").Select();
             }
             foreach (var name in new[] { "missionContinue", "missionContinue1" })
             {

@@ -40,6 +40,14 @@ public class GameStart : MonoBehaviour
             UI.GetPage("sc_shop").Hide();
             GameMaster.Restart();
         });
+        // The end comic strip's button goes to the shop.
+        UI.PreloadPage("comicStrip_end1");
+        DontDestroyOnLoad(UI.Get("comicStrip_end1"));
+        UI.GetButton("bt_comicStripToShop").SetInvoke(delegate
+        {
+            UI.GetPage("comicStrip_end1").Hide();
+            FPI.inst.GotoShopFromGameplayInDebrief();
+        });
         LoadGameplay();
     }
 

@@ -40,6 +40,9 @@ public class Level1 : BasicLevel
                 ? new DoorAsset[] { new DoorAsset(1, new Vector2(0.2f, 0.2f), new Vector2(0.4f, 0.8f)), new DoorAsset(0, new Vector2(0.4f, 0.2f), new Vector2(0.6f, 0.8f)), new DoorAsset(2, new Vector2(0.6f, 0.2f), new Vector2(0.8f, 0.8f)) }
                 : new DoorAsset[] { new DoorAsset(1, new Vector2(0.2f, 0.2f), new Vector2(0.8f, 0.8f)) };
         }
+        // The level's end, past the last door: the bag at 7200 m, then the portal it opens at 7400 m.
+        events.Add(new LevelEvent("Bag", 720000));
+        events.Add(new LevelEvent("Portal", 740000));
         totalTime = 0;
     }
 }

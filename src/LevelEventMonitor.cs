@@ -49,6 +49,11 @@ public class LevelEventMonitor
         {
             return;
         }
+        if (e.type == "Bag" && gh.riftLevel > 0 && SaveObject.Get<Progress>().lastBossHealth > 0)
+        {
+            // In a rift the last boss stands at the bag until it is beaten.
+            Puppet.instantiate("enemies/LastBoss", pos, gh.levelContainer);
+        }
         var item = Puppet.instantiate("levelEvents/" + e.type, new Vector3(pos.x, MainChar.instance.floorY + 200, pos.z));
         item.transform.parent = gh.levelContainer;
         var lei = item.GetComponent<LevelEventItem>();
@@ -73,11 +78,11 @@ public class LevelEventMonitor
     }
 
     /// <summary>
-    /// A rift replays the level's doors from distance 0.
+    /// A rift replays the level's doors from distance 0, and ends at the level's bag.
     /// </summary>
     public void ChangeRift(int level)
     {
-        events = GameHelper.instance.currentLevel.events.FindAll(e => e.type == "door");
+        events = GameHelper.instance.currentLevel.events.FindAll(e => e.type == "door" || e.type == "Bag");
         next = 0;
     }
 }

@@ -119,7 +119,8 @@ public class MainChar : BasicSimpleEntity
         {
             return;
         }
-        if (!launched)
+        // The hero holds while the game is paused (the portal's first opening).
+        if (!launched || PuppetMaster.gameState == GameState.Paused)
         {
             return;
         }
@@ -146,12 +147,18 @@ public class MainChar : BasicSimpleEntity
     }
 
     /// <summary>
-    /// The player's tap on the play field: in the ring it launches the hero, in flight it goes to the current state.
+    /// The player's tap on the play field: in the ring it launches the hero, in flight it goes to the current state;
+    /// a paused game goes on.
     /// </summary>
     public void OnTap()
     {
         if (finished2)
         {
+            return;
+        }
+        if (PuppetMaster.gameState == GameState.Paused)
+        {
+            PuppetMaster.gameState = GameState.Gameplay;
             return;
         }
         if (!launched)
@@ -327,6 +334,7 @@ public class MainChar : BasicSimpleEntity
             prog.bestDistance = dist;
         }
         prog.firstLaunch = false;
+        prog.justFinishedRift = rift;
         MissionMaster2.Call("endRun");
         MissionMaster2.Call("runCompleted");
         GameMaster.ingame = false;
@@ -742,10 +750,17 @@ public class MainChar : BasicSimpleEntity
         inRift = true;
     }
 
+    /// <summary>
+    /// A rift level above the save's rift is new: NewRift3 for the debrief.
+    /// </summary>
     public void SwitchRift()
     {
         inRift = true;
         MissionMaster2.Call("InRift");
+        if (GameHelper.instance.riftLevel > (int)SaveObject.Get<Progress>().rift)
+        {
+            GameMaster.playerStats.specialEvents.Add(SpecialEvent.NewRift3);
+        }
     }
 
     public void NewCharCalled()
@@ -754,11 +769,22 @@ public class MainChar : BasicSimpleEntity
         Start();
     }
 
+    /// <summary>
+    /// The hit that beats the last boss ends the game: the camera goes to the end, and the debrief
+    /// plays the end (FinishedGame2).
+    /// </summary>
     public void StoppedByLastBoss(LastBoss boss, bool killed)
     {
         onLastBoss = true;
         vY = 0;
         stuck = !killed;
+        if (killed)
+        {
+            GameHelper.instance.isEnding = true;
+            GameHelper.instance.EndGamePrepare();
+            GameMaster.playerStats.specialEvents.Add(SpecialEvent.FinishedGame2);
+            MissionMaster2.Call("storyCompleted");
+        }
     }
 
     public void centerBurrito()

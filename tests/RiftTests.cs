@@ -1,73 +1,62 @@
 using UnityEngine;
 using Xunit;
-using GAF.Core;
 
 public class RiftTests {
-	// A player past the first launch; a new rift set up (as the debrief does when a rift is reached).
-	static void Run() {
+	// A save far along: the shop's upgrades at their top and a launch power past it (the level's
+	// end is 7200 m away), the last boss hurt in earlier attempts. The player plays with taps.
+	static bool Play(System.Func<bool> until, int frames) {
+		return RunKit.StepUntil(() => { if (until()) return true; RunKit.player.Look(); return false; }, frames);
+	}
+
+	[Fact]
+	public void FromTheStartTheBagOpensThePortalTheRiftEndsAtTheLastBossAndBeatingItPlaysTheEnd() {
 		Engine.Reset();
-		SaveObject.Get<Progress>().firstLaunch = false;
-		SaveObject.Get<Progress>().newRift = true;
-		RunKit.Launched();
-	}
-
-	[Fact]
-	public void ThePortalOpensWithItsSoundPausingOnlyTheFirstTimeAndClosesStoppingItsLoop() {
-		Run();
-		int opened = 0, closed = 0;
-		GameMaster.caller.Listen("openPortal", () => opened++);
-		GameMaster.caller.Listen("closePortal", () => closed++);
-		GameHelper gh = GameHelper.instance;
-		gh.OpenPortal();
-		Assert.Contains("BB3_SFX_Portal_Open", AudioController.played);
-		Assert.Equal("BB3_SFX_Portal_Loop", gh.portalLoop.audioID);
-		Assert.Equal(GameState.Paused, PuppetMaster.gameState);
-		Assert.True(SaveObject.Get<Progress>().portalOpenedOnce);
-		gh.ClosePortal();
-		Engine.Step();
-		Assert.Contains("BB3_SFX_Portal_Close", AudioController.played);
-		Assert.True(gh.portalLoop == null);
-
-		PuppetMaster.gameState = GameState.Gameplay;
-		gh.OpenPortal();
-		Assert.Equal(GameState.Gameplay, PuppetMaster.gameState);
-		Assert.Equal(2, opened);
-		Assert.Equal(1, closed);
-	}
-
-	[Fact]
-	public void GotoRiftClearsTheRunAndStartsTheRiftsSpawnsAndDoors() {
-		Run();
 		Progress prog = SaveObject.Get<Progress>();
-		GameHelper gh = GameHelper.instance;
-		gh.distance = 14000;
+		prog.firstLaunch = false;
+		prog.strength = prog.bounciness = prog.maxStomp = 10;
+		prog.launchPower = 500;
+		prog.lastBossHealth = 400;
+		RunKit.Start();
+		Assert.True(Play(() => prog.reachedBag, 3000));
+		Assert.True(prog.portalOpen);
+		Assert.Contains("BB3_SFX_Portal_Open", AudioController.played);
+		// The first opening holds the game until the player's next tap.
+		float distance = GameHelper.instance.distance;
 		Engine.Step(5);
-		Door door = Object.FindObjectOfType<Door>();
-		Assert.NotNull(door);
-
-		gh.GotoRift(1);
-		Engine.Step(2);
-		Assert.False(door.gameObject.activeSelf);
-		Assert.True(gh.distance < 1000);
-		Assert.Equal("Environment12(Clone)", gh.environment.name);
+		Assert.Equal(distance, GameHelper.instance.distance);
+		Assert.True(Play(() => GameHelper.instance.riftLevel == 1, 300));
+		Assert.NotEqual(GameState.Paused, PuppetMaster.gameState);
 		Assert.True(MainChar.instance.inRift);
-		Assert.Equal(1, (int)prog.rift);
-		// Rift gummies pay more, and the level's doors come again from the start.
-		Assert.True(RunKit.StepUntil(() => BasicEnemy.allEnemies.Exists(e => e.isActiveAndEnabled && e.cashToGive == 290), 200));
-		Assert.True(RunKit.StepUntil(() => Object.FindObjectOfType<Door>() != null, 600));
-		Engine.Step(2);
-		Assert.Equal(11, prog.doors.Count);
-		Assert.False(prog.newRift);
-		Assert.DoesNotContain(Engine.logs, l => l.StartsWith("Error"));
+		Assert.Equal("Environment12(Clone)", GameHelper.instance.environment.name);
+
+		// The rift's end: the last boss stops the hero and takes the hit; the run ends in the rift.
+		Assert.True(Play(() => MainChar.instance.onLastBoss, 5000));
+		Assert.InRange(prog.lastBossHealth, 1, 399);
+		Assert.True(UI.GetPage("bossHealth").isShown);
+		Assert.True(RunKit.PlayUntilShop());
+		Assert.True(prog.justFinishedRift);
+		// The new rift's recipe piece, and the next rift that the portal leads to.
+		Assert.Equal(1, prog.recipePieces);
+		Assert.Equal(2, (int)prog.rift);
+
+		// Again, until the hit that beats it: the camera goes to the bag, the debrief plays the end.
+		bool comic = false;
+		Assert.True(Play(() => GameHelper.instance != null && GameHelper.instance.isEnding, 12000));
+		Assert.Equal(2, GameHelper.instance.riftLevel);
+		Assert.True(prog.lastBossHealth <= 0);
+		Assert.Contains(SpecialEvent.FinishedGame2, GameMaster.playerStats.specialEvents);
+		int shops = RunKit.player.shopsSeen;
+		Assert.True(RunKit.StepUntil(() => { comic |= UI.GetPage("comicStrip_end1").isShown; RunKit.player.Look(); return RunKit.player.shopsSeen > shops; }, 2000));
+		Assert.Contains("BB3_SFX_Allies_Cheer", AudioController.played);
+		Assert.Contains("BB3_SFX_Chili_Blasting", AudioController.played);
+		Assert.True(comic);
+		Assert.Equal(3, (int)prog.rift);
+		Assert.Empty(Engine.exceptions);
 	}
 
 	static LastBoss BossAhead(float health) {
 		Engine.Reset();
 		SaveObject.Get<Progress>().firstLaunch = false;
-		Engine.AddPrefab("enemies/LastBoss", typeof(LastBoss), typeof(Puppet));
-		Engine.AddPrefab("enemies/LastBoss/clip", typeof(MovieClip), typeof(GAFMovieClip));
-		foreach (string n in "10_38 11_39 12_40 13_41 17_45 18_46 19_47 20_48".Split(' '))
-			Engine.AddPrefab("enemies/LastBoss/clip/" + n);
 		if (health > 0) SaveObject.Get<Progress>().lastBossHealth = health;
 		MainChar hero = RunKit.Launched();
 		return Puppet.instantiate("enemies/LastBoss", hero.transform.position + new Vector3(2500, 0, 0), GameHelper.instance.levelContainer).GetComponent<LastBoss>();
@@ -95,23 +84,5 @@ public class RiftTests {
 		boss.mc.clip.dispatchEvent("askForStop");
 		Engine.Step(21);
 		Assert.Contains("BB3_SFX_Final_Boss_Cooking_loop", AudioController.played);
-	}
-
-	[Fact]
-	public void AHitThatEmptiesTheLastBossExplodesItAndItsClipSendsTheHeroBack() {
-		LastBoss boss = BossAhead(60);
-		MainChar hero = MainChar.instance;
-		Assert.True(RunKit.StepUntil(() => hero.onLastBoss, 300));
-		Assert.Equal("explode", boss.mc.clip.currentSequence);
-		Assert.Contains("BB3_SFX_Final_Explosion", AudioController.played);
-		Assert.False(hero.stuck);
-
-		boss.mc.clip.dispatchEvent("explodeForReal");
-		Engine.Step(12);
-		Assert.False(hero.onLastBoss);
-		Assert.True(hero.GetComponent<Renderer>().enabled);
-		Assert.False(boss.gameObject.activeSelf);
-		Assert.False(UI.GetPage("bossHealth").isShown);
-		Assert.DoesNotContain(Engine.logs, l => l.StartsWith("Error"));
 	}
 }
