@@ -296,10 +296,14 @@ public class MainChar : BasicSimpleEntity
         }
     }
 
+    /// <summary>
+    /// The run ends when the hero has stood still, or been stuck, for 30 frames; once the game is
+    /// ending (the last boss beaten) it ends 30 frames later whatever he does.
+    /// </summary>
     void CheckIfStopped()
     {
         bool onGround = y <= floorY + groundHeightMod + 1f && Mathf.Abs(vY) < 0.01f;
-        if ((generalSpeed <= 0.01f && onGround) || stuck)
+        if ((generalSpeed <= 0.01f && onGround) || stuck || GameHelper.instance.isEnding)
         {
             if (++stoppedFrames >= 30)
             {

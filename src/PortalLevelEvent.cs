@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The portal past the bag: the hero entering it goes to the save's rift level, rift 1 the first
-/// time ("startRift"). It is not saved as caught, so it comes back every run.
+/// The portal past the bag: the hero entering it ("startRift") goes to the save's rift level, which
+/// the debrief moves on after a new rift and at the game's end; rift 1 the first time. It is not
+/// saved as caught, so it comes back every run.
 /// </summary>
 public class PortalLevelEvent : LevelEventItem {
 
