@@ -38,6 +38,10 @@ public class RiftTests {
 		// The new rift's recipe piece, and the next rift that the portal leads to.
 		Assert.Equal(1, prog.recipePieces);
 		Assert.Equal(2, (int)prog.rift);
+		// The new rift pulled the overclocked launch power back to the shop's top (ShopItem.ResetOverclocks);
+		// the far-along player has overclocked it again.
+		Assert.Equal(10, (int)prog.launchPower);
+		prog.launchPower = 500;
 
 		// Again, until the hit that beats it: the camera goes to the bag, the debrief plays the end.
 		bool comic = false;
