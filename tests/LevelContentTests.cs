@@ -74,10 +74,12 @@ public class LevelContentTests {
 		Assert.Equal("t12_superpinatas", prog.currentSale);
 		Assert.False(prog.wasInSale);
 
-		// The next debrief goes to its sale step (the sale page's layout comes with the scene content).
+		// The next debrief shows the sale page, which the player closes to go on to the shop.
 		AudioController.played.Clear();
+		var seen = Watch();
 		Assert.True(RunKit.PlayUntilShop());
 		Assert.True(prog.wasInSale);
+		Assert.Contains(seen, s => s.StartsWith("Flash sale: t12_superpinatas"));
 		Assert.Contains("BB3_SFX_Flash_Sale_Alert", AudioController.played);
 	}
 }
