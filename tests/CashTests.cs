@@ -6,9 +6,7 @@ public class CashTests {
 	[Fact]
 	public void CoinsPopOutFlyToTheHeroWhoIsCreditedAndTheDebriefCountsTheOnesStillFlying() {
 		Engine.Reset();
-		// The level's items were met in earlier runs.
-		SaveObject.Get<Progress>().listOfCaughtSpecials.AddRange(System.Linq.Enumerable.Range(1, 14));
-		MainChar hero = RunKit.Launched();
+		MainChar hero = RunKit.Launched(metTheLevelItems: true);
 		Transform gummy = new GameObject("gummy").transform;
 		gummy.position = hero.transform.position + new Vector3(300, 0, 0);
 		long cash = GameMaster.playerStats.killMoney;

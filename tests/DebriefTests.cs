@@ -5,9 +5,7 @@ public class DebriefTests {
 	[Fact]
 	public void TheRunsCashIsCountedThroughTheCardsAndCreditedOnceAfterTheUnlocksThenTheShopStartsTheNextRun() {
 		Engine.Reset();
-		// The level's items were met in earlier runs.
-		SaveObject.Get<Progress>().listOfCaughtSpecials.AddRange(System.Linq.Enumerable.Range(1, 14));
-		MainChar hero = RunKit.Launched();
+		MainChar hero = RunKit.Launched(metTheLevelItems: true);
 		hero.pickpocket = 1.5f;
 		GameMaster.playerStats.specialEvents.Add(SpecialEvent.NewChest);
 		GameMaster.playerStats.specialEvents.Add(SpecialEvent.ThirdDoorPassed);

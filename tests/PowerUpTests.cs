@@ -128,9 +128,7 @@ public class PowerUpTests {
 	[Fact]
 	public void AtTheEndOfTheGameTheChiliComesWithTheAlliesFliesToTheHeroAndEndsTheChili() {
 		Engine.Reset();
-		// The level's items were met in earlier runs.
-		SaveObject.Get<Progress>().listOfCaughtSpecials.AddRange(System.Linq.Enumerable.Range(1, 14));
-		MainChar hero = RunKit.Launched();
+		MainChar hero = RunKit.Launched(metTheLevelItems: true);
 		// The last run of the game: its debrief finishes the game.
 		GameHelper.instance.isEnding = true;
 		GameMaster.playerStats.specialEvents.Add(SpecialEvent.FinishedGame2);

@@ -13,8 +13,10 @@ static class RunKit {
 		Engine.Step(2);
 	}
 
-	/// <summary>The start, then the player's launch; gives the hero.</summary>
-	public static MainChar Launched() {
+	/// <summary>The start, then the player's launch; gives the hero. A player who met the level's
+	/// items (ids 1 to 14) in earlier runs meets none of them again.</summary>
+	public static MainChar Launched(bool metTheLevelItems = false) {
+		if (metTheLevelItems) SaveObject.Get<Progress>().listOfCaughtSpecials.AddRange(System.Linq.Enumerable.Range(1, 14));
 		Start();
 		Launch();
 		return MainChar.instance;
