@@ -226,6 +226,8 @@ public static class Host
     public class Player
     {
         public int shopsSeen;
+        /// <summary>In the shop, buys the cheapest upgrade (not a consumable) while the gold lasts.</summary>
+        public bool buys;
         readonly Action<string> say;
         readonly HashSet<string> shown = new HashSet<string>();
         int frames;
@@ -376,6 +378,20 @@ public static class Host
                     if (slot != null && slot.mission != null) missions.Add(slot.mission.id + " " + (int)slot.mission.progress + "/" + slot.mission.goal);
                 }
                 say("Shop: gold " + (long)SaveObject.Get<Progress>().golds + ", missions " + string.Join(", ", missions));
+                while (buys)
+                {
+                    ShopItem cheapest = null;
+                    foreach (var item in UI.Get("sc_shop").GetComponentsInChildren<ShopItem>())
+                    {
+                        if (!item.consumable && item.canBeBought && (cheapest == null || item.neededMoney < cheapest.neededMoney)) cheapest = item;
+                    }
+                    if (cheapest == null) break;
+                    long gold = SaveObject.Get<Progress>().golds;
+                    UI.GetButton(cheapest.name).Select();
+                    UI.GetButton("buyButton").Select();
+                    say("  bought " + cheapest.name + " " + (int)cheapest.level + " for " + (gold - SaveObject.Get<Progress>().golds));
+                    if (gold == SaveObject.Get<Progress>().golds) break;
+                }
                 frames = 0;
                 UI.GetButton("bt_play").Select();
             }

@@ -14,7 +14,7 @@ static class Program
         Engine.Reset(args.Length > 1 ? args[1] : null);
         Host.LoadAssets();
         new GameObject("GameStart").AddComponent<GameStart>();
-        var player = new Host.Player(Console.WriteLine);
+        var player = new Host.Player(Console.WriteLine) { buys = true };
         for (int frame = 0; frame < 60 * 60 * 20 && player.shopsSeen < runs; frame++)
         {
             Engine.Step();
