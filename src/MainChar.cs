@@ -589,7 +589,6 @@ public class MainChar : BasicSimpleEntity
         inDoorMode = true;
         GameHelper.instance.scrollSlow = true;
         GameMaster.caller.Call("appearBombs");
-        currentState.OnDoor();
         QuitSpecial();
         if (CakePartManager.currentManager != null)
         {

@@ -116,12 +116,20 @@ public class PowerUpTests {
 		Engine.Step(6);
 		Assert.False(hero.immune);
 
-		// Another flight ends where the hero breaks into a door, which speeds him on.
+		// Another flight ends where the hero breaks into a door, whose slow-down its one boost
+		// makes up for.
+		GameHelper.instance.distance = 15000 - 1500;
+		Engine.Step(2);
 		RunKit.LandOn("enemies/HoneyPot");
-		float speed = GameHelper.instance.generalSpeed;
-		hero.beginThroughDoor(false);
+		GameHelper.instance.generalSpeed = 60;
+		float speed = 0;
+		Assert.True(RunKit.StepUntil(() => {
+			if (Time.timeScale > 0 && !hero.inDoorMode) speed = GameHelper.instance.generalSpeed;
+			return hero.inDoorMode;
+		}, 300));
 		Assert.True(hero.inNormalState);
-		Assert.True(GameHelper.instance.generalSpeed >= speed + GummyStats.nyanHorizontal / 3);
+		float once = speed - Level1.doorForce[0] * 0.25f + GummyStats.nyanHorizontal / 3;
+		Assert.InRange(GameHelper.instance.generalSpeed, once - 3, once + 3);
 		Assert.Empty(Engine.exceptions);
 	}
 
