@@ -141,6 +141,9 @@ public class Explosion : BasicSimpleEntity
     #endregion
     void endExplosion()
     {
+        // An enemy exploded on the way may end another explosion at once (a special state's blast),
+        // which clears the shared list: the walk goes over its own copy.
+        List<BasicEnemy> enemsTouched = new List<BasicEnemy>(Explosion.enemsTouched);
         float stompTogive = 0;
         float gold = 0;
         // Within 200 units. Only the non-stomp branch uses this.
@@ -218,7 +221,7 @@ public class Explosion : BasicSimpleEntity
             }
         }
         // Clearing here means each touched enemy is paid out once.
-        enemsTouched.Clear();
+        Explosion.enemsTouched.Clear();
     }
 
     internal static void resetEnemsTouched()

@@ -49,6 +49,23 @@ public class ExplosionTests {
 	}
 
 	[Fact]
+	public void ABlastWhoseGummyEndsTheFlightWithAnotherBlastStillExplodesEveryGummyItTouched() {
+		Engine.Reset();
+		MainChar hero = RunKit.Launched();
+		RunKit.LandOn("enemies/HoneyPot");
+		// The flight's landing blast reaches a hot pepper between two gummies: the pepper's state ends
+		// the flight, with a blast of its own, in the middle of the first.
+		var at = hero.transform.position;
+		BasicEnemy pepper = Puppet.instantiate("enemies/HotPepper", at).GetComponent<BasicEnemy>();
+		pepper.isFlying = true;
+		BasicEnemy first = Gummy(at + new Vector3(20, 0, 0)), last = Gummy(at - new Vector3(20, 0, 0));
+		hero.currentState.BounceOnGround();
+		Assert.True(first.isDead && pepper.isDead && last.isDead);
+		Assert.Empty(Explosion.enemsTouched);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void AKilledGummysSplurtRunsAheadThenFallsBehindAndGoesBackToItsPool() {
 		Engine.Reset();
 		RunKit.Launched();
