@@ -53,7 +53,13 @@ namespace DG.Tweening
         /// <summary>Moves to a time on the whole timeline (all loops) and fires the callbacks that this passes.</summary>
         internal void GotoFull(double to)
         {
-            if (!startupDone) { startupDone = true; Startup(); }
+            if (!startupDone)
+            {
+                startupDone = true;
+                // Safe mode, as DOTween's: a tween whose start can't be read is killed, with a warning.
+                try { Startup(); }
+                catch (Exception e) { UnityEngine.Debug.LogWarning("Tween startup failed, the tween is killed: " + e.Message); Despawn(); return; }
+            }
             double prevFull = fullPosition;
             int prevLoop = completedLoops;
             double prevPosition = position;
@@ -73,12 +79,12 @@ namespace DG.Tweening
             }
             ApplyAt(prevLoop, prevPosition);
             if (!active) return;
-            onUpdate?.Invoke();
-            if (isComplete && !wasComplete) onComplete?.Invoke();
+            Call(onUpdate);
+            if (isComplete && !wasComplete) Call(onComplete);
             if (to <= 0 && prevFull > 0 && active)
             {
                 if (sequenceParent == null && isBackwards) isPlaying = false;
-                onRewind?.Invoke();
+                Call(onRewind);
             }
         }
 
@@ -122,7 +128,14 @@ namespace DG.Tweening
             active = false;
             isPlaying = false;
             DOTween.Remove(this);
-            onKill?.Invoke();
+            Call(onKill);
+        }
+
+        /// <summary>Safe mode, as DOTween's: an error inside a tween callback is taken care of, with a warning.</summary>
+        static void Call(TweenCallback callback)
+        {
+            try { callback?.Invoke(); }
+            catch (Exception e) { UnityEngine.Debug.LogWarning("An error inside a tween callback was taken care of: " + e.Message); }
         }
     }
 
