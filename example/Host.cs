@@ -168,7 +168,7 @@ public static class Host
 
     /// <summary>
     /// The shop's inspector values: an item sells the Progress level it is named after, at its tab's
-    /// prices (ShopStats), titled by that name; an upgrade may be overclocked; some items wait for
+    /// prices (ShopStats), titled by that name, its art "shop_<tab>_<name>"; an upgrade may be overclocked; some items wait for
     /// the unlock the debrief gives (an opponent for its opponents', a consumable for the
     /// consumables'). Discount tickets spread over 300. The time-travel button shows once time
     /// travel is unlocked, and its press shows the New Game+ page.
@@ -192,6 +192,7 @@ public static class Host
             if (tab == "opponents") item.opponentNum = item.name[8] - '1';
             unlocks.TryGetValue(item.name, out item.availableVariable);
             title.SetValue(item, new[] { item.name });
+            item.transform.Find("graph").GetComponent<tk2dSprite>().SetSprite("shop_" + tab + "_" + item.name);
         }
         foreach (var zone in shop.GetComponentsInChildren<DiscountZone>(true))
         {

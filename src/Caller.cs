@@ -72,11 +72,16 @@ public class Caller {
 		return any;
 	}
 
+	/// <summary>
+	/// Every handler is asked; the answers are the non-null ones.
+	/// </summary>
 	public T[] Echo<T>(string name) {
 		List<T> answers = new List<T>();
 		foreach (Delegate d in Get(echoes, name)) {
 			Func<T> answer = d as Func<T>;
-			if (answer != null) answers.Add(answer());
+			if (answer == null) continue;
+			T a = answer();
+			if (a != null) answers.Add(a);
 		}
 		return answers.ToArray();
 	}

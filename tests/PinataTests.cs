@@ -98,6 +98,23 @@ public class PinataTests {
 	}
 
 	[Fact]
+	public void EachDrawnDiscountCardDiscountsAnItemTheShopStillSells() {
+		KongStats ks = ToTheShop();
+		ks.na = true;
+		FPI.bonusPercentAppear = new List<Vector2> { new Vector2(0.6f, 12), new Vector2(3, 12) };
+		UI.GetButton("bt_pinata").Select();
+		PinataCard[] cards = HitAndFlip();
+		int drawn = FPI.inst.loto.prevPrizes.Count(p => p >= 0.5f && p < 0.9f);
+		Assert.True(drawn > 0);
+		Assert.Equal(drawn, cards.Count(c => c.transform.Find("core/discount").gameObject.activeSelf));
+		var discounts = SaveObject.Get<Progress>().discounts;
+		Assert.Equal(drawn, discounts.Values.Sum(l => l.Count));
+		var sold = UI.Get("sc_shop").GetComponentsInChildren<ShopItem>(true).Where(i => i.isAvailable && !i.isMaxLevel).Select(i => i.stat);
+		Assert.All(discounts.Keys, stat => Assert.Contains(stat, sold));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void ASuperPinataDrawsSevenCards() {
 		KongStats ks = ToTheShop();
 		// The test's own purchases: no ads and super pinatas.
