@@ -84,6 +84,7 @@ public static class Host
         LoadPinataModsAndSale();
         LoadSceneryAndMissions();
         LoadShop();
+        LoadSceneHelpers();
     }
 
     /// <summary>
@@ -206,6 +207,15 @@ public static class Host
     }
 
     /// <summary>
+    /// The scene helpers' inspector values: the ring name's width.
+    /// </summary>
+    static void LoadSceneHelpers()
+    {
+        var ui = ((GameObject)Resources.Load("Scenes/UI")).transform;
+        ui.Find("battleGroup/opponentName").GetComponent<tk2dTextMesh>().wordWrapWidth = 300;
+    }
+
+    /// <summary>
     /// A button's hook where the scene sets one in the inspector and the code names none: a press
     /// shows the page.
     /// </summary>
@@ -248,6 +258,13 @@ public static class Host
             return p != null && p.gameObject.activeInHierarchy;
         }
 
+        /// <summary>Says so where the text shows in the built-in font (the language needs it).</summary>
+        static string InFont(string what, string text)
+        {
+            var tm = UI.Get(text, true).GetComponent<TextMesh>();
+            return tm != null && tm.font == Resources.GetBuiltinResource<Font>("Arial.ttf") ? ", " + what + " in the built-in font" : "";
+        }
+
         bool Appeared(string page)
         {
             bool now = Shown(page);
@@ -263,7 +280,7 @@ public static class Host
             if (GameHelper.instance != null && hero != null && !hero.launched && frames > 40)
             {
                 say("Run " + GameStart.inst.runs + ": in the ring against " + BasicRingOpponent.inst.name.Replace("(Clone)", "") +
-                    " (health " + (int)SaveObject.Get<Progress>().curOpponentHealth + ")");
+                    " (health " + (int)SaveObject.Get<Progress>().curOpponentHealth + ")" + InFont("name", "opponentName"));
                 hero.OnTap();
                 lastReport = frames;
             }
@@ -363,7 +380,7 @@ public static class Host
             if (Appeared("allButtons"))
             {
                 say("  cash this run " + UI.Get<tk2dTextMesh>("fieldCashThisRun").text + " x" + UI.Get<tk2dTextMesh>("fieldTotalMultiplier").text +
-                    " = " + UI.Get<tk2dTextMesh>("fieldTotalCashThisRun").text + ", gold " + UI.Get<tk2dTextMesh>("fieldTotalCash").text);
+                    " = " + UI.Get<tk2dTextMesh>("fieldTotalCashThisRun").text + ", gold " + UI.Get<tk2dTextMesh>("fieldTotalCash").text + InFont("gold", "fieldTotalCash"));
                 UI.GetButton("bt_GoToShopInDebrief").Select();
             }
             if (Appeared("sc_shop"))

@@ -71,41 +71,31 @@ public class UITests
 	}
 
 	[Fact]
-	public void TextFallsBackToTheBuiltInFontForRussianFollowsTheTextAndSwapsBackForEnglish()
+	public void InRussianTheRingsNameAndTheGoldShowInTheBuiltInFontAndBackInEnglishInTheBitmapFont()
 	{
 		Engine.Reset();
-		var (page, label) = PageWith("sc_shop", "title", typeof(tk2dTextMesh), typeof(MeshFilter), typeof(LocalizedTextMesh));
-		var tk = label.GetComponent<tk2dTextMesh>();
-		tk.text = "Shop";
-		tk.wordWrapWidth = 400;
-
 		LocalizationManager.CurrentLanguage = "Russian";
-		page.Show();
+		ShopTests.InShop();
 		Engine.Step();
-		var tm = label.GetComponent<TextMesh>();
-		Assert.Same(Resources.GetBuiltinResource<Font>("Arial.ttf"), tm.font);
-		Assert.Equal("Shop", tm.text);
-		Assert.Null(label.GetComponent<MeshFilter>());
-		Assert.Equal(400f, label.GetComponent<TextWidthLimiter>().myWidth);
-
-		// A line longer than the tk2d wrap width breaks at a space.
-		string longText = "Купите больше улучшений, чтобы пробить двери торта";
-		tk.text = longText;
-		Engine.Step();
-		Assert.Contains("\n", tm.text);
-		Assert.Equal(longText, tm.text.Replace('\n', ' '));
-		tk.text = "Магазин";
-		Engine.Step();
-		Assert.Equal("Магазин", tm.text);
+		Font builtIn = Resources.GetBuiltinResource<Font>("Arial.ttf");
+		GameObject name = UI.Get("opponentName", true).gameObject;
+		Assert.Same(builtIn, name.GetComponent<TextMesh>().font);
+		Assert.Null(name.GetComponent<MeshFilter>());
+		// The name follows its tk2d text and breaks at a space within the tk2d wrap width.
+		Assert.Contains("\n", name.GetComponent<TextMesh>().text);
+		Assert.Equal("op announcer title", name.GetComponent<TextMesh>().text.Replace('\n', ' '));
+		Assert.Same(builtIn, UI.Get("sc_debrief").Find("fieldTotalCash").GetComponent<TextMesh>().font);
+		TextMesh gold = UI.Get("sc_shop").Find("gold").GetComponent<TextMesh>();
+		Assert.Same(builtIn, gold.font);
+		Assert.Equal(UI.spacify(SaveObject.Get<Progress>().golds), gold.text);
 
 		LocalizationManager.CurrentLanguage = "English";
-		page.Hide();
-		page.Show();
-		Engine.Step();
-		Assert.Null(label.GetComponent<TextMesh>());
-		Assert.Null(label.GetComponent<TextWidthLimiter>());
-		Assert.Same(label.GetComponent<MeshFilter>(), tk.meshFilter);
-		Assert.Equal("Магазин", tk.text);
+		Assert.Null(name.GetComponent<TextMesh>());
+		Assert.Null(name.GetComponent<TextWidthLimiter>());
+		Assert.Same(name.GetComponent<MeshFilter>(), name.GetComponent<tk2dTextMesh>().meshFilter);
+		ShopTests.Tap("bt_play");
+		Assert.True(RunKit.PlayUntilShop());
+		Assert.Null(UI.Get("sc_debrief").Find("fieldTotalCash").GetComponent<TextMesh>());
 	}
 
 	[Fact]
