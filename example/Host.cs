@@ -207,12 +207,39 @@ public static class Host
     }
 
     /// <summary>
-    /// The scene helpers' inspector values: the ring name's width.
+    /// The scene helpers' inspector values: the ring name's width, the drag hint (its page saved
+    /// hidden), its terms and its mouse (ticked for removal on mobile), the restore button (on
+    /// Android), the speed lines' quality, the opponents button's lock, the art sizes of the debriefs'
+    /// cash count and of the candy bar's count and icon.
     /// </summary>
     static void LoadSceneHelpers()
     {
         var ui = ((GameObject)Resources.Load("Scenes/UI")).transform;
         ui.Find("battleGroup/opponentName").GetComponent<tk2dTextMesh>().wordWrapWidth = 300;
+        var hint = ui.Find("SlidePointer");
+        hint.gameObject.SetActive(false);
+        hint.Find("text").GetComponent<I2.Loc.Localize>().mTerm = "tuto click and drag";
+        hint.Find("text").GetComponent<SetTermIfMobile>().newTerm = "tuto tap and drag";
+        hint.Find("hand/mouse").GetComponent<DeleteIf>().mobile = true;
+        var shop = ((GameObject)Resources.Load("UI/sc_shop")).transform;
+        shop.Find("bt_restorePurchases").GetComponent<DeleteIf2>().android = true;
+        ((GameObject)Resources.Load("Scenes/Gameplay")).transform.Find("CamContainer/gameCamera/speedLines").GetComponent<DisableIfQualityIsLowerThan>().disableIf = 3;
+        var opponents = shop.Find("bt_opponents");
+        var grey = opponents.GetComponent<GrisailleIfNotYetUnlocked>();
+        grey.availableVariable = "opponentsAvailable";
+        grey.toAffect1 = opponents.GetComponent<UIButton>();
+        grey.toAffect2 = opponents.GetComponent<tk2dSprite>();
+        grey.toAffect2.SetSprite("ui_bt_opponents");
+        grey.toAffect3 = opponents.Find("lock").GetComponent<MeshRenderer>();
+        foreach (var debrief in new[] { "UI/sc_debrief", "UI/sc_debrief2" })
+        {
+            var count = ((GameObject)Resources.Load(debrief)).transform.Find("TotalCashThisRun/fieldTotalCashThisRun");
+            count.GetComponent<MeshRenderer>().localBounds = new Bounds(Vector3.zero, new Vector3(120, 40, 0));
+        }
+        var bar = ((GameObject)Resources.Load("UI/sc_newGamePlus")).transform.Find("CandyBarInShop/CenterMe2");
+        bar.Find("numCandies").GetComponent<MeshRenderer>().localBounds = new Bounds(new Vector3(30, 0, 0), new Vector3(60, 40, 0));
+        bar.Find("candyIcon").localPosition = new Vector3(-50, 0, 0);
+        bar.Find("candyIcon").GetComponent<MeshRenderer>().localBounds = new Bounds(Vector3.zero, new Vector3(40, 40, 0));
     }
 
     /// <summary>

@@ -34,6 +34,8 @@ public class GameMaster {
 	public static void SessionInitialize() {
 		playerStats = new PlayerStats();
 		GameHelper.NewSession();
+		// A new player's ring shows the drag hint until the first launch (GameHelper.TutoSetup hides it).
+		if (SaveObject.Get<Progress>().firstLaunch) UI.GetPage("SlidePointer").Show();
 	}
 
 	/// <summary>

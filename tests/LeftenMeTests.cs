@@ -1,38 +1,30 @@
+using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class LeftenMeTests
 {
-    static MeshRenderer Label(float width)
-    {
-        var label = new GameObject("label");
-        label.SetActive(false);
-        label.transform.localPosition = new Vector3(5, 2, 0);
-        var text = new GameObject("text").AddComponent<MeshRenderer>();
-        text.transform.SetParent(label.transform, false);
-        text.localBounds = new Bounds(Vector3.zero, new Vector3(width, 3, 0));
-        label.AddComponent<LeftenMe>();
-        label.SetActive(true);
-        Engine.Step(2);
-        return text;
-    }
-
     [Fact]
-    public void LeftenMeKeepsTheLeftEdgeOfItsContentWhereItStartedWhenTheWidthChanges()
+    public void TheDebriefsCountOfTheRunsCashKeepsItsLeftEdgeWhileItPops()
     {
         Engine.Reset();
-        var text = Label(10);
-        var label = text.transform.parent.gameObject;
-        Assert.Equal(5f, text.bounds.min.x, 3);
+        RunKit.Launched();
+        Renderer count = UI.Get("sc_debrief").Find("TotalCashThisRun/fieldTotalCashThisRun").GetComponent<Renderer>();
+        var lefts = new List<float>();
+        var widths = new List<float>();
+        Assert.True(RunKit.StepUntil(() => {
+            if (count.gameObject.activeInHierarchy && count.transform.localScale.x > 1.001f) {
+                lefts.Add(count.bounds.min.x);
+                widths.Add(count.bounds.max.x - count.bounds.min.x);
+            }
+            if (UI.Get("allButtons", true).gameObject.activeInHierarchy) return true;
+            RunKit.player.Look();
+            return false;
+        }, 20000));
 
-        text.localBounds = new Bounds(Vector3.zero, new Vector3(24, 3, 0));
-        Engine.Step();
-        Assert.Equal(5f, text.bounds.min.x, 3);
-        Assert.Equal(17f, label.transform.localPosition.x, 3);
-
+        Assert.True(widths.Max() - widths.Min() > 10);
         // A change of a unit or so is let be.
-        text.localBounds = new Bounds(Vector3.zero, new Vector3(25, 3, 0));
-        Engine.Step();
-        Assert.Equal(4.5f, text.bounds.min.x, 3);
+        Assert.True(lefts.Max() - lefts.Min() < 3);
     }
 }

@@ -17,6 +17,10 @@ public class NewGamePlusTests {
 		System.Action<string> tap = path => page.Find(path).GetComponent<UIButton>().Select();
 		Assert.True(page.gameObject.activeSelf);
 		Assert.Equal("3", text("CandyBarInShop/CenterMe2/numCandies"));
+		// The candy bar centres its count; the candy icon beside it is left out and follows.
+		Transform bar = page.Find("CandyBarInShop/CenterMe2");
+		Assert.Equal(bar.position.x, bar.Find("numCandies").GetComponent<Renderer>().bounds.center.x, 3);
+		Assert.Equal(-80, bar.Find("candyIcon").localPosition.x, 3);
 
 		// The first press sends the free tokens into the pool.
 		tap("bt_yesNewGamePlus");

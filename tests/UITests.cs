@@ -17,32 +17,26 @@ public class UITests
 	}
 
 	[Fact]
-	public void AButtonShowsLockedAndRefusesTapsUntilItsProgressFlagIsSet()
+	public void TheShopsOpponentsButtonIsGreyedWithItsLockUntilTheFirstKnockOutOpensTheOpponents()
 	{
 		Engine.Reset();
-		var (page, go) = PageWith("sc_shop", "bt_consumables", typeof(UIButton), typeof(tk2dSprite));
-		var button = go.GetComponent<UIButton>();
-		var sprite = go.GetComponent<tk2dSprite>();
-		sprite.SetSprite("ui_bt_consumables");
-		var overlay = new GameObject("lockedOverlay").AddComponent<MeshRenderer>();
-		overlay.transform.SetParent(go.transform, false);
-		var grisaille = go.AddComponent<GrisailleIfNotYetUnlocked>();
-		grisaille.availableVariable = "consumablesAvailable";
-		grisaille.toAffect1 = button;
-		grisaille.toAffect2 = sprite;
-		grisaille.toAffect3 = overlay;
+		Progress prog = SaveObject.Get<Progress>();
+		prog.firstLaunch = false;
+		prog.curOpponentHealth = 50;
+		RunKit.Start();
+		Transform button = UI.Get("sc_shop").Find("bt_opponents");
+		System.Action<bool> shows = unlocked => {
+			Assert.Equal(unlocked ? "ui_bt_opponents" : "ui_bt_opponents_locked", button.GetComponent<tk2dSprite>().GetCurrentSpriteDef().name);
+			Assert.Equal(!unlocked, button.Find("lock").GetComponent<MeshRenderer>().enabled);
+			Assert.Equal(unlocked, button.GetComponent<UIButton>().available);
+		};
+		shows(false);
+		// Time travel's button waits hidden for its own unlock.
+		Assert.False(UI.Get("sc_shop").Find("timeTravel/bt_newGamePlus").gameObject.activeSelf);
 
-		page.Show();
-		Assert.Equal("ui_bt_consumables_locked", sprite.GetCurrentSpriteDef().name);
-		Assert.True(overlay.enabled);
-		Assert.False(button.Select());
-
-		SaveObject.Get<Progress>().consumablesAvailable = true;
-		page.Hide();
-		page.Show();
-		Assert.Equal("ui_bt_consumables", sprite.GetCurrentSpriteDef().name);
-		Assert.False(overlay.enabled);
-		Assert.True(button.Select());
+		Assert.True(RunKit.PlayUntilShop());
+		Assert.True(prog.opponentsAvailable);
+		shows(true);
 	}
 
 	[Fact]
@@ -96,6 +90,22 @@ public class UITests
 		ShopTests.Tap("bt_play");
 		Assert.True(RunKit.PlayUntilShop());
 		Assert.Null(UI.Get("sc_debrief").Find("fieldTotalCash").GetComponent<TextMesh>());
+	}
+
+	[Fact]
+	public void ANewPlayersRingShowsTheDragHintMovingWithTheMobileTermUntilTheFirstLaunch()
+	{
+		Engine.Reset();
+		RunKit.Start();
+		Transform hint = UI.Get("SlidePointer", true), hand = hint.Find("hand");
+		Assert.True(hint.gameObject.activeSelf);
+		Assert.Equal("tuto tap and drag", hint.Find("text").GetComponent<tk2dTextMesh>().text);
+		Assert.True(RunKit.StepUntil(() => hand.localPosition.x < -150, 60));
+		Assert.True(RunKit.StepUntil(() => hand.localPosition.y > 40, 60));
+		Assert.True(RunKit.StepUntil(() => hand.localPosition.x > -1, 60));
+
+		RunKit.Launch();
+		Assert.False(hint.gameObject.activeSelf);
 	}
 
 	[Fact]
