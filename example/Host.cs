@@ -210,7 +210,7 @@ public static class Host
     /// The scene helpers' inspector values: the ring name's width, the drag hint (its page saved
     /// hidden), its terms and its mouse (ticked for removal on mobile), the restore button (on
     /// Android), the speed lines' quality, the opponents button's lock, the art sizes of the debriefs'
-    /// cash count and of the candy bar's count and icon.
+    /// cash count and of the candy bar's count and icon, and the pages' close buttons.
     /// </summary>
     static void LoadSceneHelpers()
     {
@@ -240,11 +240,15 @@ public static class Host
         bar.Find("numCandies").GetComponent<MeshRenderer>().localBounds = new Bounds(new Vector3(30, 0, 0), new Vector3(60, 40, 0));
         bar.Find("candyIcon").localPosition = new Vector3(-50, 0, 0);
         bar.Find("candyIcon").GetComponent<MeshRenderer>().localBounds = new Bounds(Vector3.zero, new Vector3(40, 40, 0));
+        foreach (var page in new[] { "sc_mods", "sc_timedPinatas", "pop_pinataUnavailable", "pop_pinataUnavailableTime", "pop_tutoCactus" })
+        {
+            ((GameObject)Resources.Load("UI/" + page)).transform.Find("bt_close").gameObject.AddComponent<PageButton>();
+        }
     }
 
     /// <summary>
     /// A button's hook where the scene sets one in the inspector and the code names none: a press
-    /// shows the page.
+    /// shows the page; on a page's close button, which names none, it hides the page it is on.
     /// </summary>
     public class PageButton : MonoBehaviour
     {
@@ -252,7 +256,8 @@ public static class Host
 
         void OnSelect()
         {
-            UI.GetPage(page).Show();
+            if (page == null) GetComponentInParent<UIPage>().Hide();
+            else UI.GetPage(page).Show();
         }
     }
 
@@ -358,6 +363,11 @@ public static class Host
             {
                 say("Unlock pop-up: " + UI.Get<UIBBPopup>("pop_forDebrief").shownTitle);
                 UI.GetButton("bt_close", true).Select();
+            }
+            if (Shown("pop_tutoCactus"))
+            {
+                say("  the cactus tutorial, closed");
+                UI.Get("pop_tutoCactus").Find("bt_close").GetComponent<UIButton>().Select();
             }
             if (Shown("sc_recipesPiecePopUp"))
             {

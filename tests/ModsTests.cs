@@ -19,6 +19,7 @@ public class ModsTests {
 
 		reverse.transform.Find("switch").GetComponent<UIButton>().Select();
 		Assert.True(reverse.transform.Find("check").gameObject.activeSelf);
+		RunKit.Close("sc_mods");
 		UI.GetButton("bt_play").Select();
 		RunKit.Launch();
 		Assert.True(GameHelper.instance.reverseScreen);

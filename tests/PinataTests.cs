@@ -55,6 +55,7 @@ public class PinataTests {
 		Assert.True(button.Select());
 		Assert.True(UI.GetPage("sc_timedPinatas").isShown);
 		Assert.Equal("??", UI.Get<tk2dTextMesh>("price").text);
+		RunKit.Close("sc_timedPinatas");
 
 		// The test's own no-ads purchase.
 		ks.na = true;
@@ -95,6 +96,14 @@ public class PinataTests {
 		UI.GetButton("bt_play").Select();
 		RunKit.Launch();
 		Assert.True(MainChar.instance.launched);
+	}
+
+	[Fact]
+	public void BelowChestLevelTwoThePinataButtonSaysThePinataIsUnavailableAndThePlayerClosesIt() {
+		Engine.Reset();
+		ShopTests.InShop();
+		Assert.True(UI.GetButton("bt_pinata").Select());
+		RunKit.Close("pop_pinataUnavailable");
 	}
 
 	[Fact]

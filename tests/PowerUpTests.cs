@@ -67,6 +67,8 @@ public class PowerUpTests {
 		Assert.True(GameHelper.instance.generalSpeed > speed);
 		Assert.True(RunKit.StepUntil(() => hero.inNormalState, 200));
 		Assert.False(hero.infiniteStomp);
+		// The tutorial page of the first one is closed by the player.
+		RunKit.Close("pop_tutoCactus");
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -46,6 +46,13 @@ static class RunKit {
 		return done();
 	}
 
+	/// <summary>The player closes the shown page with its close button.</summary>
+	public static void Close(string page) {
+		Xunit.Assert.True(UI.GetPage(page).isShown);
+		UI.Get(page).Find("bt_close").GetComponent<UIButton>().Select();
+		Xunit.Assert.False(UI.GetPage(page).isShown);
+	}
+
 	/// <summary>The player goes on until the shop (pop-ups closed, missions page and debrief).</summary>
 	public static bool PlayUntilShop() {
 		int shops = player.shopsSeen;
