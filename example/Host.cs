@@ -84,6 +84,7 @@ public static class Host
         LoadPinataModsAndSale();
         LoadSceneryAndMissions();
         LoadShop();
+        LoadSceneHelpers();
     }
 
     /// <summary>
@@ -207,8 +208,48 @@ public static class Host
     }
 
     /// <summary>
+    /// The scene helpers' inspector values: the ring name's width, the drag hint (its page saved
+    /// hidden), its terms and its mouse (ticked for removal on mobile), the restore button (on
+    /// Android), the speed lines' quality, the opponents button's lock, the art sizes of the debriefs'
+    /// cash count and of the candy bar's count and icon, and the pages' close buttons.
+    /// </summary>
+    static void LoadSceneHelpers()
+    {
+        var ui = ((GameObject)Resources.Load("Scenes/UI")).transform;
+        ui.Find("battleGroup/opponentName").GetComponent<tk2dTextMesh>().wordWrapWidth = 300;
+        var hint = ui.Find("SlidePointer");
+        hint.gameObject.SetActive(false);
+        hint.Find("text").GetComponent<I2.Loc.Localize>().mTerm = "tuto click and drag";
+        hint.Find("text").GetComponent<SetTermIfMobile>().newTerm = "tuto tap and drag";
+        hint.Find("hand/mouse").GetComponent<DeleteIf>().mobile = true;
+        var shop = ((GameObject)Resources.Load("UI/sc_shop")).transform;
+        shop.Find("bt_restorePurchases").GetComponent<DeleteIf2>().android = true;
+        ((GameObject)Resources.Load("Scenes/Gameplay")).transform.Find("CamContainer/gameCamera/speedLines").GetComponent<DisableIfQualityIsLowerThan>().disableIf = 3;
+        var opponents = shop.Find("bt_opponents");
+        var grey = opponents.GetComponent<GrisailleIfNotYetUnlocked>();
+        grey.availableVariable = "opponentsAvailable";
+        grey.toAffect1 = opponents.GetComponent<UIButton>();
+        grey.toAffect2 = opponents.GetComponent<tk2dSprite>();
+        grey.toAffect2.SetSprite("ui_bt_opponents");
+        grey.toAffect3 = opponents.Find("lock").GetComponent<MeshRenderer>();
+        foreach (var debrief in new[] { "UI/sc_debrief", "UI/sc_debrief2" })
+        {
+            var count = ((GameObject)Resources.Load(debrief)).transform.Find("TotalCashThisRun/fieldTotalCashThisRun");
+            count.GetComponent<MeshRenderer>().localBounds = new Bounds(Vector3.zero, new Vector3(120, 40, 0));
+        }
+        var bar = ((GameObject)Resources.Load("UI/sc_newGamePlus")).transform.Find("CandyBarInShop/CenterMe2");
+        bar.Find("numCandies").GetComponent<MeshRenderer>().localBounds = new Bounds(new Vector3(30, 0, 0), new Vector3(60, 40, 0));
+        bar.Find("candyIcon").localPosition = new Vector3(-50, 0, 0);
+        bar.Find("candyIcon").GetComponent<MeshRenderer>().localBounds = new Bounds(Vector3.zero, new Vector3(40, 40, 0));
+        foreach (var page in new[] { "sc_mods", "sc_timedPinatas", "pop_pinataUnavailable", "pop_pinataUnavailableTime", "pop_tutoCactus" })
+        {
+            ((GameObject)Resources.Load("UI/" + page)).transform.Find("bt_close").gameObject.AddComponent<PageButton>();
+        }
+    }
+
+    /// <summary>
     /// A button's hook where the scene sets one in the inspector and the code names none: a press
-    /// shows the page.
+    /// shows the page; on a page's close button, which names none, it hides the page it is on.
     /// </summary>
     public class PageButton : MonoBehaviour
     {
@@ -216,7 +257,8 @@ public static class Host
 
         void OnSelect()
         {
-            UI.GetPage(page).Show();
+            if (page == null) GetComponentInParent<UIPage>().Hide();
+            else UI.GetPage(page).Show();
         }
     }
 
@@ -251,6 +293,13 @@ public static class Host
             return p != null && p.gameObject.activeInHierarchy;
         }
 
+        /// <summary>Says so where the text shows in the built-in font (the language needs it).</summary>
+        static string InFont(string what, string text)
+        {
+            var tm = UI.Get(text, true).GetComponent<TextMesh>();
+            return tm != null && tm.font == Resources.GetBuiltinResource<Font>("Arial.ttf") ? ", " + what + " in the built-in font" : "";
+        }
+
         bool Appeared(string page)
         {
             bool now = Shown(page);
@@ -266,7 +315,7 @@ public static class Host
             if (GameHelper.instance != null && hero != null && !hero.launched && frames > 40)
             {
                 say("Run " + GameStart.inst.runs + ": in the ring against " + BasicRingOpponent.inst.name.Replace("(Clone)", "") +
-                    " (health " + (int)SaveObject.Get<Progress>().curOpponentHealth + ")");
+                    " (health " + (int)SaveObject.Get<Progress>().curOpponentHealth + ")" + InFont("name", "opponentName"));
                 hero.OnTap();
                 lastReport = frames;
             }
@@ -318,6 +367,11 @@ public static class Host
                 say("Unlock pop-up: " + UI.Get<UIBBPopup>("pop_forDebrief").shownTitle);
                 UI.GetButton("bt_close", true).Select();
             }
+            if (Shown("pop_tutoCactus"))
+            {
+                say("  the cactus tutorial, closed");
+                UI.Get("pop_tutoCactus").Find("bt_close").GetComponent<UIButton>().Select();
+            }
             if (Shown("sc_recipesPiecePopUp"))
             {
                 say("Recipe piece pop-up: a new rift");
@@ -366,7 +420,7 @@ public static class Host
             if (Appeared("allButtons"))
             {
                 say("  cash this run " + UI.Get<tk2dTextMesh>("fieldCashThisRun").text + " x" + UI.Get<tk2dTextMesh>("fieldTotalMultiplier").text +
-                    " = " + UI.Get<tk2dTextMesh>("fieldTotalCashThisRun").text + ", gold " + UI.Get<tk2dTextMesh>("fieldTotalCash").text);
+                    " = " + UI.Get<tk2dTextMesh>("fieldTotalCashThisRun").text + ", gold " + UI.Get<tk2dTextMesh>("fieldTotalCash").text + InFont("gold", "fieldTotalCash"));
                 UI.GetButton("bt_GoToShopInDebrief").Select();
             }
             if (Appeared("sc_shop"))

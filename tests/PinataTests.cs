@@ -55,6 +55,7 @@ public class PinataTests {
 		Assert.True(button.Select());
 		Assert.True(UI.GetPage("sc_timedPinatas").isShown);
 		Assert.Equal("??", UI.Get<tk2dTextMesh>("price").text);
+		RunKit.Close("sc_timedPinatas");
 
 		// The test's own no-ads purchase.
 		ks.na = true;
@@ -112,6 +113,14 @@ public class PinataTests {
 		var sold = UI.Get("sc_shop").GetComponentsInChildren<ShopItem>(true).Where(i => i.isAvailable && !i.isMaxLevel).Select(i => i.stat);
 		Assert.All(discounts.Keys, stat => Assert.Contains(stat, sold));
 		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void BelowChestLevelTwoThePinataButtonSaysThePinataIsUnavailableAndThePlayerClosesIt() {
+		Engine.Reset();
+		ShopTests.InShop();
+		Assert.True(UI.GetButton("bt_pinata").Select());
+		RunKit.Close("pop_pinataUnavailable");
 	}
 
 	[Fact]

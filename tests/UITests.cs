@@ -17,32 +17,26 @@ public class UITests
 	}
 
 	[Fact]
-	public void AButtonShowsLockedAndRefusesTapsUntilItsProgressFlagIsSet()
+	public void TheShopsOpponentsButtonIsGreyedWithItsLockUntilTheFirstKnockOutOpensTheOpponents()
 	{
 		Engine.Reset();
-		var (page, go) = PageWith("sc_shop", "bt_consumables", typeof(UIButton), typeof(tk2dSprite));
-		var button = go.GetComponent<UIButton>();
-		var sprite = go.GetComponent<tk2dSprite>();
-		sprite.SetSprite("ui_bt_consumables");
-		var overlay = new GameObject("lockedOverlay").AddComponent<MeshRenderer>();
-		overlay.transform.SetParent(go.transform, false);
-		var grisaille = go.AddComponent<GrisailleIfNotYetUnlocked>();
-		grisaille.availableVariable = "consumablesAvailable";
-		grisaille.toAffect1 = button;
-		grisaille.toAffect2 = sprite;
-		grisaille.toAffect3 = overlay;
+		Progress prog = SaveObject.Get<Progress>();
+		prog.firstLaunch = false;
+		prog.curOpponentHealth = 50;
+		RunKit.Start();
+		Transform button = UI.Get("sc_shop").Find("bt_opponents");
+		System.Action<bool> shows = unlocked => {
+			Assert.Equal(unlocked ? "ui_bt_opponents" : "ui_bt_opponents_locked", button.GetComponent<tk2dSprite>().GetCurrentSpriteDef().name);
+			Assert.Equal(!unlocked, button.Find("lock").GetComponent<MeshRenderer>().enabled);
+			Assert.Equal(unlocked, button.GetComponent<UIButton>().available);
+		};
+		shows(false);
+		// Time travel's button waits hidden for its own unlock.
+		Assert.False(UI.Get("sc_shop").Find("timeTravel/bt_newGamePlus").gameObject.activeSelf);
 
-		page.Show();
-		Assert.Equal("ui_bt_consumables_locked", sprite.GetCurrentSpriteDef().name);
-		Assert.True(overlay.enabled);
-		Assert.False(button.Select());
-
-		SaveObject.Get<Progress>().consumablesAvailable = true;
-		page.Hide();
-		page.Show();
-		Assert.Equal("ui_bt_consumables", sprite.GetCurrentSpriteDef().name);
-		Assert.False(overlay.enabled);
-		Assert.True(button.Select());
+		Assert.True(RunKit.PlayUntilShop());
+		Assert.True(prog.opponentsAvailable);
+		shows(true);
 	}
 
 	[Fact]
@@ -71,41 +65,47 @@ public class UITests
 	}
 
 	[Fact]
-	public void TextFallsBackToTheBuiltInFontForRussianFollowsTheTextAndSwapsBackForEnglish()
+	public void InRussianTheRingsNameAndTheGoldShowInTheBuiltInFontAndBackInEnglishInTheBitmapFont()
 	{
 		Engine.Reset();
-		var (page, label) = PageWith("sc_shop", "title", typeof(tk2dTextMesh), typeof(MeshFilter), typeof(LocalizedTextMesh));
-		var tk = label.GetComponent<tk2dTextMesh>();
-		tk.text = "Shop";
-		tk.wordWrapWidth = 400;
-
 		LocalizationManager.CurrentLanguage = "Russian";
-		page.Show();
+		ShopTests.InShop();
 		Engine.Step();
-		var tm = label.GetComponent<TextMesh>();
-		Assert.Same(Resources.GetBuiltinResource<Font>("Arial.ttf"), tm.font);
-		Assert.Equal("Shop", tm.text);
-		Assert.Null(label.GetComponent<MeshFilter>());
-		Assert.Equal(400f, label.GetComponent<TextWidthLimiter>().myWidth);
-
-		// A line longer than the tk2d wrap width breaks at a space.
-		string longText = "Купите больше улучшений, чтобы пробить двери торта";
-		tk.text = longText;
-		Engine.Step();
-		Assert.Contains("\n", tm.text);
-		Assert.Equal(longText, tm.text.Replace('\n', ' '));
-		tk.text = "Магазин";
-		Engine.Step();
-		Assert.Equal("Магазин", tm.text);
+		Font builtIn = Resources.GetBuiltinResource<Font>("Arial.ttf");
+		GameObject name = UI.Get("opponentName", true).gameObject;
+		Assert.Same(builtIn, name.GetComponent<TextMesh>().font);
+		Assert.Null(name.GetComponent<MeshFilter>());
+		// The name follows its tk2d text and breaks at a space within the tk2d wrap width.
+		Assert.Contains("\n", name.GetComponent<TextMesh>().text);
+		Assert.Equal("op announcer title", name.GetComponent<TextMesh>().text.Replace('\n', ' '));
+		Assert.Same(builtIn, UI.Get("sc_debrief").Find("fieldTotalCash").GetComponent<TextMesh>().font);
+		TextMesh gold = UI.Get("sc_shop").Find("gold").GetComponent<TextMesh>();
+		Assert.Same(builtIn, gold.font);
+		Assert.Equal(UI.spacify(SaveObject.Get<Progress>().golds), gold.text);
 
 		LocalizationManager.CurrentLanguage = "English";
-		page.Hide();
-		page.Show();
-		Engine.Step();
-		Assert.Null(label.GetComponent<TextMesh>());
-		Assert.Null(label.GetComponent<TextWidthLimiter>());
-		Assert.Same(label.GetComponent<MeshFilter>(), tk.meshFilter);
-		Assert.Equal("Магазин", tk.text);
+		Assert.Null(name.GetComponent<TextMesh>());
+		Assert.Null(name.GetComponent<TextWidthLimiter>());
+		Assert.Same(name.GetComponent<MeshFilter>(), name.GetComponent<tk2dTextMesh>().meshFilter);
+		ShopTests.Tap("bt_play");
+		Assert.True(RunKit.PlayUntilShop());
+		Assert.Null(UI.Get("sc_debrief").Find("fieldTotalCash").GetComponent<TextMesh>());
+	}
+
+	[Fact]
+	public void ANewPlayersRingShowsTheDragHintMovingWithTheMobileTermUntilTheFirstLaunch()
+	{
+		Engine.Reset();
+		RunKit.Start();
+		Transform hint = UI.Get("SlidePointer", true), hand = hint.Find("hand");
+		Assert.True(hint.gameObject.activeSelf);
+		Assert.Equal("tuto tap and drag", hint.Find("text").GetComponent<tk2dTextMesh>().text);
+		Assert.True(RunKit.StepUntil(() => hand.localPosition.x < -150, 60));
+		Assert.True(RunKit.StepUntil(() => hand.localPosition.y > 40, 60));
+		Assert.True(RunKit.StepUntil(() => hand.localPosition.x > -1, 60));
+
+		RunKit.Launch();
+		Assert.False(hint.gameObject.activeSelf);
 	}
 
 	[Fact]
