@@ -61,7 +61,8 @@ public class FakeCollider : MonoBehaviour {
 		List<FakeCollider> now = GetCollisionList ();
 		List<FakeCollider> before = touching;
 		touching = now;
-		foreach (FakeCollider c in now)
+		// A copy: an owner that is pooled by the touch clears the list (OnDisable).
+		foreach (FakeCollider c in now.ToArray ())
 			if (!before.Contains (c))
 				Touch (c);
 	}
