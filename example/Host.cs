@@ -279,6 +279,7 @@ public static class Host
         bool stuck;
         int burst;
         string special;
+        bool barrelPieces;
         bool onBoss;
         int rift;
 
@@ -339,6 +340,9 @@ public static class Host
                     say("  " + state);
                 }
                 special = state;
+                bool barrel = GameObject.Find("BarrelSingleGoldenPart(Clone)") != null;
+                if (barrel && !barrelPieces) say("  a bonus barrel shoots the hero on and breaks into its pieces");
+                barrelPieces = barrel;
                 // The story's end: the portal's first opening pauses until a tap; the rift; the last boss.
                 if (PuppetMaster.gameState == GameState.Paused)
                 {

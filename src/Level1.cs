@@ -41,7 +41,8 @@ public class Level1 : BasicLevel
         // The special gummies: a try every min to max of special spawn distance (33 a frame out of
         // doors, so 3300 is 100 frames), the chance of a try, the height above the ground from low to
         // high (0 is on the ground). The cash and explosive ones come as often as in the rift; a hot pepper is
-        // tried every 3000 to 6000 and a honey pot every 4000 to 8000, one try in two spawning.
+        // tried every 3000 to 6000 and a honey pot every 4000 to 8000, one try in two spawning; a bonus
+        // barrel (100 to 600 high) every 2000 to 4000, three tries in five spawning.
         specialSpawns = new SpecialSpawner[]
         {
             new SpecialSpawner("enemies/01_base/cashFlying", new Vector2(SpawnStats.cashFlyer.minSpawn, SpawnStats.cashFlyer.maxSpawn), new Vector2(225, 1500), SpawnStats.cashFlyer.percentSpawn, 0, -1, "bonus"),
@@ -50,6 +51,7 @@ public class Level1 : BasicLevel
             new SpecialSpawner("enemies/01_base/explosiveWalker", new Vector2(SpawnStats.explosiveWalker.minSpawn, SpawnStats.explosiveWalker.maxSpawn), new Vector2(), SpawnStats.explosiveWalker.percentSpawn, 0, -1, "spdBoost"),
             new SpecialSpawner("enemies/HotPepper", new Vector2(3000, 6000), new Vector2(), 0.5f, 0, -1, "miniGame1"),
             new SpecialSpawner("enemies/HoneyPot", new Vector2(4000, 8000), new Vector2(0, 400), 0.5f, 0, -1, "soRare"),
+            new SpecialSpawner("enemies/BarrelForBonus", new Vector2(2000, 4000), new Vector2(100, 600), 0.6f, 0, -1, "spdBoost"),
         };
         // Asset 0 is "Doors/DoorBomb", 1 "Doors/DoorCash", 2 "Doors/DoorChestPiece"
         // (CakePartManager.assetLookup): each door holds a cash bag, the first shows all three.

@@ -41,7 +41,7 @@ public class LevelContentTests {
 		RunKit.Start();
 		var states = new HashSet<string>();
 		var specials = new HashSet<SpecialEnemyType>();
-		for (int run = 0; run < 10 && states.Count < 2; run++) {
+		for (int run = 0; run < 20 && states.Count < 2; run++) {
 			int shops = RunKit.player.shopsSeen;
 			Assert.True(RunKit.StepUntil(() => {
 				RunKit.player.Look();
@@ -53,6 +53,23 @@ public class LevelContentTests {
 		}
 		Assert.Equal(new[] { "MainCharStateInfiniteStomp", "MainCharStateNyan" }, states.OrderBy(s => s));
 		Assert.Superset(new HashSet<SpecialEnemyType> { SpecialEnemyType.cash, SpecialEnemyType.airCash, SpecialEnemyType.explosive, SpecialEnemyType.airExplosive }, specials);
+	}
+
+	[Fact]
+	public void TheLevelsBonusBarrelsComeInARunAndTheHeroWhoGetsInBreaksOneIntoItsPieces() {
+		Engine.Reset();
+		MainChar hero = RunKit.Launched(true);
+		BarrelBonus barrel = null;
+		Assert.True(RunKit.StepUntil(() => (barrel = Object.FindObjectOfType<BarrelBonus>()) != null));
+		// The hero gets in: he is shot on, and the barrel breaks into two plain pieces and a golden one.
+		float speed = GameHelper.instance.generalSpeed;
+		barrel.transform.position = hero.transform.position;
+		Engine.Step();
+		Assert.False(barrel.gameObject.activeSelf);
+		Assert.True(GameHelper.instance.generalSpeed > speed + 30);
+		var pieces = Object.FindObjectsOfType<BonusLeftovers>().Select(p => p.name).OrderBy(n => n);
+		Assert.Equal(new[] { "BarrelSingleGoldenPart(Clone)", "BarrelSinglePart(Clone)", "BarrelSinglePart(Clone)" }, pieces);
+		Assert.Empty(Engine.exceptions);
 	}
 
 	[Fact]
