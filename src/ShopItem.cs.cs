@@ -508,6 +508,7 @@ public class ShopItem : MonoBehaviour {
         }
         MissionMaster2.Check("buffedOut");
         if (stat == "aerodynamics") MissionMaster2.Call("unlockAerodynamism");
+        if (stat == "chestLevel") Master.caller.Call("updateUpgradeChest");
         // The glitch shop's items are those its unlock makes available.
         if (availableVariable == "glitchUnlocked") MissionMaster2.Call("boughtGlitch");
 

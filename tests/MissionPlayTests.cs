@@ -145,6 +145,7 @@ public class MissionPlayTests {
 			typeof(Progress).GetField(stat).SetValue(prog, (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)10);
 		}
 		prog.opponent2 = prog.opponent3 = prog.opponent4 = prog.opponent5 = 5;
+		prog.chestLevel = ShopStats.chestCosts.Length;
 		prog.bounciness = 9;
 		ShopTests.InShop();
 		prog.golds = 50000;

@@ -79,6 +79,36 @@ public class ShopTests {
 	}
 
 	[Fact]
+	public void TheChestIsBoughtLevelByLevelItsSecondLevelOpensThePinataButtonAndItsLevelsOpenTheirMissions() {
+		Engine.Reset();
+		Progress prog = InShop();
+		PinataGetButton pinata = UI.Get<PinataGetButton>("bt_pinata");
+		Assert.True(pinata.notEnoughContent.activeSelf);
+		prog.golds = 1000000;
+		Tap("chestLevel");
+		// Each level at its price, up to the chest's last row of cash prizes; the pinata opens at level 2.
+		for (int level = 0; level < ShopStats.chestCash.Length - 1; level++) {
+			Assert.Equal(UI.spacify(ShopStats.chestCosts[level]), Text("shopItemExtension/price"));
+			Tap("buyButton");
+			Assert.Equal(level + 1, (int)prog.chestLevel);
+			Assert.Equal(level < 1, pinata.notEnoughContent.activeSelf);
+			Assert.Equal(level >= 1, pinata.normalContent.activeSelf);
+		}
+		long gold = prog.golds;
+		Tap("buyButton");
+		Assert.Equal(ShopStats.chestCash.Length - 1, (int)prog.chestLevel);
+		Assert.Equal(gold, (long)prog.golds);
+
+		// A mission done in the next run makes room, and the missions page brings in one the chest opens.
+		Tap("bt_play");
+		RunKit.Launch();
+		MissionMaster2.Increment("robbearGroundKilled", 12f);
+		Assert.True(RunKit.PlayUntilShop());
+		Assert.Equal("distanceUnhurt0", MissionPicker2.GetSlot(2).mission.id);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void NothingIsBoughtAtTheMaximumOrWhileLockedAndAfterAKnockOutOnlyTheNextOpponent() {
 		Engine.Reset();
 		Progress prog = SaveObject.Get<Progress>();
