@@ -70,6 +70,11 @@ public static class Host
             gummy.specialEffect = kind;
             gummy.isFlying = path.EndsWith("Flying");
         }
+        // The level's general items push the debrief event they are named after.
+        foreach (var e in new[] { SpecialEvent.RatingUnlock, SpecialEvent.RatingUnlock2, SpecialEvent.ThisIsRecipe, SpecialEvent.UnlockGlitchShopPoint04, SpecialEvent.Unlock2038 })
+        {
+            ((GameObject)Resources.Load("levelEvents/" + e)).GetComponent<UnlockSomethingLevelEvent>().eventToPush = e;
+        }
         var hi = ((GameObject)Resources.Load("Backgrounds/HiDistanceField")).GetComponent<HiDistance>();
         hi.newRecordgo = hi.transform.Find("newRecord").gameObject;
         hi.distance = hi.transform.Find("distance").GetComponent<tk2dTextMesh>();
@@ -283,6 +288,11 @@ public static class Host
         bool onBoss;
         int rift;
 
+        /// <summary>The debrief's plain pop-ups, each closed by its button.</summary>
+        static readonly (string, string)[] popUps = {
+            ("sc_recipesPiecePopUp", "Recipe piece pop-up: a new rift"), ("pop_rateMe", "Rating pop-up"), ("pop_rateMe2", "Second rating pop-up"),
+            ("pop_restoredRecipeBook", "Recipe book pop-up"), ("pop_glitchShopUnlocked", "Glitch shop pop-up"), ("pop_timeTravelUnlocked", "Time travel pop-up") };
+
         public Player(Action<string> say)
         {
             this.say = say;
@@ -376,10 +386,13 @@ public static class Host
                 say("  the cactus tutorial, closed");
                 UI.Get("pop_tutoCactus").Find("bt_close").GetComponent<UIButton>().Select();
             }
-            if (Shown("sc_recipesPiecePopUp"))
+            foreach (var (page, seen) in popUps)
             {
-                say("Recipe piece pop-up: a new rift");
-                UI.Get("sc_recipesPiecePopUp").Find("bt_close").GetComponent<UIButton>().Select();
+                if ((hero == null || hero.finished2) && Shown(page))
+                {
+                    say(seen);
+                    UI.Get(page).Find("bt_close").GetComponent<UIButton>().Select();
+                }
             }
             if (Appeared("comicStrip_end1"))
             {

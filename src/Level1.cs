@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The default level: doors come further apart at every step (the
-/// distance bar of DistanceLine spans door to door), the level items sit within the first three doors,
+/// distance bar of DistanceLine spans door to door), the level items sit within the first three doors
+/// and the debrief's unlocks (UnlockSomethingLevelEvent, named after their event) between the later ones,
 /// each step's gummies pay a little more and come with more flyers and cops (walker health and
 /// cake share are not read, so they are left at 0), and every step has a cash bag in its
 /// door, the first also a bomb and a chest piece (CakePartManager reads doorAssets per step).
@@ -31,6 +32,14 @@ public class Level1 : BasicLevel
         for (int i = 0; i < items.Length; i++)
         {
             events.Add(new LevelEvent(items[i], i < 4 ? 3000 * (i + 1) : 18000 + 2000 * (i - 4), i + 2));
+        }
+        // The debrief's unlocks, ids 15 to 19: the rating flow at 550 and 1250 m, the recipe book at
+        // 2150 m, the glitch shop at 3250 m and time travel at 3900 m, before the last door.
+        string[] unlocks = { "RatingUnlock", "RatingUnlock2", "ThisIsRecipe", "UnlockGlitchShopPoint04", "Unlock2038" };
+        float[] unlockAt = { 55000, 125000, 215000, 325000, 390000 };
+        for (int i = 0; i < unlocks.Length; i++)
+        {
+            events.Add(new LevelEvent(unlocks[i], unlockAt[i], 15 + i));
         }
         events.Sort((a, b) => a.time.CompareTo(b.time));
         SpawnInfos = new SpawnInfoVO[10];

@@ -47,8 +47,9 @@ public class RunTests {
 		Assert.True(RunKit.StepUntil(() => hero.finished2));
 		Assert.Equal(0, GameHelper.instance.generalSpeed);
 		Assert.True(RunKit.StepUntil(() => {
-			if (UI.GetPage("pop_forDebrief").isShown) UI.GetButton("bt_close", true).Select();
-			return UI.GetPage("sc_missionsInDebrief1").isShown;
+			if (UI.GetPage("sc_missionsInDebrief1").isShown) return true;
+			RunKit.player.Look();
+			return false;
 		}, 300));
 		Assert.DoesNotContain(Engine.logs, l => l.StartsWith("Error"));
 	}
