@@ -12,15 +12,16 @@ using UnityEngine;
 public class Level1 : BasicLevel
 {
     /// <summary>
-    /// Force needed to break the door of each step, and the cash it pays.
+    /// Force needed to break the door of each step (balance: 30, 35, then 40), and the cash it pays.
     /// </summary>
-    public static float[] doorForce = { 30, 45, 60, 80, 100, 125, 150, 180, 210, 250 };
+    public static float[] doorForce = { 30, 35, 40, 40, 40, 40, 40, 40, 40, 40 };
     public static float[] doorMoney = { 100, 250, 500, 1000, 2000, 4000, 8000, 16000, 32000, 64000 };
 
     protected override void setTimeline()
     {
         events = new List<LevelEvent>();
-        float[] doors = { 15000, 40000, 80000, 130000, 200000, 280000, 370000, 470000, 580000, 700000 };
+        // Balance: the doors at 150, 400, 700, 1050, 1450, 1900, 2400, 2950, 3550 and 4200 m.
+        float[] doors = { 15000, 40000, 70000, 105000, 145000, 190000, 240000, 295000, 355000, 420000 };
         for (int i = 0; i < doors.Length; i++)
         {
             events.Add(new LevelEvent("door", doors[i]));
@@ -71,9 +72,9 @@ public class Level1 : BasicLevel
                 ? new DoorAsset[] { new DoorAsset(1, new Vector2(0.2f, 0.2f), new Vector2(0.4f, 0.8f)), new DoorAsset(0, new Vector2(0.4f, 0.2f), new Vector2(0.6f, 0.8f)), new DoorAsset(2, new Vector2(0.6f, 0.2f), new Vector2(0.8f, 0.8f)) }
                 : new DoorAsset[] { new DoorAsset(1, new Vector2(0.2f, 0.2f), new Vector2(0.8f, 0.8f)) };
         }
-        // The level's end, past the last door: the bag at 7200 m, then the portal it opens at 7400 m.
-        events.Add(new LevelEvent("Bag", 720000));
-        events.Add(new LevelEvent("Portal", 740000));
+        // The level's end, right past the last door: the bag at 4220 m, then the portal it opens at 4240 m.
+        events.Add(new LevelEvent("Bag", 422000));
+        events.Add(new LevelEvent("Portal", 424000));
         totalTime = 0;
     }
 }

@@ -2,59 +2,67 @@ using UnityEngine;
 using Xunit;
 
 public class RiftTests {
-	// A save far along: the shop's upgrades at their top and a launch power past it (the level's
-	// end is 7200 m away), the last boss hurt in earlier attempts. The player plays with taps.
+	// A save at the shop's top: every upgrade and the chest at their last level, the level's items met,
+	// no New Game+; the last boss hurt in earlier attempts. The player plays with taps.
 	static bool Play(System.Func<bool> until, int frames) {
 		return RunKit.StepUntil(() => { if (until()) return true; RunKit.player.Look(); return false; }, frames);
 	}
 
 	[Fact]
-	public void FromTheStartTheBagOpensThePortalTheRiftEndsAtTheLastBossAndBeatingItPlaysTheEnd() {
+	public void FromTheShopsTopTheBagOpensThePortalTheUnlocksOnTheWayComeTheRiftEndsAtTheLastBossAndBeatingItPlaysTheEnd() {
 		Engine.Reset();
 		Progress prog = SaveObject.Get<Progress>();
 		prog.firstLaunch = false;
-		prog.strength = prog.bounciness = prog.maxStomp = 10;
-		prog.launchPower = 500;
+		foreach (string upgrade in new[] { "bounciness", "maxStomp", "oil", "extractor", "launchPower", "copControl", "cakecarver", "pickpocket", "speedometer", "bodybuilding", "strength" })
+			typeof(Progress).GetField(upgrade).SetValue(prog, (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)ShopStats.upgradeCosts.Length);
+		prog.chestLevel = ShopStats.chestCosts.Length;
 		prog.lastBossHealth = 400;
-		RunKit.Start();
-		Assert.True(Play(() => prog.reachedBag, 3000));
+		RunKit.Launched(true);
+		var seen = new System.Collections.Generic.List<string>();
+		RunKit.player = new Host.Player(seen.Add);
+		// Run after run until the bag.
+		Assert.True(Play(() => prog.reachedBag, 40000));
 		Assert.True(prog.portalOpen);
 		Assert.Contains("BB3_SFX_Portal_Open", AudioController.played);
 		// The first opening holds the game until the player's next tap.
 		float distance = GameHelper.instance.distance;
 		Engine.Step(5);
 		Assert.Equal(distance, GameHelper.instance.distance);
-		Assert.True(Play(() => GameHelper.instance.riftLevel == 1, 300));
+		Assert.True(Play(() => GameHelper.instance.riftLevel == 1, 30000));
 		Assert.NotEqual(GameState.Paused, PuppetMaster.gameState);
 		Assert.True(MainChar.instance.inRift);
 		Assert.Equal("Environment12(Clone)", GameHelper.instance.environment.name);
 
-		// The rift's end: the last boss stops the hero and takes the hit; the run ends in the rift.
-		Assert.True(Play(() => MainChar.instance.onLastBoss, 5000));
-		Assert.InRange(prog.lastBossHealth, 1, 399);
-		Assert.True(UI.GetPage("bossHealth").isShown);
+		// The run ends in the rift: the new rift's recipe piece, and the next rift that the portal leads to.
+		// The debrief's unlocks met on the way came with their pop-ups, each closed by the player.
 		Assert.True(RunKit.PlayUntilShop());
 		Assert.True(prog.justFinishedRift);
-		// The new rift's recipe piece, and the next rift that the portal leads to.
 		Assert.Equal(1, prog.recipePieces);
 		Assert.Equal(2, (int)prog.rift);
-		// The new rift pulled the overclocked launch power back to the shop's top (ShopItem.ResetOverclocks);
-		// the far-along player has overclocked it again.
-		Assert.Equal(10, (int)prog.launchPower);
-		prog.launchPower = 500;
+		Assert.True(prog.isRatingFlowUnlocked && prog.recipesUnlocked && prog.glitchUnlocked && prog.timeTravelUnlocked);
+		Assert.Subset(new System.Collections.Generic.HashSet<string>(seen), new System.Collections.Generic.HashSet<string> {
+			"Rating pop-up", "Second rating pop-up", "Recipe book pop-up", "Glitch shop pop-up", "Time travel pop-up" });
 
-		// Again, until the hit that beats it: the camera goes to the bag, the debrief plays the end.
-		bool comic = false;
+		// The far-along player (launch power overclocked through New Game+) reaches the rift's end: the
+		// last boss stops the hero and takes the hit, until the hit that beats it; the debrief plays the end.
+		prog.launchPower = 500;
+		Assert.True(Play(() => MainChar.instance.onLastBoss, 8000));
+		Assert.True(prog.lastBossHealth < 400);
+		Assert.True(UI.GetPage("bossHealth").isShown);
 		Assert.True(Play(() => GameHelper.instance != null && GameHelper.instance.isEnding, 12000));
 		Assert.Equal(2, GameHelper.instance.riftLevel);
 		Assert.True(prog.lastBossHealth <= 0);
 		Assert.Contains(SpecialEvent.FinishedGame2, GameMaster.playerStats.specialEvents);
-		int shops = RunKit.player.shopsSeen;
-		Assert.True(RunKit.StepUntil(() => { comic |= UI.GetPage("comicStrip_end1").isShown; RunKit.player.Look(); return RunKit.player.shopsSeen > shops; }, 2000));
+		Assert.True(Play(() => UI.GetPage("comicStrip_end1").isShown, 2000));
 		Assert.Contains("BB3_SFX_Allies_Cheer", AudioController.played);
 		Assert.Contains("BB3_SFX_Chili_Blasting", AudioController.played);
-		Assert.True(comic);
 		Assert.Equal(3, (int)prog.rift);
+
+		// The strip's button leads to the shop, where time travel, unlocked on the way to the bag, opens New Game+.
+		UI.GetButton("bt_comicStripToShop").Select();
+		Assert.True(UI.GetPage("sc_shop").isShown);
+		UI.GetButton("bt_newGamePlus").Select();
+		Assert.True(UI.GetPage("sc_newGamePlus").isShown);
 		Assert.Empty(Engine.exceptions);
 	}
 
