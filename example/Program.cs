@@ -3,9 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// The host's part of the start: the asset table (with the sizes of the art it stands for), the
-/// start component, the player's taps and the frames. It prints what the player sees and ends
-/// after the number of runs given (default 2); a second argument is the player's save folder ("" for a
-/// new player), a third the device's language.
+/// start component, the player's taps and the frames (at most 3 minutes of play a run). It prints
+/// what the player sees and ends after the number of runs given (default 2); a second argument is
+/// the player's save folder ("" for a new player), a third the device's language.
 /// </summary>
 static class Program
 {
@@ -18,7 +18,7 @@ static class Program
         Host.LoadAssets();
         new GameObject("GameStart").AddComponent<GameStart>();
         var player = new Host.Player(Console.WriteLine) { buys = true };
-        for (int frame = 0; frame < 60 * 60 * 20 && player.shopsSeen < runs; frame++)
+        for (int frame = 0; frame < 60 * 60 * 3 * runs && player.shopsSeen < runs; frame++)
         {
             Engine.Step();
             player.Look();
