@@ -140,12 +140,8 @@ public class MissionPlayTests {
 	[Fact]
 	public void BuyingTheLastLevelOfTheShopBuffsOut() {
 		Engine.Reset();
-		Progress prog = SaveObject.Get<Progress>();
-		foreach (string stat in new[] { "bounciness", "maxStomp", "oil", "extractor", "launchPower", "copControl", "cakecarver", "pickpocket", "speedometer", "bodybuilding", "strength" }) {
-			typeof(Progress).GetField(stat).SetValue(prog, (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)10);
-		}
+		Progress prog = RunKit.AtTheShopsTop();
 		prog.opponent2 = prog.opponent3 = prog.opponent4 = prog.opponent5 = 5;
-		prog.chestLevel = ShopStats.chestCosts.Length;
 		prog.bounciness = 9;
 		ShopTests.InShop();
 		prog.golds = 50000;

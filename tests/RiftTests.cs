@@ -11,11 +11,8 @@ public class RiftTests {
 	[Fact]
 	public void FromTheShopsTopTheBagOpensThePortalTheUnlocksOnTheWayComeTheRiftEndsAtTheLastBossAndBeatingItPlaysTheEnd() {
 		Engine.Reset();
-		Progress prog = SaveObject.Get<Progress>();
+		Progress prog = RunKit.AtTheShopsTop();
 		prog.firstLaunch = false;
-		foreach (string upgrade in new[] { "bounciness", "maxStomp", "oil", "extractor", "launchPower", "copControl", "cakecarver", "pickpocket", "speedometer", "bodybuilding", "strength" })
-			typeof(Progress).GetField(upgrade).SetValue(prog, (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)ShopStats.upgradeCosts.Length);
-		prog.chestLevel = ShopStats.chestCosts.Length;
 		prog.lastBossHealth = 400;
 		RunKit.Launched(true);
 		var seen = new System.Collections.Generic.List<string>();

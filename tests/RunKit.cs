@@ -46,6 +46,15 @@ static class RunKit {
 		return done();
 	}
 
+	/// <summary>A save at the shop's top: every upgrade and the chest at their last level; gives the player's progress.</summary>
+	public static Progress AtTheShopsTop() {
+		Progress prog = SaveObject.Get<Progress>();
+		foreach (string upgrade in new[] { "bounciness", "maxStomp", "oil", "extractor", "launchPower", "copControl", "cakecarver", "pickpocket", "speedometer", "bodybuilding", "strength" })
+			typeof(Progress).GetField(upgrade).SetValue(prog, (CodeStage.AntiCheat.ObscuredTypes.ObscuredInt)ShopStats.upgradeCosts.Length);
+		prog.chestLevel = ShopStats.chestCosts.Length;
+		return prog;
+	}
+
 	/// <summary>The player closes the shown page with its close button.</summary>
 	public static void Close(string page) {
 		Xunit.Assert.True(UI.GetPage(page).isShown);
