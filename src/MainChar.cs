@@ -258,11 +258,12 @@ public class MainChar : BasicSimpleEntity
     /// <summary>
     /// Normal ground bounce: the fall is returned at 55% (plus bounciness) and the ground takes 10%
     /// of the speed; under 8 the hero slides, losing 0.5 speed a frame. Inside a door the cake
-    /// does the slowing, not the ground.
+    /// does the slowing, not the ground. Bounciness overclocked past the shop's top level
+    /// (CharacterStats.bouncinessLength) adds nothing here, so the ground gives back less than the fall.
     /// </summary>
     internal void BounceOnGroundNormal()
     {
-        float rebound = calcFinalRebound(-vY * 0.55f, 0);
+        float rebound = Mathf.Min(calcFinalRebound(-vY * 0.55f, 0), -vY * 0.55f * (1f + 0.05f * CharacterStats.bouncinessLength));
         float friction = inDoorMode ? 0f : 1f;
         if (rebound < 8f)
         {

@@ -48,6 +48,20 @@ public class DoorTests {
 	}
 
 	[Fact]
+	public void AnOverclockedBouncyHeroWhoStopsInsideTheDoorStillEndsTheRun() {
+		Engine.Reset();
+		SaveObject.Get<Progress>().bounciness = 110;
+		DoorAhead(1500);
+		MainChar hero = MainChar.instance;
+		hero.y = hero.floorY + 200;
+		GameHelper.instance.generalSpeed = 60;
+		Assert.True(RunKit.StepUntil(() => hero.inDoorMode, 100));
+		GameHelper.instance.generalSpeed = 0;
+		Assert.True(RunKit.StepUntil(() => hero.finished2, 600));
+		Assert.True(hero.y < hero.floorY + 1000);
+	}
+
+	[Fact]
 	public void AWeakHeroSlamsIntoTheDoorAndIsStuck() {
 		Engine.Reset();
 		DoorAhead(500);
