@@ -82,6 +82,15 @@ public class PowerUpTests {
 		Assert.True(hero.vY > 0);
 		Assert.Equal(0, hero.groundHeightMod);
 		Assert.Equal(hero.originalRadius, hero.col.radius);
+		// Its goal goes with it: the next cactus counts each stomp once.
+		Engine.Step();
+		Assert.Null(Object.FindObjectOfType<EnemyStompGoal>());
+		RunKit.LandOn("enemies/HotPepper");
+		Assert.True(RunKit.StepUntil(() => {
+			if (hero.y > hero.floorY + hero.groundHeightMod + 1) hero.OnTap();
+			return MainCharStateInfiniteStomp.curNumStomp > 0;
+		}, 370));
+		Assert.Equal(1, MainCharStateInfiniteStomp.curNumStomp);
 		Assert.Empty(Engine.exceptions);
 	}
 
