@@ -114,7 +114,7 @@ public static class Host
             card.cashCore = card.transform.Find("core/cash").gameObject;
             card.candyShardsCore = card.transform.Find("core/shards").gameObject;
             card.consumableCore = card.transform.Find("core/condumable").gameObject;
-            card.discountText = card.transform.Find("percent/text").GetComponent<tk2dTextMesh>();
+            card.discountText = card.transform.Find("core/discount/percent/text").GetComponent<tk2dTextMesh>();
             card.cardBG = card.transform.Find("core/bg").GetComponent<tk2dSprite>();
             card.colors = new[] { new Color(0, 0, 1), new Color(1, 0.4f, 0.7f), new Color(1, 0.5f, 0), new Color(0, 1, 0) };
         }

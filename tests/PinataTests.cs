@@ -108,6 +108,10 @@ public class PinataTests {
 		int drawn = FPI.inst.loto.prevPrizes.Count(p => p >= 0.5f && p < 0.9f);
 		Assert.True(drawn > 0);
 		Assert.Equal(drawn, cards.Count(c => c.transform.Find("core/discount").gameObject.activeSelf));
+		// Once the rare ones have shaken and flipped, only the discount cards show a percent.
+		Engine.Step(60);
+		Assert.True(drawn < cards.Length);
+		Assert.All(cards, c => Assert.Equal(c.transform.Find("core/discount").gameObject.activeSelf, c.discountText.gameObject.activeInHierarchy));
 		var discounts = SaveObject.Get<Progress>().discounts;
 		Assert.Equal(drawn, discounts.Values.Sum(l => l.Count));
 		var sold = UI.Get("sc_shop").GetComponentsInChildren<ShopItem>(true).Where(i => i.isAvailable && !i.isMaxLevel).Select(i => i.stat);
