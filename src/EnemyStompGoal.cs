@@ -20,8 +20,7 @@ public class EnemyStompGoal : BasicSimpleEntity
 
     void OnStomp()
     {
-        var state = MainChar.instance.currentState as MainCharStateInfiniteStomp;
-        if (state == null)
+        if (state == null || MainChar.instance.currentState != state)
         {
             return;
         }
