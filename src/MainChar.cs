@@ -263,7 +263,8 @@ public class MainChar : BasicSimpleEntity
     /// </summary>
     internal void BounceOnGroundNormal()
     {
-        float rebound = Mathf.Min(calcFinalRebound(-vY * 0.55f, 0), -vY * 0.55f * (1f + 0.05f * CharacterStats.bouncinessLength));
+        float bounce = -vY * 0.55f;
+        float rebound = Mathf.Min(calcFinalRebound(bounce, 0), bounce * (1f + 0.05f * CharacterStats.bouncinessLength));
         float friction = inDoorMode ? 0f : 1f;
         if (rebound < 8f)
         {
