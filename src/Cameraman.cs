@@ -237,10 +237,10 @@ public class Cameraman : Base {
 	private Transform _followX;
 	
 	/// <summary>
-	/// Setting followX restarts the catch-up unless finished2. toFollow acts only on change, and
-	/// null drops the follow update.
+	/// Setting followX restarts the catch-up unless finished2 or there is nothing to follow.
+	/// toFollow acts only on change, and null drops the follow update.
 	/// </summary>
-	public Transform followX{get{return _followX;}set{_followX=value;if(MainChar.instance.finished2){return;}beginToFollow();}}
+	public Transform followX{get{return _followX;}set{_followX=value;if(MainChar.instance.finished2||toFollow==null){return;}beginToFollow();}}
 	public Transform toFollow{get{return _toFollow;}set{if(value!=_toFollow){
 				if(MainChar.instance.finished2){
 					return;
