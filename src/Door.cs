@@ -89,8 +89,8 @@ public class Door : Base {
 		if(GameHelper.instance == null)
 			return;
 
-		// Above the maximum normal speed the door is moved back by the excess, so it never scrolls
-		// faster than the maximum.
+		// Above the maximum normal speed the level container scrolls only at that maximum, so the
+		// door is moved on by the excess and still comes at the hero's full speed.
 		if(GameHelper.instance.generalSpeed * GameHelper.timeTimeScale > GameHelper.maxNormalSpeed && !GameHelper.instance.scrollSlow) {
 			float diff = GameHelper.maxNormalSpeed - GameHelper.instance.generalSpeed * GameHelper.timeTimeScale;
 			transform.Translate(diff, 0f, 0f);
@@ -262,6 +262,9 @@ public class Door : Base {
 		atMid = false;
 		exited = false;
 		finished = false;
+		doNotBlock = false;
+		alreadyTween = false;
+		toClamp = 200;
 		particleCollider.gameObject.SetActive(true);
 		particleCollider.localPosition = particleColliderPos;
 

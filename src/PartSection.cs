@@ -240,6 +240,7 @@ public class PartSection
     {
 
         CakePartManager.currentManager.graphics.RemoveSection(y,x);
+        positions.Clear();
         loaded = false;
           
     }

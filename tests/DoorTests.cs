@@ -48,6 +48,61 @@ public class DoorTests {
 	}
 
 	[Fact]
+	public void ADoorBackFromItsPoolHoldsTheCameraForAHeroWhoCannotBreakIt() {
+		Engine.Reset();
+		Door door = DoorAhead(1500);
+		MainChar hero = MainChar.instance;
+		GameHelper.instance.generalSpeed = 60;
+		Assert.True(RunKit.StepUntil(() => !door.gameObject.activeSelf, 600));
+
+		// The same door comes again, as the later steps' door does, too strong for the hero.
+		GameObject again = Puppet.instantiate("Doors/Door1", hero.transform.position + new Vector3(1500, 0, 0));
+		again.transform.parent = GameHelper.instance.levelContainer;
+		Assert.Same(door.gameObject, again);
+		door.forceToHave = 1000;
+		GameHelper.instance.generalSpeed = 20;
+		Assert.True(RunKit.StepUntil(() => Cameraman.inst.maxX == door.transform.position.x - 200, 100));
+	}
+
+	[Fact]
+	public void ACakeCellLoadedAgainCostsEachOfItsBlocksOnce() {
+		Engine.Reset();
+		Door door = DoorAhead(1500);
+		MainChar hero = MainChar.instance;
+		CakePartManager cake = CakePartManager.currentManager;
+		Assert.True(RunKit.StepUntil(() => door.transform.position.x - hero.x < 600, 300));
+		GameHelper.instance.generalSpeed = 0;
+		// A cell of the cake's top row, in the camera's view: visited by a blast before the hero comes
+		// in, it unloads once no longer visited, and loads again at the next visit.
+		Vector2 at = cake.transform.position + new Vector3(50, 960, 0);
+		cake.VerifyDistanceSections(at, 10);
+		PartSection cell = null;
+		foreach (PartSection s in cake.allParts) if (s.loaded) cell = s;
+		Engine.Step(5);
+		Assert.False(cell.loaded);
+		cake.VerifyDistanceSections(at, 10);
+		Assert.True(cell.loaded);
+
+		// The hero carving it loses speedRemovedPerBlock for each block broken.
+		hero.inDoorMode = true;
+		hero.generalSpeed = 1000;
+		cake.touchChar = true;
+		int blocks = Blocks(cake);
+		cake.VerifyDistanceSections(at, 100);
+		int broken = blocks - Blocks(cake);
+		Assert.True(broken > 0);
+		Assert.Equal(1000 - broken * Mathf.Max(0.05f, cake.speedRemovedPerBlock), hero.generalSpeed, 2);
+	}
+
+	/// <summary>The blocks left in the door's save: a cell keeps one bit a block (-1: all 56).</summary>
+	static int Blocks(CakePartManager cake) {
+		int n = 0;
+		foreach (long[] row in SaveObject.Get<Progress>().doors[cake.currentStep])
+			foreach (long bits in row) n += bits == -1 ? 56 : System.Numerics.BitOperations.PopCount((ulong)bits);
+		return n;
+	}
+
+	[Fact]
 	public void AnOverclockedBouncyHeroWhoStopsInsideTheDoorStillEndsTheRun() {
 		Engine.Reset();
 		SaveObject.Get<Progress>().bounciness = 110;
