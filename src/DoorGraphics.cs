@@ -103,16 +103,15 @@ public class DoorGraphics : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The slot is pushed back even when null, so a null can end up in the pool.
+	/// An empty slot pushes nothing, so no null ends up in the pool.
 	/// </summary>
 	public void RemoveSection(int x, int y) {
 
 		if (pool == null)
 			pool = new Stack<VectorLine>();
 
-		pool.Push(sections[x, y]);
-
 		if(sections[x, y] != null) {
+			pool.Push(sections[x, y]);
 			sections[x, y].points2 = new List<Vector2>();
 			sections[x, y].Draw();
 			sections[x, y] = null;
