@@ -988,7 +988,7 @@ public class GameHelper
         var inDoorMode = MainChar.instance.inDoorMode;
         GameObject.Destroy(MainChar.instance.gameObject);
         CycleChar();
-        GameMaster.sessionStats.currentChar = prog.characters[SaveObject.Get<ConfigureStats>().currentChar];
+        GameMaster.sessionStats.currentChar = prog.characters[currentChar];
         var temp = ((GameObject)GameObject.Instantiate(Resources.Load(GameMaster.sessionStats.currentChar))).transform;
         temp.position = position;
         MainChar.instance.NewCharCalled();
