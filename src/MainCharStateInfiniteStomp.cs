@@ -157,6 +157,7 @@ public class MainCharStateInfiniteStomp : MainCharState
 			MainCharState.pup.CancelWaitToDo("putGroundHeightBack");
 			MainCharState.pup.CancelWaitToDo("decreasePrior");
 			MainCharState.pup.CancelWaitToDo("sound2");
+			MainCharState.pup.SetUpdate(null, "updateBalloon");
 			MainCharState.myChar.infiniteStomp = false;
 			MainCharState.pup.CancelTween("slipAnim");
 			// A default Quaternion is (0,0,0,0), not identity; Unity treats it as no rotation when
@@ -194,6 +195,7 @@ public class MainCharStateInfiniteStomp : MainCharState
 			MainCharState.myChar.transform.rotation = Quaternion.Euler (0, 0, -10);
 			if (balloonFlated) {
 				balloonFlated.GetComponent<Pooled> ().Pool ();
+				balloonFlated = null;
 			}
 			Puppet.instantiate("enemies/99_misc/BigSmackExplosion", MainCharState.myChar.transform.position + new Vector3(0,0,-10));
 			GameHelper.instance.shaker.Shock(0.3f, new Vector2(25, 25), 16, 0.1f);
