@@ -11,6 +11,8 @@ public class ChiliBomb : Fairy {
 
 	protected override void OnInstantiate () {
 		base.OnInstantiate ();
+		spdX = 0;
+		returning = false;
 		pup.Listen ("useBomb", OnUseBomb);
 		// Answers the "isThereAChiliHere" echo with true whenever this chili is listening.
 		GameMaster.caller.ListenEcho("isThereAChiliHere", Yes);

@@ -160,6 +160,12 @@ public class PowerUpTests {
 		Assert.True(((Vector2)(chili.transform.position - hero.transform.position)).magnitude <= 90);
 		Assert.Equal(GameState.launching, PuppetMaster.gameState);
 		Assert.True(RunKit.StepUntil(() => UI.GetPage("comicStrip_end1").isShown, 300));
+		// The same chili, spawned and used again, flies to the hero again.
+		hero.SpawnMyAllies();
+		Assert.Same(chili, Object.FindObjectOfType<ChiliBomb>());
+		hero.tryChili();
+		Assert.True(RunKit.StepUntil(() => !chili.gameObject.activeSelf, 600));
+		Assert.True(((Vector2)(chili.transform.position - hero.transform.position)).magnitude <= 90);
 		Assert.Empty(Engine.exceptions);
 	}
 
