@@ -93,8 +93,8 @@ public class Shaker : MonoBehaviour {
         punch *= (1+valorPunch*0.5f);
         if (punch == Vector2.zero)
             punch = new Vector2(5, 0);
-        // Indexes come from Count. The list is cleared only when every slot is zero, so indexes
-        // stay stable while any tween is live.
+        // Indexes come from Count. The list is cleared only when every slot is zero and no tween
+        // is live, so indexes stay stable while any tween is live.
         int ind = shockValues.Count;
         if (ind == 0)
         {
@@ -106,10 +106,11 @@ public class Shaker : MonoBehaviour {
         // Vibrato is doubled and strength is 75% of the punch. Randomness * 900 is capped at 100:
         // 0.1 gives 90.
         Tweener tween = DOTween.Shake(() => (Vector3)shockValues[ind], x => setTransformPos(x, ind), time, punch * 0.75f, vibrato*2, Mathf.Min(100, randomness * 900), true);
+        liveTweens++;
         pup.Tween("punch" + ind, tween);
-        // On kill the slot is zeroed. Once all slots are zero, the update stops and the list is
-        // reset.
-        tween.OnKill(() => ComebackFinished(ind));
+        // On kill the slot is zeroed. Once all slots are zero and no tween is live, the update
+        // stops and the list is reset.
+        tween.OnKill(() => { liveTweens--; ComebackFinished(ind); });
         
     }
 
@@ -125,6 +126,7 @@ public class Shaker : MonoBehaviour {
     }
 
     List<Vector2> shockValues = new List<Vector2>();
+    int liveTweens;
     /// <summary>
     /// Offsets are summed and z is kept.
     /// </summary>
@@ -161,8 +163,8 @@ public class Shaker : MonoBehaviour {
                 break;
             }
         }
-        // j ends at -1 only when every slot is zero.
-        if (j == -1)
+        // j ends at -1 only when every slot is zero; a tween not yet started still holds a zero.
+        if (j == -1 && liveTweens == 0)
         {
             pup.SetUpdate(null, "updateShake");
             shockValues.Clear();
@@ -196,6 +198,7 @@ public class Shaker : MonoBehaviour {
         if (shake == Vector2.zero)
             shake = new Vector2(5, 5);
         ourTween = DOTween.Shake(() => (Vector3)shockValues[ind], x => setTransformPos(x, ind), time, shake, vibrato, randomness, true);
+        liveTweens++;
         pup.Tween("shake", ourTween);
         if (infinite)
         {
@@ -204,6 +207,7 @@ public class Shaker : MonoBehaviour {
         // Kill cancels the "shake" key and clears slot 0.
         ourTween.OnKill(() =>
         {
+            liveTweens--;
             pup.CancelTween("shake");
             ComebackFinished(ind);
         });

@@ -21,12 +21,19 @@ public class EffectTests {
 		Engine.Step(60);
 		Assert.True(container.transform.localPosition.magnitude < 0.01f);
 
-		// A shock made in the frame before another (6 frames long) ends throws nothing, and the next
-		// shakes.
+		// A shock made in the frame before another (6 frames long) ends throws nothing and still
+		// shakes once the other has ended, and the next shakes.
 		shaker.Shock(0.1f, new Vector2(40, 20), 10, 0.1f);
 		Engine.Step(5);
 		shaker.Shock(0.3f, new Vector2(40, 20), 10, 0.1f);
-		Engine.Step(30);
+		Engine.Step(3);
+		most = 0;
+		for (int i = 0; i < 12; i++) {
+			Engine.Step();
+			most = Mathf.Max(most, container.transform.localPosition.magnitude);
+		}
+		Assert.True(most > 10);
+		Engine.Step(15);
 		shaker.Shock(0.3f, new Vector2(40, 20), 10, 0.1f);
 		most = 0;
 		for (int i = 0; i < 18; i++) {
