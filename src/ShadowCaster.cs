@@ -19,7 +19,8 @@ public class ShadowCaster : MonoBehaviour
     /// </summary>
     void Awake()
     {
-        // Quality below 3 disables the caster, and enable and OnEnable keep it off.
+        // Quality below 3 disables the caster and hides its shadow, and enable and OnEnable keep it
+        // off.
         if (GameMaster.settings.quality < 3) enabled = false;
         color = new Color();
         shadowSprt = Pooled.instantiate(ShadowOriginal).GetComponent<tk2dSprite>();
@@ -28,6 +29,7 @@ public class ShadowCaster : MonoBehaviour
         scl = shadowSprt.scale;
         shadowSprt.scale *= scale;
         rend = shadowSprt.GetComponent<Renderer>();
+        if (!enabled) rend.enabled = false;
         tr = shadowSprt.transform;
         mytr = transform;
         tr.parent = null;

@@ -55,6 +55,10 @@ public class SceneryTests {
 		Engine.Step(60);
 		Assert.False(hero.GetComponent<ShadowCaster>().enabled);
 		Assert.All(Object.FindObjectsOfType<ShadowCaster>(), c => Assert.False(c.enabled));
+		// Nor is a shadow left showing.
+		var shadows = System.Array.FindAll(Object.FindObjectsOfType<tk2dSprite>(), s => s.name.StartsWith("Shadow"));
+		Assert.NotEmpty(shadows);
+		Assert.All(shadows, s => Assert.False(s.GetComponent<Renderer>().enabled));
 	}
 
 	[Fact]
