@@ -9,13 +9,14 @@ public class ScaleDownParticle : BaseParticle
     public override void begin()
     {
         base.begin();
+        int delay = scaleDownAfterXFrames;
         if (scaleDownAfterXFrames != 0)
         {
-            // Multiplies the delay by a random 0.5–1 and stores the result back in the field.
-            scaleDownAfterXFrames = (int)((float)scaleDownAfterXFrames * Random.Range(0.5f, 1f));
+            // Multiplies the delay by a random 0.5–1, leaving the field as it was for the next use.
+            delay = (int)((float)scaleDownAfterXFrames * Random.Range(0.5f, 1f));
         }
         // The instance ID in the key keeps each particle's wait and update distinct.
-        pup.WaitToDo(startScaleDown, scaleDownAfterXFrames, "particlesScaleDown" + gameObject.GetInstanceID());
+        pup.WaitToDo(startScaleDown, delay, "particlesScaleDown" + gameObject.GetInstanceID());
         scaleGoingDown = 1;
     }
 

@@ -139,10 +139,16 @@ public class ExplosionTests {
 		Assert.True(RunKit.StepUntil(() => part.localScale.x < 1, 11));
 		Assert.True(RunKit.StepUntil(() => !burst.gameObject.activeSelf, 21));
 
-		// Spawned again, it starts whole from its place in the burst.
-		GameHelper.instance.spawnParticles(hero, "fx/parts");
-		Assert.True(burst.gameObject.activeSelf);
-		Assert.Equal(1, part.localScale.x);
-		Assert.Equal(hero.transform.position, part.position);
+		// Spawned again and again, it starts whole from its place in the burst and still waits 10
+		// to 20 frames before it shrinks.
+		for (int i = 0; i < 3; i++) {
+			GameHelper.instance.spawnParticles(hero, "fx/parts");
+			Assert.True(burst.gameObject.activeSelf);
+			Assert.Equal(1, part.localScale.x);
+			Assert.Equal(hero.transform.position, part.position);
+			Engine.Step(9);
+			Assert.Equal(1, part.localScale.x);
+			Assert.True(RunKit.StepUntil(() => !burst.gameObject.activeSelf, 32));
+		}
 	}
 }
