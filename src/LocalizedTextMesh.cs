@@ -129,7 +129,7 @@ public class LocalizedTextMesh:  MonoBehaviour
         // The tk2d materials are kept so UnFallbackToDynamicFontCoroutine can put them back.
         lastMaterial = renderers.materials;
         Material[] mats = new Material[1];
-        
+        mats[0] = BuiltinFont.material;
         renderers.materials = mats;
 
         tk2dTextMesh otm = GetComponent<tk2dTextMesh>();

@@ -74,6 +74,7 @@ public class UITests
 		Font builtIn = Resources.GetBuiltinResource<Font>("Arial.ttf");
 		GameObject name = UI.Get("opponentName", true).gameObject;
 		Assert.Same(builtIn, name.GetComponent<TextMesh>().font);
+		Assert.Same(builtIn.material, name.GetComponent<MeshRenderer>().materials[0]);
 		Assert.Null(name.GetComponent<MeshFilter>());
 		// The name follows its tk2d text and breaks at a space within the tk2d wrap width.
 		Assert.Contains("\n", name.GetComponent<TextMesh>().text);

@@ -51,7 +51,10 @@ namespace UnityEngine
     {
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format) { this.width = width; this.height = height; }
     }
-    public sealed class Font : Object { }
+    public sealed class Font : Object
+    {
+        public Material material { get; } = new Material();
+    }
 
     public sealed class Material : Object
     {
