@@ -80,6 +80,6 @@ public class DisplayItems : MonoBehaviour {
 		return string.Empty;
 	}
 	public void ShowLastBoss () {
-		this.UpdateMe(new List<int>(5));
+		this.UpdateMe(new List<int> { 5 });
 	}
 }
