@@ -10,7 +10,7 @@ public class Loto {
 	/// Base table: x encodes the prize and y is its base draw weight. x below 0.5 is money (x*10
 	/// coins), 0.5 to 0.9 is a discount fraction, 0.99 is a shard, and values of 1 or more are
 	/// LotoRewards ids. The reweighting in GetPrizeAndIncrementOthers reads base weights here by
-	/// index, so entries appended later need an index within this list.
+	/// index, so AddItemInLoto appends an entry to both tables.
 	/// </summary>
 	public static List<Vector2> bonusPercentAppear = new List<Vector2>{
 		new Vector2(.1f, 28),
@@ -29,6 +29,7 @@ public class Loto {
 		// Seeding first keeps the new entry from being the only one in an empty table.
 		initializeBonusPercents();
 		FPI.bonusPercentAppear.Add(bonusEntry);
+		bonusPercentAppear.Add(bonusEntry);
 	}
 		
 	public Vector2[] GetXPrizes(int numPrizes) {
