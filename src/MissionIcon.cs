@@ -66,6 +66,11 @@ public class MissionIcon : MonoBehaviour
 		this.missionSlot.caller.CancelListen("UpdateProgress", this.UpdateProgress);
 	}
 
+	private void OnDestroy()
+	{
+		Master.caller.CancelListen("showMissionIcons", ShowMe);
+	}
+
 	public void UpdateAllInfo()
 	{
 		int num = this.allMyParts.Length;
