@@ -48,6 +48,7 @@ public class ShopItem : MonoBehaviour {
     public ProxyForMoneyShop myProxy2;
     public int opponentNum = -1;
     string baseSpriteDefinition;
+    Action updateFromTuto;
 
     public bool overclockable;
 
@@ -63,7 +64,7 @@ public class ShopItem : MonoBehaviour {
         prog = SaveObject.Get<Progress>();
         Master.caller.Listen("SaveUpdated", UpdateLinkToSaveObject);
         Master.caller.Listen("shopUpdated", UpdateMe);
-        Master.caller.Listen("shopUpdatedFromTuto", () => { UpdateMe(true); });
+        Master.caller.Listen("shopUpdatedFromTuto", updateFromTuto = () => { UpdateMe(true); });
         Master.caller.ListenEcho("checkCanBeBought", canBeBoughtCallback);
         // Listens per parent too, so one shop tab can be asked whether anything in it is
         // affordable.
@@ -542,9 +543,16 @@ public class ShopItem : MonoBehaviour {
     }
 
     void OnDestroy() {
+        Master.caller.CancelListen("SaveUpdated", UpdateLinkToSaveObject);
         Master.caller.CancelListen("shopUpdated", UpdateMe);
+        Master.caller.CancelListen("shopUpdatedFromTuto", updateFromTuto);
         Master.caller.CancelListenEcho("checkCanBeBought", canBeBoughtCallback);
+        Master.caller.CancelListenEcho("checkCanBeBought" + transform.parent.name, canBeBoughtCallback);
+        Master.caller.CancelListenEcho("checkCanBeBought" + transform.parent.name + "New", isNewCalback);
         Master.caller.CancelListenEcho<ShopItem>("getAvailableDiscounts", canBeDiscountedCallback);
+        Master.caller.CancelListenEcho<Vector2>("checkBoughtAdvancement", OnCheckBought);
+        Master.caller.CancelListen("NewRift", ResetOverclocks);
+        Master.caller.CancelListenEcho("MustResetOverclock", MustIReset);
     }
 
 	/// <summary>
