@@ -466,14 +466,14 @@ public class ShopItem : MonoBehaviour {
             ratio = SaveObject.Get<Progress>().curOpponentHealth / CharacterStats.opponentHealth;
         }
         
+        if (canOverclock) SaveObject.Get<Progress>().overclockPrice++;
+
 		// The level is written back to Progress straight away; the cost is charged after this,
 		// based on the already-computed cost.
 		levelInfo.SetValue(SaveObject.Get<Progress>(), ++level);
         if (curOpponentChanged) {
             SaveObject.Get<Progress>().curOpponentHealth = CharacterStats.opponentHealth * ratio;
         }
-
-        if (canOverclock) SaveObject.Get<Progress>().overclockPrice++;
 
 		if (consumable && SaveObject.Get<Progress>().popTarts > 0)
 			SaveObject.Get<Progress>().popTarts--;
