@@ -20,7 +20,7 @@ public class BonusLeftovers : BasicSimpleEntity {
 			Awake();
 		}
 		tr.localPosition=initPos;
-		vR=Random.Range(2,3);
+		vR=Random.Range(2f,3f);
 		vX=GameHelper.instance.generalSpeed+7f;
 		vY=MainChar.instance.vY+3f;
 	}
