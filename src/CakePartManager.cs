@@ -249,7 +249,7 @@ public class CakePartManager:MonoBehaviour
                 // happens once.
                 prog.newRift = false;
             }
-        }else if(numSteps.y != prog.doors[currentStep].Length||numSteps.x != prog.doors[currentStep][0].Length)
+        }else if(numSteps.x != prog.doors[currentStep].Length||numSteps.y != prog.doors[currentStep][0].Length)
         {
             // Resizes a saved door whose grid no longer matches the renderer, keeping existing
             // cells and filling new ones with -1.
