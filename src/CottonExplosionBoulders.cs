@@ -39,6 +39,8 @@ public class CottonExplosionBoulders : BasicSimpleEntity {
 		// Velocity reflects off the normal and keeps 75%. The boulder is then set 60 units out
 		// along the normal; an up of (0,1) sets y to col.y+60 and keeps x.
 		v = Vector2.Reflect (v, up) * .75f;
+		vX = v.x;
+		vY = v.y;
 		transform.position = new Vector3 (
 			Mathf.Lerp (col.x + up.x * 60, transform.position.x, Mathf.Abs (up.y)),
 			Mathf.Lerp (col.y + up.y * 60, transform.position.y, Mathf.Abs (up.x)),
