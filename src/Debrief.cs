@@ -744,6 +744,7 @@ public class Debrief {
 		// front by 100.
 		if(bestDistanceSymb != null) MainChar.instance.DestroyBestDist();
 		GameObject gob = Puppet.instantiate("Backgrounds/HiDistanceField", MainChar.instance.transform.position + new Vector3(0,800,-100));
+		bestDistanceSymb = gob;
 		gob.transform.parent = GameHelper.instance.levelContainer;
 		gob.GetComponent<HiDistance>().ShowNewRecord();
 	}

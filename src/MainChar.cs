@@ -653,7 +653,7 @@ public class MainChar : BasicSimpleEntity
 
     public void DestroyBestDist()
     {
-        var old = GameObject.Find("HiDistanceField");
+        var old = GameObject.Find("HiDistanceField(Clone)");
         if (old != null)
         {
             Destroy(old);
