@@ -240,7 +240,7 @@ public class BGPane : MonoBehaviour {
 	//add a panel to the left or the right, and give it a position according to limits
 	//randomly from the pool.
 	void ShowNewPanel(bool right){
-		int pos=(int)(Random.value*bgPool.Count);
+		int pos=Mathf.Min((int)(Random.value*bgPool.Count),bgPool.Count-1);
 		Transform rend=bgPool[pos];
 		placePanel(rend,right);
 		if(right){
