@@ -33,6 +33,8 @@ public class HookVisual : MonoBehaviour
         toHook = target;
         if (onGround)
             hookModif = new Vector3(0, 70, 0);
+        else
+            hookModif = Vector3.zero;
         hook.localPosition = Vector3.zero;
         lerpPercent = 0;
         // lerpPercent runs from 0 to 1 in 0.15s, extending the hook from here to the target.
@@ -47,7 +49,7 @@ public class HookVisual : MonoBehaviour
     {
         Vector3 ourPos = transform.position;
         // The lerp is done in Vector2, so z is lost and then forced to -50.
-        Vector3 toHookPos = Vector2.Lerp(ourPos, toHook.position, lerpPercent);
+        Vector3 toHookPos = Vector2.Lerp(ourPos, toHook.position + hookModif, lerpPercent);
         toHookPos.z = -50; ;
         hook.position = toHookPos;
         Debug.DrawLine(toHookPos, ourPos, Color.red);

@@ -211,10 +211,11 @@ public class PowerUpTests {
 		Assert.IsType<MainCharStateHook>(hero.currentState);
 		Assert.True(gummy.hooked);
 		Engine.Step(9);
-		// The hook has reached the gummy and the rope spans the gap (its art is 50 wide).
+		// The hook has reached the gummy, 70 above it on the ground, and the rope spans the gap (its
+		// art is 50 wide).
 		Transform hook = rope.transform.Find("hook");
-		Assert.Equal((Vector2)gummy.transform.position, (Vector2)hook.position);
-		float gap = ((Vector2)(gummy.transform.position - rope.transform.position)).magnitude;
+		Assert.Equal((Vector2)(gummy.transform.position + new Vector3(0, 70, 0)), (Vector2)hook.position);
+		float gap = ((Vector2)(hook.position - rope.transform.position)).magnitude;
 		Assert.Equal(gap / 50, rope.transform.Find("rope").localScale.x, 2);
 
 		// The hero is pulled onto it and lands on it: the hook ends.
