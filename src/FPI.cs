@@ -254,7 +254,7 @@ public class FPI : MonoBehaviour {
 		}
 		Destroy (g);
 		prog.ngp++;
-		prog.recipePieces = Mathf.CeilToInt ((int)prog.recipePieces / 2);
+		prog.recipePieces = Mathf.CeilToInt ((int)prog.recipePieces / 2f);
 		prog.golds = CharacterStats.startingMoney (prog.startingCashLevel);
 		prog.candyDustThisGame = 0;
 		UI.GetPage ("pop_confirmNewGamePlus").Hide (false, false);

@@ -410,9 +410,8 @@ public class NewGamePlusShop : UIPage
     {
       UI.GetPage("pop_confirmNewGamePlus").Show();
       UI.GetButton("bt_confirmNewGamePlus", true).SetInvoke(itm => ConfirmAndNewGamePlus());
-      // The integer division rounds down before CeilToInt sees it, e.g. 7 pieces keep 3 and 4 are
-      // shown as lost.
-      int amountToStay = Mathf.CeilToInt((int)SaveObject.Get<Progress>().recipePieces / 2);
+      // Half the pieces stay, rounded up: 7 pieces keep 4 and 3 are shown as lost.
+      int amountToStay = Mathf.CeilToInt((int)SaveObject.Get<Progress>().recipePieces / 2f);
       int amountToRemove = SaveObject.Get<Progress>().recipePieces - amountToStay;
       UI.Get<tk2dTextMesh>("numToLosePieces").text = amountToRemove.ToString();
     }

@@ -40,13 +40,13 @@ public class NewGamePlusTests {
 		Assert.True(page.Find("bt_yesNewGamePlus/stage2").gameObject.activeSelf);
 
 		tap("bt_yesNewGamePlus");
-		Assert.Equal("4", UI.Get<tk2dTextMesh>("numToLosePieces").text);
+		Assert.Equal("3", UI.Get<tk2dTextMesh>("numToLosePieces").text);
 		ShopTests.Tap("bt_confirmNewGamePlus");
 		Assert.Equal(1, prog.ngp);
 		Assert.Equal(2, prog.tokenMultiplierLevel);
 		Assert.Equal(1, prog.cashMultFromNewGameLevel);
 		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("achiev_17_title").state);
-		Assert.Equal(3, prog.recipePieces);
+		Assert.Equal(4, prog.recipePieces);
 		Assert.Equal(0L, (long)prog.golds);
 		Assert.False(page.gameObject.activeSelf);
 
