@@ -240,8 +240,8 @@ public class GooglePlayCloudSave
     {
         try
         {
-            // Cleared before the status check so a failed read still frees the next request; read
-            // errors only log.
+            // Cleared before the status check so a failed read still frees the next request; a read
+            // error is logged and reported as a failure.
             busy = false;
             if (status == SavedGameRequestStatus.Success)
             {
@@ -252,6 +252,7 @@ public class GooglePlayCloudSave
             {
                 /* handle error */
                 Debug.LogWarning("Error reading game: " + status);
+                FailCallback();
             }
         }
         catch (Exception ex)
