@@ -94,12 +94,11 @@ public class DoorTests {
 		Assert.Equal(1000 - broken * Mathf.Max(0.05f, cake.speedRemovedPerBlock), hero.generalSpeed, 2);
 	}
 
-	/// <summary>The blocks left in the door's save: a cell keeps one bit a block (-1: all 56).</summary>
+	/// <summary>The blocks left in the door: each cell's share of its 56 blocks.</summary>
 	static int Blocks(CakePartManager cake) {
-		int n = 0;
-		foreach (long[] row in SaveObject.Get<Progress>().doors[cake.currentStep])
-			foreach (long bits in row) n += bits == -1 ? 56 : System.Numerics.BitOperations.PopCount((ulong)bits);
-		return n;
+		float n = 0;
+		foreach (PartSection cell in cake.allParts) n += cell.percent * 56;
+		return Mathf.RoundToInt(n);
 	}
 
 	[Fact]
