@@ -19,11 +19,11 @@ public class PinataCard : UIButton
 		// the "OpenAllCards" broadcast so one pick can reveal the rest.
 		if (this.isMissionReward)
 		{
-			Master.caller.Listen("rewardReceived", new Action(this.OnRewardReceived));
+			Master.caller.Listen("rewardReceived", this.OnRewardReceived);
 		}
 		else
 		{
-			Master.caller.Listen("OpenAllCards", new Action(this.OnOpenAllCards));
+			Master.caller.Listen("OpenAllCards", this.OnOpenAllCards);
 			Debug.Log("PinataCard Awake2 去掉折扣卡上面的yousave英文");
 			this.discountCore.transform.parent.Find("discount/Rebates/youSave").localScale = Vector3.zero;
 			this.discountCore.transform.parent.Find("discount/Rebates/youSave").gameObject.SetActive(false);
@@ -36,7 +36,7 @@ public class PinataCard : UIButton
 	/// </summary>
 	private void OnDisable()
 	{
-		Master.caller.CancelListen("rewardReceived", new Action(this.OnRewardReceived));
+		Master.caller.CancelListen("rewardReceived", this.OnRewardReceived);
 	}
 
 	private void OnRewardReceived()
@@ -54,7 +54,7 @@ public class PinataCard : UIButton
 		this.alreadyOPenedOnAllCards = true;
 		// A random delay of 5 to 19 (integer Random.Range excludes the upper bound) staggers the
 		// cards so they do not all flip on the same tick.
-		PuppetMaster.WaitToDo(new Action(this.OnSelectOnAllCards), UnityEngine.Random.Range(5, 20), null, GameState.undefined, 0, UpdatePhase.simulation);
+		PuppetMaster.WaitToDo(this.OnSelectOnAllCards, UnityEngine.Random.Range(5, 20), null, GameState.undefined, 0, UpdatePhase.simulation);
 	}
 
 	private void OnSelectOnAllCards()
@@ -100,7 +100,7 @@ public class PinataCard : UIButton
 		this.alreadyOPenedOnAllCards = false;
 		// Answering true to "pinataCard?" marks this card as still unopened; OnSelect withdraws
 		// it.
-		Master.caller.ListenEcho("pinataCard?", new Func<bool>(this.OnCheckPinataCard));
+		Master.caller.ListenEcho("pinataCard?", this.OnCheckPinataCard);
 		Transform transform = base.transform.FindChild("core/back");
 		transform.localPosition = new Vector3(0f, 0f, 1f);
 		string text = this.item.transform.parent.name;
@@ -198,7 +198,7 @@ public class PinataCard : UIButton
 			base.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
 		}
 		this.Begin();
-		Master.caller.ListenEcho("pinataCard?", new Func<bool>(this.OnCheckPinataCard));
+		Master.caller.ListenEcho("pinataCard?", this.OnCheckPinataCard);
 	}
 
 	private void OnSelect()
@@ -249,7 +249,7 @@ public class PinataCard : UIButton
 		// checking whether any card remains.
 		base.GetComponent<Collider2D>().enabled = false;
 		base.available = false;
-		Master.caller.CancelListenEcho("pinataCard?", new Func<bool>(this.OnCheckPinataCard));
+		Master.caller.CancelListenEcho("pinataCard?", this.OnCheckPinataCard);
 		this.ShowNextIfNothingLeft();
 	}
 
@@ -258,7 +258,7 @@ public class PinataCard : UIButton
 		if (!this.CheckIfSomePinataCardLeft())
 		{
 			// When no card answers "pinataCard?", the continue button appears after a wait of 30.
-			PuppetMaster.WaitToDo(new Action(this.ShowFinshPinataButton), 30, null, GameState.undefined, 0, UpdatePhase.simulation);
+			PuppetMaster.WaitToDo(this.ShowFinshPinataButton, 30, null, GameState.undefined, 0, UpdatePhase.simulation);
 		}
 	}
 
@@ -442,8 +442,8 @@ public class PinataCard : UIButton
 		}, 26, null, GameState.undefined, 0, UpdatePhase.simulation);
 		// An overridden card opens itself after 3 and is removed after 55, or 100 when rare to
 		// leave time for the shake.
-		PuppetMaster.WaitToDo(new Action(this.OnSelect), 3, null, GameState.undefined, 0, UpdatePhase.simulation);
-		PuppetMaster.WaitToDo(new Action(this.Finish), (!this.isRare) ? 55 : 100, null, GameState.undefined, 0, UpdatePhase.simulation);
+		PuppetMaster.WaitToDo(this.OnSelect, 3, null, GameState.undefined, 0, UpdatePhase.simulation);
+		PuppetMaster.WaitToDo(this.Finish, (!this.isRare) ? 55 : 100, null, GameState.undefined, 0, UpdatePhase.simulation);
 		this.overriden = true;
 	}
 
@@ -495,7 +495,7 @@ public class PinataCard : UIButton
 			base.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
 		}
 		this.Begin();
-		Master.caller.ListenEcho("pinataCard?", new Func<bool>(this.OnCheckPinataCard));
+		Master.caller.ListenEcho("pinataCard?", this.OnCheckPinataCard);
 	}
 
 	internal void ShowGetShard()
@@ -523,7 +523,7 @@ public class PinataCard : UIButton
 			base.transform.localScale = new Vector3(0.75f, 0.75f, 0.75f);
 		}
 		this.Begin();
-		Master.caller.ListenEcho("pinataCard?", new Func<bool>(this.OnCheckPinataCard));
+		Master.caller.ListenEcho("pinataCard?", this.OnCheckPinataCard);
 		this.discountText.transform.parent.gameObject.SetActive(false);
 		this.discountText.transform.parent.gameObject.SetActive(false);
 		this.cardBG.SetSprite("ui_card_large_full_purple");

@@ -10,8 +10,8 @@ public class PinataGetButton : UIButton
 		base.Awake2();
 		// The countdown comes in through the "UpdatePinataTime" broadcast; a chest upgrade
 		// reapplies the OnEnable layout.
-		Master.caller.Listen<float>("UpdatePinataTime", new Action<float>(this.OnPinataUpdate));
-		Master.caller.Listen("updateUpgradeChest", new Action(this.OnEnable));
+		Master.caller.Listen<float>("UpdatePinataTime", this.OnPinataUpdate);
+		Master.caller.Listen("updateUpgradeChest", this.OnEnable);
 		this.readyClip.SetActive(false);
 		this.notReadyClip.SetActive(true);
 		// These contents are moved to the button's parent, so hiding the button leaves them shown.
