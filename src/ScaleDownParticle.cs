@@ -13,7 +13,7 @@ public class ScaleDownParticle : BaseParticle
         if (scaleDownAfterXFrames != 0)
         {
             // Multiplies the delay by a random 0.5–1, leaving the field as it was for the next use.
-            delay = (int)((float)scaleDownAfterXFrames * Random.Range(0.5f, 1f));
+            delay = (int)(scaleDownAfterXFrames * Random.Range(0.5f, 1f));
         }
         // The instance ID in the key keeps each particle's wait and update distinct.
         pup.WaitToDo(startScaleDown, delay, "particlesScaleDown" + gameObject.GetInstanceID());

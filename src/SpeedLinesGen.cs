@@ -15,8 +15,8 @@ public class SpeedLinesGen : Base
     /// </summary>
     void OnNoGrav()
     {
-        ((MonoBehaviour)pup).enabled = false;
-        ((MonoBehaviour)this).enabled = false;
+        pup.enabled = false;
+        this.enabled = false;
     }
 
     void Update()
