@@ -75,13 +75,13 @@ public class PinataCard : UIButton
 		this.candyShardsCore.SetActive(false);
 		this.currentCore = this.discountCore;
 		this.currentCore.SetActive(true);
-		tk2dTextMesh component = this.currentCore.transform.FindChild("Rebates/rebateParent/rebatePrice").GetComponent<tk2dTextMesh>();
+		tk2dTextMesh rebateText = this.currentCore.transform.FindChild("Rebates/rebateParent/rebatePrice").GetComponent<tk2dTextMesh>();
 		// The rebate shows the amount saved, fullPrice minus neededMoney; for example 1000 and 750
 		// give 250.
-		component.text = UI.spacify(item.fullPrice - item.neededMoney);
+		rebateText.text = UI.spacify(item.fullPrice - item.neededMoney);
 		Debug.Log("into kd add component.text = " + UI.spacify(item.fullPrice - item.neededMoney));
-		component.Commit();
-		component.GetComponentInParent<CenterMe>().UpdateMe();
+		rebateText.Commit();
+		rebateText.GetComponentInParent<CenterMe>().UpdateMe();
 		this.item = item;
 		this.UpdateMe();
 		// prize is a fraction: 0.3 shows "-30%"; the leading spaces push the text clear of art to
@@ -101,16 +101,16 @@ public class PinataCard : UIButton
 		// Answering true to "pinataCard?" marks this card as still unopened; OnSelect withdraws
 		// it.
 		Master.caller.ListenEcho("pinataCard?", this.OnCheckPinataCard);
-		Transform transform = base.transform.FindChild("core/back");
-		transform.localPosition = new Vector3(0f, 0f, 1f);
-		string text = this.item.transform.parent.name;
+		Transform back = base.transform.FindChild("core/back");
+		back.localPosition = new Vector3(0f, 0f, 1f);
+		string shopName = this.item.transform.parent.name;
 		this.locoCardTitleText = this.currentCore.transform.FindChild("title").GetComponent<I2.Loc.Localize>();
 		if (this.currentCore.transform.FindChild("description"))
 		{
 			this.locoCardDescriptionText = this.currentCore.transform.FindChild("description").GetComponent<I2.Loc.Localize>();
 		}
-		tk2dTextMesh component = this.currentCore.transform.FindChild("title").GetComponent<tk2dTextMesh>();
-		tk2dSprite tk2dSprite = this.cardBG;
+		tk2dTextMesh title = this.currentCore.transform.FindChild("title").GetComponent<tk2dTextMesh>();
+		tk2dSprite outerCardBG = this.cardBG;
 		// For discount cards the red sprite goes on the outer background, and cardBG is swapped to
 		// the core's "frontBG" so the shop colour below lands there; it is restored afterwards.
 		if (this.isDiscount)
@@ -120,34 +120,34 @@ public class PinataCard : UIButton
 		}
 		// The shop is recognised by the name of the item's parent object; an unmatched name leaves
 		// the sprite and title colour unchanged.
-		if (text == "mainShop")
+		if (shopName == "mainShop")
 		{
 			this.cardBG.SetSprite("ui_card_large_full_blue");
-			component.color = this.colors[0];
+			title.color = this.colors[0];
 		}
-		else if (text == "opponentShop")
+		else if (shopName == "opponentShop")
 		{
 			this.cardBG.SetSprite("ui_card_large_full_orange");
-			component.color = this.colors[2];
+			title.color = this.colors[2];
 		}
-		else if (text == "enemyShop")
+		else if (shopName == "enemyShop")
 		{
 			this.cardBG.SetSprite("ui_card_large_full_pink");
-			component.color = this.colors[1];
+			title.color = this.colors[1];
 		}
-		else if (text == "consumableShop")
+		else if (shopName == "consumableShop")
 		{
 			this.cardBG.SetSprite("ui_card_large_full_green");
-			component.color = this.colors[3];
+			title.color = this.colors[3];
 		}
-		else if (text == "sc_BuyWithMoneySection3")
+		else if (shopName == "sc_BuyWithMoneySection3")
 		{
 			this.cardBG.SetSprite("ui_card_large_half_green");
-			component.color = this.colors[3];
+			title.color = this.colors[3];
 		}
 		if (this.isDiscount)
 		{
-			this.cardBG = tk2dSprite;
+			this.cardBG = outerCardBG;
 		}
 		this.locoCardTitleText.SetTerm(this.item.curTitle, null);
 		this.UpdateGraphic();
@@ -172,9 +172,9 @@ public class PinataCard : UIButton
 		// example "shop_gun_red_2" gives "_red_2" and "ui_icon_large_red_2"; with fewer than two
 		// underscores LastIndexOf returns -1 and Substring(-1) throws.
 		string spriteDefinition = this.item.spriteDefinition;
-		int num = spriteDefinition.LastIndexOf('_');
-		num = spriteDefinition.LastIndexOf('_', num - 1);
-		spriteDefinition = spriteDefinition.Substring(num);
+		int suffixStart = spriteDefinition.LastIndexOf('_');
+		suffixStart = spriteDefinition.LastIndexOf('_', suffixStart - 1);
+		spriteDefinition = spriteDefinition.Substring(suffixStart);
 		this.currentCore.transform.FindChild("item").GetComponent<tk2dSprite>().SetSprite("ui_icon_large" + spriteDefinition);
 	}
 
@@ -288,21 +288,21 @@ public class PinataCard : UIButton
 	{
 		AudioController.Play("BB3_SFX_Card_Flips");
 		this.available = false;
-		float num = UnityEngine.Random.Range(0.1f, 0.15f);
-		float num2 = UnityEngine.Random.Range(0.1f, 0.15f);
+		float firstTurnTime = UnityEngine.Random.Range(0.1f, 0.15f);
+		float secondTurnTime = UnityEngine.Random.Range(0.1f, 0.15f);
 		// Restores the content cores that Begin shrank to 0.1.
 		DG.Tweening.ShortcutExtensions.DOScale(base.transform.FindChild("core/discount"), 1f, 0.05f);
 		DG.Tweening.ShortcutExtensions.DOScale(base.transform.FindChild("core/condumable"), 1f, 0.05f);
 		DG.Tweening.ShortcutExtensions.DOScale(base.transform.FindChild("core/cash"), 1f, 0.05f);
 		// Two 90-degree quarter turns make the flip; the face is swapped in OnCardFlipTransition
 		// at the edge-on midpoint, while the core hops up 30 and back down.
-		DG.Tweening.ShortcutExtensions.DORotate(base.transform, new Vector3(0f, 90f, 0f), num, RotateMode.LocalAxisAdd).SetEase(Ease.InQuad).OnComplete(delegate
+		DG.Tweening.ShortcutExtensions.DORotate(base.transform, new Vector3(0f, 90f, 0f), firstTurnTime, RotateMode.LocalAxisAdd).SetEase(Ease.InQuad).OnComplete(delegate
 		{
 			this.OnCardFlipTransition();
 		});
-		DG.Tweening.ShortcutExtensions.DORotate(base.transform, new Vector3(0f, 90f, 0f), num2, RotateMode.LocalAxisAdd).SetEase(Ease.OutQuad).SetDelay(num);
-		DG.Tweening.ShortcutExtensions.DOLocalMoveY(base.transform.FindChild("core"), 30f, num, false).SetEase(Ease.OutQuad);
-		DG.Tweening.ShortcutExtensions.DOLocalMoveY(base.transform.FindChild("core"), 0f, num2, false).SetEase(Ease.InQuad).SetDelay(num);
+		DG.Tweening.ShortcutExtensions.DORotate(base.transform, new Vector3(0f, 90f, 0f), secondTurnTime, RotateMode.LocalAxisAdd).SetEase(Ease.OutQuad).SetDelay(firstTurnTime);
+		DG.Tweening.ShortcutExtensions.DOLocalMoveY(base.transform.FindChild("core"), 30f, firstTurnTime, false).SetEase(Ease.OutQuad);
+		DG.Tweening.ShortcutExtensions.DOLocalMoveY(base.transform.FindChild("core"), 0f, secondTurnTime, false).SetEase(Ease.InQuad).SetDelay(firstTurnTime);
 		if (this.isRare)
 		{
 			AudioController.Play("BB3_SFX_Card_Flip_Celebration_03");
@@ -473,21 +473,21 @@ public class PinataCard : UIButton
 		this.currentCore.SetActive(true);
 		this.discountText.transform.parent.gameObject.SetActive(false);
 		int[] cashValues = ShopStats.chestCash[(int)SaveObject.Get<Progress>().chestLevel];
-		string[] array = ShopStats.chestGraph[(int)SaveObject.Get<Progress>().chestLevel];
+		string[] cardSprites = ShopStats.chestGraph[(int)SaveObject.Get<Progress>().chestLevel];
 		// Cash is the table value for the chest level times moneyMultWithNewGame, worked out in
 		// long; for example 500 times 2 gives 1000.
-		long num2 = cashValues[Mathf.Clamp(p, 0, cashValues.Length - 1)] * (long)FPI.moneyMultWithNewGame;
-		string text = array[Mathf.Clamp(p, 0, array.Length - 1)];
+		long cash = cashValues[Mathf.Clamp(p, 0, cashValues.Length - 1)] * (long)FPI.moneyMultWithNewGame;
+		string cardSprite = cardSprites[Mathf.Clamp(p, 0, cardSprites.Length - 1)];
 		Progress progress = SaveObject.Get<Progress>();
 		// Gold is credited as soon as the card is set up, before it is flipped.
-		progress.golds += num2;
-		SaveObject.Get<KongStats>().earn += num2;
-		SaveObject.Get<KongStats>().earn2 += num2;
-		this.currentCore.transform.FindChild("discountSpr/discountText").GetComponent<tk2dTextMesh>().text = UI.spacify(num2);
+		progress.golds += cash;
+		SaveObject.Get<KongStats>().earn += cash;
+		SaveObject.Get<KongStats>().earn2 += cash;
+		this.currentCore.transform.FindChild("discountSpr/discountText").GetComponent<tk2dTextMesh>().text = UI.spacify(cash);
 		this.currentCore.transform.FindChild("discountSpr/discountText").GetComponent<tk2dTextMesh>().Commit();
 		this.currentCore.transform.FindChild("discountSpr/discountText").GetComponentInParent<CenterMe>().UpdateMe();
 		this.cardBG.SetSprite("ui_card_large_yellow");
-		this.currentCore.transform.FindChild("item").GetComponent<tk2dSprite>().SetSprite(text);
+		this.currentCore.transform.FindChild("item").GetComponent<tk2dSprite>().SetSprite(cardSprite);
 		// Integer Random.Range(0, 2) tilts by 0 or 1 degree only.
 		base.transform.rotation = Quaternion.Euler(0f, 180f, UnityEngine.Random.Range(0, 2));
 		if (Loto.isSuper)
@@ -501,7 +501,7 @@ public class PinataCard : UIButton
 	internal void ShowGetShard()
 	{
 		Debug.Log("into kd add PinataCard ShowGetShard");
-		int num = 25;
+		int dust = 25;
 		this.isShard = true;
 		this.alreadyOPenedOnAllCards = false;
 		base.transform.rotation = default(Quaternion);
@@ -513,8 +513,8 @@ public class PinataCard : UIButton
 		this.currentCore = this.candyShardsCore;
 		this.currentCore.SetActive(true);
 		// Each shard card gives a fixed 25 dust, credited at setup.
-		FPI.inst.addDustThisGame(num);
-		this.currentCore.transform.FindChild("discountSpr/discountText").GetComponent<tk2dTextMesh>().text = UI.spacify(num);
+		FPI.inst.addDustThisGame(dust);
+		this.currentCore.transform.FindChild("discountSpr/discountText").GetComponent<tk2dTextMesh>().text = UI.spacify(dust);
 		this.currentCore.transform.FindChild("discountSpr/discountText").GetComponent<tk2dTextMesh>().Commit();
 		this.currentCore.transform.FindChild("discountSpr/discountText").GetComponentInParent<CenterMe>().UpdateMe();
 		base.transform.rotation = Quaternion.Euler(0f, 180f, UnityEngine.Random.Range(0, 2));
