@@ -220,7 +220,7 @@ public class PinataCard : UIButton
 			AudioController.Play("PercussionStinger_1");
 			// The shake is jumped to its end and played backwards so OnRewind fires CardFlip when
 			// it settles back at the start.
-			DG.Tweening.Tweener tweener = DG.Tweening.ShortcutExtensions.DOShakeRotation(this.transform, 0.9f, new Vector3(0f, 0f, 5f), 20, 90f, true).OnRewind(delegate
+			Tweener tweener = this.transform.DOShakeRotation(0.9f, new Vector3(0f, 0f, 5f), 20, 90f, true).OnRewind(delegate
 			{
 				this.CardFlip();
 			});
@@ -230,7 +230,7 @@ public class PinataCard : UIButton
 			// below act again on the rotation tween.
 			if (!this.overriden)
 			{
-				tweener = DG.Tweening.ShortcutExtensions.DOShakePosition(this.transform, 1f, new Vector3(30f, 30f, 0f), 20, 90f, false, true);
+				tweener = this.transform.DOShakePosition(1f, new Vector3(30f, 30f, 0f), 20, 90f, false, true);
 			}
 			tweener.Goto(1f, false);
 			tweener.PlayBackwards();
@@ -239,7 +239,7 @@ public class PinataCard : UIButton
 			{
 				this.glow.color = new Color(1f, 1f, 1f, 0f);
 			}
-			DOTweenExtensions.DOSpriteColor(this.glow, new Color(1f, 1f, 1f, 1f), 0.9f).SetEase(Ease.InQuad);
+			this.glow.DOSpriteColor(new Color(1f, 1f, 1f, 1f), 0.9f).SetEase(Ease.InQuad);
 		}
 		else
 		{
@@ -291,18 +291,18 @@ public class PinataCard : UIButton
 		float firstTurnTime = UnityEngine.Random.Range(0.1f, 0.15f);
 		float secondTurnTime = UnityEngine.Random.Range(0.1f, 0.15f);
 		// Restores the content cores that Begin shrank to 0.1.
-		DG.Tweening.ShortcutExtensions.DOScale(base.transform.FindChild("core/discount"), 1f, 0.05f);
-		DG.Tweening.ShortcutExtensions.DOScale(base.transform.FindChild("core/condumable"), 1f, 0.05f);
-		DG.Tweening.ShortcutExtensions.DOScale(base.transform.FindChild("core/cash"), 1f, 0.05f);
+		base.transform.FindChild("core/discount").DOScale(1f, 0.05f);
+		base.transform.FindChild("core/condumable").DOScale(1f, 0.05f);
+		base.transform.FindChild("core/cash").DOScale(1f, 0.05f);
 		// Two 90-degree quarter turns make the flip; the face is swapped in OnCardFlipTransition
 		// at the edge-on midpoint, while the core hops up 30 and back down.
-		DG.Tweening.ShortcutExtensions.DORotate(base.transform, new Vector3(0f, 90f, 0f), firstTurnTime, RotateMode.LocalAxisAdd).SetEase(Ease.InQuad).OnComplete(delegate
+		base.transform.DORotate(new Vector3(0f, 90f, 0f), firstTurnTime, RotateMode.LocalAxisAdd).SetEase(Ease.InQuad).OnComplete(delegate
 		{
 			this.OnCardFlipTransition();
 		});
-		DG.Tweening.ShortcutExtensions.DORotate(base.transform, new Vector3(0f, 90f, 0f), secondTurnTime, RotateMode.LocalAxisAdd).SetEase(Ease.OutQuad).SetDelay(firstTurnTime);
-		DG.Tweening.ShortcutExtensions.DOLocalMoveY(base.transform.FindChild("core"), 30f, firstTurnTime, false).SetEase(Ease.OutQuad);
-		DG.Tweening.ShortcutExtensions.DOLocalMoveY(base.transform.FindChild("core"), 0f, secondTurnTime, false).SetEase(Ease.InQuad).SetDelay(firstTurnTime);
+		base.transform.DORotate(new Vector3(0f, 90f, 0f), secondTurnTime, RotateMode.LocalAxisAdd).SetEase(Ease.OutQuad).SetDelay(firstTurnTime);
+		base.transform.FindChild("core").DOLocalMoveY(30f, firstTurnTime, false).SetEase(Ease.OutQuad);
+		base.transform.FindChild("core").DOLocalMoveY(0f, secondTurnTime, false).SetEase(Ease.InQuad).SetDelay(firstTurnTime);
 		if (this.isRare)
 		{
 			AudioController.Play("BB3_SFX_Card_Flip_Celebration_03");
@@ -310,7 +310,7 @@ public class PinataCard : UIButton
 		}
 		if (this.overriden)
 		{
-			DG.Tweening.ShortcutExtensions.DOScale(base.transform, 1f, 0.25f).SetEase(Ease.OutBack);
+			base.transform.DOScale(1f, 0.25f).SetEase(Ease.OutBack);
 		}
 	}
 
@@ -340,15 +340,15 @@ public class PinataCard : UIButton
 		raysR.enabled = true;
 		glowR.enabled = true;
 		this.rays.transform.rotation = default(Quaternion);
-		DG.Tweening.ShortcutExtensions.DORotate(this.rays.transform, new Vector3(0f, 0f, 120f), 1.1f, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetDelay(0.1f);
+		this.rays.transform.DORotate(new Vector3(0f, 0f, 120f), 1.1f, RotateMode.LocalAxisAdd).SetEase(Ease.Linear).SetDelay(0.1f);
 		this.rays.transform.localScale = new Vector3(0f, 0f, 1f);
-		DG.Tweening.ShortcutExtensions.DOScale(this.rays.transform, 1f, 0.55f).SetEase(Ease.OutQuart);
-		DG.Tweening.ShortcutExtensions.DOScale(this.rays.transform, 0f, 0.55f).SetDelay(0.55f).SetEase(Ease.InQuart);
+		this.rays.transform.DOScale(1f, 0.55f).SetEase(Ease.OutQuart);
+		this.rays.transform.DOScale(0f, 0.55f).SetDelay(0.55f).SetEase(Ease.InQuart);
 		this.glow.color = new Color(1f, 1f, 1f, 0f);
-		DOTweenExtensions.DOSpriteColor(this.glow, new Color(1f, 1f, 1f, 1f), 0.2f).SetEase(Ease.OutQuad);
+		this.glow.DOSpriteColor(new Color(1f, 1f, 1f, 1f), 0.2f).SetEase(Ease.OutQuad);
 		// Rare cards fade the glow to 0.33 and then pulse it forever; others hide glow and rays
 		// when done.
-		DOTweenExtensions.DOSpriteColor(this.glow, new Color(1f, 1f, 1f, (!this.isRare) ? 0f : 0.33f), 0.75f).SetDelay(0.75f).SetEase(Ease.InQuad).OnComplete(delegate()
+		this.glow.DOSpriteColor(new Color(1f, 1f, 1f, (!this.isRare) ? 0f : 0.33f), 0.75f).SetDelay(0.75f).SetEase(Ease.InQuad).OnComplete(delegate()
 		{
 			if (this.isRare)
 			{
@@ -376,7 +376,7 @@ public class PinataCard : UIButton
 		{
 			return;
 		}
-		DOTweenExtensions.DOSpriteColor(this.glow, new Color(1f, 1f, 1f, 0.25f), 1f).SetEase(Ease.InQuad).OnComplete(delegate()
+		this.glow.DOSpriteColor(new Color(1f, 1f, 1f, 0.25f), 1f).SetEase(Ease.InQuad).OnComplete(delegate()
 		{
 			this.GlowBoucle1();
 		});
@@ -388,7 +388,7 @@ public class PinataCard : UIButton
 		{
 			return;
 		}
-		DOTweenExtensions.DOSpriteColor(this.glow, new Color(1f, 1f, 1f, 0.75f), 0.75f).SetEase(Ease.OutQuad).OnComplete(delegate()
+		this.glow.DOSpriteColor(new Color(1f, 1f, 1f, 0.75f), 0.75f).SetEase(Ease.OutQuad).OnComplete(delegate()
 		{
 			this.GlowBoucle2();
 		});
@@ -403,22 +403,22 @@ public class PinataCard : UIButton
 		// piñata.
 		Vector3 localScale = base.transform.localScale;
 		base.transform.localScale = new Vector3(0.25f, 0.25f, 1f);
-		this.twe1 = DG.Tweening.ShortcutExtensions.DOScale(base.transform, localScale, 0.5f);
+		this.twe1 = base.transform.DOScale(localScale, 0.5f);
 		this.rays.GetComponent<Renderer>().enabled = false;
 		this.glow.GetComponent<Renderer>().enabled = true;
 		this.glow.color = new Color(1f, 1f, 1f, 1f);
-		DOTweenExtensions.DOSpriteColor(this.glow, new Color(1f, 1f, 1f, 0f), 1f).SetDelay(0.55f).SetEase(Ease.OutQuad);
+		this.glow.DOSpriteColor(new Color(1f, 1f, 1f, 0f), 1f).SetDelay(0.55f).SetEase(Ease.OutQuad);
 		// The card can be picked only after a wait of 25, after the grow-in has run.
 		PuppetMaster.WaitToDo(delegate()
 		{
 			this.available = true;
 			this.GetComponent<Collider2D>().enabled = true;
 		}, 25, null, GameState.undefined, 0, UpdatePhase.simulation);
-		this.twe2 = DG.Tweening.ShortcutExtensions.DORotate(base.transform, new Vector3(0f, 180f, UnityEngine.Random.Range(-3f, 3f)), 0.4f, RotateMode.Fast);
+		this.twe2 = base.transform.DORotate(new Vector3(0f, 180f, UnityEngine.Random.Range(-3f, 3f)), 0.4f, RotateMode.Fast);
 		// Cores start shrunk to 0.1 and are restored by CardFlip.
-		DG.Tweening.ShortcutExtensions.DOScale(base.transform.FindChild("core/discount"), 0.1f, 0.01f);
-		DG.Tweening.ShortcutExtensions.DOScale(base.transform.FindChild("core/condumable"), 0.1f, 0.01f);
-		DG.Tweening.ShortcutExtensions.DOScale(base.transform.FindChild("core/cash"), 0.1f, 0.01f);
+		base.transform.FindChild("core/discount").DOScale(0.1f, 0.01f);
+		base.transform.FindChild("core/condumable").DOScale(0.1f, 0.01f);
+		base.transform.FindChild("core/cash").DOScale(0.1f, 0.01f);
 	}
 
 	public void BeginOverride()
@@ -427,7 +427,7 @@ public class PinataCard : UIButton
 		base.transform.localScale = new Vector3(0.5f, 0.5f, 1f);
 		this.twe1.Kill(false);
 		this.twe2.Kill(false);
-		DG.Tweening.ShortcutExtensions.DOScale(base.transform, 0.75f, 0.3f);
+		base.transform.DOScale(0.75f, 0.3f);
 		base.available = false;
 		// These run after Begin's enabling callback at 25, keeping the card unselectable.
 		PuppetMaster.WaitToDo(delegate()
@@ -449,7 +449,7 @@ public class PinataCard : UIButton
 
 	private void Finish()
 	{
-		DG.Tweening.ShortcutExtensions.DOScale(base.transform, 0f, 0.2f).SetEase(Ease.InBack).OnComplete(delegate
+		base.transform.DOScale(0f, 0.2f).SetEase(Ease.InBack).OnComplete(delegate
 		{
 			UnityEngine.Object.Destroy(this.gameObject);
 		});
