@@ -123,14 +123,11 @@ public class PucksCollection : MonoBehaviour
                     // This height is replaced at once by the even split between highest and
                     // lowest.
                     individualPuckHeight = (size.y * 2) + padding;
-                    Vector3 size2 = highest.localPosition;
-                    totalPuckHeight = (size2.y - lowest.localPosition.y);
+                    totalPuckHeight = (highest.localPosition.y - lowest.localPosition.y);
 
                     individualPuckHeight = totalPuckHeight / numPucks;
 
-                    Vector3 tempV;
-                    tempV = highest.localPosition;
-                    float posY = tempV.y;
+                    float posY = highest.localPosition.y;
                     while (i-- > 0)
                     {
                         pucks[i].gameObject.transform.parent = this.gameObject.transform;

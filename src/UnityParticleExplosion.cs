@@ -44,8 +44,7 @@ public class UnityParticleExplosion : UnityParticleController
             // Cleared so a reused instance starts empty.
             while (j-- > 0)
             {
-                ParticleSystem part = parts[j];
-                part.Clear();
+                parts[j].Clear();
             }
         }
         catch
