@@ -78,7 +78,7 @@ public class Loto {
 			if (noDiscount && list[ix].x < 0.9f) continue;
 			// Shards (0.9 < x < 0.99999) are excluded while the player has no candies or candy
 			// dust.
-			if (list[ix].x > 0.9f && list[ix].x < 0.99999f && ((int) SaveObject.Get<Progress>().candiesTotal + (long) (SaveObject.Get<Progress>().candyDust)) <= 0) continue;
+			if (list[ix].x > 0.9f && list[ix].x < 0.99999f && (SaveObject.Get<Progress>().candiesTotal + SaveObject.Get<Progress>().candyDust) <= 0) continue;
 			sum += list[ix].y;
 		}
 		sum = Random.Range(0, sum);
@@ -86,7 +86,7 @@ public class Loto {
 		float curSum = 0;
 		while (ix --> 0) {
 			if (noDiscount && list[ix].x < 0.9f) continue;
-			if (list[ix].x > 0.9f && list[ix].x < 0.99999f && ((int) SaveObject.Get<Progress>().candiesTotal + (long) (SaveObject.Get<Progress>().candyDust)) <= 0) continue;
+			if (list[ix].x > 0.9f && list[ix].x < 0.99999f && (SaveObject.Get<Progress>().candiesTotal + SaveObject.Get<Progress>().candyDust) <= 0) continue;
 			var ret = list[ix];
 			curSum += ret.y;
 			if (curSum >= sum)

@@ -77,10 +77,10 @@ public class NewGamePlusShop : UIPage
     numFreeCandies = FPI.GetAmountOfFreeCandies();
     // Saved levels are clamped at zero so a negative stored level can't show as a negative stripe
     // or hand back tokens when lowered.
-    numCandiesInOverclock = Mathf.Max(0,(int)SaveObject.Get<Progress>().overclockLevel);
-    numCandiesInMoneyMult = Mathf.Max(0,(int)SaveObject.Get<Progress>().cashMultFromNewGameLevel);
-    numCandiesInStartingMoney = Mathf.Max(0, (int)SaveObject.Get<Progress>().startingCashLevel);
-    numCandiesInTokenMult = Mathf.Max(0, (int)SaveObject.Get<Progress>().tokenMultiplierLevel);
+    numCandiesInOverclock = Mathf.Max(0,SaveObject.Get<Progress>().overclockLevel);
+    numCandiesInMoneyMult = Mathf.Max(0,SaveObject.Get<Progress>().cashMultFromNewGameLevel);
+    numCandiesInStartingMoney = Mathf.Max(0, SaveObject.Get<Progress>().startingCashLevel);
+    numCandiesInTokenMult = Mathf.Max(0, SaveObject.Get<Progress>().tokenMultiplierLevel);
     // The spendable pool starts empty every time. It is filled only by AddAvailableCandy as each
     // animated token lands, never directly from numFreeCandies.
     numAvailableCandies = 0;
@@ -100,11 +100,11 @@ public class NewGamePlusShop : UIPage
 
   public void UpdateDust(bool instant = true)
   {
-    transform.FindChild("candidustZone/centerMe1/candyMultiplier").GetComponent<tk2dTextMesh>().text = UI.spacify((int)CharacterStats.currentTokenMultiplier);
+    transform.FindChild("candidustZone/centerMe1/candyMultiplier").GetComponent<tk2dTextMesh>().text = UI.spacify(CharacterStats.currentTokenMultiplier);
     transform.FindChild("candidustZone/CenterMe2/candyBase").GetComponent<tk2dTextMesh>().text = UI.spacify(SaveObject.Get<Progress>().candyDustThisGame);
     // Shown product = dust earned this game times the whole-number multiplier, e.g. 12 dust at x3
     // shows 36.
-    transform.FindChild("candidustZone/CenterMe3/candyProduct").GetComponent<tk2dTextMesh>().text = UI.spacify(SaveObject.Get<Progress>().candyDustThisGame * (int)CharacterStats.currentTokenMultiplier);
+    transform.FindChild("candidustZone/CenterMe3/candyProduct").GetComponent<tk2dTextMesh>().text = UI.spacify(SaveObject.Get<Progress>().candyDustThisGame * CharacterStats.currentTokenMultiplier);
     if (!instant)
     {
       transform.FindChild("candidustZone/CenterMe2/candyBase").localScale = new Vector3(1.5f, 1.5f, 1f);
@@ -411,7 +411,7 @@ public class NewGamePlusShop : UIPage
       UI.GetPage("pop_confirmNewGamePlus").Show();
       UI.GetButton("bt_confirmNewGamePlus", true).SetInvoke(itm => ConfirmAndNewGamePlus());
       // Half the pieces stay, rounded up: 7 pieces keep 4 and 3 are shown as lost.
-      int amountToStay = Mathf.CeilToInt((int)SaveObject.Get<Progress>().recipePieces / 2f);
+      int amountToStay = Mathf.CeilToInt(SaveObject.Get<Progress>().recipePieces / 2f);
       int amountToRemove = SaveObject.Get<Progress>().recipePieces - amountToStay;
       UI.Get<tk2dTextMesh>("numToLosePieces").text = amountToRemove.ToString();
     }
