@@ -65,7 +65,7 @@ public class MissionDisplayFlash : MissionDisplayPart2
 				this.twe.Kill(false);
 			}
 			// Restarts the flash at full opacity and fades it out over 0.25 seconds.
-			this.twe = this.spr.DOSpriteColor(new Color(1f, 1f, 1f, 0f), 0.25f).OnComplete(new TweenCallback(this.CompleteFlash));
+			this.twe = this.spr.DOSpriteColor(new Color(1f, 1f, 1f, 0f), 0.25f).OnComplete(this.CompleteFlash);
 		}
 	}
 

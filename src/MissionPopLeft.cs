@@ -67,7 +67,7 @@ public class MissionPopLeft : MissionDisplayPart2
 					this.twe.Kill(false);
 				}
 				// The number stays for 1 second, then fades over 0.35 seconds and hides.
-				this.twe = this.text.DOSpriteColor(new Color(this.initialColor.r, this.initialColor.g, this.initialColor.b, 0f), 0.35f).SetDelay(1f).OnComplete(new TweenCallback(this.CompleteFlash));
+				this.twe = this.text.DOSpriteColor(new Color(this.initialColor.r, this.initialColor.g, this.initialColor.b, 0f), 0.35f).SetDelay(1f).OnComplete(this.CompleteFlash);
 			}
 		}
 	}
