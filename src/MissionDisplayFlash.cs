@@ -29,34 +29,34 @@ public class MissionDisplayFlash : MissionDisplayPart2
 			this.gameObject.SetActive(false);
 			return;
 		}
-		bool flag = mission2.progress > 0f;
-		if (flag && mission2.type == "aftermath")
+		bool flash = mission2.progress > 0f;
+		if (flash && mission2.type == "aftermath")
 		{
 			// Aftermath flashes when progress rises, distance when it falls, onUpdate at most once
 			// per second, timed only on failure, curSpd never.
-			flag = (this.lastProgress < mission2.progress);
+			flash = (this.lastProgress < mission2.progress);
 			this.lastProgress = mission2.progress;
 		}
-		else if (flag && mission2.type == "distance")
+		else if (flash && mission2.type == "distance")
 		{
-			flag = (this.lastProgress > mission2.progress);
+			flash = (this.lastProgress > mission2.progress);
 			this.lastProgress = mission2.progress;
 		}
-		else if (flag && mission2.type == "onUpdate")
+		else if (flash && mission2.type == "onUpdate")
 		{
             float now = SaveObject.Get<Times>().now;
-			flag = (now - this.lastUpdate > 1f);
+			flash = (now - this.lastUpdate > 1f);
 			this.lastUpdate = now;
         }
-		else if (flag && mission2.type == "timed")
+		else if (flash && mission2.type == "timed")
 		{
-			flag = mission2.failed;
+			flash = mission2.failed;
 		}
-		else if (flag && mission2.type == "curSpd")
+		else if (flash && mission2.type == "curSpd")
 		{
-			flag = false;
+			flash = false;
 		}
-		if (flag)
+		if (flash)
 		{
 			this.gameObject.SetActive(true);
 			this.spr.color = new Color(1f, 1f, 1f, 1f);
