@@ -31,37 +31,37 @@ public class MissionPopLeft : MissionDisplayPart2
             this.gameObject.SetActive(false);
             return;
         }
-		bool flag = mission2.progress > 0f;
+		bool show = mission2.progress > 0f;
 		// Aftermath shows only when progress rises, timed always, onUpdate while active above 1
 		// percent.
-		if (flag && mission2.type == "aftermath")
+		if (show && mission2.type == "aftermath")
 		{
-			flag = (this.lastProgress < mission2.progress);
+			show = (this.lastProgress < mission2.progress);
 			this.lastProgress = mission2.progress;
 		}
 		else if(mission2.type == "timed")
 		{
-			flag = true;
+			show = true;
 		}
         else if(mission2.type == "onUpdate")
         {
-			flag = mission2.progressPercent > .01f && mission2.active;
+			show = mission2.progressPercent > .01f && mission2.active;
         }
-		if (flag)
+		if (show)
 		{
-			int num = Mathf.CeilToInt(mission2.amountLeft);
+			int count = Mathf.CeilToInt(mission2.amountLeft);
             if(mission2.type == "timed")
             {
                 // Timed missions show the whole seconds of their current time instead of the
                 // amount left.
-                num = (int)((TimedMission2)mission2).currentTime;
+                count = (int)((TimedMission2)mission2).currentTime;
             }
 			// Only counts from 1 to 99 are shown.
-			if (num < 100 && num > 0)
+			if (count < 100 && count > 0)
 			{
 				this.gameObject.SetActive(true);
 				this.text.color = this.initialColor;
-				this.text.text = num.ToString();
+				this.text.text = count.ToString();
 				if (this.twe != null)
 				{
 					this.twe.Kill(false);
