@@ -54,10 +54,10 @@ public class MissionIcon : MonoBehaviour
 
 	private void UpdateProgress()
 	{
-		int num = this.allMyParts.Length;
-		while (num-- > 0)
+		int i = this.allMyParts.Length;
+		while (i-- > 0)
 		{
-			this.allMyParts[num].update(this.missionSlot.mission, true);
+			this.allMyParts[i].update(this.missionSlot.mission, true);
 		}
 	}
 
@@ -73,10 +73,10 @@ public class MissionIcon : MonoBehaviour
 
 	public void UpdateAllInfo()
 	{
-		int num = this.allMyParts.Length;
-		while (num-- > 0)
+		int i = this.allMyParts.Length;
+		while (i-- > 0)
 		{
-			this.allMyParts[num].update(this.missionSlot.mission, false);
+			this.allMyParts[i].update(this.missionSlot.mission, false);
 		}
 	}
 }
