@@ -58,17 +58,17 @@ public class PartSection
     {
         get
         {
-            long m = mySection[x];
-            if (m == -1)
+            long bits = mySection[x];
+            if (bits == -1)
             {
                 return 1;
             }
-            if (m == 0)
+            if (bits == 0)
             {
                 return 0;
             }
             // 56 is the number of blocks in SectionPos.
-            return NumberOfSetBits((ulong)m) / 56f;
+            return NumberOfSetBits((ulong)bits) / 56f;
         }
     }
 
@@ -114,12 +114,12 @@ public class PartSection
         bool needsRedraw = false;
         while (i-- > 0)
         {
-            Part vect = positions[i];
+            Part part = positions[i];
             bool crumble = false;
-            if ((vect.position + doorPos - from).sqrMagnitude < radius * radius)
+            if ((part.position + doorPos - from).sqrMagnitude < radius * radius)
             {
                 // Blocks within 5 units of the centre always break, even on chance-based passes.
-                if (chanceToDestroy >= 1 || (vect.position + doorPos - from).sqrMagnitude < 25)
+                if (chanceToDestroy >= 1 || (part.position + doorPos - from).sqrMagnitude < 25)
                 {
                     crumble = true;
                 }
@@ -145,12 +145,12 @@ public class PartSection
                         // either way.
                         if (MainChar.instance.SlowDown(speedRemoved))
                         {
-                            DestroyPart(vect);
+                            DestroyPart(part);
                         }
                     }
                     else
                     {
-                        DestroyPart(vect);
+                        DestroyPart(part);
                     }
                     needsRedraw = true;
                 }
@@ -163,7 +163,7 @@ public class PartSection
         }
     }
 
-    private bool DestroyPart(Part ptr)
+    private bool DestroyPart(Part part)
     {
         long mask = 1;
         // Expands -1 into explicit bits before clearing one.
@@ -171,10 +171,10 @@ public class PartSection
         {
             mySection[x] = CakePartManager.fullChart;
         }
-        bool ret = (mySection[x] & (mask << ptr.index)) == 0;
-        mySection[x] &= ~(mask << (ptr.index & 63));
-        CakePartManager.currentManager.graphics.removeDot(y, x, ptr.position);
-        positions.Remove(ptr);
+        bool ret = (mySection[x] & (mask << part.index)) == 0;
+        mySection[x] &= ~(mask << (part.index & 63));
+        CakePartManager.currentManager.graphics.removeDot(y, x, part.position);
+        positions.Remove(part);
         return ret;
     }
 
@@ -195,10 +195,10 @@ public class PartSection
             CakePartManager.currentManager.pup.WaitToDo(Unload, 1, name, UpdatePhase.FixedUpdate);
             myDelay = CakePartManager.currentManager.pup.GetWaitToDo(name);
 
-            long j = mySection[x];
-            if (j == -1)
+            long bits = mySection[x];
+            if (bits == -1)
             {
-                j = CakePartManager.fullChart;
+                bits = CakePartManager.fullChart;
             }
 
             // Centre of cell plus a fixed (-100,-70) offset; e.g. column 1, row 0 gives (346.1,
@@ -215,11 +215,11 @@ public class PartSection
             while (nI-- > 0)
             {
                 // One dot per set bit; bit nI maps to SectionPos[nI] at half scale.
-                if ((seeker<<nI & j) != 0)
+                if ((seeker<<nI & bits) != 0)
                 {
-                    var jj = (Vector2)(CakePartManager.SectionPos[nI] *0.5f);
-                    CakePartManager.currentManager.graphics.makeDot(y, x, jj);
-                    positions.Add(new Part(jj,nI));
+                    var dotPosition = (Vector2)(CakePartManager.SectionPos[nI] *0.5f);
+                    CakePartManager.currentManager.graphics.makeDot(y, x, dotPosition);
+                    positions.Add(new Part(dotPosition,nI));
                 }
             }
             CakePartManager.currentManager.graphics.refresh(y, x);
