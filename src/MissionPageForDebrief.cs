@@ -60,13 +60,13 @@ public class MissionPageForDebrief: MonoBehaviour
             return;
         }
            
-        Mission2 mis = MissionPicker2.GetSlot(missionToVerify).mission;
-        if (mis != null &&(mis.data.state == Mission2State.accomplished || mis.data.state == Mission2State.finished))
+        Mission2 mission = MissionPicker2.GetSlot(missionToVerify).mission;
+        if (mission != null &&(mission.data.state == Mission2State.accomplished || mission.data.state == Mission2State.finished))
         {
           
             // Collection continues the walk through the "missionFinished" event instead of
             // recursing here.
-            MissionPicker2.CollectMission(mis);
+            MissionPicker2.CollectMission(mission);
         }
         else
         {
@@ -178,14 +178,14 @@ public class MissionPageForDebrief: MonoBehaviour
 
     void HideAll()
     {
-        MissionStrip2[] objs = GetComponentsInChildren<MissionStrip2>();
-        int i = objs.Length;
+        MissionStrip2[] strips = GetComponentsInChildren<MissionStrip2>();
+        int i = strips.Length;
         while(i-- > 0)
         {
-            MissionStrip2 str = objs[i];
+            MissionStrip2 strip = strips[i];
             // Each strip turns edge-on over 0.2 seconds and is deactivated at the end.
-            str.transform.DORotate(new Vector3(90, 0,0), .2f).OnComplete(()=> {
-                str.gameObject.SetActive(false);
+            strip.transform.DORotate(new Vector3(90, 0,0), .2f).OnComplete(()=> {
+                strip.gameObject.SetActive(false);
             });
         }
     }
