@@ -99,10 +99,10 @@ public class LocalizedTextMesh:  MonoBehaviour
         otkm.meshFilter = meshFilter;
         meshFilter.sharedMesh = otkm.mesh;
        otkm.enabled = true;
-        MeshRenderer renderers = GetComponent<MeshRenderer>();
+        MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
 
         // Restores the materials saved when switching to the fallback.
-        renderers.materials = lastMaterial;
+        meshRenderer.materials = lastMaterial;
         
         otkm.text = oldText;
         tm = null;
@@ -112,8 +112,8 @@ public class LocalizedTextMesh:  MonoBehaviour
     bool needsDynamic(string currentLanguage)
     {
         // Languages matched by exact name against the current language.
-        string[] list = { "Russian", "Japanese", "Korean", "Chinese (Simplified)", "Chinese (Traditional)" };
-        return Array.IndexOf(list, currentLanguage) > -1;
+        string[] languages = { "Russian", "Japanese", "Korean", "Chinese (Simplified)", "Chinese (Traditional)" };
+        return Array.IndexOf(languages, currentLanguage) > -1;
     }
 
     void FallbackToDynamicFont()
@@ -125,12 +125,12 @@ public class LocalizedTextMesh:  MonoBehaviour
     {
         // fallback to mesh
         DestroyImmediate(GetComponent<MeshFilter>());
-        MeshRenderer renderers = GetComponent<MeshRenderer>();
+        MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
         // The tk2d materials are kept so UnFallbackToDynamicFontCoroutine can put them back.
-        lastMaterial = renderers.materials;
+        lastMaterial = meshRenderer.materials;
         Material[] mats = new Material[1];
         mats[0] = BuiltinFont.material;
-        renderers.materials = mats;
+        meshRenderer.materials = mats;
 
         tk2dTextMesh otm = GetComponent<tk2dTextMesh>();
         tm = gameObject.AddComponent<TextMesh>();
@@ -142,12 +142,12 @@ public class LocalizedTextMesh:  MonoBehaviour
         tm.anchor = otm.anchor;
         // Alignment is read from the anchor's name, so any anchor without "center" or "left"
         // aligns right.
-        string tmAl = tm.anchor.ToString().ToLower();
-        if (tmAl.Contains( "center"))
+        string anchorName = tm.anchor.ToString().ToLower();
+        if (anchorName.Contains( "center"))
         {
             tm.alignment = TextAlignment.Center;
         }
-        else if (tmAl.Contains("left"))
+        else if (anchorName.Contains("left"))
         {
             tm.alignment = TextAlignment.Left;
         }
