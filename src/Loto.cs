@@ -50,10 +50,10 @@ public class Loto {
 	public Vector2 GetPrizeAndIncrementOthers(bool noDiscount = false) {
 		var result = GetAPrize(noDiscount);
 		var list = FPI.bonusPercentAppear;
-		var i = list.IndexOf(result);
+		var drawnIndex = list.IndexOf(result);
 		var ix = list.Count;
 		while (ix --> 0) {
-			if (ix == i)
+			if (ix == drawnIndex)
 				list[ix] = new Vector2(list[ix].x, Mathf.Min(bonusPercentAppear[ix].y, list[ix].y * 0.75f));
 			else
 				list[ix] = new Vector2(list[ix].x, list[ix].y + bonusPercentAppear[ix].y * 0.075f + 0.15f);
