@@ -165,8 +165,7 @@ public class Loto {
 	}
 	
 	public void FinishFinishPinata() {
-		var questspage = UI.GetPage("sc_pinata");
-		questspage.Hide(false, false);
+		UI.GetPage("sc_pinata").Hide(false, false);
 
 		UI.GetPage("pinata").Hide(false, false);
 		Master.caller.Call("shopUpdated");
