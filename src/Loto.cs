@@ -343,7 +343,7 @@ public class Loto {
 	}
 	
 	void SetDiscount(string product, float prize) {
-		ShopItem.AddDiscount(product, prize); ;
+		ShopItem.AddDiscount(product, prize);
 	}
 	
 	ShopItem GetProductToDiscount() {
