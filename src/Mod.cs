@@ -24,9 +24,9 @@ public class Mod {
 	public bool active {
 		get { return SaveObject.Get<Progress> ().activeMods.Contains (id); }
 		set {
-			List<string> list = SaveObject.Get<Progress> ().activeMods;
-			list.Remove (id);
-			if (value) list.Add (id);
+			List<string> activeMods = SaveObject.Get<Progress> ().activeMods;
+			activeMods.Remove (id);
+			if (value) activeMods.Add (id);
 		}
 	}
 }
