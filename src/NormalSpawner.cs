@@ -104,10 +104,10 @@ public class NormalSpawner
     /// Places a spawned object ahead of the hero, on the ground plus pos.y, in the level container
     /// so it scrolls with the world.
     /// </summary>
-    public void Spawn(GameObject go, Vector2 pos, float f)
+    public void Spawn(GameObject go, Vector2 pos, float zOffset)
     {
         var hero = MainChar.instance;
         go.transform.parent = GameHelper.instance.levelContainer;
-        go.transform.position = new Vector3(hero.transform.position.x + ahead + pos.x, hero.floorY + pos.y, hero.transform.position.z + f);
+        go.transform.position = new Vector3(hero.transform.position.x + ahead + pos.x, hero.floorY + pos.y, hero.transform.position.z + zOffset);
     }
 }
