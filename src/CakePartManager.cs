@@ -424,34 +424,34 @@ public class CakePartManager:MonoBehaviour
         
             
         //topLeft
-        Vector2 xx, xxx;
+        Vector2 topLeft, bottomRight;
         if (touchChar)
         {
-            xx = from3 - new Vector2(800, 550);
-            xxx = from3 + new Vector2(1100, 700);
+            topLeft = from3 - new Vector2(800, 550);
+            bottomRight = from3 + new Vector2(1100, 700);
         }
         else
         {
-            xx = from2 - new Vector2(radius + 300, radius + 300);
-            xxx = from2 + new Vector2(radius + 300, radius + 300);
+            topLeft = from2 - new Vector2(radius + 300, radius + 300);
+            bottomRight = from2 + new Vector2(radius + 300, radius + 300);
         }
         int height = allParts.GetLength(0);
         int width = allParts.GetLength(1);
         // Rounded to cell indices and clamped to the grid; the loops below read indices just below
         // the upper bound.
-        xx.x = Mathf.Clamp(Mathf.Round(xx.x / steps.x), 0f,width);
-        xx.y =Mathf.Clamp( Mathf.Round(xx.y / steps.y), 0, height);
+        topLeft.x = Mathf.Clamp(Mathf.Round(topLeft.x / steps.x), 0f,width);
+        topLeft.y =Mathf.Clamp( Mathf.Round(topLeft.y / steps.y), 0, height);
         //bottomRight
-        xxx.x = Mathf.Clamp(Mathf.Round(xxx.x / steps.x), 0f,width);
-        xxx.y = Mathf.Clamp(Mathf.Round(xxx.y / steps.y), 0f, height); 
+        bottomRight.x = Mathf.Clamp(Mathf.Round(bottomRight.x / steps.x), 0f,width);
+        bottomRight.y = Mathf.Clamp(Mathf.Round(bottomRight.y / steps.y), 0f, height); 
 
-        int x_ = (int)xxx.x;
-        int _x = (int)xx.x;
-        int yy = (int)xx.y;
+        int x_ = (int)bottomRight.x;
+        int _x = (int)topLeft.x;
+        int yy = (int)topLeft.y;
 
         while (x_-- > _x)
         {
-            int _y = (int)xxx.y;
+            int _y = (int)bottomRight.y;
             while (_y-- > yy)
             {
                 PartSection ss = allParts[_y,x_];
