@@ -416,24 +416,24 @@ public class CakePartManager:MonoBehaviour
 
     public void VerifyDistanceSections(Vector2 from, float radius,float chanceToDestroy=1)
     {
-        Vector2 from2 = from;
+        Vector2 localFrom = from;
         // With touchChar set the visited cell window follows the camera view; otherwise it is a
         // box around the carve point.
-        Vector2 from3 = Cameraman.inst.transform.position - transform.position;
-        from2 -= (Vector2)transform.position + steps * 0.5f;
+        Vector2 localCamera = Cameraman.inst.transform.position - transform.position;
+        localFrom -= (Vector2)transform.position + steps * 0.5f;
         
             
         //topLeft
         Vector2 topLeft, bottomRight;
         if (touchChar)
         {
-            topLeft = from3 - new Vector2(800, 550);
-            bottomRight = from3 + new Vector2(1100, 700);
+            topLeft = localCamera - new Vector2(800, 550);
+            bottomRight = localCamera + new Vector2(1100, 700);
         }
         else
         {
-            topLeft = from2 - new Vector2(radius + 300, radius + 300);
-            bottomRight = from2 + new Vector2(radius + 300, radius + 300);
+            topLeft = localFrom - new Vector2(radius + 300, radius + 300);
+            bottomRight = localFrom + new Vector2(radius + 300, radius + 300);
         }
         int height = allParts.GetLength(0);
         int width = allParts.GetLength(1);
@@ -445,16 +445,16 @@ public class CakePartManager:MonoBehaviour
         bottomRight.x = Mathf.Clamp(Mathf.Round(bottomRight.x / steps.x), 0f,width);
         bottomRight.y = Mathf.Clamp(Mathf.Round(bottomRight.y / steps.y), 0f, height); 
 
-        int x_ = (int)bottomRight.x;
-        int _x = (int)topLeft.x;
-        int yy = (int)topLeft.y;
+        int column = (int)bottomRight.x;
+        int firstColumn = (int)topLeft.x;
+        int firstRow = (int)topLeft.y;
 
-        while (x_-- > _x)
+        while (column-- > firstColumn)
         {
-            int _y = (int)bottomRight.y;
-            while (_y-- > yy)
+            int row = (int)bottomRight.y;
+            while (row-- > firstRow)
             {
-                PartSection ss = allParts[_y,x_];
+                PartSection ss = allParts[row,column];
                 ss.InRange(from, radius,chanceToDestroy);
             }
         }
