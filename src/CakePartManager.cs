@@ -311,8 +311,7 @@ public class CakePartManager:MonoBehaviour
         savedDoorAsset -= assetInt * 100000000;
         int xP = savedDoorAsset / 10000;
         savedDoorAsset -= xP * 10000;
-        Vector3 yP = new Vector3(xP, savedDoorAsset, -6f);
-        trans.localPosition = yP;
+        trans.localPosition = new Vector3(xP, savedDoorAsset, -6f);
         allDoorAssets.Add(trans);
         doorAssetDict.Add(trans, savedDoorAssetCpy);
     }
@@ -454,8 +453,7 @@ public class CakePartManager:MonoBehaviour
             int row = (int)bottomRight.y;
             while (row-- > firstRow)
             {
-                PartSection ss = allParts[row,column];
-                ss.InRange(from, radius,chanceToDestroy);
+                allParts[row,column].InRange(from, radius,chanceToDestroy);
             }
         }
         // Pickups are collected only on full-strength carving, not partial chance-based passes.
