@@ -478,7 +478,7 @@ public class CakePartManager:MonoBehaviour
             if (i < 0) break;
             if (((Vector2)allDoorAssets[i].localPosition-from).sqrMagnitude < radSqr)
             {
-                Transform originalParent = allDoorAssets[i];
+                Transform doorAsset = allDoorAssets[i];
                 int key = doorAssetDict[allDoorAssets[i]];
                 // Removing from the save first makes a pickup fire only once even if reached again
                 // during recursion.
@@ -490,12 +490,12 @@ public class CakePartManager:MonoBehaviour
                         // Cleared during the message so carving triggered by the pickup does not
                         // slow the character.
                         touchChar = false;
-                        originalParent.SendMessage("TouchedByChar");
+                        doorAsset.SendMessage("TouchedByChar");
                         touchChar = true;
                     }
                     else
                     {
-                        originalParent.SendMessage("Touched");
+                        doorAsset.SendMessage("Touched");
                     }
                 }
             }
