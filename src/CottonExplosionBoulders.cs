@@ -16,7 +16,7 @@ public class CottonExplosionBoulders : BasicSimpleEntity {
 			// Colliders at x -1000 or less are ignored.
 			if (col.position.x > -1000)
 			if (Vector2.Dot(((Vector2)(trans.position - col.up * 60) - (Vector2)col.position).normalized, ((Vector2)col.up).normalized) < 0) {
-				HitCollider(((Vector2)((Vector2)col.up).normalized), col.position);
+				HitCollider(((Vector2)col.up).normalized, col.position);
 			}
 		}
 		if (y < -570 && vY < 0) {
