@@ -54,7 +54,7 @@ public class CottonExplosionBoulders : BasicSimpleEntity {
 		// On the first hit only, it gets an extra leftward kick and spin, and vY is halved again.
 		if (!landed) {
 			vX -= 40;
-			vY = this.vY = Mathf.Abs (vY) * .5f;
+			vY = Mathf.Abs (vY) * .5f;
 			vR -= 20;
 			landed = true;
 		}
@@ -74,7 +74,7 @@ public class CottonExplosionBoulders : BasicSimpleEntity {
 			pup.Pool();
 		if (y < -570 && vY < 0) {
 			y = -570;
-			vY = this.vY = Mathf.Abs (vY) * .5f;
+			vY = Mathf.Abs (vY) * .5f;
 			// From the sixth floor bounce on, each bounce pushes it 5 further left.
 			if (numBounces-- <= 0)
 				vX -= 5;
