@@ -41,12 +41,11 @@ public class Currency : BasicSimpleEntity {
 
 	Vector2 rotateVector(Vector2 v, float angle)
 	{
-		// ca holds the sine and sa the cosine; the result is a counter-clockwise rotation by angle
-		// degrees.
-		float ca = Mathf.Sin(angle*Mathf.Deg2Rad);
-		float sa = Mathf.Cos(angle*Mathf.Deg2Rad);
-		float rx = v.x * sa - v.y * ca;
-		float ry = v.x * ca + v.y * sa;
+		// The result is a counter-clockwise rotation by angle degrees.
+		float sin = Mathf.Sin(angle*Mathf.Deg2Rad);
+		float cos = Mathf.Cos(angle*Mathf.Deg2Rad);
+		float rx = v.x * cos - v.y * sin;
+		float ry = v.x * sin + v.y * cos;
 		v.x=rx;
 		v.y=ry;
 		return v;

@@ -48,13 +48,13 @@ public class CurrencyCandy : BasicSimpleEntity {
 	}
 	private Vector2 rotateVector(Vector2 v, float angle)  
 	{  
-		// This holds the sine, not radians. Rotating (0,1) by -45 gives about (0.707, 0.707).
-		float radianAngle = Mathf.Sin (angle * Mathf.Deg2Rad);
+		// Rotating (0,1) by -45 gives about (0.707, 0.707).
+		float sinAngle = Mathf.Sin (angle * Mathf.Deg2Rad);
 		float cosAngle = Mathf.Cos (angle * Mathf.Deg2Rad);
 		float tempX = v.x;
 		float tempY = v.y;
-		v.x = (cosAngle * tempX) - (radianAngle * tempY);
-		v.y = (radianAngle * tempX) + (cosAngle * tempY);
+		v.x = (cosAngle * tempX) - (sinAngle * tempY);
+		v.y = (sinAngle * tempX) + (cosAngle * tempY);
 		return v;
 	} 
 	protected override void updateNT () {
