@@ -16,17 +16,17 @@ public class Currency : BasicSimpleEntity {
 		Vector2 vel=new Vector2(Random.Range(-0.1f,1f),Random.Range(.2f,1f));
 		vel.Normalize();
 		// Integer range, so speed is 40 to 64.
-		float n0=Random.Range(40,65);
+		float speed=Random.Range(40,65);
 		Vector2 v=MainChar.instance.transform.position-base.transform.position;
 		// More than 10 units from the character: flung directly away, turned up to ±50° (±150° if
 		// spreadWide). Otherwise: a random mostly-upward direction with y boosted 1.5x.
 		if(v.sqrMagnitude>100){
 			v=rotateVector(v.normalized,spreadWide?Random.Range(-150,150):Random.Range(-50,50));
-			vX=-v.normalized.x*n0;
-			vY=-v.normalized.y*n0;
+			vX=-v.normalized.x*speed;
+			vY=-v.normalized.y*speed;
 		}else{
-			vX=n0*vel.x;
-			vY=n0*vel.y*1.5f;
+			vX=speed*vel.x;
+			vY=speed*vel.y*1.5f;
 		}
 
 		// Takes the first step immediately.

@@ -82,10 +82,10 @@ public class CurrencyCandy : BasicSimpleEntity {
 		}
 	}
 	void gotoChar () {
-		Vector3 dif = target.position;
-		Vector3 minup = transform.position;
-		float yDif = dif.y - minup.y;
-		float xDif = dif.x - minup.x;
+		Vector3 targetPos = target.position;
+		Vector3 pos = transform.position;
+		float yDif = targetPos.y - pos.y;
+		float xDif = targetPos.x - pos.x;
 		float dist = Mathf.Sqrt(xDif * xDif + yDif*yDif);
 		float angle = Mathf.Atan2 (yDif, xDif);
 		// Homing speed goes 0.38 → 4.38 → 8.36… toward 1000. It is capped at the remaining
@@ -93,9 +93,9 @@ public class CurrencyCandy : BasicSimpleEntity {
 		vT *= .996f;
 		vT += 4;
 		vT = Mathf.Min(dist, vT);
-		minup.x += Mathf.Cos(angle) * vT;
-		minup.y += Mathf.Sin(angle) * vT;
-		transform.position = minup;
+		pos.x += Mathf.Cos(angle) * vT;
+		pos.y += Mathf.Sin(angle) * vT;
+		transform.position = pos;
 		if (dist < 50) {
 			finish ();
 		}
