@@ -6,12 +6,12 @@ public class CashInDoor : MonoBehaviour
     bool touchedAlready;
 
     public bool touchMe;
-    int rl;
+    int doorStep;
 
     void Awake()
     {
         // Step is read at spawn so the reward matches the door it sits in.
-        rl = GameHelper.instance.currentStep;
+        doorStep = GameHelper.instance.currentStep;
     }
 
     void Touched()
@@ -26,7 +26,7 @@ public class CashInDoor : MonoBehaviour
         // Outside rifts, steps past 4 give no cash.
         if (GameHelper.instance.riftLevel == 0)
         {
-            switch (rl)
+            switch (doorStep)
             {
                 case 0:
                     receiveCashBagDoor(transform, 250);
