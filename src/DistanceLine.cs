@@ -67,7 +67,7 @@ public class DistanceLine : MonoBehaviour
             {
                 // In a rift the marker is only shown when the rift best is more than 2000 ahead of
                 // the cumulated best; e.g. 5000 - 2500 = 2500 adds a peg at 2500.
-                if ((float)SaveObject.Get<Progress>().bestDistanceRift - (float)SaveObject.Get<Progress>().bestDistanceCumulated > 2000)
+                if (SaveObject.Get<Progress>().bestDistanceRift - SaveObject.Get<Progress>().bestDistanceCumulated > 2000)
                 {
                     AddPeg(SaveObject.Get<Progress>().bestDistanceRift - SaveObject.Get<Progress>().bestDistanceCumulated, "distance");
                 }
@@ -96,7 +96,7 @@ public class DistanceLine : MonoBehaviour
     {
         int i = -1;
         float currDist = 0;
-        float dist = ((float)SaveObject.Get<Progress>().bestDistance);
+        float dist = SaveObject.Get<Progress>().bestDistance;
 
         if (dist == 0 || GameHelper.instance.riftLevel > SaveObject.Get<Progress>().rift)
         {
