@@ -23,9 +23,9 @@ public class DoorGraphics : MonoBehaviour {
 
 		// Prewarms 60 point lines so StartSection rarely has to allocate during play.
 		for (int i = 0; i < 60; i++) {
-			VectorLine dde = new VectorLine("Dots", new List<Vector2>(), fullGraph, 71, LineType.Points);
-			dde.Draw ();
-			pool.Push(dde);
+			VectorLine line = new VectorLine("Dots", new List<Vector2>(), fullGraph, 71, LineType.Points);
+			line.Draw ();
+			pool.Push(line);
 		}
 	}
 
@@ -89,9 +89,9 @@ public class DoorGraphics : MonoBehaviour {
 	/// </summary>
 	public void StartSection(int x, int y, Vector2 position) {
 		if(pool.Count == 0) {
-			VectorLine dde = new VectorLine("Dots", new List<Vector2>(), fullGraph, 71, LineType.Points);
-			dde.Draw ();
-			pool.Push(dde);
+			VectorLine line = new VectorLine("Dots", new List<Vector2>(), fullGraph, 71, LineType.Points);
+			line.Draw ();
+			pool.Push(line);
 		}
 		var nSection = pool.Pop();
 		nSection.points2 = new List<Vector2> ();
