@@ -75,7 +75,7 @@ public class DoorGraphics : MonoBehaviour {
 
 	/// <summary>
 	/// Must run before any StartSection call, because it allocates the section grid sized to
-	/// allPParts.
+	/// allParts.
 	/// </summary>
 	internal void StartDoor(Transform transform, PartSection[,] allParts) {
 		SetParent(transform);
