@@ -12,39 +12,39 @@ public class DisplayItems : MonoBehaviour {
 		float beginP = 0;
 		while (++i < sprites.Length) {
 			bool first = i == 0;
-			tk2dSprite m = sprites[i];
+			tk2dSprite sprite = sprites[i];
 			if (i >= allItems.Count) {
 				if (kod != null) {
 					// KO entries fill the slots after allItems, indexed from zero.
 					int koid = i - allItems.Count;
 					if (koid < kod.Count) {
 						string str = getStringFrom(kod[koid]);
-						m.SetSprite(str + "_small_KO");
+						sprite.SetSprite(str + "_small_KO");
 						sprites [i].GetComponent<Renderer> ().enabled = true;
 						// KO sprites always attach to the right of the previous one, even for
 						// allies.
-						m.transform.Translate(beginP - m.GetComponent<Renderer>().bounds.min.x, 0, 0);
-						beginP = m.GetComponent<Renderer>().bounds.max.x;
+						sprite.transform.Translate(beginP - sprite.GetComponent<Renderer>().bounds.min.x, 0, 0);
+						beginP = sprite.GetComponent<Renderer>().bounds.max.x;
 						continue;
 					}
 				}
 				sprites [i].GetComponent<Renderer> ().enabled = false;
 			} else {
 				string str = getStringFrom(allItems[i]);
-				m.SetSprite(str + (!first?"_small":string.Empty)); 
+				sprite.SetSprite(str + (!first?"_small":string.Empty)); 
 				sprites [i].GetComponent<Renderer> ().enabled = true;
 				// Allies put their right edge on the previous left edge; others put their left
 				// edge on the previous right edge.
 				if (!first) {
 					if (isAllies)
-						m.transform.Translate(beginP - m.GetComponent<Renderer>().bounds.max.x, 0, 0);
+						sprite.transform.Translate(beginP - sprite.GetComponent<Renderer>().bounds.max.x, 0, 0);
 					else
-						m.transform.Translate(beginP - m.GetComponent<Renderer>().bounds.min.x, 0, 0);
+						sprite.transform.Translate(beginP - sprite.GetComponent<Renderer>().bounds.min.x, 0, 0);
 				}
 				if (isAllies)
-					beginP = m.GetComponent<Renderer>().bounds.min.x;
+					beginP = sprite.GetComponent<Renderer>().bounds.min.x;
 				else
-					beginP = m.GetComponent<Renderer>().bounds.max.x;
+					beginP = sprite.GetComponent<Renderer>().bounds.max.x;
 			}
 		}
 	}
