@@ -15,13 +15,13 @@ public class DiscountZone : ShopItemPart {
 		int i = discounts.Count;
 		float tot = i + 1;
 		while (i-- > 0) {
-			GameObject g = Pooled.instantiate ("ui/discountTicket");
-			g.transform.parent = transform;
+			GameObject ticket = Pooled.instantiate ("ui/discountTicket");
+			ticket.transform.parent = transform;
 			// Tickets are spread evenly across span; two discounts over 300 sit at 100 and 200.
 			float x = span * (i + 1) / tot;
-			g.transform.localPosition = new Vector3 (x, 0, (i * .2f));
+			ticket.transform.localPosition = new Vector3 (x, 0, (i * .2f));
 			// A fraction shows as a percent: 0.25 gives "-25%".
-			g.GetComponentInChildren<tk2dTextMesh> ().text = "-"+(discounts[i]*100)+"%";
+			ticket.GetComponentInChildren<tk2dTextMesh> ().text = "-"+(discounts[i]*100)+"%";
 		}
 	}
 }
