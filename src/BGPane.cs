@@ -57,14 +57,14 @@ public class BGPane : MonoBehaviour {
 		// Second pass rebuilds the list. Children on screen stay; the rest are pooled and shifted
 		// 100000 left so getBounds skips them.
 		panels=new List<Transform>();
-		Transform[] rends=GetComponentsInChildren<Transform>();
-		for(int i=rends.Length;i-->0;){
-			if(rends[i].transform.parent==transform){
-				if(!outsideScreen(rends[i])){
-					panels.Add(rends[i]);
+		Transform[] children=GetComponentsInChildren<Transform>();
+		for(int i=children.Length;i-->0;){
+			if(children[i].transform.parent==transform){
+				if(!outsideScreen(children[i])){
+					panels.Add(children[i]);
 				}else{
-					bgPool.Add(rends[i]);
-					rends[i].transform.Translate(new Vector3(-100000f,0));
+					bgPool.Add(children[i]);
+					children[i].transform.Translate(new Vector3(-100000f,0));
 				}
 			}
 		}
