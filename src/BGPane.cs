@@ -130,16 +130,16 @@ public class BGPane : MonoBehaviour {
 			// camera +100, parallaxPercent.x 0.3 moves the pane +30. lP is re-read after moving,
 			// so this shift is not counted next frame.
 			Vector3 change=new Vector3(diff.x*parallaxPercent.x,0);
-			Vector3 suppT=transform.position-change;
+			Vector3 newPos=transform.position-change;
 			// Y is absolute, not incremental: initialY plus the camera's rise since startY, scaled
 			// by parallaxPercent.y.
-			suppT.y=initialY+(Cameraman.inst.transform.position.y-Cameraman.inst.startY)*parallaxPercent.y;
+			newPos.y=initialY+(Cameraman.inst.transform.position.y-Cameraman.inst.startY)*parallaxPercent.y;
 			if(isSky){
 				// Sky panes sink as zoom drops: zoomScale 0.8 with parallaxPercent.y 1 gives 70
 				// lower.
-				suppT.y-=(1f-Cameraman.inst.tk2dCam.zoomScale)*350f*parallaxPercent.y;
+				newPos.y-=(1f-Cameraman.inst.tk2dCam.zoomScale)*350f*parallaxPercent.y;
 			}
-			transform.position=suppT;
+			transform.position=newPos;
 			lP=transform.position-cam.transform.position;
 		}catch{
 			// Any exception stops this pane from updating.
