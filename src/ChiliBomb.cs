@@ -46,10 +46,10 @@ public class ChiliBomb : Fairy {
 	}
 	void Homein () {
 		transform.Translate (vX, vY, 0);
-		Vector2 v = transform.position - MainChar.instance.transform.position;
+		Vector2 fromHero = transform.position - MainChar.instance.transform.position;
 		// The pull strength grows geometrically: it is nudged up and then multiplied by 1.3 each
 		// frame on the way out, or by 1.8 on the way back.
-		vX -= v.x * spdX;
+		vX -= fromHero.x * spdX;
 		if (!returning) {
 			spdX += .0001f;
 			spdX *= 1.3f;
@@ -59,7 +59,7 @@ public class ChiliBomb : Fairy {
 			spdX *= 1.8f;
 			vY *= .84f;
 		}
-		vY -= v.y * .016f;
+		vY -= fromHero.y * .016f;
 		vX *= .98f;
 		if (Mathf.Abs (vX) < 4)
 			vX *= .94f;
@@ -72,7 +72,7 @@ public class ChiliBomb : Fairy {
 		}
 		// Arrival means within 90 units of the hero. It ends the chili, pools this object and sets
 		// the launching state.
-		if (v.magnitude <= 90)
+		if (fromHero.magnitude <= 90)
 			atDestination ();
 	}
 	void atDestination () {
