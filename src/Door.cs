@@ -340,8 +340,8 @@ public class Door : Base {
 	}
 
 	void spawnHole(bool entry) {
-		var tempHole = entry ? hole1 : hole2;
-		tempHole.parent = transform;
+		var hole = entry ? hole1 : hole2;
+		hole.parent = transform;
 		float heightObject;
 		if(entry) {
 			heightObject = MainChar.instance.transform.position.y + MainChar.instance.totalSpeed.normalized.y * 40f + 5f + MainChar.instance.vY;
@@ -352,9 +352,9 @@ public class Door : Base {
 		}
 		// The hole never goes lower than y -492.
 		heightObject = Mathf.Max(-492f, heightObject);
-		tempHole.localPosition = new Vector3(entry ? 90 : exitPos + 150, heightObject, 140);
+		hole.localPosition = new Vector3(entry ? 90 : exitPos + 150, heightObject, 140);
 		// A scale of -1 on x mirrors the hole for the exit side.
-		tempHole.localScale = entry ? new Vector3(1, 1, 1) : new Vector3(-1, 1, 1);
+		hole.localScale = entry ? new Vector3(1, 1, 1) : new Vector3(-1, 1, 1);
 
 		if(MainCharStuckInDoorExit != null)
 			Destroy(MainCharStuckInDoorExit.gameObject);
