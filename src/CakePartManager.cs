@@ -161,11 +161,11 @@ public class CakePartManager:MonoBehaviour
         // at riftLevel above 0.
         if (prog.doors.Count <= currentStep || prog.doors[currentStep] == null || prog.newRift && GameHelper.instance.riftLevel > 0)
         {
-            long[][] fm = new long[(int)numSteps.x][];
-            int fmI = fm.Length;
-            while (fmI-- > 0)
+            long[][] newDoor = new long[(int)numSteps.x][];
+            int newRow = newDoor.Length;
+            while (newRow-- > 0)
             {
-                fm[fmI] = new long[(int)numSteps.y];
+                newDoor[newRow] = new long[(int)numSteps.y];
             }
             if (prog.newRift && GameHelper.instance.riftLevel > 0)
             {
@@ -178,32 +178,32 @@ public class CakePartManager:MonoBehaviour
                 }
                 if (addLast || prog.doors.Count == currentStep)
                 {
-                    prog.doors.Add(fm);
+                    prog.doors.Add(newDoor);
                 }
                 else
                 {
-                    prog.doors[currentStep] = fm;
+                    prog.doors[currentStep] = newDoor;
                 }
             }
             else if (prog.doors.Count <= currentStep)
             {
-                prog.doors.Add(fm);
+                prog.doors.Add(newDoor);
             }
             else
             {
-                prog.doors[currentStep] = fm;
+                prog.doors[currentStep] = newDoor;
             }
 
-            int ln = fm.Length;
+            int row = newDoor.Length;
 
-            while (ln-- > 0)
+            while (row-- > 0)
             {
-                int yn = fm[ln].Length;
-                while (yn-- > 0)
+                int column = newDoor[row].Length;
+                while (column-- > 0)
                 {
                     // Every cell starts at -1, the untouched marker, rather than a full bit
                     // pattern.
-                    fm[ln][yn] = -1;
+                    newDoor[row][column] = -1;
                 }
             }
             if (prog.newRift && GameHelper.instance.riftLevel > 0)
