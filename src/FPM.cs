@@ -933,16 +933,15 @@ public class FPM
 	/// </summary>
 	private static void CheckShopBought(Mission2 mission)
 	{
-		Vector2[] array = Master.caller.Echo<Vector2>("checkBoughtAdvancement");
-		Vector2 vector;
-		vector = default(Vector2);
-		int val1 = array.Length;
+		Vector2[] advancements = Master.caller.Echo<Vector2>("checkBoughtAdvancement");
+		Vector2 sum = default(Vector2);
+		int i = advancements.Length;
 		// Walks the array from the end down; an empty array skips the loop.
-		while (val1-- > 0)
+		while (i-- > 0)
 		{
-			vector += array[val1];
+			sum += advancements[i];
 		}
-		mission.progress = vector.x / vector.y * mission.goal;
+		mission.progress = sum.x / sum.y * mission.goal;
 		// Once accomplished, the buffed-out flags are set on every check, and the overclock level
 		// is kept at 0 or above.
 		if (mission.state == Mission2State.accomplished)
