@@ -814,17 +814,17 @@ public class FPM
 		FPI.inst.OnSaveRefresh();
 	}
 
-	private static void OnSetRiftDistance(Mission2 obj)
+	private static void OnSetRiftDistance(Mission2 mission)
 	{
 		// Goal is 1% of the distance past 12000. Example: totalDistance 15000 gives (15000 -
 		// 12000) * 0.01 = 30. Below 12000 the goal is negative.
-		obj.goal = (FPI.inst.totalDistance - 12000f) * 0.01f;
+		mission.goal = (FPI.inst.totalDistance - 12000f) * 0.01f;
 	}
 
 	/// <summary>
 	/// Always returns false, whatever the arguments.
 	/// </summary>
-	private static bool IncrementNoSucceed(Mission2 arg1, bool arg2)
+	private static bool IncrementNoSucceed(Mission2 mission, bool reached)
 	{
 		return false;
 	}
@@ -833,22 +833,22 @@ public class FPM
 	/// Completes the mission straight away from the custom trigger when progress has reached the
 	/// goal.
 	/// </summary>
-	private static void CheckIfSucceedPrickly6(Mission2 obj)
+	private static void CheckIfSucceedPrickly6(Mission2 mission)
 	{
-		if (obj.progress >= obj.goal)
+		if (mission.progress >= mission.goal)
 		{
-			obj.Achieved();
+			mission.Achieved();
 		}
 	}
 
-	private static void PlayWithNose(Mission2 obj)
+	private static void PlayWithNose(Mission2 mission)
 	{
 		// Post-increment: the count is compared before it rises, so the first three run ends add
 		// nothing and the fourth and later each add 1. The counter is static, so it is never reset
 		// between runs.
 		if (FPM.numLaunches++ > 2)
 		{
-			obj.progress += 1f;
+			mission.progress += 1f;
 		}
 	}
 
@@ -857,7 +857,7 @@ public class FPM
 	/// and only when the character is Pollo. A flight with no kills returns before the mission is
 	/// deactivated.
 	/// </summary>
-	private static void CompileKill(Mission2 obj)
+	private static void CompileKill(Mission2 mission)
 	{
 		if (FPM.gummiesKilled == 0)
 		{
@@ -869,15 +869,15 @@ public class FPM
 		}
 		// Cleared before deactivating, so kills are never added twice for the same flight.
 		FPM.gummiesKilled = 0;
-		obj.Deactivate();
+		mission.Deactivate();
 	}
 
-	private static void AddKill(Mission2 obj)
+	private static void AddKill(Mission2 mission)
 	{
 		FPM.gummiesKilled++;
 	}
 
-	private static void BeginFlying(Mission2 obj)
+	private static void BeginFlying(Mission2 mission)
 	{
 		// A new flight starts counting from zero, so kills from an earlier flight that had no
 		// landing event are dropped.
@@ -886,17 +886,17 @@ public class FPM
 
 	private static int levelTen = 10;
 
-	private static bool IsLowSpeed(Mission2 arg)
+	private static bool IsLowSpeed(Mission2 mission)
 	{
 		// Needs a live MainChar; the 50.5 cutoff is compared against the general game speed.
 		return MainChar.instance != null && GameHelper.instance.generalSpeed < 50.5f;
 	}
 
-	private static void DeactivateAfterShortTime(Mission2 obj)
+	private static void DeactivateAfterShortTime(Mission2 mission)
 	{
 		// Deactivates after a wait of 1, keyed by mission id so the same mission only gets one
 		// pending timer under that key.
-		GameMaster.allPlaysPuppet.WaitToDo(new Action(obj.Deactivate), 1, obj.id + "deactivate", UpdatePhase.unscaledUseThis, 0);
+		GameMaster.allPlaysPuppet.WaitToDo(new Action(mission.Deactivate), 1, mission.id + "deactivate", UpdatePhase.unscaledUseThis, 0);
 	}
 
 	/// <summary>
@@ -904,15 +904,15 @@ public class FPM
 	/// the reset; a single punch starts the timer that zeroes the count. Nothing happens outside
 	/// gameplay.
 	/// </summary>
-	private static void PunchFirework(Mission2 obj)
+	private static void PunchFirework(Mission2 mission)
 	{
 		if (GameMaster.ingame)
 		{
-			obj["reach2"] += 1f;
-			if (obj["reach2"] >= 2f)
+			mission["reach2"] += 1f;
+			if (mission["reach2"] >= 2f)
 			{
-				obj.progress += 1f;
-				GameMaster.allPlaysPuppet.CancelWaitToDo(obj.id + "punchFirework");
+				mission.progress += 1f;
+				GameMaster.allPlaysPuppet.CancelWaitToDo(mission.id + "punchFirework");
 			}
 			else
 			{
@@ -920,8 +920,8 @@ public class FPM
 				// single reset per mission.
 				GameMaster.allPlaysPuppet.WaitToDo(delegate()
 				{
-					obj["reach2"] = 0f;
-				}, 10, obj.id + "punchFirework", UpdatePhase.unscaledUseThis, 0);
+					mission["reach2"] = 0f;
+				}, 10, mission.id + "punchFirework", UpdatePhase.unscaledUseThis, 0);
 			}
 		}
 	}
@@ -952,32 +952,32 @@ public class FPM
 		}
 	}
 
-	private static void OnAchievement2(Mission2Data obj)
+	private static void OnAchievement2(Mission2Data data)
 	{
 		Action action = delegate ()
 		{
 				// Percent sent to the achievement service, computed when the queued action runs,
 				// not when it was queued, so it reflects the latest progress. Example: progress 30
 				// of goal 100 gives 30.0.
-				double num = MissionMaster2.Get(obj.id).progress / MissionMaster2.Get(obj.id).goal * 100f;
+				double percent = MissionMaster2.Get(data.id).progress / MissionMaster2.Get(data.id).goal * 100f;
 				// Sign-in is checked at send time, so a player who signs out while an entry waits
 				// in the queue skips that send without an error.
 				if (Social.Active.localUser.authenticated)
 				{
 					// Every queued id is looked up in the Android table; an id with no entry there
 					// throws KeyNotFoundException inside the delayed action.
-					Social.Active.ReportProgress(FPM.androidAchievementsDictionairy[obj.id], num, delegate(bool obj2)
+					Social.Active.ReportProgress(FPM.androidAchievementsDictionairy[data.id], percent, delegate(bool success)
 					{
-						FPM.AchievementReported(obj2);
+						FPM.AchievementReported(success);
 					});
 				}
 		};
 		// A newer update for the same id replaces the pending action, so one id is sent at most
 		// once per queue slot.
-		achievementSubmissions[obj.id] = action;
+		achievementSubmissions[data.id] = action;
 		// The list keeps the send order and holds each id once; a repeated update keeps its place
 		// in the queue instead of moving to the back.
-		if(!achievementSubmissionsL.Contains(obj.id))achievementSubmissionsL.Add(obj.id);
+		if(!achievementSubmissionsL.Contains(data.id))achievementSubmissionsL.Add(data.id);
 		// Starts the send chain if it is idle; when a send is already waiting, the cooldown flag
 		// turns this call into a no-op.
 		SubmitNewAchievement();
@@ -1024,7 +1024,7 @@ public class FPM
 
 	#region android
 
-	private static void AchievementReported(bool obj)
+	private static void AchievementReported(bool success)
 	{
 
 	}
