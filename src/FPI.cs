@@ -51,7 +51,7 @@ public class FPI : MonoBehaviour {
 	/// earnings, which only grow.
 	/// </summary>
 	public static long RealProgress () {
-		return (long)SaveObject.Get<KongStats> ().earn;
+		return SaveObject.Get<KongStats> ().earn;
 	}
 
 	public static bool shopShown;
@@ -106,7 +106,7 @@ public class FPI : MonoBehaviour {
 		GameObject keySymb = UI.Get ("keySymb").gameObject;
 		if (!keySymb.activeInHierarchy) keySymb = UI.Get ("keySymb2").gameObject;
 		tk2dTextMesh count = keySymb.GetComponentInChildren<tk2dTextMesh> ();
-		if (count != null) count.text = ((int)SaveObject.Get<Progress> ().numKeys).ToString ();
+		if (count != null) count.text = SaveObject.Get<Progress> ().numKeys.ToString ();
 		keySymb.transform.localScale = new Vector3 (1.3f, 1.3f, 1f);
 		keySymb.transform.DOScale (1f, .2f).SetEase (Ease.OutQuad);
 	}
@@ -133,7 +133,7 @@ public class FPI : MonoBehaviour {
 	void UpdatePinataClock () {
 		Times times = SaveObject.Get<Times> ();
 		if (times.pinataTime > 0) times.pinataTime = Mathf.Max (0, times.pinataTime - Time.unscaledDeltaTime);
-		if (pinataTick++ % 60 == 0) Master.caller.Call ("UpdatePinataTime", (float)times.pinataTime);
+		if (pinataTick++ % 60 == 0) Master.caller.Call ("UpdatePinataTime", times.pinataTime);
 	}
 
 	/// <summary>
@@ -143,8 +143,8 @@ public class FPI : MonoBehaviour {
 	public void BeginPinataBought (bool isSuper = false) {
 		KongStats ks = SaveObject.Get<KongStats> ();
 		if (isSuper) {
-			if ((int)ks.nSP + (int)ks.nP <= 0) ks.nSP++;
-		} else if ((int)ks.nP <= 0) ks.nP++;
+			if (ks.nSP + ks.nP <= 0) ks.nSP++;
+		} else if (ks.nP <= 0) ks.nP++;
 		Loto.pinataShown = true;
 		// The first call shows the card page, the second sets the draw up on it.
 		loto.BeginPinata (isSuper);
@@ -179,13 +179,13 @@ public class FPI : MonoBehaviour {
 	public static int amountOfAssignedCandies {
 		get {
 			Progress prog = SaveObject.Get<Progress> ();
-			return Mathf.Max (0, (int)prog.overclockLevel) + Mathf.Max (0, (int)prog.cashMultFromNewGameLevel)
-				+ Mathf.Max (0, (int)prog.startingCashLevel) + Mathf.Max (0, (int)prog.tokenMultiplierLevel);
+			return Mathf.Max (0, prog.overclockLevel) + Mathf.Max (0, prog.cashMultFromNewGameLevel)
+				+ Mathf.Max (0, prog.startingCashLevel) + Mathf.Max (0, prog.tokenMultiplierLevel);
 		}
 	}
 
 	public static int GetAmountOfFreeCandies () {
-		return Mathf.Max (0, (int)SaveObject.Get<Progress> ().candiesTotal - amountOfAssignedCandies);
+		return Mathf.Max (0, SaveObject.Get<Progress> ().candiesTotal - amountOfAssignedCandies);
 	}
 
 	/// <summary>
@@ -193,18 +193,18 @@ public class FPI : MonoBehaviour {
 	/// </summary>
 	public void updateDust (long candyDust) {
 		foreach (CandyBar bar in FindObjectsOfType<CandyBar> ()) {
-			bar.UpdateGauge ((int)SaveObject.Get<Progress> ().candiesTotal, amountOfAssignedCandies, candyDust, true);
+			bar.UpdateGauge (SaveObject.Get<Progress> ().candiesTotal, amountOfAssignedCandies, candyDust, true);
 		}
 	}
 
 	public void addDustThisGame (int amount) {
 		SaveObject.Get<Progress> ().candyDustThisGame += amount;
 		SaveObject.Get<Progress> ().candyDust += amount;
-		updateDust ((long)SaveObject.Get<Progress> ().candyDust);
+		updateDust (SaveObject.Get<Progress> ().candyDust);
 	}
 
 	public void updateDustVisualInMissions () {
-		updateDust ((long)SaveObject.Get<Progress> ().candyDust);
+		updateDust (SaveObject.Get<Progress> ().candyDust);
 	}
 
 	public void UpdateAllDustsectionInMission () {
@@ -219,7 +219,7 @@ public class FPI : MonoBehaviour {
 		prog.candiesTotal += prog.candyGiveaway;
 		prog.candyGiveaway = 0;
 		saveMe = true;
-		updateDust ((long)prog.candyDust);
+		updateDust (prog.candyDust);
 	}
 
 	/// <summary>
@@ -254,7 +254,7 @@ public class FPI : MonoBehaviour {
 		}
 		Destroy (g);
 		prog.ngp++;
-		prog.recipePieces = Mathf.CeilToInt ((int)prog.recipePieces / 2f);
+		prog.recipePieces = Mathf.CeilToInt (prog.recipePieces / 2f);
 		prog.golds = CharacterStats.startingMoney (prog.startingCashLevel);
 		prog.candyDustThisGame = 0;
 		UI.GetPage ("pop_confirmNewGamePlus").Hide (false, false);
@@ -340,7 +340,7 @@ public class FPI : MonoBehaviour {
 	/// Reports the lifetime earnings to Kongregate's stats.
 	/// </summary>
 	public static void CheckEarn () {
-		KongregateAPI.GetAPI ().Stats.Submit ("earn", (long)SaveObject.Get<KongStats> ().earn);
+		KongregateAPI.GetAPI ().Stats.Submit ("earn", SaveObject.Get<KongStats> ().earn);
 	}
 
 	/// <summary>

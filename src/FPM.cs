@@ -896,7 +896,7 @@ public class FPM
 	{
 		// Deactivates after a wait of 1, keyed by mission id so the same mission only gets one
 		// pending timer under that key.
-		GameMaster.allPlaysPuppet.WaitToDo(new Action(mission.Deactivate), 1, mission.id + "deactivate", UpdatePhase.unscaledUseThis, 0);
+		GameMaster.allPlaysPuppet.WaitToDo(mission.Deactivate, 1, mission.id + "deactivate", UpdatePhase.unscaledUseThis, 0);
 	}
 
 	/// <summary>

@@ -812,7 +812,7 @@ public class GameHelper
         {
             // The ground texture offset follows the container's x, so after a reset it jumps
             // together with the container.
-            groundMaterial.SetFloat("_moveOffset", (float)(-levelContainer.position).x);
+            groundMaterial.SetFloat("_moveOffset", (-levelContainer.position).x);
         }
     }
     /// <summary>
