@@ -1249,10 +1249,10 @@ public class GameHelper
 
     public void spawnParticles(BasicSimpleEntity entity, string partName, float offsetX = 0, float offsetY = 0, float modForceX = 0, float modForceY = 0, bool overrideForcesXY = false, float offsetZ = 0)
     {
-        var blrb = Puppet.instantiate(partName);
+        var particles = Puppet.instantiate(partName);
         var thirdParts = 0f;
         var firstParts = 0f;
-        var what = blrb.GetComponent<NormalParticleExplosion>();
+        var explosion = particles.GetComponent<NormalParticleExplosion>();
         if (!overrideForcesXY)
         {
             // Without an override, particles inherit 90% of the scroll speed plus a push that
@@ -1268,19 +1268,19 @@ public class GameHelper
             thirdParts = 0.98f;
         }
 
-        what.explosionXForce = generalSpeed * firstParts + modForceX;
+        explosion.explosionXForce = generalSpeed * firstParts + modForceX;
         // The entity overload also carries over 75% of the entity's vertical speed. The Transform
         // overload has no velocity to use.
-        what.explosionYForce = entity.vY * thirdParts + modForceY * 0.5f;
-        what.explode(entity.transform.position + new Vector3(offsetX, offsetY, offsetZ));
+        explosion.explosionYForce = entity.vY * thirdParts + modForceY * 0.5f;
+        explosion.explode(entity.transform.position + new Vector3(offsetX, offsetY, offsetZ));
     }
 
     public void spawnParticles(Transform entity, string partName, float offsetX = 0, float offsetY = 0, float modForceX = 0, float modForceY = 0, bool overrideForcesXY = false, float offsetZ = 0)
     {
-        var blrb = Puppet.instantiate(partName);
+        var particles = Puppet.instantiate(partName);
         var thirdParts = 0f;
         var firstParts = 0f;
-        var what = blrb.GetComponent<NormalParticleExplosion>();
+        var explosion = particles.GetComponent<NormalParticleExplosion>();
         if (!overrideForcesXY)
         {
             modForceX += 10f + Mathf.Max(0, generalSpeed - 30) * 0.25f;
@@ -1294,19 +1294,19 @@ public class GameHelper
             thirdParts = 0.98f;
         }
         
-        what.explosionXForce = generalSpeed * firstParts + modForceX;
-        what.explosionYForce = modForceY * 0.5f;
-        what.explode(entity.transform.position + new Vector3(offsetX, offsetY, offsetZ));
+        explosion.explosionXForce = generalSpeed * firstParts + modForceX;
+        explosion.explosionYForce = modForceY * 0.5f;
+        explosion.explode(entity.transform.position + new Vector3(offsetX, offsetY, offsetZ));
     }
 
     public void spawnParticlesOffWorld(Transform entity, string partName, float offsetX = 0, float offsetY = 0, float offsetZ = 0)
     {
-        var blrb = Puppet.instantiate(partName);
-        var nope = blrb.GetComponent<NormalParticleExplosion>();
+        var particles = Puppet.instantiate(partName);
+        var explosion = particles.GetComponent<NormalParticleExplosion>();
         // Parented to the camera so the effect stays on screen while the level scrolls.
-        blrb.transform.parent = camera.transform;
-        nope.withSpeed = false;
-        nope.explode(entity.transform.position + new Vector3(offsetX, offsetY, offsetZ));
+        particles.transform.parent = camera.transform;
+        explosion.withSpeed = false;
+        explosion.explode(entity.transform.position + new Vector3(offsetX, offsetY, offsetZ));
     }
 
     internal void EndGame()
