@@ -780,8 +780,7 @@ public class GameHelper
         }
         // Acceleration adds up to 40 extra to the spawn step, because the lag term is capped at 10
         // and multiplied by 4. Example: spd 100 with easedSpeed 80 gives 28 + 8 + 40 = 76.
-        var f = spd * 0.28f + 8f + Mathf.Min(10f, spd - easedSpeed) * 4f;
-        spawnDistance += f;
+        spawnDistance += spd * 0.28f + 8f + Mathf.Min(10f, spd - easedSpeed) * 4f;
         if (!MainChar.instance.inDoorMode)
         {
             // Special spawn distance grows by a fixed 33 per call whatever the speed, and stops
@@ -800,10 +799,9 @@ public class GameHelper
         {
             levelContainer.Translate(new Vector3(Mathf.Max(-num4, -GameHelper.maxNormalSpeed), 0f, 0f), null);
         }
-        var position = levelContainer.position;
         // Once the container is past -80000 it is shifted back by 160000. Listeners get
         // "ResetContainer" first, so they can adjust before the move.
-        if (position.x < -GameHelper.tresholdForLoop)
+        if (levelContainer.position.x < -GameHelper.tresholdForLoop)
         {
             GameMaster.caller.Call("ResetContainer");
             ResetContainer(levelContainer);
@@ -1230,9 +1228,8 @@ public class GameHelper
         if (time.adBias < 1f) time.adBias = 1f;
         RealTimeClock.Initialize();
         var r = Random.value;
-        var myTempTime = Mathf.Lerp(100f + 40f * time.adBias, 150 + 50 * time.adBias, r);
         // Only ever shortens the pending ad time, never lengthens it.
-        time.adTime = Mathf.Min(myTempTime, time.adTime);
+        time.adTime = Mathf.Min(Mathf.Lerp(100f + 40f * time.adBias, 150 + 50 * time.adBias, r), time.adTime);
         time.adBias = Mathf.Clamp(time.adBias, 0f, 4f);
     }
     public static void MissedAdGummySpawnTime()

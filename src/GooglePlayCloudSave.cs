@@ -291,13 +291,11 @@ public class GooglePlayCloudSave
     byte[] ToBytes(string source)
     {
         // UTF-8 on both sides keeps the text unchanged through the round trip.
-        byte[] b1 = System.Text.Encoding.UTF8.GetBytes(source);
-        return b1;
+        return System.Text.Encoding.UTF8.GetBytes(source);
     }
 
     string FromBytes(byte[] bytes)
     {
-        string result = System.Text.Encoding.UTF8.GetString(bytes);
-        return result;
+        return System.Text.Encoding.UTF8.GetString(bytes);
     }
 }
