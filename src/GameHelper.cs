@@ -142,9 +142,9 @@ public class GameHelper
         instance.environment = GameObject.Find("Environment1").gameObject;
         // The placeholder character's position is saved before it is destroyed, so the chosen
         // character prefab spawns in the same place.
-        GameObject temp = GameObject.FindObjectOfType<MainChar>().gameObject;
-        Vector3 oldPos = temp.transform.position;
-        Object.Destroy(temp);
+        GameObject placeholder = GameObject.FindObjectOfType<MainChar>().gameObject;
+        Vector3 oldPos = placeholder.transform.position;
+        Object.Destroy(placeholder);
         LoadOpponent();
         if (!GameMaster.sessionStats.overrideWithMe)
         {
@@ -787,17 +787,17 @@ public class GameHelper
             // growing while in door mode.
             specialSpawnDistance += 33f;
         }
-        var num4 = spd * Time.smoothDeltaTime * 60f;
-        MissionMaster2.Increment("distanceCovered", num4 * 0.01f);
+        var covered = spd * Time.smoothDeltaTime * 60f;
+        MissionMaster2.Increment("distanceCovered", covered * 0.01f);
         // The offsets are negative, so Max caps how far left the level can move in one call: 300
         // while scrolling slowly, 800 otherwise.
         if (scrollSlow)
         {
-            levelContainer.Translate(new Vector3(Mathf.Max(-num4, -GameHelper.maxDoorSpeed), 0f, 0f), null);
+            levelContainer.Translate(new Vector3(Mathf.Max(-covered, -GameHelper.maxDoorSpeed), 0f, 0f), null);
         }
         else
         {
-            levelContainer.Translate(new Vector3(Mathf.Max(-num4, -GameHelper.maxNormalSpeed), 0f, 0f), null);
+            levelContainer.Translate(new Vector3(Mathf.Max(-covered, -GameHelper.maxNormalSpeed), 0f, 0f), null);
         }
         // Once the container is past -80000 it is shifted back by 160000. Listeners get
         // "ResetContainer" first, so they can adjust before the move.
@@ -980,18 +980,18 @@ public class GameHelper
     /// </summary>
     internal void CallNewChar()
     {
-        var f = MainChar.instance.stompPoints;
+        var stompPoints = MainChar.instance.stompPoints;
         updateHudButton();
         var position = MainChar.instance.transform.position;
         var inDoorMode = MainChar.instance.inDoorMode;
         GameObject.Destroy(MainChar.instance.gameObject);
         CycleChar();
         GameMaster.sessionStats.currentChar = prog.characters[currentChar];
-        var temp = ((GameObject)GameObject.Instantiate(Resources.Load(GameMaster.sessionStats.currentChar))).transform;
-        temp.position = position;
+        var newChar = ((GameObject)GameObject.Instantiate(Resources.Load(GameMaster.sessionStats.currentChar))).transform;
+        newChar.position = position;
         MainChar.instance.NewCharCalled();
         MainChar.instance.inDoorMode = inDoorMode;
-        MainChar.instance.stompPoints = f;
+        MainChar.instance.stompPoints = stompPoints;
     }
     /// <summary>
     /// Lists the current character first, followed by the others in cycle order, and sets the ally
@@ -1323,8 +1323,8 @@ public class GameHelper
     {
         // The second rise starts from wherever the first one ends, so the camera moves up 360 in
         // total.
-        var lm = Cameraman.inst.transform.DOMoveY(Cameraman.inst.transform.position.y + 180, 1.5f).SetEase(Ease.InSine);
-        lm.OnComplete(delegate
+        var firstRise = Cameraman.inst.transform.DOMoveY(Cameraman.inst.transform.position.y + 180, 1.5f).SetEase(Ease.InSine);
+        firstRise.OnComplete(delegate
         {
             Cameraman.inst.transform.DOMoveY(Cameraman.inst.transform.position.y + 180, 1.5f).SetEase(Ease.OutQuad);
         });
