@@ -876,10 +876,10 @@ public class GameHelper
     public void GotoRift(int riftLevel)
     {
         this.riftLevel = riftLevel;
-        // f2 is the rift depth scaled into 0 to 1, reaching 1 at rift 12. Example: rift 6 gives
+        // The rift depth, scaled into 0 to 1, reaching 1 at rift 12. Example: rift 6 gives
         // 0.5, so the cash flyer's upper value is 2450 + 437 = 2887.
-        var f2 = Mathf.Min(12, riftLevel) / 12f;
-        var num = 0.9f;
+        var riftDepth = Mathf.Min(12, riftLevel) / 12f;
+        var spawnRangeScale = 0.9f;
         FPI.inst.totalDistance = distance;
         MissionMaster2.Call("setRiftDistance");
         distance = 0f;
@@ -895,20 +895,20 @@ public class GameHelper
         monitor.ChangeRift(riftLevel);
         instance.currentLevel.specialSpawns = new SpecialSpawner[] 
         { 
-            new SpecialSpawner("enemies/01_base/cashFlying", new Vector2(SpawnStats.cashFlyer.minSpawn * num, SpawnStats.cashFlyer.maxSpawn * num), new Vector2(225f, 2450 + (int)(875 * f2)), SpawnStats.cashFlyer.percentSpawn * 1.25f, 0f, -1f, "bonus"), 
-            new SpecialSpawner("enemies/01_base/explosiveFlying", new Vector2(SpawnStats.explosiveFlyer.minSpawn * num, SpawnStats.explosiveFlyer.maxSpawn * num), new Vector2(-225f, 1900 + (int)(750 * f2)), SpawnStats.explosiveFlyer.percentSpawn, 0f, -1f, "spdBoost"), 
-            new SpecialSpawner("enemies/01_base/cashWalker", new Vector2(SpawnStats.cashWalker.minSpawn * num, SpawnStats.cashWalker.maxSpawn * num), new Vector2(), SpawnStats.cashWalker.percentSpawn, 0f, -1f, "bonus"), 
-            new SpecialSpawner("enemies/01_base/explosiveWalker", new Vector2(SpawnStats.explosiveWalker.minSpawn * num, SpawnStats.explosiveWalker.maxSpawn * num), new Vector2(), SpawnStats.explosiveWalker.percentSpawn, 0f, -1f, "spdBoost"), 
-            new SpecialSpawner("enemies/01_base/jetpacker", new Vector2(SpawnStats.balloonSpawn.minSpawn * num, SpawnStats.balloonSpawn.maxSpawn * num), new Vector2(-375f, -275f), SpawnStats.balloonSpawn.percentSpawn, 0f, -1f, "spdBoost"), 
-            new SpecialSpawner("enemies/Escalator", new Vector2(SpawnStats.policeGoodSpawn.minSpawn * num, SpawnStats.policeGoodSpawn.maxSpawn * num), new Vector2(-250f, 750 + (int)(575 * f2)), SpawnStats.policeGoodSpawn.percentSpawn, 0f, -1f, "miniGame2"), 
-            new SpecialSpawner("enemies/Pogo", new Vector2(SpawnStats.pogoSpawn.minSpawn * num, SpawnStats.pogoSpawn.maxSpawn * num), new Vector2(), SpawnStats.pogoSpawn.percentSpawn, 0f, -1f, "miniGame1"), 
-            new SpecialSpawner("enemies/Barrel", new Vector2(SpawnStats.barrelSpawn.minSpawn * num, SpawnStats.barrelSpawn.maxSpawn * num), new Vector2(-200f, 1315 + (int)(735 * f2)), SpawnStats.barrelSpawn.percentSpawn, 0f, -1f, "miniGame2"), 
-            new SpecialSpawner("enemies/Flappy", new Vector2(SpawnStats.flappySpawn.minSpawn * num, SpawnStats.flappySpawn.maxSpawn * num), new Vector2(-175f, 1515 + (int)(760 * f2)), SpawnStats.flappySpawn.percentSpawn, 0f, -1f, "miniGame1"), 
-            new SpecialSpawner("enemies/Drill", new Vector2(SpawnStats.drillSpawn.minSpawn * num, SpawnStats.drillSpawn.maxSpawn * num), new Vector2(-150f, 1700 + (int)(750 * f2)), SpawnStats.drillSpawn.percentSpawn, 0f, -1f, "miniGame2"), 
-            new SpecialSpawner("enemies/HotPepper", new Vector2(SpawnStats.hotPepperSpawn.minSpawn * num, SpawnStats.hotPepperSpawn.maxSpawn * num), new Vector2(), SpawnStats.hotPepperSpawn.percentSpawn, 0f, -1f, "miniGame1"), 
-            new SpecialSpawner("enemies/HoneyPot", new Vector2(SpawnStats.honeyPotSpawn.minSpawn * 0.7f, SpawnStats.honeyPotSpawn.maxSpawn * 0.70f), new Vector2(0, 2075 + (int)(750 * f2)), SpawnStats.honeyPotSpawn.percentSpawn, 0, -1, "soRare"), 
-            new SpecialSpawner("enemies/Genie", new Vector2(SpawnStats.honeyPotSpawn.minSpawn * 0.7f * 0.8f, SpawnStats.honeyPotSpawn.maxSpawn * 0.7f * 0.8f), new Vector2(0, 1315 + (int)(735 * f2)), SpawnStats.genieSpawn.percentSpawn, 0, -1, "soRare"), 
-            new SpecialSpawner("enemies/NyanHoliday", new Vector2(SpawnStats.nyanSpawn.minSpawn * 0.8f, SpawnStats.nyanSpawn.maxSpawn * 0.8f), new Vector2(-150, 1800 + (int)(750 * f2)), SpawnStats.nyanSpawn.percentSpawn, 0, -1, "soRareHoliday") 
+            new SpecialSpawner("enemies/01_base/cashFlying", new Vector2(SpawnStats.cashFlyer.minSpawn * spawnRangeScale, SpawnStats.cashFlyer.maxSpawn * spawnRangeScale), new Vector2(225f, 2450 + (int)(875 * riftDepth)), SpawnStats.cashFlyer.percentSpawn * 1.25f, 0f, -1f, "bonus"), 
+            new SpecialSpawner("enemies/01_base/explosiveFlying", new Vector2(SpawnStats.explosiveFlyer.minSpawn * spawnRangeScale, SpawnStats.explosiveFlyer.maxSpawn * spawnRangeScale), new Vector2(-225f, 1900 + (int)(750 * riftDepth)), SpawnStats.explosiveFlyer.percentSpawn, 0f, -1f, "spdBoost"), 
+            new SpecialSpawner("enemies/01_base/cashWalker", new Vector2(SpawnStats.cashWalker.minSpawn * spawnRangeScale, SpawnStats.cashWalker.maxSpawn * spawnRangeScale), new Vector2(), SpawnStats.cashWalker.percentSpawn, 0f, -1f, "bonus"), 
+            new SpecialSpawner("enemies/01_base/explosiveWalker", new Vector2(SpawnStats.explosiveWalker.minSpawn * spawnRangeScale, SpawnStats.explosiveWalker.maxSpawn * spawnRangeScale), new Vector2(), SpawnStats.explosiveWalker.percentSpawn, 0f, -1f, "spdBoost"), 
+            new SpecialSpawner("enemies/01_base/jetpacker", new Vector2(SpawnStats.balloonSpawn.minSpawn * spawnRangeScale, SpawnStats.balloonSpawn.maxSpawn * spawnRangeScale), new Vector2(-375f, -275f), SpawnStats.balloonSpawn.percentSpawn, 0f, -1f, "spdBoost"), 
+            new SpecialSpawner("enemies/Escalator", new Vector2(SpawnStats.policeGoodSpawn.minSpawn * spawnRangeScale, SpawnStats.policeGoodSpawn.maxSpawn * spawnRangeScale), new Vector2(-250f, 750 + (int)(575 * riftDepth)), SpawnStats.policeGoodSpawn.percentSpawn, 0f, -1f, "miniGame2"), 
+            new SpecialSpawner("enemies/Pogo", new Vector2(SpawnStats.pogoSpawn.minSpawn * spawnRangeScale, SpawnStats.pogoSpawn.maxSpawn * spawnRangeScale), new Vector2(), SpawnStats.pogoSpawn.percentSpawn, 0f, -1f, "miniGame1"), 
+            new SpecialSpawner("enemies/Barrel", new Vector2(SpawnStats.barrelSpawn.minSpawn * spawnRangeScale, SpawnStats.barrelSpawn.maxSpawn * spawnRangeScale), new Vector2(-200f, 1315 + (int)(735 * riftDepth)), SpawnStats.barrelSpawn.percentSpawn, 0f, -1f, "miniGame2"), 
+            new SpecialSpawner("enemies/Flappy", new Vector2(SpawnStats.flappySpawn.minSpawn * spawnRangeScale, SpawnStats.flappySpawn.maxSpawn * spawnRangeScale), new Vector2(-175f, 1515 + (int)(760 * riftDepth)), SpawnStats.flappySpawn.percentSpawn, 0f, -1f, "miniGame1"), 
+            new SpecialSpawner("enemies/Drill", new Vector2(SpawnStats.drillSpawn.minSpawn * spawnRangeScale, SpawnStats.drillSpawn.maxSpawn * spawnRangeScale), new Vector2(-150f, 1700 + (int)(750 * riftDepth)), SpawnStats.drillSpawn.percentSpawn, 0f, -1f, "miniGame2"), 
+            new SpecialSpawner("enemies/HotPepper", new Vector2(SpawnStats.hotPepperSpawn.minSpawn * spawnRangeScale, SpawnStats.hotPepperSpawn.maxSpawn * spawnRangeScale), new Vector2(), SpawnStats.hotPepperSpawn.percentSpawn, 0f, -1f, "miniGame1"), 
+            new SpecialSpawner("enemies/HoneyPot", new Vector2(SpawnStats.honeyPotSpawn.minSpawn * 0.7f, SpawnStats.honeyPotSpawn.maxSpawn * 0.70f), new Vector2(0, 2075 + (int)(750 * riftDepth)), SpawnStats.honeyPotSpawn.percentSpawn, 0, -1, "soRare"), 
+            new SpecialSpawner("enemies/Genie", new Vector2(SpawnStats.honeyPotSpawn.minSpawn * 0.7f * 0.8f, SpawnStats.honeyPotSpawn.maxSpawn * 0.7f * 0.8f), new Vector2(0, 1315 + (int)(735 * riftDepth)), SpawnStats.genieSpawn.percentSpawn, 0, -1, "soRare"), 
+            new SpecialSpawner("enemies/NyanHoliday", new Vector2(SpawnStats.nyanSpawn.minSpawn * 0.8f, SpawnStats.nyanSpawn.maxSpawn * 0.8f), new Vector2(-150, 1800 + (int)(750 * riftDepth)), SpawnStats.nyanSpawn.percentSpawn, 0, -1, "soRareHoliday") 
         };
         MainChar.instance.SwitchRift();
         // A negative spawn distance, together with the -2000 start and the delayed -2000 translate
