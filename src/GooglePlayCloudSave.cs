@@ -120,7 +120,7 @@ public class GooglePlayCloudSave
             ((PlayGamesPlatform)Social.Active).SavedGame.OpenWithAutomaticConflictResolution(name,
                 DataSource.ReadCacheOrNetwork,
                 ConflictResolutionStrategy.UseUnmerged,
-                (x, y) => SavedGameOpened(x, y, null, null, false, false, progress));
+                (status, game) => SavedGameOpened(status, game, null, null, false, false, progress));
         }
         catch (Exception ex)
         {
@@ -141,7 +141,7 @@ public class GooglePlayCloudSave
                 if (busy)
                     return;
 
-                string ss = SaveObject.GetSaveString();
+                string saveString = SaveObject.GetSaveString();
 
                 long progress = FPI.RealProgress();
 
@@ -152,7 +152,7 @@ public class GooglePlayCloudSave
                     name,
                     DataSource.ReadCacheOrNetwork,
                     ConflictResolutionStrategy.UseUnmerged,
-                    (x, y) => SavedGameOpened(x, y, toSave, ss, force, true, progress));
+                    (status, game) => SavedGameOpened(status, game, toSave, saveString, force, true, progress));
             }
             else
             {
@@ -192,16 +192,16 @@ public class GooglePlayCloudSave
                     }
                     else
                     {
-                        byte[] b = ToBytes(saveString);
+                        byte[] data = ToBytes(saveString);
 
                         Debug.Log(saveString);
 
-                        SavedGameMetadataUpdate.Builder b2 = new SavedGameMetadataUpdate.Builder();
+                        SavedGameMetadataUpdate.Builder builder = new SavedGameMetadataUpdate.Builder();
                         // Stores local play time with the save so the next comparison sees it.
-                        b2.WithUpdatedPlayedTime(new TimeSpan(gamePlayed));
+                        builder.WithUpdatedPlayedTime(new TimeSpan(gamePlayed));
 
-                        SavedGameMetadataUpdate updatedMetadata = b2.Build();
-                        ((PlayGamesPlatform)Social.Active).SavedGame.CommitUpdate(game, updatedMetadata, b, SavedGameWritten);
+                        SavedGameMetadataUpdate updatedMetadata = builder.Build();
+                        ((PlayGamesPlatform)Social.Active).SavedGame.CommitUpdate(game, updatedMetadata, data, SavedGameWritten);
                     }
 
                 }
