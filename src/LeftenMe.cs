@@ -44,16 +44,16 @@ public class LeftenMe: MonoBehaviour
         try
         {
             // Starting extremes of plus or minus 10000 are kept if there are no renderers.
-            float num = 10000f;
-            float num2 = -10000f;
+            float minX = 10000f;
+            float maxX = -10000f;
             int i = this.allRenderers.Length;
             while (i-- > 0)
             {
-                num = Mathf.Min(this.allRenderers[i].bounds.min.x, num);
-                num2 = Mathf.Max(this.allRenderers[i].bounds.max.x, num2);
+                minX = Mathf.Min(this.allRenderers[i].bounds.min.x, minX);
+                maxX = Mathf.Max(this.allRenderers[i].bounds.max.x, maxX);
             
             }
-            return new Vector2(num - base.transform.position.x, num2 - base.transform.position.x);
+            return new Vector2(minX - base.transform.position.x, maxX - base.transform.position.x);
         }
         catch
         {
