@@ -5,10 +5,10 @@ public class KeyForChest : Base
 {
 	void OnInstantiate()
 	{
-		GameObject keySymb2Go = UI.Get ("keySymb") .gameObject;
+		GameObject keySymbGo = UI.Get ("keySymb") .gameObject;
 		// Flies to the first key icon if it is active, else to the alternate one.
-		if (!keySymb2Go.activeInHierarchy) keySymb2Go = UI.Get ("keySymb2") .gameObject;
-		Vector3 keySymb2Pos = keySymb2Go.transform.position;
+		if (!keySymbGo.activeInHierarchy) keySymbGo = UI.Get ("keySymb2") .gameObject;
+		Vector3 keySymbPos = keySymbGo.transform.position;
 		pup.transform.localScale = new Vector3(0.5f, 0.5f, 1);
 		
 		pup.Tween("gototarget0", new Tween[] {
@@ -20,7 +20,7 @@ public class KeyForChest : Base
 		// Delays let the upward pop nearly finish before the flight starts; the -100 z keeps the
 		// key in front.
 		pup.Tween("gototarget", new Tween[] {
-			pup.transform.DOMove(keySymb2Pos + new Vector3(0,0,-100), 0.4f).SetEase(Ease.InOutQuad).SetDelay(0.35f).OnComplete(OnSpawnKeyFinished),
+			pup.transform.DOMove(keySymbPos + new Vector3(0,0,-100), 0.4f).SetEase(Ease.InOutQuad).SetDelay(0.35f).OnComplete(OnSpawnKeyFinished),
 			pup.transform.DOScale(0.25f, 0.5f).SetEase(Ease.InQuad).SetDelay(0.2f),
 		} );
 	}
