@@ -13,7 +13,7 @@ public class Explosion : BasicSimpleEntity
     public Vector2 shakeParam;
     public bool isCottonExplosion;
 
-    FakeCollider insta;
+    FakeCollider fakeCollider;
     bool sustain;
     /// <summary>
     /// Static and shared by every explosion. It is cleared at the end of each endExplosion and by
@@ -22,13 +22,13 @@ public class Explosion : BasicSimpleEntity
     public static List<BasicEnemy> enemsTouched = new List<BasicEnemy>();
 	protected override void Awake ()
 	{
-        insta = GetComponent<FakeCollider>();
+        fakeCollider = GetComponent<FakeCollider>();
         
         base.Awake();
         // The default shake comes from the collider radius: radius 40 gives (40, 60).
-        if (shakeParam == Vector2.zero && insta!=null)
+        if (shakeParam == Vector2.zero && fakeCollider!=null)
         {
-            shakeParam = new Vector2(insta.radius, insta.radius * 1.5f);
+            shakeParam = new Vector2(fakeCollider.radius, fakeCollider.radius * 1.5f);
         }
         colIdentity = "explosion";
         if (anim != null)
@@ -66,7 +66,7 @@ public class Explosion : BasicSimpleEntity
     public void init2(float modifShake2 = 1)
     {
         sustain = false;
-        List<FakeCollider> colls = insta.GetCollisionList();
+        List<FakeCollider> colls = fakeCollider.GetCollisionList();
         int j = colls.Count;
         while (j-- > 0)
         {
@@ -92,11 +92,11 @@ public class Explosion : BasicSimpleEntity
         else vX = 0;
         endExplosion();
         // Falloff is 1 at the player and 0 at 400 units or more: 100 units gives 0.75.
-        float disToPlayer = 1-Mathf.Clamp01(((Vector2)(MainChar.instance.transform.position - transform.position)).magnitude/400);
+        float falloff = 1-Mathf.Clamp01(((Vector2)(MainChar.instance.transform.position - transform.position)).magnitude/400);
 
         // Amplitude is shakeParam * falloff * 1.2 * modifShake * modifShake2.
-        if (disToPlayer > 0 && isCottonExplosion == false)     
-            GameHelper.instance.shaker.Shock(0.3f, shakeParam * disToPlayer*1.2f*modifShake*modifShake2, 16, 0.1f);
+        if (falloff > 0 && isCottonExplosion == false)     
+            GameHelper.instance.shaker.Shock(0.3f, shakeParam * falloff*1.2f*modifShake*modifShake2, 16, 0.1f);
 
         if (anim)
             anim.Play();
