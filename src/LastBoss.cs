@@ -140,11 +140,11 @@ public class LastBoss: Base
 
   
 
-    public void GetHurt( float p)
+    public void GetHurt( float speed)
     {
         AudioController.Play("BB3_SFX_Final_Boss_Impact");
         // Each hit costs 50 plus the speed passed in, e.g. speed 30 removes 80 health.
-        SaveObject.Get<Progress>().lastBossHealth -= 50+p;
+        SaveObject.Get<Progress>().lastBossHealth -= 50+speed;
         GameHelper.instance.UpdateLastBossHealth(SaveObject.Get<Progress>().lastBossHealth / bossHealth, false);
         if (SaveObject.Get<Progress>().lastBossHealth <= 0)
         {
