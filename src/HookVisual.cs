@@ -50,7 +50,7 @@ public class HookVisual : MonoBehaviour
         Vector3 ourPos = transform.position;
         // The lerp is done in Vector2, so z is lost and then forced to -50.
         Vector3 toHookPos = Vector2.Lerp(ourPos, toHook.position + hookModif, lerpPercent);
-        toHookPos.z = -50; ;
+        toHookPos.z = -50;
         hook.position = toHookPos;
         Debug.DrawLine(toHookPos, ourPos, Color.red);
         Vector3 dif = toHookPos - ourPos;
