@@ -514,25 +514,25 @@ public class GameHelper
     }
     public void UpdateOpponentHealth(bool instant = false)
     {
-        var parentSprite = UI.Get("opponentHealth", true).transform.FindChild("meter/fill").GetComponentInChildren<tk2dClippedSprite>();
+        var fillSprite = UI.Get("opponentHealth", true).transform.FindChild("meter/fill").GetComponentInChildren<tk2dClippedSprite>();
         // Any health above zero is shown as at least 5% of the bar, so a nearly beaten opponent
         // still has visible health. Example: 30 / 1000 = 0.03 is drawn as 0.05.
         var newPercent = prog.curOpponentHealth / CharacterStats.opponentHealth;
         if (newPercent > 0) newPercent = Mathf.Max(0.05f, newPercent);
         else newPercent = 0;
-        parentSprite.ClipRect = new Rect(0, 0, newPercent, 1);
+        fillSprite.ClipRect = new Rect(0, 0, newPercent, 1);
 
         // fill snaps to the new value while fill2 follows half a second later over 0.5 s, which
         // leaves a trailing strip showing the damage just taken.
-        parentSprite = UI.Get("opponentHealth", true).transform.FindChild("meter/fill2").GetComponentInChildren<tk2dClippedSprite>();
+        fillSprite = UI.Get("opponentHealth", true).transform.FindChild("meter/fill2").GetComponentInChildren<tk2dClippedSprite>();
         if (instant)
         {
-            parentSprite.ClipRect = new Rect(0, 0, newPercent, 1);
+            fillSprite.ClipRect = new Rect(0, 0, newPercent, 1);
         }
         else
         {
             GameMaster.allPlaysPuppet.Tween("tweenHealthOpponent",
-                parentSprite.DOClipRight(newPercent, .5f).SetDelay(.5f));
+                fillSprite.DOClipRight(newPercent, .5f).SetDelay(.5f));
         }
     }
 
@@ -541,43 +541,43 @@ public class GameHelper
     /// </summary>
     public void UpdateMyHealth(float perc, bool instant = false)
     {
-        var parentSprite = UI.Get("myHealth", true).transform.FindChild("meter/fill").GetComponentInChildren<tk2dClippedSprite>();
+        var fillSprite = UI.Get("myHealth", true).transform.FindChild("meter/fill").GetComponentInChildren<tk2dClippedSprite>();
         if (perc > 0) perc = Mathf.Max(0.05f, perc);
         else perc = 0f;
-        parentSprite.ClipRect = new Rect(0, 0, perc, 1);
+        fillSprite.ClipRect = new Rect(0, 0, perc, 1);
 
-        parentSprite = UI.Get("myHealth", true).transform.FindChild("meter/fill2").GetComponentInChildren<tk2dClippedSprite>();
+        fillSprite = UI.Get("myHealth", true).transform.FindChild("meter/fill2").GetComponentInChildren<tk2dClippedSprite>();
         if (instant)
         {
-            parentSprite.ClipRect = new Rect(0, 0, perc, 1);
+            fillSprite.ClipRect = new Rect(0, 0, perc, 1);
         }
         else
         {
             GameMaster.allPlaysPuppet.Tween("tweenHealthMy",
-                parentSprite.DOClipRight(perc, .5f).SetDelay(.5f));
+                fillSprite.DOClipRight(perc, .5f).SetDelay(.5f));
         }
     }
 
     public void UpdateLastBossHealth(float perc, bool instant = false)
     {
-        var parentSprite =
+        var fillSprite =
             UI.Get("bossHealth", true).transform.FindChild("content/meter/fill").GetComponentInChildren<tk2dClippedSprite>();
         if (perc > 0) perc = Mathf.Max(0.05f, perc);
         else perc = 0f;
-        parentSprite.ClipRect = new Rect(0, 0, perc, 1);
+        fillSprite.ClipRect = new Rect(0, 0, perc, 1);
 
-        parentSprite = UI.Get("bossHealth", true).transform.FindChild("content/meter/fill2")
+        fillSprite = UI.Get("bossHealth", true).transform.FindChild("content/meter/fill2")
             .GetComponentInChildren<tk2dClippedSprite>();
         if (instant)
         {
-            parentSprite.ClipRect = new Rect(0, 0, perc, 1);
+            fillSprite.ClipRect = new Rect(0, 0, perc, 1);
         }
         else
         {
             // This shares the tween id of the opponent bar. Presumably a new tween under the same
             // id on the puppet affects the other bar's tween.
             GameMaster.allPlaysPuppet.Tween("tweenHealthOpponent",
-                parentSprite.DOClipRight(perc, .5f).SetDelay(.5f));
+                fillSprite.DOClipRight(perc, .5f).SetDelay(.5f));
         }
     }
 
