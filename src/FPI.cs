@@ -287,12 +287,11 @@ public class FPI : MonoBehaviour {
 	void OnShowMissionStrips () {
 		PuppetMaster.WaitToDo (() => {
 			foreach (MissionPageForDebrief page in FindObjectsOfType<MissionPageForDebrief> ()) {
-				MissionPageForDebrief p = page;
 				foreach (string name in new[] { "missionContinue", "missionContinue1" }) {
 					Transform button = UI.Get (name, true);
-					if (button != null) button.GetComponent<UIButton> ().SetInvoke (itm => p.Continue ());
+					if (button != null) button.GetComponent<UIButton> ().SetInvoke (itm => page.Continue ());
 				}
-				p.VerifyIfMissionsCompleted ();
+				page.VerifyIfMissionsCompleted ();
 			}
 		}, 1);
 	}
