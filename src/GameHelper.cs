@@ -1247,8 +1247,8 @@ public class GameHelper
     public void spawnParticles(BasicSimpleEntity entity, string partName, float offsetX = 0, float offsetY = 0, float modForceX = 0, float modForceY = 0, bool overrideForcesXY = false, float offsetZ = 0)
     {
         var particles = Puppet.instantiate(partName);
-        var thirdParts = 0f;
-        var firstParts = 0f;
+        var vYShare = 0f;
+        var speedShare = 0f;
         var explosion = particles.GetComponent<NormalParticleExplosion>();
         if (!overrideForcesXY)
         {
@@ -1256,42 +1256,42 @@ public class GameHelper
             // grows past speed 30. Example: generalSpeed 50 gives X = 45 + 15 = 60.
             modForceX += 10f + Mathf.Max(0, generalSpeed - 30) * 0.25f;
             modForceY += 1.2f;
-            firstParts = 0.9f;
-            thirdParts = 0.75f;
+            speedShare = 0.9f;
+            vYShare = 0.75f;
         }
         else
         {
-            firstParts = 0.98f;
-            thirdParts = 0.98f;
+            speedShare = 0.98f;
+            vYShare = 0.98f;
         }
 
-        explosion.explosionXForce = generalSpeed * firstParts + modForceX;
+        explosion.explosionXForce = generalSpeed * speedShare + modForceX;
         // The entity overload also carries over 75% of the entity's vertical speed. The Transform
         // overload has no velocity to use.
-        explosion.explosionYForce = entity.vY * thirdParts + modForceY * 0.5f;
+        explosion.explosionYForce = entity.vY * vYShare + modForceY * 0.5f;
         explosion.explode(entity.transform.position + new Vector3(offsetX, offsetY, offsetZ));
     }
 
     public void spawnParticles(Transform entity, string partName, float offsetX = 0, float offsetY = 0, float modForceX = 0, float modForceY = 0, bool overrideForcesXY = false, float offsetZ = 0)
     {
         var particles = Puppet.instantiate(partName);
-        var thirdParts = 0f;
-        var firstParts = 0f;
+        var vYShare = 0f;
+        var speedShare = 0f;
         var explosion = particles.GetComponent<NormalParticleExplosion>();
         if (!overrideForcesXY)
         {
             modForceX += 10f + Mathf.Max(0, generalSpeed - 30) * 0.25f;
             modForceY += 1.2f;
-            firstParts = 0.9f;
-            thirdParts = 0.75f;
+            speedShare = 0.9f;
+            vYShare = 0.75f;
         }
         else
         {
-            firstParts = 0.98f;
-            thirdParts = 0.98f;
+            speedShare = 0.98f;
+            vYShare = 0.98f;
         }
         
-        explosion.explosionXForce = generalSpeed * firstParts + modForceX;
+        explosion.explosionXForce = generalSpeed * speedShare + modForceX;
         explosion.explosionYForce = modForceY * 0.5f;
         explosion.explode(entity.transform.position + new Vector3(offsetX, offsetY, offsetZ));
     }
