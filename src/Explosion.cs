@@ -71,18 +71,18 @@ public class Explosion : BasicSimpleEntity
         while (j-- > 0)
         {
 
-            BasicEnemy b = colls[j].GetComponent<BasicEnemy>();
+            BasicEnemy enemy = colls[j].GetComponent<BasicEnemy>();
             // Non-enemies, invincible enemies and already-listed enemies fall to the else branch.
             // There any EnemyVictim in a parent is killed.
-            if (b != null && b.invincible == false && !enemsTouched.Contains(b))
+            if (enemy != null && enemy.invincible == false && !enemsTouched.Contains(enemy))
             {
-                enemsTouched.Add(b);
+                enemsTouched.Add(enemy);
             }
             else
             {
-                EnemyVictim vic = colls[j].GetComponentInParent<EnemyVictim>();
-                if (vic != null)
-                    vic.die(false, true);
+                EnemyVictim victim = colls[j].GetComponentInParent<EnemyVictim>();
+                if (victim != null)
+                    victim.die(false, true);
             }
             
         }
