@@ -27,7 +27,7 @@ public class CashTests {
 		Assert.True(RunKit.StepUntil(() => hero.finished2));
 		Assert.True(RunKit.StepUntil(() => UI.Get("missionContinue1") != null && UI.Get("missionContinue1").gameObject.activeSelf, 300));
 		Progress prog = SaveObject.Get<Progress>();
-		long gold = (long)prog.golds;
+		long gold = prog.golds;
 		hero.receiveGolds(40, gummy);
 		long run = GameMaster.playerStats.killMoney + 40;
 		UI.GetButton("missionContinue1").Select();

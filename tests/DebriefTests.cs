@@ -11,7 +11,7 @@ public class DebriefTests {
 		GameMaster.playerStats.specialEvents.Add(SpecialEvent.ThirdDoorPassed);
 		Assert.True(RunKit.StepUntil(() => hero.finished2));
 		Progress prog = SaveObject.Get<Progress>();
-		long gold = (long)prog.golds;
+		long gold = prog.golds;
 		Assert.Equal(GameHelper.instance.distance, prog.bestDistance);
 
 		// The unlock pop-ups come one after another.

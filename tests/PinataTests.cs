@@ -43,7 +43,7 @@ public class PinataTests {
 		for (int run = 0; run < 6 && !caught.Contains(11); run++) Assert.True(RunKit.PlayUntilShop());
 		Assert.Contains(11, caught);
 		Assert.Equal(4, FPI.inst.loto.prevPrizes.Count);
-		Assert.Equal(0, (int)SaveObject.Get<KongStats>().nP);
+		Assert.Equal(0, SaveObject.Get<KongStats>().nP);
 		Assert.Empty(Engine.exceptions);
 	}
 
@@ -60,7 +60,7 @@ public class PinataTests {
 		// The test's own no-ads purchase.
 		ks.na = true;
 		button.Select();
-		long gold = (long)SaveObject.Get<Progress>().golds;
+		long gold = SaveObject.Get<Progress>().golds;
 		Assert.Equal(4, HitAndFlip().Length);
 		Assert.Equal(2, ks.nP);
 		int[] cash = ShopStats.chestCash[2];

@@ -13,7 +13,7 @@ public class StartTests {
 
 		Assert.True(RunKit.PlayUntilShop());
 		Progress prog = SaveObject.Get<Progress>();
-		long gold = (long)prog.golds;
+		long gold = prog.golds;
 		float best = prog.bestDistance;
 		Assert.True(gold > 0 && best > 0);
 
