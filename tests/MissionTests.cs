@@ -56,8 +56,7 @@ public class MissionTests
 		Assert.Equal(Mission2State.accomplished, MissionMaster2.Get("achiev_01_title").state);
 
 		SaveObject.Save();
-		string path = Application.persistentDataPath;
-		Engine.Reset(path);
+		Engine.Reset(Application.persistentDataPath);
 		RunKit.Start();
 		Assert.Equal(3f, MissionPicker2.GetSlot(0).mission.progress);
 		Mission2 door = MissionPicker2.GetSlot(2).mission;

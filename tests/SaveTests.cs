@@ -20,8 +20,7 @@ public class SaveTests {
 		SaveObject.Save();
 		prog.bounciness = 5; // not saved: the restart starts from the last save
 
-		var dataPath = Application.persistentDataPath;
-		Engine.Reset(dataPath);
+		Engine.Reset(Application.persistentDataPath);
 
 		prog = SaveObject.Get<Progress>();
 		Assert.Equal(1234567890123L, (long)prog.golds);
