@@ -317,12 +317,11 @@ public class Mission2
 		{
 			Activate();
 		}
-		bool flag;
-		if (deactivateTriggers.TryGetValue(e, out flag))
+		if (deactivateTriggers.TryGetValue(e, out bool resetOnDeactivate))
 		{
-			EndActive(flag);
+			EndActive(resetOnDeactivate);
 		}
-		if (failTriggers.TryGetValue(e, out flag) && (active || !flag))
+		if (failTriggers.TryGetValue(e, out bool onlyWhileActive) && (active || !onlyWhileActive))
 		{
 			Fail();
 		}
