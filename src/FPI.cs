@@ -143,8 +143,8 @@ public class FPI : MonoBehaviour {
 	public void BeginPinataBought (bool isSuper = false) {
 		KongStats ks = SaveObject.Get<KongStats> ();
 		if (isSuper) {
-			if (ks.nSP + ks.nP <= 0) ks.nSP++;
-		} else if (ks.nP <= 0) ks.nP++;
+			if ((int)ks.nSP + (int)ks.nP <= 0) ks.nSP++;
+		} else if ((int)ks.nP <= 0) ks.nP++;
 		Loto.pinataShown = true;
 		// The first call shows the card page, the second sets the draw up on it.
 		loto.BeginPinata (isSuper);

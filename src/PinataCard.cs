@@ -210,7 +210,7 @@ public class PinataCard : UIButton
 		this.alreadyOPenedOnAllCards = true;
 		// With three or more combined nP and nSP, or once bigBunch is set, picking one card
 		// reveals all; bigBunch stays set so later picks keep doing it.
-		if (SaveObject.Get<KongStats>().nP + SaveObject.Get<KongStats>().nSP >= 3 || Loto.bigBunch)
+		if ((int)SaveObject.Get<KongStats>().nP + (int)SaveObject.Get<KongStats>().nSP >= 3 || Loto.bigBunch)
 		{
 			Loto.bigBunch = true;
 			Master.caller.Call("OpenAllCards");
